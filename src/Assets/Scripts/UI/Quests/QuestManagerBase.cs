@@ -1,0 +1,128 @@
+using Assets.Scripts;
+using Assets.Scripts.QuestSystem;
+using Assets.Scripts.Rewards;
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.UI.Quests
+{
+    public abstract class QuestManagerBase : MonoBehaviour, IQuestManager
+    {
+        private const string QuestCompletedKey = "QuestCompleted";
+
+        protected abstract bool FindClaimedToday { get; }
+        protected abstract Quest CurrentQuest { get; }
+        public abstract int CurrentCount { get; }
+        public abstract int RequiredAmount { get; }
+        public abstract string CurrentCountDisplay { get; }
+        public abstract string ExpiryDisplay { get; }
+        public abstract DateTime Expiry { get; }
+        public abstract RewardType TypeOfReward { get; }
+        public abstract int RewardQuantity { get; }
+        public abstract bool IsQuestComplete { get; }
+        public abstract bool IsExpired { get; }
+        public abstract bool HasClaimedToday { get; }
+
+        public abstract void ClaimReward();
+        public abstract void ProcessNewQuest();
+
+        public string QuestDescription
+        {
+            get
+            {
+                if (FindClaimedToday)
+                {
+                    Lean.LeanTranslation trans = Lean.LeanLocalization.GetTranslation(QuestCompletedKey);
+                    if (trans != null && trans.Text != null)
+                        return trans.Text;
+                    return "Quest Completed!";
+                }
+                Quest quest = CurrentQuest;
+                return DescriptionHelper(CurrentQuest);
+            }
+        }
+
+        protected static string SubjectHelper(QuestType type)
+        {
+            string str = string.Empty;
+            switch (type)
+            {
+                case QuestType.EnemyQuest:
+                    str = "Bugs";
+                    break;
+                case QuestType.AntQuest:
+                    str = "Ants";
+                    break;
+                case QuestType.AphidQuest:
+                    str = "Aphids";
+                    break;
+                case QuestType.BlackFlyQuest:
+                    str = "Black Flies";
+                    break;   
+                case QuestType.MosquitoQuest:
+                    str = "Mosqitos";
+                    break;
+                case QuestType.BossQuest:
+                    str = "Bosses";
+                    break;
+                case QuestType.DistanceQuest:
+                    str = "m";
+                    break;
+                case QuestType.BombQuest:
+                    str = "Bombs";
+                    break;
+                case QuestType.PointsQuest:
+                    str = "Points";
+                    break;
+            }
+
+            return str;
+        }
+
+        protected static string VerbHelper(QuestType type)
+        {
+            string str = string.Empty;
+            switch (type)
+            {
+                case QuestType.BlackFlyQuest:
+                case QuestType.MosquitoQuest:
+                case QuestType.AphidQuest:
+                case QuestType.AntQuest:
+                case QuestType.EnemyQuest:
+                    str = "Kill";
+                    break;
+                case QuestType.BossQuest:
+                    str = "Defeat";
+                    break;
+                case QuestType.DistanceQuest:
+                    str = "Run";
+                    break;
+                case QuestType.BombQuest:
+                    str = "Use";
+                    break;
+                case QuestType.PointsQuest:
+                    str = "Earn";
+                    break;
+            }
+
+            return str;
+        }
+
+        protected static string DescriptionHelper(Quest quest)
+        {
+            int count = quest.ThresholdValue;
+            Lean.LeanTranslation trans = Lean.LeanLocalization.GetTranslation(quest.TypeOfQuest.ToString());
+
+            if (trans == null || trans.Text == null)
+            {
+                string verb = VerbHelper(quest.TypeOfQuest);
+                string subject = SubjectHelper(quest.TypeOfQuest);
+
+                return verb + " " + count.ToString() + " " + subject;
+            }
+            
+            string des = trans.Text;
+            return string.Format(des, count);
+        }
+    }
+}

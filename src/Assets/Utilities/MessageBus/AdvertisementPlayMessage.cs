@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class AdvertisementPlayMessage : Message
+    {
+        public AdvertisementPlayMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

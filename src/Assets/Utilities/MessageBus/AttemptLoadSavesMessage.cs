@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class AttemptLoadSavesMessage : Message
+    {
+        public AttemptLoadSavesMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class BossSpawnSuccessMessage : Message
+    {
+        public BossSpawnSuccessMessage()
+            : base(MessageType.NpcEvent)
+        {
+            // NOP
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class CancelLoadSavesMessage : Message
+    {
+        public CancelLoadSavesMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class CaptureScreenshotMessage : Message
+    {
+        public CaptureScreenshotMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

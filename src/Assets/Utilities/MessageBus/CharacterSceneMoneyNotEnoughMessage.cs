@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class CharacterSceneMoneyNotEnoughMessage : Message
+    {
+        public CharacterSceneMoneyNotEnoughMessage()
+            : base(MessageType.SystemEvent)
+        { }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ConnectionAttemptResultMessage : ConnectionStateMessage
+    {
+        public ConnectionAttemptResultMessage(bool success)
+            : base(success)
+        {
+        }
+    }
+}

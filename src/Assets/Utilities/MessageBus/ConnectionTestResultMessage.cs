@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ConnectionTestResultMessage : ConnectionStateMessage
+    {
+        public ConnectionTestResultMessage(bool success)
+            : base(success)
+        {
+        }
+    }
+}

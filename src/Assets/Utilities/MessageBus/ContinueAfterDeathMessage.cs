@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ContinueAfterDeathMessage : Message
+    {
+        public ContinueAfterDeathMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

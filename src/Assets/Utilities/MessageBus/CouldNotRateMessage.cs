@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class CouldNotRateMessage : Message
+    {
+        public CouldNotRateMessage() : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

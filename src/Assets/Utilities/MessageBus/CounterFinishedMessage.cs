@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class CounterFinishedMessage : Message
+    {
+        public CounterFinishedMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class CutsceneSkipFadeCompleteMessage : Message
+    {
+        public CutsceneSkipFadeCompleteMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

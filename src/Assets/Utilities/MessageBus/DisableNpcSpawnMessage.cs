@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class DisableNpcSpawnMessage : Message
+    {
+        public DisableNpcSpawnMessage()
+            : base(MessageType.NpcEvent)
+        {
+        }
+    }
+}

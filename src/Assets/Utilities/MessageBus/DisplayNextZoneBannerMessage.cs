@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class DisplayNextZoneBannerMessage : Message
+    {
+        public DisplayNextZoneBannerMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

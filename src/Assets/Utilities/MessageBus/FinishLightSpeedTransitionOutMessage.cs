@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class FinishLightSpeedTransitionOutMessage : Message
+    {
+        public FinishLightSpeedTransitionOutMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class LastRowSoldierBeeDeathMessage : Message
+    {
+        public LastRowSoldierBeeDeathMessage()
+            : base(MessageType.NpcEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class MainMenuAssembledMessage : Message
+    {
+        public MainMenuAssembledMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class MiniGameMessage : Message
+    {
+        public MiniGameMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

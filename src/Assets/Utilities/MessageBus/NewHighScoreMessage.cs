@@ -1,0 +1,11 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class NewHighScoreMessage : Message
+    {
+        public NewHighScoreMessage()
+            : base(MessageType.SystemEvent)
+        {
+            // NOP
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class OpenLeaderboardsMessage : Message
+    {
+        public OpenLeaderboardsMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class PlayerControlsChangedMessage : Message
+    {
+        public PlayerControlsChangedMessage()
+            : base(MessageType.PlayerEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class PlayerGrowCompleteMessage : Message
+    {
+        public PlayerGrowCompleteMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

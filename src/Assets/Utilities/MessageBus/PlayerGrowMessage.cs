@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class PlayerGrowMessage : Message
+    {
+        public PlayerGrowMessage()
+            : base(MessageType.PlayerEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ProgressToSaveMessage : Message
+    {
+        public ProgressToSaveMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

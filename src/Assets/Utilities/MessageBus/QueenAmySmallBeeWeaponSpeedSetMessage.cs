@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class QueenAmySmallBeeWeaponSpeedSetMessage : Message
+    {
+		public QueenAmySmallBeeWeaponSpeedSetMessage() : base(MessageType.PlayerEvent)
+		{
+		}
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class QuitGameMessage : Message
+    {
+        public QuitGameMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class RatingSuccessfulMessage : Message
+    {
+        public RatingSuccessfulMessage() : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ReEvaluatePurchaseStatusMessage : Message
+    {
+        public ReEvaluatePurchaseStatusMessage()
+            : base(MessageType.SystemEvent)
+        { }
+    }
+}

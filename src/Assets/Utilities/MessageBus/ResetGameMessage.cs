@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ResetGameMessage : Message
+    {
+        public ResetGameMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

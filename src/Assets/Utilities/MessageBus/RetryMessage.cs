@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class RetryMessage : Message
+    {
+        public RetryMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class SetUpNewZoneMessage : Message
+    {
+        public SetUpNewZoneMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class SetUpPortalExitZoneMessage : Message
+    {
+        public SetUpPortalExitZoneMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

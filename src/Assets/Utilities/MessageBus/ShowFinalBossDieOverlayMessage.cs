@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class ShowFinalBossDieOverlayMessage : Message
+    {
+        public ShowFinalBossDieOverlayMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

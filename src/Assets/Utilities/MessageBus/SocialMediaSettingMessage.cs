@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class SocialMediaSettingMessage : SettingMessage
+    {
+        public SocialMediaSettingMessage(bool turnOn) : base(turnOn)
+        {
+        }
+    }
+}

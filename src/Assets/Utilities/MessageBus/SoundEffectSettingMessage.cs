@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class SoundEffectSettingMessage : SettingMessage
+    {
+        public SoundEffectSettingMessage(bool turnOn) : base(turnOn)
+        {
+        }
+    }
+}

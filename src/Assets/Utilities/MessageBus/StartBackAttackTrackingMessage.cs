@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class StartBackAttackTrackingMessage : Message
+    {
+        public StartBackAttackTrackingMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

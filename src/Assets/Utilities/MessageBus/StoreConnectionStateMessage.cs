@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class StoreConnectionStateMessage : ConnectionStateMessage
+    {
+        public StoreConnectionStateMessage(bool isOnline)
+            : base(isOnline)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class TransitionToLightSpeedMessage : Message
+    {
+        public TransitionToLightSpeedMessage()
+            : base(MessageType.SystemEvent)
+        { }
+    }
+}

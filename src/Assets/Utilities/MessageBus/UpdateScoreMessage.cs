@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class UpdateScoreMessage : Message
+    {
+        public UpdateScoreMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class UpgradePurchasedMessage : Message
+    {
+        public UpgradePurchasedMessage()
+            : base(MessageType.SystemEvent)
+        { }
+    }
+}

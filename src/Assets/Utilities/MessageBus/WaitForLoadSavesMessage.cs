@@ -1,0 +1,10 @@
+namespace Assets.Utilities.MessageBus
+{
+    public class WaitForLoadSavesMessage : Message
+    {
+        public WaitForLoadSavesMessage()
+            : base(MessageType.SystemEvent)
+        {
+        }
+    }
+}

@@ -1,0 +1,502 @@
+/*
+ * Stores the player's records and purchases as properties that read and write straight through a
+ * save mechanic, with coins kept apart in the Simple IAP System fund store. Record-style values
+ * only ever move upward: best score, distance, bugs, coins in one run and the per-character
+ * scores. Counters such as lives, portals and totals accept any non-negative value.
+ * CurrentCharacterHighScore picks one per-character score using the character key selected in
+ * CharacterState. Each change goes to the save mechanic as it is set, and Save asks it to persist
+ * them.
+ */
+using System;
+using GarnoLin.Infinity.Utilities.SaveMechanics;
+
+namespace GarnoLin.Infinity.Utilities
+{
+    /// <summary>
+    /// Contains infinities player state encapsulated in a singleton class.
+    /// </summary>
+    public class PlayerState
+    {
+        private static PlayerState instance = null;
+
+        /// <summary>
+        /// Every property except CoinsInBank reads and writes through this one saver, created in
+        /// the private constructor.
+        /// </summary>
+        private IGameSaver _saveMechanic;
+
+        /// <summary>
+        /// Hidden constructor
+        /// </summary>
+        private PlayerState()
+        {
+            // Only Instance calls this, so all callers share the same saver.
+            this._saveMechanic = new EncryptedGameSaver();
+        }
+
+        /// <summary>
+        /// Singleton player state instance.
+        /// </summary>
+        public static PlayerState Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new PlayerState();
+                }
+
+                return instance;
+            }
+        }
+
+        /// <summary>
+        /// Amount of coins accumulated so far.
+        /// </summary>
+        public double CoinsInBank
+        {
+            get
+            {
+                // Coins live in the IAP fund store under "Coins" rather than in _saveMechanic, so
+                // purchases and gameplay share one balance.
+                return SIS.DBManager.GetFunds("Coins");
+            }
+            set
+            {
+                // Negative balances are stored as 0; for example, taking 30 from a balance of 20
+                // stores 0, not -10.
+                value = value < 0 ? 0 : value;
+                SIS.DBManager.SetFunds("Coins", value);
+            }
+        }
+
+        /// <summary>
+        /// Highest score the player has ever reached
+        /// </summary>
+        public int HighestScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Highest Score");
+            }
+            set
+            {
+                // The clamp runs before the comparison, so a negative score is treated as 0 and
+                // can never replace a stored record.
+                value = value < 0 ? 0 : value;
+                // Only a higher value is written: with 120 stored, setting 90 leaves 120, and
+                // setting 150 stores 150.
+                if (value > this.HighestScore)
+                {
+                    this._saveMechanic.SetInt("Highest Score", value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The highest distance that the player has ever reached so far.
+        /// Cheating is prevented using encryption.
+        /// </summary>
+        public int FarthestDistance
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Highest Distance");
+            }
+            set
+            {
+                value = value < 0 ? 0 : value;
+                if (value > this.FarthestDistance)
+                {
+                    this._saveMechanic.SetInt("Highest Distance", value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The highest number of bugs killed in one game
+        /// </summary>
+        public int MostBugsKilled
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Most Bugs Killed");
+            }
+            set
+            {
+                // Same high-water rule as HighestScore: negatives become 0 and only a larger count
+                // is written.
+                value = value > 0 ? value : 0;
+                if (value > this.MostBugsKilled)
+                {
+                    this._saveMechanic.SetInt("Most Bugs Killed", value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Best coins gathered in a single run; like the other records it never decreases, and
+        /// negative inputs count as 0.
+        /// </summary>
+        public int MostCoinsCollected
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Most Coins Collected");
+            }
+            set
+            {
+                value = value > 0 ? value : 0;
+                if (value > this.MostCoinsCollected)
+                {
+                    this._saveMechanic.SetInt("Most Coins Collected", value);
+                }
+            }
+        }
+
+        public int TotalCoinsCollected
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Total Coins Collected");
+            }
+            set
+            {
+                // A value of 0 or less is ignored and the old total stays, unlike the clamping
+                // setters, so setting 0 does not reset it.
+                if (value > 0)
+                {
+                    this._saveMechanic.SetInt("Total Coins Collected", value);
+                }
+            }
+        }
+
+        public int TotalEnemiesKilled
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Total Enemies Killed");
+            }
+            set
+            {
+                value = value < 0 ? 0 : value;
+                // Stored as given after clamping, so callers add to the previous total themselves.
+                this._saveMechanic.SetInt("Total Enemies Killed", value);
+            }
+        }
+
+        public long TotalDistance
+        {
+            get
+            {
+                // Kept as a string because the value is a long, which the saver's int methods
+                // cannot hold.
+                string dist = this._saveMechanic.GetString("Total Distance");
+                try
+                {
+                    return Int64.Parse(dist);
+                }
+                catch
+                {
+                    // Anything that does not parse, including a missing or empty string, reads as
+                    // 0.
+                    return 0;
+                }
+            }
+            set
+            {
+                value = value < 0 ? 0 : value;
+                this._saveMechanic.SetString("Total Distance", value.ToString());
+            }
+        }
+
+        public int ExtraLives
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("ExtraLifeCount");
+            }
+            set
+            {
+                value = value < 0 ? 0 : value;
+                // Lives, portals and bug bonus plays are plain counters: any non-negative value is
+                // stored, so they can go down as they are used.
+                this._saveMechanic.SetInt("ExtraLifeCount", value);
+            }
+        }
+
+        public int Portals
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Portal Count");
+            }
+            set
+            {
+                value = value < 0 ? 0 : value;
+                this._saveMechanic.SetInt("Portal Count", value);
+            }
+        }
+
+        public int BugBonusTimes
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("Bug Bonus Play Count");
+            }
+            set
+            {
+                value = value < 0 ? 0 : value;
+                this._saveMechanic.SetInt("Bug Bonus Play Count", value);
+            }
+        }
+
+        public DateTime NextMiniGameUnlock
+        {
+            get
+            {
+                string dateTime = this._saveMechanic.GetString("Next Mini Game Unlock Time");
+                DateTime dt = new DateTime();
+                // With nothing stored, the default DateTime is returned, the earliest possible
+                // value and earlier than any real current time.
+                if (!String.IsNullOrEmpty(dateTime))
+                {
+                    dt = DateTime.Parse(dateTime);
+                }
+
+                return dt;
+            }
+            set
+            {
+                // Written with ToString and read back with DateTime.Parse, so the stored text must
+                // stay in a format Parse accepts.
+                this._saveMechanic.SetString("Next Mini Game Unlock Time", value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Per-character best score; unlike HighestScore there is no clamp, but a value is written
+        /// only when it beats the stored one.
+        /// </summary>
+        public int AlexHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("AlexHighScore");
+            }
+            set
+            {
+                if (value > this.AlexHighScore)
+                {
+                    this._saveMechanic.SetInt("AlexHighScore", value);
+                }
+            }
+        }
+
+        public int AlyssaHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("AlyssaHighScore");
+            }
+            set
+            {
+                if (value > this.AlyssaHighScore)
+                {
+                    this._saveMechanic.SetInt("AlyssaHighScore", value);
+                }
+            }
+        }
+
+        public int AdamHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("AdamHighScore");
+            }
+            set
+            {
+                if (value > this.AdamHighScore)
+                {
+                    this._saveMechanic.SetInt("AdamHighScore", value);
+                }
+            }
+        }
+
+        public int DorvodorHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("DorvodorHighScore");
+            }
+            set
+            {
+                if (value > this.DorvodorHighScore)
+                {
+                    this._saveMechanic.SetInt("DorvodorHighScore", value);
+                }
+            }
+        }
+
+        public int AnToniHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("AnToniHighScore");
+            }
+            set
+            {
+                if (value > this.AnToniHighScore)
+                {
+                    this._saveMechanic.SetInt("AnToniHighScore", value);
+                }
+            }
+        }
+
+        public int AmyHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("AmyHighScore");
+            }
+            set
+            {
+                if (value > this.AmyHighScore)
+                {
+                    this._saveMechanic.SetInt("AmyHighScore", value);
+                }
+            }
+        }
+
+        public int DoveHighScore
+        {
+            get
+            {
+                return this._saveMechanic.GetInt("DoveHighScore");
+            }
+            set
+            {
+                if (value > this.DoveHighScore)
+                {
+                    this._saveMechanic.SetInt("DoveHighScore", value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Exposes the highscore that wraps the highscore
+        /// for the currently selected character
+        /// </summary>
+        public int CurrentCharacterHighScore
+        {
+            get
+            {
+                // Any key not matched below, including null, falls to the default case, so an
+                // unrecognised selection reads DoveHighScore.
+                switch (CharacterState.Instance.SelectedCharacterKey)
+                {
+                    case "Alex":
+                        return this.AlexHighScore;
+
+                    case "Alyssa":
+                        return this.AlyssaHighScore;
+
+                    case "Adam":
+                        return this.AdamHighScore;
+
+                    case "Dorvodor":
+                        return this.DorvodorHighScore;
+
+                    case "Antoni":
+                        return this.AnToniHighScore;
+
+                    case "QueenAmy":
+                        return this.AmyHighScore;
+
+                    default:
+                        return this.DoveHighScore;
+                }
+            }
+            set
+            {
+                // Uses the same key mapping as the getter, and each assignment goes through a
+                // per-character setter, so the only-if-higher rule still applies.
+                switch (CharacterState.Instance.SelectedCharacterKey)
+                {
+                    case "Alex":
+                        this.AlexHighScore = value;
+                        break;
+
+                    case "Alyssa":
+                        this.AlyssaHighScore = value;
+                        break;
+
+                    case "Adam":
+                        this.AdamHighScore = value;
+                        break;
+
+                    case "Dorvodor":
+                        this.DorvodorHighScore = value;
+                        break;
+
+                    case "Antoni":
+                        this.AnToniHighScore = value;
+                        break;
+
+                    case "QueenAmy":
+                        this.AmyHighScore = value;
+                        break;
+                    default:
+                        this.DoveHighScore = value;
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// While enabled, not ads are to be played
+        /// </summary>
+        public bool NoAds
+        {
+            get
+            {
+                // Stored as an int flag; only exactly 1 reads as true, and any other stored number
+                // reads as false.
+                return this._saveMechanic.GetInt("No Advertisements") == 1;
+            }
+            set
+            {
+                int bNoAds = value ? 1 : 0;
+                this._saveMechanic.SetInt("No Advertisements", bNoAds);
+            }
+        }
+
+        /// <summary>
+        /// While enabled, all coins gained in gameplay
+        /// are doubled.
+        /// </summary>
+        public bool DoubleCoins
+        {
+            get
+            {
+                // Same flag encoding as NoAds: 1 is on, anything else is off.
+                return this._saveMechanic.GetInt("Double Coins") == 1;
+            }
+            set
+            {
+                int doubleCoins = value ? 1 : 0;
+                this._saveMechanic.SetInt("Double Coins", doubleCoins);
+            }
+        }
+
+        /// <summary>
+        /// Saves the player state to the save mechanic
+        /// </summary>
+        public void Save()
+        {
+            // Passes the request on to the saver; the coin balance is not held in _saveMechanic
+            // and is not touched here.
+            this._saveMechanic.Save();
+        }
+    }
+}

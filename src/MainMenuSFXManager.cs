@@ -1,0 +1,4 @@
+using Assets.Utilities;
+using UnityEngine;
+
+public class MainMenuSFXManager : UISoundEffectManager {}

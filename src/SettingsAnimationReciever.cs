@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SettingsAnimationReciever : MonoBehaviour
+{
+    void OnExitComplete()
+    {
+        Destroy(gameObject);
+    }
+}

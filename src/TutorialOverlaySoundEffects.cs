@@ -1,0 +1,5 @@
+using Assets.Scripts.SoundEffects;
+
+public class TutorialOverlaySoundEffects : SoundEffectsBase {
+
+}
