@@ -10,7 +10,7 @@ namespace Assets.Utilities.MessageBus
 
         public InputType ControlType
         {
-            get { return TurnOn ? InputType.TOUCH_BUTTONS : InputType.TOUCH_DRAG; }
+            get { return TurnOn ? InputType.TAP : InputType.GYROSCOPIC; }
         }
     }
 }

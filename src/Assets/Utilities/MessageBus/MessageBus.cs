@@ -8,7 +8,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Managment;
 using Assets.Utilities.MessageBus;
 
 namespace Assets.Utilities.MessageBus

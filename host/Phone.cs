@@ -1,0 +1,105 @@
+// Runs the game's scenes on the engine stand-in: builds the scene the game asks for, steps frames
+// and carries out the typed commands (wait, tap, key, steer, show, quit).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public class Phone
+{
+    public Phone(string dataPath)
+    {
+        Engine.Reset();
+        Application.persistentDataPath = dataPath;
+        Application.Quitting = false;
+        UnityEngine.Random.InitState(1);
+    }
+
+    public bool Quit { get { return Application.Quitting; } }
+    public string Scene { get { return Engine.LoadedLevel; } }
+
+    public void Start(string scene) { Load(scene); Frame(); }
+
+    public void Load(string scene)
+    {
+        Engine.UnloadScene();
+        Engine.BeginBuild(scene);
+        try { Scenes.Build(scene); }
+        finally { Engine.EndBuild(); }
+        Console.WriteLine("[scene] " + scene + " loaded");
+    }
+
+    /// <summary>One frame, then the scene the game asked for, if any.</summary>
+    public void Frame()
+    {
+        Engine.Step();
+        if (Engine.PendingLevel != null) Load(Engine.PendingLevel);
+    }
+
+    public void Wait(float seconds)
+    {
+        int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Engine.FrameTime));
+        for (int i = 0; i < frames && !Quit; i++) Frame();
+    }
+
+    /// <summary>Presses a button of the scene: the method the scene wires to it, OnClick by default.</summary>
+    public bool Tap(string name)
+    {
+        var button = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        if (button == null) { Console.WriteLine("no button " + name); return false; }
+        string method;
+        if (!Scenes.Wiring.TryGetValue(name, out method)) method = "OnClick";
+        button.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+        Frame();
+        return true;
+    }
+
+    public void Key(string name)
+    {
+        Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
+        Frame();
+    }
+
+    public void Steer(float x)
+    {
+        Input.acceleration = new Vector3(Mathf.Clamp(x, -1f, 1f), 0f, 0f);
+    }
+
+    /// <summary>The screen in words: the active objects of the scene, with their texts.</summary>
+    public string Show()
+    {
+        var sb = new StringBuilder();
+        sb.AppendLine("== " + Scene + " ==");
+        foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+            Describe(root, 0, sb);
+        return sb.ToString();
+    }
+
+    private static void Describe(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf) return;
+        var text = t.GetComponent<tk2dTextMesh>()?.text ?? t.GetComponent<UnityEngine.UI.Text>()?.text;
+        sb.Append(' ', depth * 2).Append(t.gameObject.name);
+        if (!string.IsNullOrEmpty(text)) sb.Append(": \"").Append(text).Append('"');
+        sb.AppendLine();
+        foreach (Transform c in t) Describe(c, depth + 1, sb);
+    }
+
+    public void Execute(string line)
+    {
+        var parts = line.Trim().Split(new[] { ' ' }, 2);
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0])
+        {
+            case "": break;
+            case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "tap": Tap(arg); break;
+            case "key": Key(arg); break;
+            case "steer": Steer(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+            case "show": Console.Write(Show()); break;
+            case "quit": Application.Quitting = true; break;
+            default: Console.WriteLine("commands: wait S, tap NAME, key NAME, steer X, show, quit"); break;
+        }
+    }
+}
