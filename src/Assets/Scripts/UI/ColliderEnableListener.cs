@@ -33,7 +33,7 @@ public class ColliderEnableListener : MonoBehaviour {
 			OverlayType t = (msg as ColliderEnableMessage).Target;
 			bool turnOn = (msg as ColliderEnableMessage).TurnOn;
 				
-			if (t == targetType || (t == OverlayType.None && acceptUntargetedMessages))
+			if (t == targetType || (t == OverlayType.Unspecified && acceptUntargetedMessages))
 				AffectColliders(turnOn);
 		}
 	}

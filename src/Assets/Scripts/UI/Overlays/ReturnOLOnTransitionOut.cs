@@ -14,12 +14,12 @@ namespace Assets.Scripts.UI.Overlays
         {
             overlay = GetComponent<OverlayBase>();
             target = overlay.TypeOfOverlay;
-            Utilities.MessageBus.MessageBus.Instance.AddReceiver(Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemEvents);
+            MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, ProcessSystemEvents);
         }
 
         void OnDestroy()
         {
-            Utilities.MessageBus.MessageBus.Instance.RemoveReceiver(Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemEvents);
+            MessageBus.Instance.RemoveReceiver(Message.MessageType.SystemEvent, ProcessSystemEvents);
         }
 
         private void ProcessSystemEvents(Message msg)
