@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Assets.Utilities.MessageBus;
 using UnityEngine;
 
 public class Phone
@@ -14,6 +15,8 @@ public class Phone
         Application.persistentDataPath = dataPath;
         Application.Quitting = false;
         UnityEngine.Random.InitState(1);
+        foreach (Message.MessageType type in Enum.GetValues(typeof(Message.MessageType)))
+            MessageBus.Instance.AddReceiver(type, m => Console.WriteLine("[message] " + m.GetType().Name));
     }
 
     public bool Quit { get { return Application.Quitting; } }

@@ -23,3 +23,81 @@ public class StartTests
         Assert.Empty(Engine.Errors);
     }
 }
+
+public class MessageBusRules
+{
+    private class Ping : Message { public Ping() : base(MessageType.NpcEvent) { } }
+
+    [Fact]
+    public void HandlersRunInOrderOnceEachAndOnlyForTheirType()
+    {
+        Support.ForgetSingletons();
+        var bus = MessageBus.Instance;
+        var calls = new List<string>();
+        MessageBus.ProcessMessage first = m => calls.Add("first");
+        bus.AddReceiver(Message.MessageType.NpcEvent, first);
+        bus.AddReceiver(Message.MessageType.NpcEvent, first);
+        bus.AddReceiver(Message.MessageType.NpcEvent, m =>
+        {
+            calls.Add("second");
+            bus.AddReceiver(Message.MessageType.NpcEvent, late => calls.Add("late"));
+        });
+        bus.AddReceiver(Message.MessageType.PlayerEvent, m => calls.Add("player"));
+        bus.PublishMessage(new Ping());
+        Assert.Equal(new[] { "first", "second", "late" }, calls);
+    }
+}
+
+public class LoggerRules
+{
+    [Fact]
+    public void OnlyListedSourcesAtOrAboveTheLevelAreLogged()
+    {
+        var output = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        var level = Assets.Utilities.Logger.LogLevel;
+        try
+        {
+            Assets.Utilities.Logger.Log("TouchControls", "M", "shown");
+            Assets.Utilities.Logger.Log("MessageBus", "M", "hidden source");
+            Assets.Utilities.Logger.LogLevel = Assets.Utilities.Logger.Level.Warning;
+            Assets.Utilities.Logger.Log("TouchControls", "M", "hidden level");
+            Assets.Utilities.Logger.Log("TouchControls", "M", "warned", Assets.Utilities.Logger.Level.Error);
+            Assets.Utilities.Logger.LogLevel = Assets.Utilities.Logger.Level.None;
+            Assets.Utilities.Logger.Log("TouchControls", "M", "none", Assets.Utilities.Logger.Level.Error);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+            Assets.Utilities.Logger.LogLevel = level;
+        }
+        var text = output.ToString();
+        Assert.Contains("[TouchControls::M][Verbose]: shown", text);
+        Assert.Contains("Error: ", text);
+        Assert.Contains("warned", text);
+        Assert.DoesNotContain("hidden", text);
+        Assert.DoesNotContain("none", text);
+    }
+}
+
+public class SplashRules
+{
+    private static string NotificationAfterSplash(bool phrases, SystemLanguage language)
+    {
+        var phone = Support.NewPhone("MainMenu");
+        Application.systemLanguage = language;
+        phone.Load("Splash");
+        if (!phrases) Lean.LeanLocalization.GetInstance().Phrases.Clear();
+        phone.Wait(0.1f);
+        Application.systemLanguage = SystemLanguage.English;
+        return Object.FindObjectOfType<SplashScreenController>().dailyNotification.message;
+    }
+
+    [Fact]
+    public void NotificationUsesThePhraseOfTheDeviceLanguageElseTheFallbackMessage()
+    {
+        Assert.StartsWith("Tägliche Nachricht", NotificationAfterSplash(true, SystemLanguage.German));
+        Assert.Contains(NotificationAfterSplash(false, SystemLanguage.German), SplashScene.DailyMessages);
+    }
+}
