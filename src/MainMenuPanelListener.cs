@@ -1,12 +1,8 @@
 using UnityEngine;
-using Assets.Scripts.Balancing;
 using Assets.Scripts.Online;
 using Assets.Scripts.UI.MainMenu;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
-using Assets.Scripts.Prefabs.Projectiles;
-using Assets.Scripts.Prefabs.Structures;
-using GarnoLin.Infinity.Prefabs.Structures.EMP;
 using GarnoLin.Infinity.Utilities;
 
 

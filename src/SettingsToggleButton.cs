@@ -40,7 +40,7 @@ public class SettingsToggleButton : MonoBehaviour
         }
         else if (toggleType == SettingsType.CONTROL_TYPE)
         {
-            return SystemState.Instance.SelectedControlType == ControlType.TAP_CONTROL ? 0 : 1;
+            return SystemState.Instance.SelectedControlType == GarnoLin.Infinity.Utilities.Controls.InputType.TAP ? 0 : 1;
         }
         else if (toggleType == SettingsType.SOCIAL_MEDIA)
         {
