@@ -189,6 +189,8 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
+        /// <summary>A new start of the player reads the data folder afresh.</summary>
+        internal static void Unload() { values = null; }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
