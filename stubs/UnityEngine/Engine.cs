@@ -312,6 +312,7 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Resume(w => w is WaitForEndOfFrame);
             AudioSource.Tick();
+            Animation.Tick();
             AsyncOperation.TickAll();
             foreach (var p in destroyQueue.Where(p => p.at <= Time.time).ToArray())
             {

@@ -64,6 +64,15 @@ namespace UnityEngine
     {
         public float length = 1f;
         public bool legacy = true;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent e) { events = events.Concat(new[] { e }).ToArray(); }
+    }
+
+    /// <summary>A call to a method of the animated object at a time of its clip.</summary>
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName = "";
     }
 
     public class AnimationState
@@ -77,8 +86,10 @@ namespace UnityEngine
         public float length { get { return clip != null ? clip.length : 0f; } }
     }
 
-    public class Animation : Behaviour, IEnumerable, IStandInState
+    public class Animation : Behaviour, IEnumerable, IStandInState, IActivation
     {
+        private static readonly List<Animation> animating = new List<Animation>();
+        private float firedUpTo;
         public AnimationClip clip;
         public AnimationClip[] clips = new AnimationClip[0];
         public bool playAutomatically = true;
@@ -110,6 +121,8 @@ namespace UnityEngine
             var s = this[name];
             if (s == null) return false;
             current = s; s.enabled = true; s.time = 0f; startedAt = Time.time;
+            firedUpTo = -1f;
+            if (!animating.Contains(this)) animating.Add(this);
             return true;
         }
         public bool Play(PlayMode mode) { return Play(); }
@@ -122,6 +135,23 @@ namespace UnityEngine
         public void Sample() { }
         public bool isPlaying { get { Refresh(); return current != null; } }
         public bool IsPlaying(string name) { Refresh(); return current != null && current.name == name; }
+        void IActivation.OnActivation(bool active) { if (active && playAutomatically) Play(); }
+
+        /// <summary>Each frame, the events of the playing clips whose time has come are sent to their objects.</summary>
+        internal static void Tick()
+        {
+            foreach (var a in animating.ToArray())
+            {
+                var s = a.current;
+                if (a.destroyed || s == null || !a.gameObject.activeInHierarchy) { animating.Remove(a); continue; }
+                float t = Mathf.Min((Time.time - a.startedAt) * s.speed, s.length);
+                foreach (var e in s.clip.events.Where(e => e.time > a.firedUpTo && e.time <= t).ToArray())
+                    a.gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+                a.firedUpTo = t;
+                if (!a.isPlaying) animating.Remove(a);
+            }
+        }
+
         private void Refresh()
         {
             if (current == null) return;
