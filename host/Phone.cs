@@ -82,6 +82,12 @@ public class Phone
         var text = t.GetComponent<tk2dTextMesh>()?.text ?? t.GetComponent<UnityEngine.UI.Text>()?.text;
         sb.Append(' ', depth * 2).Append(t.gameObject.name);
         if (!string.IsNullOrEmpty(text)) sb.Append(": \"").Append(text).Append('"');
+        var sprite = t.GetComponent<SpriteRenderer>()?.sprite ?? t.GetComponent<UnityEngine.UI.Image>()?.sprite;
+        if (sprite != null) sb.Append(" [sprite ").Append(sprite.name).Append(']');
+        var font = t.GetComponent<tk2dTextMesh>()?.font;
+        if (font != null) sb.Append(" [font ").Append(font.name).Append(']');
+        var audio = t.GetComponent<AudioSource>();
+        if (audio != null && audio.isPlaying) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
         sb.AppendLine();
         foreach (Transform c in t) Describe(c, depth + 1, sb);
     }

@@ -21,7 +21,6 @@ public static class SplashScene
         for (int i = 0; i < DailyMessages.Length; i++)
             phrases["dn" + i] = new Dictionary<string, string> { { "English", DailyMessages[i] }, { "German", "Tägliche Nachricht " + i } };
         Make.Phrases(phrases);
-        Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
 
         var splash = Make.Object("Splash");
         Make.Add<tk2dSprite>(splash);

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static AudioClip Blank(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
     }
 
-    public class AudioSource : Behaviour, IStandInState
+    public class AudioSource : Behaviour, IStandInState, IActivation
     {
         private static readonly List<AudioSource> playing = new List<AudioSource>();
         public AudioClip clip;
@@ -48,6 +48,8 @@ namespace UnityEngine
         }
         public void Stop() { startedAt = -1f; oneShotUntil = -1f; playing.Remove(this); }
         public void Pause() { Stop(); }
+        /// <summary>Enabling plays the clip when playOnAwake is set; disabling stops the sound.</summary>
+        void IActivation.OnActivation(bool active) { if (!active) Stop(); else if (playOnAwake) Play(); }
 
         internal static void Tick()
         {
