@@ -1,7 +1,8 @@
 // The intro cutscene, which the MainMenu scene opens with: King Goo is lowered on his string and
 // fires lightning at Alex, who shrinks; the camera rides its rail forwards, the main menu and the
 // settings button fly in. The cutscene window lets the player skip it. Its captions, narration and
-// logo are localized, in English and German.
+// logo are localized, in English and German. The camera reciever zooms the camera in when an
+// animation event calls its ZoomIn.
 using System.Collections.Generic;
 using Assets.Utilities;
 using Lean;
@@ -38,6 +39,9 @@ public static class MainMenuCutscene
         Make.Add<Camera>(uiCamera);
         Make.Add<RailZoom>(uiCamera, new { railEnd = new Vector3(0f, 0f, -8f) });
         Make.Add<CameraWander>(uiCamera).enabled = false;
+        var cameraReciever = Make.Object("CameraReciever");
+        Make.Add<CameraReciever>(cameraReciever, new { targetCam = uiCamera });
+        Make.Add<CameraZoom>(uiCamera, new { zoomReceiver = cameraReciever });
 
         var lightning = Make.Object("Lightning", null, false);
         var kingGoo = Make.Object("KingGoo");

@@ -34,7 +34,8 @@ namespace Lean
         }
 
         internal void Register(LeanLocalizedBehaviour b) { if (!localized.Contains(b)) localized.Add(b); }
-        internal void Unregister(LeanLocalizedBehaviour b) { localized.Remove(b); }
+        /// <summary>Forgets a behaviour; when the manager is already gone (a scene unloading) there is nothing to forget.</summary>
+        internal static void Unregister(LeanLocalizedBehaviour b) { if (instance != null) instance.localized.Remove(b); }
     }
 
     /// <summary>The base of the localized components: each names its phrase and is told its translation.</summary>
@@ -54,7 +55,7 @@ namespace Lean
 
         protected virtual void OnDisable()
         {
-            LeanLocalization.GetInstance().Unregister(this);
+            LeanLocalization.Unregister(this);
         }
     }
 }
