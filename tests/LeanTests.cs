@@ -76,16 +76,12 @@ public class LeanTests
     {
         MainMenuIn(SystemLanguage.English);
         var label = Find<LeanLocalizedTk2dTextMesh>("SkipLabel");
-        var font = Make.Add<tk2dFont>(Make.Prefab("Credits"));
-        var phrase = new LeanPhrase { Name = "CreditsFont" };
-        phrase.AddTranslation("English").Object = font.gameObject;
-        LeanLocalization.GetInstance().Phrases.Add(phrase);
         int told = 0;
         label.RegisterTranslationCB(() => told++);
 
         Make.Set(label, "font", Lean.FontStyle.CreditsFont);
         label.UpdateLocalization();
-        Assert.Same(font.data, Find<tk2dTextMesh>("SkipLabel").font);
+        Assert.Equal("CreditsFont-English", Find<tk2dTextMesh>("SkipLabel").font.name);
         Assert.Equal(1, told);
 
         LeanLocalization.GetInstance().SetLanguage("French");

@@ -11,8 +11,6 @@ using UnityEngine.UI;
 
 public static class MainMenuCutscene
 {
-    public static readonly string[] Languages = { "English", "German" };
-
     /// <summary>Builds the cutscene into the menu scene: the menu's root, its title menu and settings button prefabs.</summary>
     public static void Build(GameObject menuRoot, GameObject titleMenuPrefab, GameObject settingsButtonPrefab)
     {
@@ -21,11 +19,9 @@ public static class MainMenuCutscene
             { "TapToSkip", new Dictionary<string, string> { { "English", "Tap to skip" }, { "German", "Tippen zum Überspringen" } } },
             { "IntroCaption", new Dictionary<string, string> { { "English", "King Goo attacks!" }, { "German", "König Goo greift an!" } } },
         });
-        foreach (var language in Languages)
+        Make.FontPhrases();
+        foreach (var language in new[] { "English", "German" })
         {
-            var font = Make.Add<tk2dFont>(Make.Prefab("MainFont-" + language));
-            font.data.name = "MainFont-" + language;
-            Translation(loc, FontStyle.MainFont.ToString(), language).Object = font.gameObject;
             Translation(loc, "IntroNarration", language).Object = Make.Clip("IntroNarration-" + language, 9f);
             Translation(loc, "IntroBanner", language).Object = new Sprite { name = "IntroBanner-" + language };
             Translation(loc, "TitleLogo", language).Object = new Sprite { name = "TitleLogo-" + language };
