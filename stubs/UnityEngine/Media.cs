@@ -232,18 +232,23 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    /// <summary>A real HTTP GET; offline it fails as a phone without network would.</summary>
+    /// <summary>A real HTTP GET; offline it fails as a phone without network would. The request goes
+    /// to Server (the setting GAME_WEB, by default this machine) in place of the host the URL names.
+    /// While it is pending, each look at isDone lets up to a frame of real time pass, so game time
+    /// cannot outrun the network.</summary>
     public class WWW : System.IDisposable
     {
+        public static string Server = System.Environment.GetEnvironmentVariable("GAME_WEB") ?? "http://localhost:8080/";
         private static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) };
         private readonly Task<byte[]> request;
         public string url { get; private set; }
         public WWW(string url)
         {
             this.url = url;
-            request = client.GetByteArrayAsync(url);
+            var named = new System.Uri(url.Contains("://") ? url : "http://" + url);
+            request = client.GetByteArrayAsync(new System.Uri(new System.Uri(Server), named.PathAndQuery));
         }
-        public bool isDone { get { return request.IsCompleted; } }
+        public bool isDone { get { if (!request.IsCompleted) ((System.IAsyncResult)request).AsyncWaitHandle.WaitOne((int)(Engine.FrameTime * 1000)); return request.IsCompleted; } }
         public string error { get { return request.IsCompleted && !request.IsCompletedSuccessfully ? (request.Exception?.InnerException?.Message ?? "request failed") : null; } }
         public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
