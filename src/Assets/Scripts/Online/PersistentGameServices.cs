@@ -64,6 +64,7 @@ namespace Assets.Scripts.Online {
                 OnPlayerDisconnected;
             UM_GameServiceManager.ActionScoresListLoaded +=
                 OnScoresListLoaded;
+            GooglePlaySavedGamesManager.ActionConflict += Conflict;
         }
 
         private void OnDisable() {
@@ -73,6 +74,7 @@ namespace Assets.Scripts.Online {
                 OnPlayerDisconnected;
             UM_GameServiceManager.ActionScoresListLoaded -=
                 OnScoresListLoaded;
+            GooglePlaySavedGamesManager.ActionConflict -= Conflict;
         }
 
         private void OnScoresListLoaded(UM_LeaderboardResult res) {
