@@ -1,9 +1,15 @@
 // J16 cloud saves, J17 sign-in, leaderboards and the network test, J18 ads; the rules they rest on.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using Assets.Scripts.CloudSave;
 using Assets.Scripts.Online;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.Utilities;
+using UnityEngine;
 using Xunit;
 
 public class OnlineTests
@@ -77,5 +83,176 @@ public class OnlineTests
         Assert.ThrowsAny<FormatException>(() => CloudSaveParser.ParseGlobalSaveData("hello"));
         Assert.ThrowsAny<FormatException>(() => CloudSaveParser.ParseGlobalSaveData("10|2|Alex,true,1"));
         Assert.ThrowsAny<FormatException>(() => CloudSaveParser.ParseGlobalSaveData("ten|2|"));
+    }
+
+    /// <summary>A tiny web server on this machine that answers every request.</summary>
+    private sealed class LocalSite : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        public readonly string Url;
+
+        public LocalSite()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = "http://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (listener.IsListening)
+                {
+                    try
+                    {
+                        var context = listener.GetContext();
+                        var body = System.Text.Encoding.UTF8.GetBytes("ok");
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception) { }
+                }
+            });
+        }
+
+        public void Dispose() { listener.Close(); }
+    }
+
+    private static Phone SignedIn(Phone phone)
+    {
+        phone.Tap("ConnectButton");
+        phone.Wait(2f);
+        Assert.True(PersistentGameServices.IsConnected);
+        return phone;
+    }
+
+    [Fact]
+    public void J16_ProgressIsSavedToTheCloudAndANewStartLoadsIt()
+    {
+        var phone = SignedIn(Support.NewPhone("MainMenu"));
+        Assert.True(PersistentGameServices.Instance.CloudSavesOn);
+        Assert.True(PersistentGameServices.Instance.SaveGameLoaded);
+        PlayerState.Instance.CoinsInBank = 500;
+        CharacterState.Instance.BombCount = 4;
+        CharacterState.Instance.SelectedCharacterKey = "Adam";
+        CharacterState.Instance.CharacterLocked = false;
+        CharacterState.Instance.WeaponPowerLevel = 3;
+        CharacterState.Instance.SelectedCharacterKey = "Alex";
+        PersistentGameServices.Instance.SaveGame();
+        phone.Wait(1f);
+        Assert.Equal(1, SystemState.Instance.SaveCount);
+
+        PlayerState.Instance.CoinsInBank = 20;
+        CharacterState.Instance.BombCount = 0;
+        phone = SignedIn(Support.Restart("MainMenu"));
+        phone.Wait(1f);
+        Assert.True(PersistentGameServices.Instance.SaveGameLoaded);
+        Assert.Equal(500, PlayerState.Instance.CoinsInBank);
+        Assert.Equal(4, CharacterState.Instance.BombCount);
+        Assert.Equal("Alex", CharacterState.Instance.SelectedCharacterKey);
+        CharacterState.Instance.SelectedCharacterKey = "Adam";
+        Assert.False(CharacterState.Instance.CharacterLocked);
+        Assert.Equal(3, CharacterState.Instance.WeaponPowerLevel);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheLatestSaveIsLoadedAndAnInvalidOneDeletedOnTheWay()
+    {
+        var phone = SignedIn(Support.NewPhone("MainMenu"));
+        var cloud = GooglePlaySavedGamesManager.Instance;
+        cloud.CreateNewSnapshot("agi_save_0", "", null, "100|1|", 10);
+        cloud.CreateNewSnapshot("agi_save_4", "", null, "300|2|", 30);
+        cloud.CreateNewSnapshot("agi_save_7", "", null, "not a save", 50);
+        phone.Wait(1f);
+
+        PersistentGameServices.Instance.LoadGameSaves();
+        phone.Wait(3f);
+        Assert.Equal(300, PlayerState.Instance.CoinsInBank);
+        Assert.Equal(5, SystemState.Instance.SaveCount);
+        Assert.Equal(new[] { "agi_save_0", "agi_save_4" }, cloud.AvailableGameSaves.ConvertAll(m => m.Title));
+    }
+
+    [Fact]
+    public void ASaveConflictKeepsTheNewerValidSnapshot()
+    {
+        var phone = SignedIn(Support.NewPhone("MainMenu"));
+        var cloud = GooglePlaySavedGamesManager.Instance;
+        string saved = null;
+        GooglePlaySavedGamesManager.ActionGameSaveResult += r => saved = r.Snapshot.stringData;
+        cloud.CreateNewSnapshot("agi_save_0", "", null, "100|1|", 1);
+        phone.Wait(1f);
+
+        PlayerState.Instance.CoinsInBank = 250;
+        PersistentGameServices.Instance.SaveGame();
+        phone.Wait(1f);
+        Assert.StartsWith("250|", saved);
+
+        cloud.CreateNewSnapshot("agi_save_1", "", null, "broken", 1000000);
+        phone.Wait(1f);
+        PlayerState.Instance.CoinsInBank = 260;
+        PersistentGameServices.Instance.SaveGame();
+        phone.Wait(1f);
+        Assert.StartsWith("260|", saved);
+
+        SystemState.Instance.SaveCount = 1;
+        SystemState.Instance.PlayTime = 0;
+        PlayerState.Instance.CoinsInBank = 270;
+        PersistentGameServices.Instance.SaveGame();
+        phone.Wait(1f);
+        Assert.StartsWith("260|", saved);
+    }
+
+    [Fact]
+    public void LoadedScoresRaiseLowerLocalRecordsAndLowerOnesAreReplacedByTheLocalRecord()
+    {
+        var phone = SignedIn(Support.NewPhone("MainMenu"));
+        var services = UM_GameServiceManager.Instance;
+        var seen = Listen();
+        services.SubmitScore("High Scores", 9000);
+        services.SubmitScore("Most Coins", 5);
+        services.SubmitScore("High Scores - Queen Amy", 700);
+        PlayerState.Instance.HighestScore = 100;
+        PlayerState.Instance.MostCoinsCollected = 50;
+
+        foreach (var board in new[] { "Most Coins", "High Scores - Queen Amy", "High Scores" })
+            services.LoadPlayerCenteredScores(board, 10, UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
+        phone.Wait(1.5f);
+        Assert.Equal(9000, PlayerState.Instance.HighestScore);
+        Assert.Contains(seen, m => m is UpdateScoreMessage);
+        Assert.Equal(700, PlayerState.Instance.AmyHighScore);
+        Assert.Equal(50, PlayerState.Instance.MostCoinsCollected);
+
+        long coins = 0;
+        UM_GameServiceManager.ActionScoresListLoaded += r => coins = r.Leaderboard.GetCurrentPlayerScore(UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore;
+        services.LoadPlayerCenteredScores("Most Coins", 10, UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
+        phone.Wait(1.5f);
+        Assert.Equal(50, coins);
+    }
+
+    [Fact]
+    public void TheNetworkTestSucceedsWhenTheSiteAnswersAndFailsWhenNothingDoes()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        var seen = Listen();
+        string server = WWW.Server;
+        try
+        {
+            using (var site = new LocalSite())
+            {
+                WWW.Server = site.Url;
+                PersistentGameServices.Instance.TestNetwork();
+                phone.Wait(1f);
+                Assert.True(PersistentGameServices.Instance.ConnectionTestResult);
+                Assert.Contains(seen, m => m is ConnectionTestResultMessage && ((ConnectionTestResultMessage)m).IsOnline);
+            }
+            seen.Clear();
+            PersistentGameServices.Instance.TestNetwork();
+            phone.Wait(1f);
+            Assert.False(PersistentGameServices.Instance.ConnectionTestResult);
+            Assert.Equal(5, seen.FindAll(m => m is ConnectionAttemptResultMessage).Count);
+            Assert.Single(seen, m => m is ConnectionTestResultMessage);
+        }
+        finally { WWW.Server = server; }
     }
 }

@@ -27,6 +27,6 @@ public static class SplashScene
         Make.Add<tk2dSprite>(splash);
         Make.Add<SplashScreenController>(splash, new { dailyNotification = new ELANNotification(), dailyMessages = DailyMessages });
         Make.Add<TitleScreenMusic>(Make.Object("TitleScreenMusic"), new { bgMusic = Make.Clip("TitleMusic", 60f) });
-        OnlineObjects.Splash();
+        SplashOnline.Build();
     }
 }
