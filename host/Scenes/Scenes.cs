@@ -9,6 +9,9 @@ public static partial class Scenes
     {
         { "Splash", SplashScene.Build },
         { "MainMenu", MainMenuScene.Build },
+        { "CharacterSelect", CharacterSelectScene.Build },
+        { "Store", StoreScene.Build },
+        { "Testing", TestingScene.Build },
     };
 
     /// <summary>Button name to the method its press calls, where it is not OnClick.</summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Scripts.Visuals;
 using Assets.Scripts.SoundEffects;
 namespace Assets.Scripts.UI.Store
 {

@@ -3,7 +3,7 @@ namespace Assets.Scripts.UI.Store
     using GarnoLin.Infinity.Utilities;
     using Inventory;
     using SIS;
-    using Utilities.MessageBus;
+    using Assets.Utilities.MessageBus;
 
     [UnityEngine.RequireComponent(typeof(IAPItem))]
     public class StoreVirtualItem : UnityEngine.MonoBehaviour 

@@ -1,0 +1,130 @@
+// The Store scene (ScenesType STORE, loaded as "Store"): the wallet and the player's statistics,
+// the draggable panel of items (consumables bought with coins, coin packs and premium items for
+// real money), the shop's message box, the link to the outside shop and the way back.
+using System.Collections.Generic;
+using Assets.Scripts.SoundEffects;
+using Assets.Scripts.UI.Store;
+using Assets.Scripts.UI.Tk2DMods;
+using Assets.Scripts.UI.Widgets;
+using Assets.Utilities;
+using Lean;
+using SIS;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class StoreScene
+{
+    public static void Build()
+    {
+        Make.Add<DBManager>(Make.Object("DBManager"));
+        var box = Make.Object("MessageBox", null, false);
+        var boxText = Make.Add<Text>(Make.Object("Message", box));
+        var messageBox = Make.Add<MessageBox>(box);
+        StoreParts.Button("OK", box, box, "Close");
+        StoreParts.Shop(box, boxText);
+        Make.Add<StoreSoundEffects>(Make.Object("StoreSoundEffects"), new { buttonClick = Make.Clip("Click", 0.2f) });
+        Make.Add<UISoundEffectManager>(Make.Object("UISoundEffectManager"), new { buttonClick = Make.Clip("Click", 0.2f) });
+
+        var phrases = new Dictionary<string, Dictionary<string, string>>();
+        foreach (var p in StoreParts.Products)
+        {
+            phrases[p.id] = new Dictionary<string, string> { { "English", StoreParts.Title(p.id) } };
+            phrases[p.id + "_desc"] = new Dictionary<string, string> { { "English", p.virtualPrice > 0 ? p.virtualPrice + " coins" : "$" + StoreParts.RealPrice(p.id) } };
+        }
+        Make.Phrases(phrases);
+        Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
+
+        // Wallet and statistics.
+        var wallet = Make.Object("Wallet");
+        Make.Add<WalletDisplay>(wallet, new { coins = Make.Text("Coins", wallet) });
+        Make.Add<UpdateFunds>(Make.Object("Funds"), new { label = Make.Add<Text>(Make.Object("FundsLabel")), currency = StoreKeys.CurrencyName });
+        var stats = Make.Object("Statistics");
+        Make.Add<StoreData>(stats, new
+        {
+            score = Make.Text("Best score", stats), bugs = Make.Text("Bugs squished", stats), distance = Make.Text("Distance flown", stats),
+            highestDistance = Make.Text("Farthest flight", stats), coins = Make.Text("Coins banked", stats),
+        });
+
+        // The panel of items.
+        var panel = Make.Object("Items");
+        Make.Add<DraggablePanel>(panel);
+        Make.Add<PanelBoundaries>(panel);
+        foreach (var p in StoreParts.Products)
+        {
+            var item = StoreParts.Item(p.id, panel, p.type);
+            if (p.virtualPrice > 0)
+            {
+                Make.Add<StoreVirtualItem>(item.gameObject, new
+                {
+                    icon = Make.Add<tk2dSprite>(Make.Object("Icon", item.gameObject)), inventoryDisplay = Make.Text("Owned", item.gameObject),
+                });
+                var buy = StoreParts.Button("Buy " + p.id, item.gameObject, item.gameObject, "Purchase");
+                Make.Add<PurchaseButton>(buy, new { priceDisplay = Make.Text("Price", buy, ((int)p.virtualPrice).ToString()) });
+            }
+            else
+            {
+                var button = Make.Object("PurchaseButton", item.gameObject);
+                var online = StoreParts.Button("Buy " + p.id, button, item.gameObject, "Purchase", false);
+                var offline = Make.Object("Offline " + p.id, button);
+                Make.Add<IAPPurchaseButton>(button, new { onlineButton = online, offlineButton = offline, displayText = Make.Text("Price", online, "$" + StoreParts.RealPrice(p.id)) });
+            }
+        }
+
+        // The outside shop and the way back.
+        Make.Add<MelviLorStoreButton>(Make.Object("OnlineShop"));
+        Scenes.Wiring["OnlineShop"] = "OpenOnlineStore";
+        var transition = Make.Object("Transition", null, false);
+        Make.Add<StoreTransitionComplete>(transition, new { LoadingOverlay = StoreParts.LoadingOverlay(), TitleScreen = Make.Object("TitleScreen") });
+        Make.Add<TransitionEvents>(transition);
+    }
+}
+
+public static partial class StoreParts
+{
+    /// <summary>The products of the shop, by the ids of StoreKeys; virtual ones priced in coins.</summary>
+    public static readonly IAPProduct[] Products =
+    {
+        Virtual(StoreKeys.BugBomb, 300), Virtual(StoreKeys.BugBombPack, 1200),
+        Virtual(StoreKeys.ExtraLife, 500), Virtual(StoreKeys.ExtraLifePack, 2000),
+        Virtual(StoreKeys.AlienPortal, 400), Virtual(StoreKeys.AlienPortalPack, 1600),
+        Real(StoreKeys.SmallCoinPack, IAPType.consumable), Real(StoreKeys.MediumCoinPack, IAPType.consumable),
+        Real(StoreKeys.LargeCoinPack, IAPType.consumable), Real(StoreKeys.HugeCoinPack, IAPType.consumable),
+        Real(StoreKeys.NoAds, IAPType.nonConsumable), Real(StoreKeys.DoubleCoins, IAPType.nonConsumable),
+    };
+
+    private static IAPProduct Virtual(string id, double price) { return new IAPProduct { id = id, type = IAPType.consumableVirtual, virtualPrice = price }; }
+    private static IAPProduct Real(string id, IAPType type) { return new IAPProduct { id = id, type = type }; }
+
+    public static string Title(string id) { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(id.Replace('_', ' ')); }
+
+    public static string RealPrice(string id)
+    {
+        switch (id)
+        {
+            case StoreKeys.SmallCoinPack: return "0.99";
+            case StoreKeys.MediumCoinPack: return "2.99";
+            case StoreKeys.LargeCoinPack: return "4.99";
+            case StoreKeys.HugeCoinPack: return "9.99";
+            default: return "1.99";
+        }
+    }
+
+    /// <summary>The scene's IAPManager with the products, showing refusals in the message window.</summary>
+    public static IAPManager Shop(GameObject messageWindow, Text messageText)
+    {
+        var products = new List<IAPProduct>(Products);
+        return Make.Add<IAPManager>(Make.Object("IAPManager"), new { products, messageWindow, messageText });
+    }
+
+    /// <summary>A shop item: its IAPItem with name and description labels, translated by Lean.</summary>
+    public static IAPItem Item(string id, GameObject parent, IAPType type)
+    {
+        var go = Make.Object(id, parent);
+        var item = Make.Add<IAPItem>(go, new
+        {
+            productId = id, type, title = Make.Add<Text>(Make.Object("Title", go)), description = Make.Add<Text>(Make.Object("Description", go)),
+        });
+        Make.Add<LeanLocalizedIAPItem>(go);
+        return item;
+    }
+}

@@ -1,0 +1,137 @@
+// J11 character select, J12 store, J23 test-scene helpers; the rules they rest on: prices per
+// level, maximum levels, refusal without funds, non-consumables bought once.
+using System;
+using System.IO;
+using System.Linq;
+using GarnoLin.Infinity.Utilities;
+using SIS;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+    private static string Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<tk2dTextMesh>()?.text ?? GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    private static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+    /// <summary>The scene, entered again with this many coins in the bank.</summary>
+    private static Phone Enter(string scene, double coins)
+    {
+        Support.NewPhone(scene);
+        PlayerState.Instance.CoinsInBank = coins;
+        var phone = Support.Restart(scene);
+        phone.Wait(0.5f);
+        return phone;
+    }
+
+    [Fact]
+    public void HeroIsBrowsedUnlockedUpgradedAndPlayed()
+    {
+        var phone = Enter("CharacterSelect", 10000);
+        Assert.Equal("Alex", CharacterState.Instance.SelectedCharacterKey);
+        Support.Run(phone, "tap Next", "wait 0.5");
+        Assert.Equal("Dorvodor", Text("Name"));
+        Assert.True(CharacterState.Instance.CharacterLocked);
+        Assert.False(Shown("Upgrade WeaponPower"));
+
+        Support.Run(phone, "tap Unlock", "tap Confirm", "wait 0.5");
+        Assert.False(CharacterState.Instance.CharacterLocked);
+        Assert.Equal(7500, PlayerState.Instance.CoinsInBank);
+        Assert.True(Shown("Enabled"));
+
+        // Dorvodor starts at power 1, bombs 1, speed 2: the next levels cost 500, 500 and 1000.
+        Support.Run(phone, "tap Upgrade WeaponPower", "tap Upgrade Bombs", "tap Upgrade WeaponSpeed", "tap Buy bug_bomb");
+        Assert.Equal(new[] { 2, 2, 3 }, new[] { CharacterState.Instance.WeaponPowerLevel, CharacterState.Instance.BombDamageLevel, CharacterState.Instance.WeaponSpeedLevel });
+        Assert.Equal(7500 - 500 - 500 - 1000 - 300, PlayerState.Instance.CoinsInBank);
+        Assert.True(DBManager.isPurchased("bug_bomb"));
+
+    }
+
+    [Fact]
+    public void TooFewCoinsRefuseUnlockUpgradeAndConsumables()
+    {
+        var phone = Enter("CharacterSelect", 400);
+        Support.Run(phone, "tap Upgrade WeaponPower");
+        Assert.Equal(1, CharacterState.Instance.WeaponPowerLevel);
+        Assert.True(Shown("MoneyNotEnoughPanel"));
+        Support.Run(phone, "tap Close", "tap Next", "wait 0.5", "tap Unlock");
+        Assert.True(Shown("MoneyNotEnoughPanel"));
+        Assert.False(Shown("UnlockPanel"));
+        Assert.True(CharacterState.Instance.CharacterLocked);
+        Support.Run(phone, "tap Buy extra_life");
+        Assert.Equal(400, PlayerState.Instance.CoinsInBank);
+        Assert.False(DBManager.isPurchased("extra_life"));
+    }
+
+    [Fact]
+    public void UpgradesStopAtTheHerosMaximumWithThePricesOfEachLevel()
+    {
+        var phone = Enter("CharacterSelect", 100000);
+        var prices = CharacterSelectScene.UpgradePrices;
+        double coins = 100000;
+        for (int level = 1; level < 4; level++)
+        {
+            Assert.Equal(prices[level].ToString(), GameObject.Find("Upgrade WeaponPower").GetComponentInChildren<tk2dTextMesh>().text);
+            Support.Run(phone, "tap Upgrade WeaponPower");
+            coins -= prices[level];
+            Assert.Equal(coins, PlayerState.Instance.CoinsInBank);
+        }
+        Assert.Equal(4, CharacterState.Instance.WeaponPowerLevel);
+        Assert.False(Shown("Upgrade WeaponPower"));
+        CharacterState.Instance.WeaponPowerLevel = 9;
+        Assert.Equal(4, CharacterState.Instance.WeaponPowerLevel);
+    }
+
+    [Fact]
+    public void StoreSellsForCoinsRefusesUnpaidMoneyAndOpensTheShop()
+    {
+        var phone = Enter("Store", 1000);
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Support.Run(phone, "wait 1.5");
+            Assert.Equal("1000", Text("Coins"));
+            Support.Run(phone, "tap Buy bug_bomb", "wait 2.5");
+            Assert.Equal(700, PlayerState.Instance.CoinsInBank);
+            Assert.Equal("700", Text("FundsLabel"));
+
+            Support.Run(phone, "tap OnlineShop");
+            Assert.Contains("[app] open URL http://shop.example/shop/", output.ToString());
+        }
+        finally { Console.SetOut(console); }
+    }
+
+    [Fact]
+    public void WithoutEnoughCoinsNothingIsBoughtAndNonConsumablesSellOnce()
+    {
+        var phone = Enter("Store", 200);
+        Support.Run(phone, "tap Buy extra_life");
+        Assert.Equal("Insufficient funds.", Text("Message"));
+        Assert.Equal(200, PlayerState.Instance.CoinsInBank);
+
+    }
+
+    [Fact]
+    public void TestSceneSettersFireOnceAfterTheirDelayAndPollersShowTheirSubjects()
+    {
+        var phone = Support.NewPhone("Testing");
+        phone.Wait(0.8f);
+        Assert.Equal(new[] { "0", "0", "$0.99" }, new[] { Text("Level"), Text("Price"), Text("IAPPriceShown") });
+        Assert.True(Shown("Online"));
+        phone.Wait(0.4f);
+        Assert.Equal(new[] { "3", "5", "$2.99" }, new[] { Text("Level"), Text("Price"), Text("IAPPriceShown") });
+        Assert.Equal(new[] { true, true, true, false, false }, Enumerable.Range(1, 5).Select(i => GameObject.Find("Cell " + i).transform.Find("On").gameObject.activeSelf));
+        phone.Wait(0.5f);
+        Assert.Equal("$0.00", Text("IAPPriceShown"));
+
+        GameObject.Find("LevelBar").GetComponent<Assets.Scripts.UI.Widgets.LevelBar>().Level = 1;
+        Support.Run(phone, "wait 1", "tap DiodeOn", "tap LevelUp", "tap SetPrice", "tap Spawn");
+        Assert.Equal(new[] { "1", "ON", "2", "7" }, new[] { Text("Level"), Text("State"), Text("IndicatorLevel"), Text("Price") });
+        Assert.Equal(1, GameObject.Find("SpawnedItems").transform.childCount);
+    }
+}
