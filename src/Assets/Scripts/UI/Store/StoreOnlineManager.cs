@@ -1,6 +1,6 @@
 namespace Assets.Scripts.UI.Store
 {
-    using Utilities.MessageBus;
+    using Assets.Utilities.MessageBus;
 
     public class StoreOnlineManager : UnityEngine.MonoBehaviour 
     {
@@ -8,17 +8,17 @@ namespace Assets.Scripts.UI.Store
         private UnityEngine.GameObject connectionOverlayPrefab = null;
 
         [UnityEngine.SerializeField]
-        private Overlays.OverlayInformation connectionOverlayInfo = null;
+        private Overlays.OverlayInformation connectionOverlayInfo;
 
         private UnityEngine.GameObject connectionOverlayInstance = null;
 
         [UnityEngine.SerializeField]
-        private Overlays.OverlayInformation connectingOverlayInfo = null;
+        private Overlays.OverlayInformation connectingOverlayInfo;
 
         private UnityEngine.GameObject connectingOverlayInstance = null;
 
         [UnityEngine.SerializeField]
-        private Overlays.OverlayInformation connectionResultInfo = null;
+        private Overlays.OverlayInformation connectionResultInfo;
 
         private UnityEngine.GameObject connectionResultInstance = null;
 
