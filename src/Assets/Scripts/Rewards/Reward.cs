@@ -1,11 +1,19 @@
+/*
+ * A reward is a kind of item plus how many of it to grant.
+ */
+using System;
+using System.Xml.Serialization;
 using UnityEngine;
 
 namespace Assets.Scripts.Rewards {
 
+    [Serializable]
     public struct Reward {
 
+        [SerializeField]
         private RewardType type;
 
+        [SerializeField]
         private int quantity;
 
         public RewardType Type {

@@ -35,17 +35,17 @@ namespace Assets.Scripts.UI.Overlays
         void Start()
         {
             UpdateQuestInfo();
-            Utilities.MessageBus.MessageBus.Instance.AddReceiver(Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
+            Assets.Utilities.MessageBus.MessageBus.Instance.AddReceiver(Assets.Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
         }
 
         void OnDestroy()
         {
-            Utilities.MessageBus.MessageBus.Instance.RemoveReceiver(Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
+            Assets.Utilities.MessageBus.MessageBus.Instance.RemoveReceiver(Assets.Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
         }
 
-        private void ProcessSystemMessages(Utilities.MessageBus.Message msg)
+        private void ProcessSystemMessages(Assets.Utilities.MessageBus.Message msg)
         {
-            if (msg is Utilities.MessageBus.UpdateQuestInfoMessage)
+            if (msg is Assets.Utilities.MessageBus.UpdateQuestInfoMessage)
                 UpdateQuestInfo();
         }
 
@@ -78,8 +78,8 @@ namespace Assets.Scripts.UI.Overlays
         {
             sfx.PlayButtonClick();
             TransitionOut();
-            Utilities.MessageBus.MessageBus.Instance.PublishMessage(new Utilities.MessageBus.ColliderEnableMessage(true));
-            Utilities.MessageBus.MessageBus.Instance.PublishMessage(new Utilities.MessageBus.MainMenuSettingsMessage(false));
+            Assets.Utilities.MessageBus.MessageBus.Instance.PublishMessage(new Assets.Utilities.MessageBus.ColliderEnableMessage(true));
+            Assets.Utilities.MessageBus.MessageBus.Instance.PublishMessage(new Assets.Utilities.MessageBus.MainMenuSettingsMessage(false));
         }
     }
 
@@ -99,7 +99,7 @@ namespace Assets.Scripts.UI.Overlays
             {
                 SetBombInfo(amount);
             }
-            else if (type == Rewards.RewardType.Coin)
+            else if (type == Rewards.RewardType.Coins)
             {
                 SetCoinInfo(amount);
             }

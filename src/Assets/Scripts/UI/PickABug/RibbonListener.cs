@@ -18,12 +18,12 @@ namespace Assets.Scripts.UI.PickABug
 
         void Start()
         {
-            Utilities.MessageBus.MessageBus.Instance.AddReceiver(Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
+            Assets.Utilities.MessageBus.MessageBus.Instance.AddReceiver(Assets.Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
         }
 
         private void OnDestroy()
         {
-            Utilities.MessageBus.MessageBus.Instance.RemoveReceiver(Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
+            Assets.Utilities.MessageBus.MessageBus.Instance.RemoveReceiver(Assets.Utilities.MessageBus.Message.MessageType.SystemEvent, ProcessSystemMessages);
         }
 
         private void ProcessSystemMessages(Message msg)

@@ -2,7 +2,7 @@ namespace Assets.Scripts.UI.Widgets
 {
     using System;
     using UnityEngine;
-using Utilities.MessageBus;
+using Assets.Utilities.MessageBus;
 
     public class ExpiryCountdown : MonoBehaviour 
     {
