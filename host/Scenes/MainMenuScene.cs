@@ -7,5 +7,6 @@ public static class MainMenuScene
     {
         Make.Add<TitleScreenMusic>(Make.Object("TitleScreenMusic"), new { bgMusic = Make.Clip("TitleMusic", 60f) });
         Make.Add<AudioControllerReceiver>(Make.Object("AudioControllerReceiver"));
+        MainMenuQuests.Build();
     }
 }

@@ -44,7 +44,7 @@ namespace Assets.Scripts.QuestSystem {
 				i++;
 			}
 
-			int index = (reachedLast && i > 0) ? i - 1 : i;
+			int index = (i > 0) ? i - 1 : i;
 			return CraftQuest(data[index]);
 		}
 

@@ -1,0 +1,119 @@
+// J13, J14, J15: daily quests, rewards and pick-a-bug through the host's scenes; the rules they
+// rest on.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.QuestSystem;
+using Assets.Scripts.Rewards;
+using Assets.Scripts.UI.Quests;
+using Assets.Scripts.Utilities;
+using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.Utilities;
+using UnityEngine;
+using Xunit;
+
+public class QuestsTests
+{
+    private static QuestManager Manager { get { return QuestManager.Instance; } }
+
+    private static void Publish(Message m) { MessageBus.Instance.PublishMessage(m); }
+
+    [Fact]
+    public void AQuestIsDrawnFromTheDistributionAndExpiresAtTheEndOfTheDay()
+    {
+        Support.NewPhone("MainMenu");
+        var drawn = MainMenuQuests.Quests.Single(q => q.Type == QuestState.Instance.TypeOfQuest);
+        Assert.InRange(Manager.RequiredAmount, drawn.RangeMin, drawn.RangeMax);
+        Assert.Contains(MainMenuQuests.Rewards, r => r.Items.Type == Manager.TypeOfReward && r.Items.Quantity == Manager.RewardQuantity);
+        Assert.Equal(DateTime.Today.AddDays(1), Manager.Expiry);
+        Assert.Equal(0, Manager.CurrentCount);
+    }
+
+    [Fact]
+    public void GenerationNeverDrawsAZeroWeightAndRejectsARepeatedType()
+    {
+        var data = new[]
+        {
+            new QuestDistribution { Type = QuestType.AntQuest, Weight = 1, RangeMin = 5, RangeMax = 5 },
+            new QuestDistribution { Type = QuestType.BossQuest, Weight = 0, RangeMin = 1, RangeMax = 1 },
+            new QuestDistribution { Type = QuestType.BombQuest, Weight = 1, RangeMin = 2, RangeMax = 4 },
+        };
+        var types = Enumerable.Range(0, 300).Select(_ => QuestGenerator.GenerateQuest(data)).ToList();
+        Assert.DoesNotContain(types, q => q.TypeOfQuest == QuestType.BossQuest);
+        Assert.InRange(types.Count(q => q.TypeOfQuest == QuestType.AntQuest), 100, 250);
+        Assert.All(types.Where(q => q.TypeOfQuest == QuestType.BombQuest), q => Assert.InRange(q.ThresholdValue, 2, 4));
+
+        data[2].Type = QuestType.AntQuest;
+        Assert.Null(QuestGenerator.GenerateQuest(data));
+        Assert.Null(QuestGenerator.GenerateQuest(new QuestDistribution[0]));
+    }
+
+    [Fact]
+    public void OnlyTokensOfTheQuestsTypeCountAndTheCountIsSaved()
+    {
+        Support.NewPhone("MainMenu");
+        var type = QuestState.Instance.TypeOfQuest;
+        var other = type == QuestType.BombQuest ? QuestType.AntQuest : QuestType.BombQuest;
+        Publish(new QuestTokenMessage(other, 1));
+        Publish(new QuestTokenMessage(type, 2));
+        Publish(new QuestTokenMessage(type, -5));
+        Assert.Equal(2, Manager.CurrentCount);
+
+        Support.Restart("MainMenu");
+        Assert.Equal(type, QuestState.Instance.TypeOfQuest);
+        Assert.Equal(2, Manager.CurrentCount);
+        Assert.StartsWith("2 ", Manager.CurrentCountDisplay);
+    }
+
+    [Fact]
+    public void AnExpiredQuestIsReplacedAtStartAndWhenTheCountdownSaysSo()
+    {
+        Support.NewPhone("MainMenu");
+        Publish(new QuestTokenMessage(QuestState.Instance.TypeOfQuest, 1));
+        QuestState.Instance.Expiry = DateTime.Now.AddMinutes(-1);
+        Support.Restart("MainMenu");
+        Assert.Equal(0, Manager.CurrentCount);
+        Assert.Equal(DateTime.Today.AddDays(1), QuestState.Instance.Expiry);
+
+        var updates = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is UpdateQuestInfoMessage) updates.Add(m); });
+        Publish(new QuestTokenMessage(QuestState.Instance.TypeOfQuest, 1));
+        Publish(new QuestExpiredMessage());
+        Assert.Equal(0, Manager.CurrentCount);
+        Assert.Single(updates);
+    }
+
+    [Fact]
+    public void ARewardIsClaimedOnlyForAFinishedQuestAndOnlyOnce()
+    {
+        Support.NewPhone("MainMenu");
+        QuestState.Instance.TypeOfReward = RewardType.Coins;
+        QuestState.Instance.RewardQuantity = 500;
+        Manager.ClaimReward();
+        Assert.Equal(0, PlayerState.Instance.CoinsInBank);
+        Assert.False(Manager.HasClaimedToday);
+
+        Publish(new QuestTokenMessage(QuestState.Instance.TypeOfQuest, Manager.RequiredAmount + 3));
+        Assert.True(Manager.IsQuestComplete);
+        Assert.Equal(Manager.RequiredAmount, Manager.CurrentCount);
+        Manager.ClaimReward();
+        Manager.ClaimReward();
+        Assert.Equal(500, PlayerState.Instance.CoinsInBank);
+        Assert.True(Manager.HasClaimedToday);
+        Assert.Equal("Quest Completed!", Manager.QuestDescription);
+    }
+
+    [Fact]
+    public void RewardsFollowTheirWeightsAndCoinsDoubleWithDoubleCoins()
+    {
+        Support.NewPhone("MainMenu");
+        var data = new[] { MainMenuQuests.Prize(RewardType.Coins, 10, 1), MainMenuQuests.Prize(RewardType.Bomb, 3, 0), MainMenuQuests.Prize(RewardType.Life, 1, 9) };
+        var drawn = Enumerable.Range(0, 400).Select(_ => RewardGenerator.Generate(data)).ToList();
+        Assert.DoesNotContain(drawn, r => r.Type == RewardType.Bomb);
+        Assert.True(drawn.Count(r => r.Type == RewardType.Life) > 2 * drawn.Count(r => r.Type == RewardType.Coins));
+
+        PlayerState.Instance.DoubleCoins = true;
+        var coins = RewardGenerator.Generate(new[] { MainMenuQuests.Prize(RewardType.Coins, 10, 1) });
+        Assert.Equal(20, coins.Quantity);
+    }
+}
