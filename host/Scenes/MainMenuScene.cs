@@ -9,5 +9,6 @@ public static class MainMenuScene
         Make.Add<AudioControllerReceiver>(Make.Object("AudioControllerReceiver"));
         MainMenuCutscene.Build(Make.Object("MenuRoot"), Make.Prefab("TitleMenu"), Make.Prefab("SettingsButton"));
         MainMenuOnline.Build();
+        MainMenuQuests.Build();
     }
 }
