@@ -2,7 +2,6 @@
 
 using System;
 using Assets.Utilities.MessageBus;
-using Assets.InGame.Waypoint;
 using UnityEngine;
 using Message = Assets.Utilities.MessageBus.Message;
 #endregion

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using GarnoLin.Infinity.InGame.Enemy;
-using GarnoLin.Infinity.InGame.Gauntlet.Level;
 using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.InGame.Utilities;

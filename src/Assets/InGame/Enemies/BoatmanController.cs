@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.InGame.Paths;
 using UnityEngine;
 using System.Linq;
 using Assets.Utilities;

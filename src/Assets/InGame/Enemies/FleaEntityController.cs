@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using GarnoLin.Infinity.InGame.Assets.Miscellaneous;
-using GarnoLin.Infinity.InGame.Assets.Utilities;
 using Assets.Utilities;
 using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GarnoLin.Infinity.InGame.Assets.Miscellaneous;
 using GarnoLin.Infinity.InGame.Path;
 using System.Linq;
 using GarnoLin.Infinity.InGame.Player;

@@ -192,7 +192,7 @@ namespace Assets.Scripts.Game
         {
             isAttacking = true;
             anim.Play(anim.GetClipById(DivingWaspClipID));
-            sounds.PlayEffects((int) Sound.WaspAttack);
+            sounds.PlayEffects(1);
             while (transform.position.y >= (PlayerController.Instance.transform.position + Vector3.down * 4f).y)
             {
                 transform.position += attackDirection * PlayerController.Instance.VerticalMoveSpeed * Time.deltaTime;

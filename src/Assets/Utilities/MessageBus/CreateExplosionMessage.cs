@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Assets.Scripts.Game.Explosion;
+using static Assets.Scripts.Game.Explosion;
 
 namespace Assets.Utilities.MessageBus
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GarnoLin.Infinity.InGame.Utilities;
-using GarnoLin.Infinity.InGame.Utilities.VectorSupport;
 using UnityEngine;
-using GarnoLin.Infinity.InGame.Ability;
 using Random = UnityEngine.Random;
 
 namespace GarnoLin.Infinity.InGame.Enemy
@@ -522,7 +520,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 EnemySoundHelper.RandomPlayDeath();
                 switch (CauseOfDeath)
                 {
-                    case NpcCauseOfDeath.Health:
+                    case NpcCauseOfDeath.Projectile:
                         StartCoroutine(animator.WaitOnAnimation("splat"));
                         yield return new WaitForSeconds(1.0f);
                         break;

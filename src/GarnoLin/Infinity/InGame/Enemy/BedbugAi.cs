@@ -261,10 +261,10 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
                 switch (CauseOfDeath)
                 {
-                    case NpcCauseOfDeath.Killed:
+                    case NpcCauseOfDeath.Pitfall:
                         break;
 
-                    case NpcCauseOfDeath.Squish:
+                    case NpcCauseOfDeath.Projectile:
                         yield return StartCoroutine(Utilities.Helpers.WaitOnAnimation(animator, "splat"));
                         break;
                 }

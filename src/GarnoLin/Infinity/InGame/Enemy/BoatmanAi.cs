@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;
-using GarnoLin.Infinity.InGame.Gauntlet.Level;
 using GarnoLin.Infinity.InGame.Utilities;
 
 namespace GarnoLin.Infinity.InGame.Enemy

@@ -1,7 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Utilities.MessageBus;
-using Assets.Utilities.MessageBus.Message;
+using static Assets.Utilities.MessageBus.Message;
+using GarnoLin.Infinity.InGame.Player;
 
 namespace GarnoLin.Infinity.InGame.Enemy {
     public class FalseQueenWorkerBee : FlyingEntityBase {

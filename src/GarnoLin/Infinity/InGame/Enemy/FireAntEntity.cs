@@ -1,4 +1,3 @@
-using GarnoLin.Infinity.InGame.Weapon;
 using UnityEngine;
 using System.Collections;
 

@@ -11,7 +11,6 @@ using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.InGame.Utilities;
 using Assets.Scripts.Game;
 using UnityEngine;
-using Util;
 
 
 namespace GarnoLin.Infinity.InGame.Enemy

@@ -4,7 +4,6 @@ using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.InGame.Utilities;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
-using Holoville.HOTween;
 using UnityEngine;
 
 
