@@ -164,7 +164,7 @@ public class EnemyBomb : MonoBehaviour {
 			//取得子彈物件
 			Bullet bullet = other.GetComponent<Bullet>();
 			//只有玩家子彈起作用
-			if (bullet.bulletOwner == BulletOwner.Player) {
+			if (bullet.bulletOwner == Bullet.BulletOwner.Player) {
 				//執行子彈碰撞
 				bullet.OnHit();
 			}

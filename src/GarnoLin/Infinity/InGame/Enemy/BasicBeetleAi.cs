@@ -403,7 +403,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         private IEnumerator ShellDeath(GameObject shell)
         {
             var anim = shell.GetComponent<tk2dSpriteAnimator>();
-            yield return StartCoroutine(anim.WaitOnAnimation("Explosion"));
+            yield return StartCoroutine(Helpers.WaitOnAnimation(anim, "Explosion"));
             shell.SetActive(false);
         }
 
@@ -521,7 +521,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 switch (CauseOfDeath)
                 {
                     case NpcCauseOfDeath.Projectile:
-                        StartCoroutine(animator.WaitOnAnimation("splat"));
+                        StartCoroutine(Helpers.WaitOnAnimation(animator, "splat"));
                         yield return new WaitForSeconds(1.0f);
                         break;
 

@@ -195,7 +195,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 var bullet = other.GetComponent<Bullet>();
 
-                if (bullet.bulletOwner == Bullet.BulletOwner.Hero)
+                if (bullet.bulletOwner == Bullet.BulletOwner.Player)
                 {
                     this.TakeDamage(bullet.GetDamage());
                     bullet.OnHit();

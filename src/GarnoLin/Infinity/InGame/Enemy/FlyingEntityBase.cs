@@ -77,7 +77,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			if (other.gameObject.layer == projectileLayer)
 			{
 				Bullet bullet = other.GetComponent<Bullet>();
-				if (bullet.bulletOwner == BulletOwner.Player)
+				if (bullet.bulletOwner == Bullet.BulletOwner.Player)
 				{
 					TakeDamage(bullet.GetDamage());
 					bullet.OnHit();

@@ -6,6 +6,7 @@ using GarnoLin.Infinity.InGame.Utilities;
 using UnityEngine;
 using System.Collections;
 using Assets.InGame.Enemies;
+using Assets.Scripts.Game;
 
 namespace GarnoLin.Infinity.InGame.Enemy
 {
@@ -181,7 +182,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 {
 
                     var projectile = other.GetComponent<Bullet>();
-                    if (projectile.bulletOwner == TriggerType.Player)
+                    if (projectile.bulletOwner == Bullet.BulletOwner.Player)
                     {
                         TakeDamage(projectile.GetDamage());
                         projectile.OnHit();
