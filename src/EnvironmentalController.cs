@@ -7,7 +7,7 @@ using Assets.Utilities;
 
 public class EnvironmentalController : MonoBehaviour
 {
-    private Player.PlayerController player;
+    private GarnoLin.Infinity.InGame.Player.PlayerController player;
     private GameObject current, next;
 
     public GameObject LivingRoomEffects;
@@ -21,7 +21,7 @@ public class EnvironmentalController : MonoBehaviour
 
     public void Start()
     {
-        player = FindObjectOfType<Player.PlayerController> ();
+        player = FindObjectOfType<GarnoLin.Infinity.InGame.Player.PlayerController> ();
 		current = SetEffects(FindObjectOfType<GameManager>().startingZoneId);
         next = current;
 		current.SetActive (true);

@@ -62,6 +62,10 @@ namespace GarnoLin.Infinity.Utilities
             {
                 return this._saveMechanic.GetInt(StorageKeys.ActNumber);
             }
+            set
+            {
+                this._saveMechanic.SetInt(StorageKeys.ActNumber, value);
+            }
         }
     }
 }

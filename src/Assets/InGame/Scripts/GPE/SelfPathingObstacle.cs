@@ -8,7 +8,6 @@
  * enable.
  */
 using Assets.Utilities.MessageBus;
-using Assets.Utilities.MessageBus.System;
 using UnityEngine;
 
 namespace Assets.InGame.Scripts.GPE

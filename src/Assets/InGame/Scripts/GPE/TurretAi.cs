@@ -8,7 +8,6 @@
  * stop firing. Enabling always shows Obstacle and resumes play.
  */
 using Assets.Utilities.MessageBus;
-using Assets.Utilities.MessageBus.System;
 using UnityEngine;
 
 namespace Assets.InGame.Scripts.GPE

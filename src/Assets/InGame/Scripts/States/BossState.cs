@@ -2,7 +2,6 @@ using Assets.InGame.Scripts.States;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
 using GarnoLin.Infinity.InGame;
-using GarnoLin.Infinity.InGame.Camera;
 using GarnoLin.Infinity.InGame.Player;
 using UnityEngine;
 

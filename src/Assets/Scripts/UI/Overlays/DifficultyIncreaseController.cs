@@ -37,7 +37,7 @@ namespace Assets.Scripts.UI.Overlays
       else if (isDiffUpEnqueued && msg is TransitionOutDoneMessage)
       {
         var overlayType = (msg as TransitionOutDoneMessage).Type;
-        if (overlayType == global::OverlayType.ZoneBanner)
+        if (overlayType == OverlayType.ZoneBanner)
         {
           // Dequeue call back and summon overlay
           isDiffUpEnqueued = false;

@@ -49,7 +49,7 @@ namespace Assets.Scripts.UI.Overlays
       if (msg is TransitionInDoneMessage)
       {
         var overlayType = (msg as TransitionInDoneMessage).Type;
-        if (overlayType == global::OverlayType.DifficultyIncrease)
+        if (overlayType == OverlayType.DifficultyIncrease)
         {
           // Next step is to transition out
           TransitionOut();

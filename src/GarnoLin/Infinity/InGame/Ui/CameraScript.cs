@@ -9,9 +9,7 @@
 using Assets.Utilities.MessageBus;
 using UnityEngine;
 using System.Collections;
-using GarnoLin.Infinity.InGame.Singletons;
 using GarnoLin.Infinity.InGame.Player;
-using GarnoLin.Infinity.InGame.Entities;
 
 namespace GarnoLin.Infinity.InGame.Ui
 {
