@@ -46,16 +46,31 @@ public class Phone
         for (int i = 0; i < frames && !Quit; i++) Frame();
     }
 
-    /// <summary>Presses a button of the scene: the method the scene wires to it, OnClick by default.</summary>
+    /// <summary>Presses a button of the scene: the method the scene wires to it, OnClick by default.
+    /// A wiring "Target/Method" sends the method to the object Target, as a button's message target does.
+    /// A copy of a prefab answers to its prefab's name.</summary>
     public bool Tap(string name)
     {
-        var button = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        var button = Find(name);
         if (button == null) { Console.WriteLine("no button " + name); return false; }
         string method;
         if (!Scenes.Wiring.TryGetValue(name, out method)) method = "OnClick";
+        int slash = method.IndexOf('/');
+        if (slash >= 0)
+        {
+            button = Find(method.Substring(0, slash));
+            method = method.Substring(slash + 1);
+            if (button == null) { Console.WriteLine("no target for " + name); return false; }
+        }
         button.SendMessage(method, SendMessageOptions.DontRequireReceiver);
         Frame();
         return true;
+    }
+
+    private static GameObject Find(string name)
+    {
+        var objects = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToArray();
+        return objects.FirstOrDefault(g => g.name == name) ?? objects.FirstOrDefault(g => g.name == name + "(Clone)");
     }
 
     public void Key(string name)

@@ -1,11 +1,83 @@
-// The MainMenu scene.
+// The MainMenu scene: the title menu with its buttons and the settings button (flown in by the
+// intro cutscene), the settings panel with its toggles and the credits button, the tutorial
+// overlay of a first play, the transition to the next scene, the menu's sound effects and music.
+using Assets.Scripts.SoundEffects;
+using Assets.Scripts.UI.MainMenu;
+using Assets.Scripts.UI.Overlays;
 using UnityEngine;
 
 public static class MainMenuScene
 {
     public static void Build()
     {
+        var prefabs = Make.Object("Prefabs", null, false);
         Make.Add<TitleScreenMusic>(Make.Object("TitleScreenMusic"), new { bgMusic = Make.Clip("TitleMusic", 60f) });
         Make.Add<AudioControllerReceiver>(Make.Object("AudioControllerReceiver"));
+        var sounds = Make.Object("MainMenuSoundEffects");
+        Make.Add<MainMenuSoundEffects>(sounds, new { buttonClick = Make.Clip("ButtonClick", 0.2f), panelIntroOutro = Make.Clip("PanelEffect", 0.4f), excitingButtonClick = Make.Clip("ExcitingClick", 0.5f) });
+        Make.Add<MainMenuSFXManager>(sounds, new { buttonClick = Make.Clip("ButtonClick", 0.2f) });
+
+        var menuRoot = Make.Object("MenuRoot");
+        var titleMenu = TitleMenu(prefabs);
+        var settingsButton = SettingsButton(prefabs);
+
+        var transitionImage = Make.Object("TransitionImage", null, false);
+        Make.Add<PlayTransitionComplete>(transitionImage, new { LoadingOverlay = Make.Object("LoadingOverlay", prefabs), TitleScreen = menuRoot });
+        TransitionClip(transitionImage);
+        Make.Add<MainMenuStateTransitioner>(Make.Object("Transitioner"), new { transitionImage });
+
+        var tutorial = Make.Object("MainMenuTutorial", menuRoot);
+        var page = TutorialPage(prefabs, "Tap Play to pick your hero and fly!");
+        Make.Add<MainMenuTutorial>(tutorial, new { uiContainer = menuRoot, showObject = Make.Object("TutorialBackground", tutorial, false), OverlayObject = new OverlayInformation { OverlayPrefab = page } });
+    }
+
+    /// <summary>The title menu prefab: the main buttons and the high score.</summary>
+    private static GameObject TitleMenu(GameObject prefabs)
+    {
+        var menu = Make.Object("TitleMenu", prefabs);
+        var highScore = Make.Object("HighScore", menu);
+        Make.Add<HighScoreDisplay>(highScore, new { display = Make.Text("HighScoreValue", highScore) });
+        return menu;
+    }
+
+    /// <summary>The settings button prefab, which flies in and out with the menu.</summary>
+    private static GameObject SettingsButton(GameObject prefabs)
+    {
+        var button = Make.Object("SettingsButton", prefabs);
+        Make.Add<SettingsButtonOverlay>(button);
+        Clip(button, "SettingsButtonEntrance", 0.5f);
+        Clip(button, "SettingsButtonExit", 0.5f);
+        Scenes.Wiring["SettingsButton"] = "SettingsButtonClicked";
+        return button;
+    }
+
+    /// <summary>A page of the tutorial: an overlay that goes when tapped.</summary>
+    public static MainMenuTutorialOverlay TutorialPage(GameObject prefabs, string text)
+    {
+        var page = Make.Object("TutorialPage", prefabs);
+        Make.Text("TutorialText", page, text);
+        var overlay = Make.Add<MainMenuTutorialOverlay>(page);
+        overlay.InClip = Clip(page, "Tutorial_OL_Entrance", 0.5f);
+        overlay.OutClip = Clip(page, "Tutorial_OL_Exit", 0.5f);
+        Scenes.Wiring["TutorialPage"] = "ClickHidden";
+        return overlay;
+    }
+
+    /// <summary>The transition's wipe: played when shown, it tells its object when it starts and when it has covered the screen.</summary>
+    public static void TransitionClip(GameObject transition)
+    {
+        var clip = Clip(transition, "Transition", 1f, true);
+        clip.AddEvent(new AnimationEvent { time = 0f, functionName = "OnTransitionStart" });
+        clip.AddEvent(new AnimationEvent { time = 1f, functionName = "OnTransitionComplete" });
+    }
+
+    /// <summary>Adds a blank animation clip to the object's Animation; the default clip plays when the object is shown.</summary>
+    public static AnimationClip Clip(GameObject go, string name, float length, bool playOnShow = false)
+    {
+        var animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+        var clip = new AnimationClip { length = length };
+        animation.AddClip(clip, name);
+        if (playOnShow) animation.clip = clip;
+        return clip;
     }
 }

@@ -9,6 +9,8 @@ public static partial class Scenes
     {
         { "Splash", SplashScene.Build },
         { "MainMenu", MainMenuScene.Build },
+        { "Credits", CreditsScene.Build },
+        { "Tutorial", TutorialScene.Build },
     };
 
     /// <summary>Button name to the method its press calls, where it is not OnClick.</summary>
