@@ -51,6 +51,32 @@ public static class MainMenuScene
         return button;
     }
 
+    /// <summary>The settings panel prefab: music, sound effects and control type toggles, exit and credits.</summary>
+    private static GameObject SettingsPanel(GameObject prefabs)
+    {
+        var panel = Make.Object("SettingsPanel", prefabs);
+        Clip(panel, "SettingsEntrance", 0.5f);
+        Clip(panel, "SettingsExit", 0.5f).AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnExitComplete" });
+        Make.Add<SettingsAnimationReciever>(panel);
+        Toggle(panel, SettingsType.MUSIC, "Music", "MusicOn", "MusicOff");
+        Toggle(panel, SettingsType.SOUND_EFFECTS, "Effects", "EffectsOn", "EffectsOff");
+        Toggle(panel, SettingsType.CONTROL_TYPE, "Controls", "TapControl", "TiltControl");
+        Make.Add<ExitButton>(Make.Object("Exit", panel), new { panel });
+        Make.Object("Credits", panel);
+        Scenes.Wiring["Credits"] = "Transitioner/TransitionToCredits";
+        return panel;
+    }
+
+    /// <summary>A setting's pair of toggle buttons: the first is on (or tap control), the second off (or tilt).</summary>
+    private static void Toggle(GameObject panel, SettingsType type, string name, string first, string second)
+    {
+        var setting = Make.Object(name, panel);
+        var buttons = new[] { Make.Add<tk2dUIToggleButton>(Make.Object(first, setting)), Make.Add<tk2dUIToggleButton>(Make.Object(second, setting)) };
+        var group = Make.Add<tk2dUIToggleButtonGroup>(setting, new { toggleButtons = buttons, changeTarget = setting, changeMethod = "UpdateSettings" });
+        foreach (var b in buttons) b.group = group;
+        Make.Add<SettingsToggleButton>(setting, new { toggleType = type, toggleReference = group, shouldSendMessage = true });
+    }
+
     /// <summary>A page of the tutorial: an overlay that goes when tapped.</summary>
     public static MainMenuTutorialOverlay TutorialPage(GameObject prefabs, string text)
     {

@@ -1,0 +1,89 @@
+// J1 (the menu), J2, J20 (the tutorial), J21, J22 through the host's scenes, and the rules of the
+// overlay framework they rest on.
+using System.Collections.Generic;
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.Overlays;
+using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame.Utilities;
+using GarnoLin.Infinity.Utilities;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    private static bool Showing(Phone phone, string name) { return phone.Show().Contains(name); }
+
+    [Fact]
+    public void TutorialBookShowsItsPagesThenStartsTheGame()
+    {
+        var phone = Support.NewPhone("Tutorial");
+        phone.Wait(1f);
+        for (int page = 1; page <= TutorialScene.Pages.Length; page++)
+        {
+            Assert.Contains(page + "/" + TutorialScene.Pages.Length + " ", phone.Show());
+            phone.Tap("TutorialPage");
+            phone.Wait(1.2f);
+        }
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        Assert.False(SystemState.Instance.IsFirstTimePlaying);
+        Assert.True(GameObject.Find("Transition").activeInHierarchy);
+    }
+
+    [Fact]
+    public void CreditsRollAndReturnToTheMenu()
+    {
+        var phone = Support.NewPhone("Credits");
+        phone.Wait(CreditsScene.RollLength - 1f);
+        Assert.Equal("Credits", phone.Scene);
+        phone.Wait(2f);
+        Assert.Equal("MainMenu", phone.Scene);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PooledOverlayGoesBackToItsPoolAfterTransitionOut()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("CachedGameObjects").AddComponent<TutorialOverlaySoundEffects>();
+        var prefab = Make.Object("Prompt", Make.Object("Prefabs", null, false));
+        prefab.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, "PlayerPrompt_OL_Exit");
+        var overlay = prefab.AddComponent<PlayerPromptOverlay>();
+        prefab.AddComponent<ReturnOLOnTransitionOut>();
+        GameObjectManager.Instance.Register(prefab, 2, 1);
+        var container = new GameObject("Container");
+        var info = new OverlayInformation { OverlayPrefab = overlay, Location = new Vector3(1, 2, 3) };
+
+        var first = PooledChoreographer.GetOverlay(info, container);
+        Assert.Same(container.transform, first.transform.parent);
+        Assert.Equal(new Vector3(1, 2, 3), first.transform.localPosition);
+        phone.Wait(0.1f);
+        first.GetComponent<OverlayBase>().TransitionOut();
+        Assert.True(first.GetComponent<OverlayBase>().IsTransitioning);
+        first.GetComponent<OverlayBase>().TransitionOut(); // ignored while transitioning
+        phone.Wait(1f);
+        Assert.False(first.activeSelf);
+        Assert.Same(first, PooledChoreographer.GetOverlay(info, container));
+    }
+
+    [Fact]
+    public void CollidersFollowMessagesForTheirOverlayAndUntargetedOnes()
+    {
+        var phone = Support.NewPhone("Credits");
+        var go = new GameObject("Panel");
+        var collider = go.AddComponent<BoxCollider>();
+        var listener = go.AddComponent<ColliderEnableListener>();
+        Make.Set(listener, "targetType", OverlayType.Rating);
+        Make.Set(listener, "colliderList", new Collider[] { collider });
+        phone.Wait(0.1f);
+
+        MessageBus.Instance.PublishMessage(new ColliderEnableMessage(false));
+        Assert.False(collider.enabled);
+        MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true, OverlayType.Pause));
+        Assert.False(collider.enabled);
+        MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true, OverlayType.Rating));
+        Assert.True(collider.enabled);
+        Make.Set(listener, "acceptUntargetedMessages", false);
+        MessageBus.Instance.PublishMessage(new ColliderEnableMessage(false));
+        Assert.True(collider.enabled);
+    }
+}
