@@ -10,7 +10,6 @@ public static class CreditsScene
 
     public static void Build()
     {
-        var prefabs = Make.Object("Prefabs", null, false);
         Make.Add<TitleScreenMusic>(Make.Object("CreditsMusic"), new { bgMusic = Make.Clip("CreditsMusic", 60f) });
 
         var clouds = Make.Object("Clouds");
@@ -22,7 +21,7 @@ public static class CreditsScene
         var roll = Make.Object("CreditsRoll");
         Make.Text("Title", roll, "Credits");
         Make.Text("Thanks", roll, "Thanks for playing!");
-        Make.Add<PlayTransitionComplete>(roll, new { LoadingOverlay = Make.Object("LoadingOverlay", prefabs), sceneName = PlayTransitionComplete.MainMenu });
+        Make.Add<PlayTransitionComplete>(roll, new { LoadingOverlay = Make.Prefab("LoadingOverlay"), sceneName = PlayTransitionComplete.MainMenu });
         MainMenuScene.Clip(roll, "CreditsRoll", RollLength, true).AddEvent(new AnimationEvent { time = RollLength, functionName = "OnTransitionComplete" });
 
         Make.Object("Back", roll);

@@ -10,7 +10,6 @@ public static class MainMenuScene
 {
     public static void Build()
     {
-        var prefabs = Make.Object("Prefabs", null, false);
         Make.Add<TitleScreenMusic>(Make.Object("TitleScreenMusic"), new { bgMusic = Make.Clip("TitleMusic", 60f) });
         Make.Add<AudioControllerReceiver>(Make.Object("AudioControllerReceiver"));
         var sounds = Make.Object("MainMenuSoundEffects");
@@ -18,32 +17,42 @@ public static class MainMenuScene
         Make.Add<MainMenuSFXManager>(sounds, new { buttonClick = Make.Clip("ButtonClick", 0.2f) });
 
         var menuRoot = Make.Object("MenuRoot");
-        var titleMenu = TitleMenu(prefabs);
-        var settingsButton = SettingsButton(prefabs);
+        var titleMenu = TitleMenu();
+        var settingsButton = SettingsButton();
 
         var transitionImage = Make.Object("TransitionImage", null, false);
-        Make.Add<PlayTransitionComplete>(transitionImage, new { LoadingOverlay = Make.Object("LoadingOverlay", prefabs), TitleScreen = menuRoot });
+        Make.Add<PlayTransitionComplete>(transitionImage, new { LoadingOverlay = Make.Prefab("LoadingOverlay"), TitleScreen = menuRoot });
         TransitionClip(transitionImage);
         Make.Add<MainMenuStateTransitioner>(Make.Object("Transitioner"), new { transitionImage });
 
+        MainMenuCutscene.Build(menuRoot, titleMenu, settingsButton);
+        MainMenuOnline.Build();
+        MainMenuQuests.Build();
+
         var tutorial = Make.Object("MainMenuTutorial", menuRoot);
-        var page = TutorialPage(prefabs, "Tap Play to pick your hero and fly!");
+        var page = TutorialPage("Tap Play to pick your hero and fly!");
         Make.Add<MainMenuTutorial>(tutorial, new { uiContainer = menuRoot, showObject = Make.Object("TutorialBackground", tutorial, false), OverlayObject = new OverlayInformation { OverlayPrefab = page } });
     }
 
     /// <summary>The title menu prefab: the main buttons and the high score.</summary>
-    private static GameObject TitleMenu(GameObject prefabs)
+    private static GameObject TitleMenu()
     {
-        var menu = Make.Object("TitleMenu", prefabs);
+        var menu = Make.Prefab("TitleMenu");
+        Make.Add<MainMenuController>(menu);
+        foreach (var button in new[] { "Play", "Store", "Rank", "Quest" })
+        {
+            Make.Object(button, menu);
+            Scenes.Wiring[button] = "TitleMenu/" + button + "ButtonClicked";
+        }
         var highScore = Make.Object("HighScore", menu);
         Make.Add<HighScoreDisplay>(highScore, new { display = Make.Text("HighScoreValue", highScore) });
         return menu;
     }
 
     /// <summary>The settings button prefab, which flies in and out with the menu.</summary>
-    private static GameObject SettingsButton(GameObject prefabs)
+    private static GameObject SettingsButton()
     {
-        var button = Make.Object("SettingsButton", prefabs);
+        var button = Make.Prefab("SettingsButton");
         Make.Add<SettingsButtonOverlay>(button);
         Clip(button, "SettingsButtonEntrance", 0.5f);
         Clip(button, "SettingsButtonExit", 0.5f);
@@ -52,9 +61,9 @@ public static class MainMenuScene
     }
 
     /// <summary>The settings panel prefab: music, sound effects and control type toggles, exit and credits.</summary>
-    private static GameObject SettingsPanel(GameObject prefabs)
+    private static GameObject SettingsPanel()
     {
-        var panel = Make.Object("SettingsPanel", prefabs);
+        var panel = Make.Prefab("SettingsPanel");
         Clip(panel, "SettingsEntrance", 0.5f);
         Clip(panel, "SettingsExit", 0.5f).AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnExitComplete" });
         Make.Add<SettingsAnimationReciever>(panel);
@@ -78,9 +87,9 @@ public static class MainMenuScene
     }
 
     /// <summary>A page of the tutorial: an overlay that goes when tapped.</summary>
-    public static MainMenuTutorialOverlay TutorialPage(GameObject prefabs, string text)
+    public static MainMenuTutorialOverlay TutorialPage(string text)
     {
-        var page = Make.Object("TutorialPage", prefabs);
+        var page = Make.Prefab("TutorialPage");
         Make.Text("TutorialText", page, text);
         var overlay = Make.Add<MainMenuTutorialOverlay>(page);
         overlay.InClip = Clip(page, "Tutorial_OL_Entrance", 0.5f);

@@ -11,6 +11,9 @@ public static partial class Scenes
         { "MainMenu", MainMenuScene.Build },
         { "Credits", CreditsScene.Build },
         { "Tutorial", TutorialScene.Build },
+        { "CharacterSelect", CharacterSelectScene.Build },
+        { "Store", StoreScene.Build },
+        { "Testing", TestingScene.Build },
     };
 
     /// <summary>Button name to the method its press calls, where it is not OnClick.</summary>

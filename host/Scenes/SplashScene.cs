@@ -21,11 +21,11 @@ public static class SplashScene
         for (int i = 0; i < DailyMessages.Length; i++)
             phrases["dn" + i] = new Dictionary<string, string> { { "English", DailyMessages[i] }, { "German", "Tägliche Nachricht " + i } };
         Make.Phrases(phrases);
-        Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
 
         var splash = Make.Object("Splash");
         Make.Add<tk2dSprite>(splash);
         Make.Add<SplashScreenController>(splash, new { dailyNotification = new ELANNotification(), dailyMessages = DailyMessages });
         Make.Add<TitleScreenMusic>(Make.Object("TitleScreenMusic"), new { bgMusic = Make.Clip("TitleMusic", 60f) });
+        SplashOnline.Build();
     }
 }

@@ -14,15 +14,14 @@ public static class TutorialScene
 
     public static void Build()
     {
-        var prefabs = Make.Object("Prefabs", null, false);
         Make.Add<TutorialOverlaySoundEffects>(Make.Object("TutorialSoundEffects"), new { buttonClick = Make.Clip("ButtonClick", 0.2f), panelIntroOutro = Make.Clip("PanelEffect", 0.4f) });
 
         var pages = new OverlayInformation[Pages.Length];
         for (int i = 0; i < Pages.Length; i++)
-            pages[i] = new OverlayInformation { OverlayPrefab = MainMenuScene.TutorialPage(prefabs, (i + 1) + "/" + Pages.Length + " " + Pages[i]) };
+            pages[i] = new OverlayInformation { OverlayPrefab = MainMenuScene.TutorialPage((i + 1) + "/" + Pages.Length + " " + Pages[i]) };
 
         var transition = Make.Object("Transition", null, false);
-        Make.Add<SelectionCharacterTransItionComplete>(transition, new { LoadingOverlay = Make.Object("LoadingOverlay", prefabs) });
+        Make.Add<SelectionCharacterTransItionComplete>(transition, new { LoadingOverlay = Make.Prefab("LoadingOverlay") });
         MainMenuScene.TransitionClip(transition);
 
         var root = Make.Object("TutorialRoot");

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GarnoLin.Infinity.InGame.Utilities;
-using GarnoLin.Infinity.InGame.Utilities.VectorSupport;
 using UnityEngine;
-using GarnoLin.Infinity.InGame.Ability;
 using Random = UnityEngine.Random;
 
 namespace GarnoLin.Infinity.InGame.Enemy
@@ -405,7 +403,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         private IEnumerator ShellDeath(GameObject shell)
         {
             var anim = shell.GetComponent<tk2dSpriteAnimator>();
-            yield return StartCoroutine(anim.WaitOnAnimation("Explosion"));
+            yield return StartCoroutine(Helpers.WaitOnAnimation(anim, "Explosion"));
             shell.SetActive(false);
         }
 
@@ -522,8 +520,8 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 EnemySoundHelper.RandomPlayDeath();
                 switch (CauseOfDeath)
                 {
-                    case NpcCauseOfDeath.Health:
-                        StartCoroutine(animator.WaitOnAnimation("splat"));
+                    case NpcCauseOfDeath.Projectile:
+                        StartCoroutine(Helpers.WaitOnAnimation(animator, "splat"));
                         yield return new WaitForSeconds(1.0f);
                         break;
 
