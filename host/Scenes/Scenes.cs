@@ -9,6 +9,8 @@ public static partial class Scenes
     {
         { "Splash", SplashScene.Build },
         { "MainMenu", MainMenuScene.Build },
+        { "Credits", CreditsScene.Build },
+        { "Tutorial", TutorialScene.Build },
         { "CharacterSelect", CharacterSelectScene.Build },
         { "Store", StoreScene.Build },
         { "Testing", TestingScene.Build },
