@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Zooms the camera in by moving it forwards over zoomTime. The camera's wander is stopped while it
-/// moves, and the receiver is told OnZoomInComplete when the zoom has ended.
+/// Zooms the camera in by moving it forwards over zoomTime. The camera's wander is stopped, so that
+/// it does not pull the camera back while it moves; the animation that asked for the zoom restores it.
 /// </summary>
 public class CameraZoom : MonoBehaviour {
     [SerializeField]
@@ -11,9 +11,6 @@ public class CameraZoom : MonoBehaviour {
 
     [SerializeField]
     private float zoomTime = 1f;
-
-    [SerializeField]
-    private GameObject zoomReceiver;
 
     public void ZoomIn() {
         GetComponent<CameraWander>().enabled = false;
@@ -30,7 +27,5 @@ public class CameraZoom : MonoBehaviour {
             transform.localPosition = Vector3.Lerp(from, to, timer / zoomTime);
             yield return null;
         }
-
-        zoomReceiver.SendMessage("OnZoomInComplete");
     }
 }

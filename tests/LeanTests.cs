@@ -189,7 +189,8 @@ public class LeanTests
         var wander = camera.GetComponent<CameraWander>();
         Assert.True(wander.enabled);
 
-        GameObject.Find("CameraReciever").SendMessage("ZoomIn");
+        Find<Animation>("CameraReciever").Play("CameraZoomIn");
+        phone.Wait(0.02f);
         Assert.False(wander.enabled);
         phone.Wait(0.5f);
         Assert.InRange(camera.localPosition.z, -7.9f, -7.1f);

@@ -1,8 +1,8 @@
 // The intro cutscene, which the MainMenu scene opens with: King Goo is lowered on his string and
 // fires lightning at Alex, who shrinks; the camera rides its rail forwards, the main menu and the
 // settings button fly in. The cutscene window lets the player skip it. Its captions, narration and
-// logo are localized, in English and German. The camera reciever zooms the camera in when an
-// animation event calls its ZoomIn.
+// logo are localized, in English and German. The camera reciever's zoom-in animation calls its
+// ZoomIn and, when the zoom is done, OnZoomInComplete.
 using System.Collections.Generic;
 using Assets.Utilities;
 using Lean;
@@ -35,9 +35,12 @@ public static class MainMenuCutscene
         Make.Add<Camera>(uiCamera);
         Make.Add<RailZoom>(uiCamera, new { railEnd = new Vector3(0f, 0f, -8f) });
         Make.Add<CameraWander>(uiCamera).enabled = false;
+        Make.Add<CameraZoom>(uiCamera);
         var cameraReciever = Make.Object("CameraReciever");
         Make.Add<CameraReciever>(cameraReciever, new { targetCam = uiCamera });
-        Make.Add<CameraZoom>(uiCamera, new { zoomReceiver = cameraReciever });
+        var zoomIn = Animate(cameraReciever, "CameraZoomIn", 1f);
+        zoomIn.AddEvent(new AnimationEvent { time = 0f, functionName = "ZoomIn" });
+        zoomIn.AddEvent(new AnimationEvent { time = 1f, functionName = "OnZoomInComplete" });
 
         var lightning = Make.Object("Lightning", null, false);
         var kingGoo = Make.Object("KingGoo");
@@ -95,10 +98,12 @@ public static class MainMenuCutscene
         return phrase.AddTranslation(language);
     }
 
-    private static void Animate(GameObject prefab, string clip, float length)
+    private static AnimationClip Animate(GameObject go, string name, float length)
     {
-        var animation = Make.Add<Animation>(prefab);
+        var animation = Make.Add<Animation>(go);
         animation.playAutomatically = false;
-        animation.AddClip(new AnimationClip { length = length }, clip);
+        var clip = new AnimationClip { length = length };
+        animation.AddClip(clip, name);
+        return clip;
     }
 }
