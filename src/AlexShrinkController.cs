@@ -17,7 +17,6 @@ public class AlexShrinkController : MonoBehaviour {
     private float shrinkTime = 2f;
 
     private Vector3 fullScale;
-    private Coroutine shrinking;
 
     private void Awake() {
         fullScale = transform.localScale;
@@ -32,11 +31,11 @@ public class AlexShrinkController : MonoBehaviour {
     }
 
     public void StartShrinking() {
-        shrinking = StartCoroutine(Shrink());
+        StartCoroutine(Shrink());
     }
 
     public void SkipToEndOfAnimation() {
-        StopCoroutine(shrinking);
+        StopAllCoroutines();
         transform.localScale = fullScale * shrunkScale;
     }
 

@@ -12,14 +12,12 @@ public class RailZoom : MonoBehaviour {
     [SerializeField]
     private float zoomTime = 2.5f;
 
-    private Coroutine zoom;
-
     public void ZoomForwards() {
-        zoom = StartCoroutine(MoveAlongRail());
+        StartCoroutine(MoveAlongRail());
     }
 
     public void SkipToZoomEnd() {
-        StopCoroutine(zoom);
+        StopAllCoroutines();
         transform.localPosition = railEnd;
     }
 
