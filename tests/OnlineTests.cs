@@ -62,6 +62,20 @@ public class OnlineTests
     }
 
     [Fact]
+    public void TheAdCounterIsSeededOnceAndKeptInSystemStateAcrossStarts()
+    {
+        Support.NewPhone("MainMenu");
+        Assert.False(PlayerPrefs.HasKey("AdCount"));
+        AdvertisementServices.Instance.Initialize();
+        Assert.True(PlayerPrefs.HasKey("AdCount"));
+        Assert.Equal(0, PlayerPrefs.GetInt("ActCount"));
+        SystemState.Instance.AdCount = 2;
+
+        Support.Restart().Wait(0.1f);
+        Assert.Equal(2, SystemState.Instance.AdCount);
+    }
+
+    [Fact]
     public void CloudSaveRoundTripsAndRejectsMalformedSaves()
     {
         var data = new GlobalSaveData
