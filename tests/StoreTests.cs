@@ -133,5 +133,7 @@ public class StoreTests
         Support.Run(phone, "wait 1", "tap DiodeOn", "tap LevelUp", "tap SetPrice", "tap Spawn");
         Assert.Equal(new[] { "1", "ON", "2", "7" }, new[] { Text("Level"), Text("State"), Text("IndicatorLevel"), Text("Price") });
         Assert.Equal(1, GameObject.Find("SpawnedItems").transform.childCount);
+        Support.Run(phone, "tap OnlineToggle");
+        Assert.True(Shown("Offline"));
     }
 }

@@ -57,7 +57,7 @@ public static class CharacterSelectScene
         var loading = StoreParts.LoadingOverlay();
         var title = Make.Object("TitleScreen");
         var leave = Make.Add<SelectionCharacterTransItionComplete>(transition, new { LoadingOverlay = loading, TitleScreen = title });
-        Make.Add<TransitionEvents>(transition);
+        StoreParts.Transition(transition);
         GameObject on, off;
         var play = StoreParts.TwoStateButton("Play", null, out on, out off);
         var playButton = Make.Add<PlayButtonControl>(play, new { enableButton = on, disabledButton = off });

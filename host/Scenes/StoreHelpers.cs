@@ -2,7 +2,6 @@
 // buttons whose press is sent to a method of another object (2D Toolkit's UI item with a message
 // target), and transition images whose animation calls OnTransitionStart and, at its end,
 // OnTransitionComplete.
-using System.Collections;
 using UnityEngine;
 
 public class SendOnTap : MonoBehaviour
@@ -11,20 +10,6 @@ public class SendOnTap : MonoBehaviour
     public string method;
 
     private void OnClick() { target.SendMessage(method); }
-}
-
-public class TransitionEvents : MonoBehaviour
-{
-    public float length = 1f;
-
-    private void OnEnable() { StartCoroutine(Play()); }
-
-    private IEnumerator Play()
-    {
-        SendMessage("OnTransitionStart", SendMessageOptions.DontRequireReceiver);
-        yield return new WaitForSeconds(length);
-        SendMessage("OnTransitionComplete", SendMessageOptions.DontRequireReceiver);
-    }
 }
 
 public static partial class StoreParts
@@ -54,6 +39,15 @@ public static partial class StoreParts
         enabled = Make.Object("Enabled", go);
         disabled = Make.Object("Disabled", go, false);
         return go;
+    }
+
+    /// <summary>The transition image's animation: OnTransitionStart as it plays, OnTransitionComplete at its end.</summary>
+    public static void Transition(GameObject go)
+    {
+        var clip = new AnimationClip { name = "Transition", length = 1f };
+        clip.AddEvent(new AnimationEvent { time = 0f, functionName = "OnTransitionStart" });
+        clip.AddEvent(new AnimationEvent { time = 1f, functionName = "OnTransitionComplete" });
+        Make.Add<Animation>(go, new { clip });
     }
 
     /// <summary>The loading overlay the transitions instantiate, as an inactive template.</summary>

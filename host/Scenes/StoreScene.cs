@@ -75,7 +75,7 @@ public static class StoreScene
         Scenes.Wiring["OnlineShop"] = "OpenOnlineStore";
         var transition = Make.Object("Transition", null, false);
         Make.Add<StoreTransitionComplete>(transition, new { LoadingOverlay = StoreParts.LoadingOverlay(), TitleScreen = Make.Object("TitleScreen") });
-        Make.Add<TransitionEvents>(transition);
+        StoreParts.Transition(transition);
     }
 }
 

@@ -39,6 +39,9 @@ public static class TestingScene
         Make.Add<SetIAPPrice>(Make.Object("SetIAPPrice"), new { target = iapButton, price = 2.99f, delay = 1f });
         Make.Add<SetIAPPriceText>(Make.Object("SetIAPPriceText"), new { target = iapButton, delay = 1.5f });
         Make.Add<IAPPricePoller>(Make.Object("IAPPricePoller"), new { testSubject = iapButton, displayText = Make.Text("IAPPriceShown", Make.Object("IAPPriceDisplay")) });
+        var toggle = Make.Add<tk2dUIToggleButton>(Make.Object("OnlineToggle"), new { isOn = true, changeMethod = "UpdateTarget" });
+        var imitator = Make.Add<OnlineStateImitator>(Make.Object("OnlineStateImitator"), new { referenceButton = toggle, testSubject = iapButton });
+        Make.Set(toggle, "changeTarget", imitator.gameObject);
         var iapSource = Make.Text("IAPPriceSource", null, "4.99");
         var iapSetter = Make.Add<IAPPriceSetter>(Make.Object("IAPPriceSetter"), new { referenceText = iapSource, testSubject = iapButton });
         StoreParts.Button("SetIAPPriceNow", null, iapSetter.gameObject, "SetPrice");
