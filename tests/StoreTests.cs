@@ -17,6 +17,15 @@ public class StoreTests
 
     private static bool Shown(string name) { return GameObject.Find(name) != null; }
 
+    /// <summary>The store entered again after signing in to the game services.</summary>
+    private static void EnterOnline(Phone phone)
+    {
+        UM_GameServiceManager.Instance.Connect();
+        phone.Wait(UM_GameServiceManager.Latency + 0.5f);
+        phone.Load("Store");
+        phone.Wait(0.5f);
+    }
+
     /// <summary>The scene, entered again with this many coins in the bank.</summary>
     private static Phone Enter(string scene, double coins)
     {
@@ -100,6 +109,15 @@ public class StoreTests
             Assert.Equal(700, PlayerState.Instance.CoinsInBank);
             Assert.Equal("700", Text("FundsLabel"));
 
+            Assert.False(Shown("Buy small_coin_pack"));
+            EnterOnline(phone);
+            Support.Run(phone, "tap Buy small_coin_pack");
+            Assert.Contains("[billing] purchase of small_coin_pack asked for", output.ToString());
+            Assert.Equal("Purchase failed: the payment was not made.", Text("Message"));
+            Assert.Equal(700, PlayerState.Instance.CoinsInBank);
+            Support.Run(phone, "tap OK");
+            Assert.False(Shown("MessageBox"));
+
             Support.Run(phone, "tap OnlineShop");
             Assert.Contains("[app] open URL http://shop.example/shop/", output.ToString());
         }
@@ -113,6 +131,23 @@ public class StoreTests
         Support.Run(phone, "tap Buy extra_life");
         Assert.Equal("Insufficient funds.", Text("Message"));
         Assert.Equal(200, PlayerState.Instance.CoinsInBank);
+
+        EnterOnline(phone);
+        IAPManager.billingPays = true;
+        try
+        {
+            Support.Run(phone, "tap Buy eliminate_ads");
+            Assert.True(DBManager.isPurchased("eliminate_ads"));
+            Assert.False(Shown("MessageBox"));
+            Support.Run(phone, "tap Buy eliminate_ads");
+            Assert.Equal("Already purchased.", Text("Message"));
+        }
+        finally { IAPManager.billingPays = false; }
+        phone.Load("Store");
+        phone.Wait(0.5f);
+        Assert.True(Shown("Sold"));
+        Assert.False(Shown("Buy eliminate_ads"));
+        Assert.True(PlayerState.Instance.NoAds);
 
     }
 

@@ -66,7 +66,12 @@ public static class StoreScene
                 var button = Make.Object("PurchaseButton", item.gameObject);
                 var online = StoreParts.Button("Buy " + p.id, button, item.gameObject, "Purchase", false);
                 var offline = Make.Object("Offline " + p.id, button);
-                Make.Add<IAPPurchaseButton>(button, new { onlineButton = online, offlineButton = offline, displayText = Make.Text("Price", online, "$" + StoreParts.RealPrice(p.id)) });
+                var purchaseButton = Make.Add<IAPPurchaseButton>(button, new { onlineButton = online, offlineButton = offline, displayText = Make.Text("Price", online, "$" + StoreParts.RealPrice(p.id)) });
+                Make.Add<StoreIAPItem>(item.gameObject, new
+                {
+                    purchaseButton, icon = Make.Add<tk2dSprite>(Make.Object("Icon", item.gameObject)), soldIcon = Make.Object("Sold", item.gameObject, false),
+                });
+                Make.Add<SendOnTap>(offline, new { target = item.gameObject, method = "AttemptGPGLogin" });
             }
         }
 
@@ -76,6 +81,7 @@ public static class StoreScene
         var transition = Make.Object("Transition", null, false);
         Make.Add<StoreTransitionComplete>(transition, new { LoadingOverlay = StoreParts.LoadingOverlay(), TitleScreen = Make.Object("TitleScreen") });
         StoreParts.Transition(transition);
+        Make.Add<StoreBackButton>(Make.Object("Back"), new { transitionImage = transition });
     }
 }
 
