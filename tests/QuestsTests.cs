@@ -116,4 +116,28 @@ public class QuestsTests
         var coins = RewardGenerator.Generate(new[] { MainMenuQuests.Prize(RewardType.Coins, 10, 1) });
         Assert.Equal(20, coins.Quantity);
     }
+
+    [Fact]
+    public void EachSquishSetsTheNextUnlockByTheRefreshIntervalsTable()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        new GameObject("RewardProcessor").AddComponent<RewardProcessor>();
+        phone.Wait(0.02f);
+        int[] table =
+        {
+            MiniGameRefreshIntervals.FirstWait, MiniGameRefreshIntervals.SecondWait, MiniGameRefreshIntervals.ThirdWait,
+            MiniGameRefreshIntervals.FourthWait, MiniGameRefreshIntervals.FifthWait, MiniGameRefreshIntervals.SixthWait,
+            MiniGameRefreshIntervals.SeventhWait, MiniGameRefreshIntervals.EighthWait, MiniGameRefreshIntervals.NinthWait,
+            MiniGameRefreshIntervals.TenthWait, MiniGameRefreshIntervals.EleventhWait, MiniGameRefreshIntervals.DefaultWait,
+            MiniGameRefreshIntervals.DefaultWait,
+        };
+        for (int played = 0; played < table.Length; played++)
+        {
+            Publish(new BugSquishedMessage(null, new Reward { Type = RewardType.Life, Quantity = 1 }));
+            var wait = PlayerState.Instance.NextMiniGameUnlock - DateTime.Now;
+            Assert.InRange(wait.TotalMinutes, table[played] - 0.1, table[played]);
+            Assert.Equal(played + 1, PlayerState.Instance.BugBonusTimes);
+        }
+        Assert.Equal(table.Length, PlayerState.Instance.ExtraLives);
+    }
 }

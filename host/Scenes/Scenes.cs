@@ -9,6 +9,7 @@ public static partial class Scenes
     {
         { "Splash", SplashScene.Build },
         { "MainMenu", MainMenuScene.Build },
+        { "PickABug", PickABugScene.Build },
         { "CharacterSelect", CharacterSelectScene.Build },
         { "Store", StoreScene.Build },
         { "Testing", TestingScene.Build },
