@@ -11,6 +11,7 @@ public static partial class Scenes
         { "MainMenu", MainMenuScene.Build },
         { "Credits", CreditsScene.Build },
         { "Tutorial", TutorialScene.Build },
+        { "PickABug", PickABugScene.Build },
         { "CharacterSelect", CharacterSelectScene.Build },
         { "Store", StoreScene.Build },
         { "Testing", TestingScene.Build },
