@@ -3,7 +3,6 @@
  * Start until OnDestroy.
  */
 using Assets.Utilities.MessageBus;
-using Assets.Utilities.MessageBus.System;
 using UnityEngine;
 
 namespace Assets.InGame.Scripts.game

@@ -83,7 +83,7 @@ namespace Assets.Scripts.UI.Overlays
       {
         var summonType = (msg as UpdateChoreographyMessage).Summon;
 
-        if (summonType == global::OverlayType.Continue
+        if (summonType == OverlayType.Continue
           && ContinueOverlay.ShouldSummon())
         {
           SummonOverlayHelper(continueInfo);

@@ -85,7 +85,7 @@ namespace Assets.Scripts.UI.Overlays
     /// </summary>
     private void ReactivateContinueOverlay()
     {
-      MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true, global::OverlayType.Continue));
+      MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true, OverlayType.Continue));
     }
   }
 }

@@ -141,12 +141,12 @@ namespace Assets.Scripts.UI.Overlays
 
     private void ProcessUseLifeEvents(Message msg)
     {
-      ProcessDialogEventHelper(msg, global::OverlayType.UseLife, ConsumeLife);
+      ProcessDialogEventHelper(msg, OverlayType.UseLife, ConsumeLife);
     }
 
     private void ProcessBuyLifeEvents(Message msg)
     {
-      ProcessDialogEventHelper(msg, global::OverlayType.BuyLife, PurchaseLife);
+      ProcessDialogEventHelper(msg, OverlayType.BuyLife, PurchaseLife);
     }
 
     private void ProcessErrorMessageEvents(Message msg)
@@ -155,12 +155,12 @@ namespace Assets.Scripts.UI.Overlays
       {
         // Wait for error message transition to finish and re-activate this overlay
         var overlayType = (msg as TransitionOutDoneMessage).Type;
-        if (overlayType == global::OverlayType.ErrorMessage)
+        if (overlayType == OverlayType.ErrorMessage)
         {
           internalState = MenuState.Normal;
           MessageBus.Instance.PublishMessage(new ColliderEnableMessage(
             true,
-            global::OverlayType.Continue
+            OverlayType.Continue
             ));
         }
       }
@@ -192,7 +192,7 @@ namespace Assets.Scripts.UI.Overlays
       }
     }
 
-    private void ProcessDialogEventHelper(Message msg, global::OverlayType filter, System.Action success)
+    private void ProcessDialogEventHelper(Message msg, OverlayType filter, System.Action success)
     {
       if (msg is DialogResultMessage)
       {

@@ -1,4 +1,3 @@
-using Assets.Scripts.UI.GameOver;
 using Assets.Scripts.UI.InGame;
 using Assets.Scripts.UI.Widgets;
 using Assets.Utilities.MessageBus;
@@ -8,7 +7,6 @@ using UnityEngine;
 using Assets.Scripts.Game;
 using Assets.Scripts.Online;
 using Assets.Scripts.SoundEffects;
-using Assets.Scripts.StaticData.Quests;
 
 namespace Assets.Scripts.UI.Overlays
 {
@@ -134,7 +132,7 @@ namespace Assets.Scripts.UI.Overlays
 
             TransitionOut();
 
-            MessageBus.Instance.PublishMessage(new QuitMessage());
+            MessageBus.Instance.PublishMessage(new QuitGameMessage());
         }
 
         /// <summary>
