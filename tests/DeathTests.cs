@@ -1,0 +1,54 @@
+// J8, J9, J10: death, continue and results; pause; the back attack; and the rules they rest on.
+using System.Collections.Generic;
+using Assets.Scripts.UI.Widgets;
+using Assets.Utilities.MessageBus;
+using UnityEngine;
+using Xunit;
+
+public class CounterRules
+{
+    private static (Phone, LinearTimedCounter, tk2dTextMesh, List<Message>) NewCounter(bool publish)
+    {
+        var phone = Support.NewPhone("MainMenu");
+        var finished = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is CounterFinishedMessage) finished.Add(m); });
+        var go = Make.Object("Counter");
+        var text = Make.Add<tk2dTextMesh>(go);
+        return (phone, Make.Add<LinearTimedCounter>(go, new { display = text, publishWhenFinished = publish }), text, finished);
+    }
+
+    [Fact]
+    public void CountsOnRealTimeHoldsWhenPausedAndSaysOnceWhenDone()
+    {
+        var (phone, counter, text, finished) = NewCounter(true);
+        counter.StartCounting(10, 0, 10f);
+        Time.timeScale = 0f;
+        phone.Wait(4f);
+        Assert.Equal("6", text.text);
+        counter.PauseCount();
+        phone.Wait(3f);
+        Assert.Equal("6", text.text);
+        counter.ResumeCount();
+        phone.Wait(5.9f);
+        Assert.Empty(finished);
+        phone.Wait(1f);
+        Assert.Equal("0", text.text);
+        Assert.Single(finished);
+        counter.ResumeCount();
+        phone.Wait(1f);
+        Assert.Single(finished);
+        counter.Reset();
+        Assert.Equal("10", text.text);
+        Time.timeScale = 1f;
+    }
+
+    [Fact]
+    public void ScoreboardCountersFinishWithoutAWord()
+    {
+        var (phone, counter, text, finished) = NewCounter(false);
+        counter.StartCounting(0, 250, 1f);
+        phone.Wait(1.5f);
+        Assert.Equal("250", text.text);
+        Assert.Empty(finished);
+    }
+}
