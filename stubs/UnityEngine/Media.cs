@@ -97,7 +97,8 @@ namespace UnityEngine
         public bool playAutomatically = true;
         private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         private AnimationState current;
-        private float startedAt;
+        /// <summary>Game time up to which the playing state's time has been advanced; time set on the state from outside is kept.</summary>
+        private float seenAt;
 
         private IEnumerable<AnimationClip> All { get { return (clip != null ? new[] { clip } : new AnimationClip[0]).Concat(clips.Where(c => c != null)).Distinct(); } }
 
@@ -122,7 +123,7 @@ namespace UnityEngine
         {
             var s = this[name];
             if (s == null) return false;
-            current = s; s.enabled = true; s.time = 0f; startedAt = Time.time;
+            current = s; s.enabled = true; s.time = 0f; seenAt = Time.time;
             firedUpTo = -1f;
             if (!animating.Contains(this)) animating.Add(this);
             return true;
@@ -132,7 +133,7 @@ namespace UnityEngine
         public void CrossFade(string name) { Play(name); }
         public void Stop() { if (current != null) current.enabled = false; current = null; }
         public void Stop(string name) { if (current != null && current.name == name) Stop(); }
-        public void Rewind() { startedAt = Time.time; if (current != null) current.time = 0f; }
+        public void Rewind() { seenAt = Time.time; if (current != null) current.time = 0f; }
         public void Rewind(string name) { Rewind(); }
         public void Sample() { }
         public bool isPlaying { get { Refresh(); return current != null; } }
@@ -146,7 +147,8 @@ namespace UnityEngine
             {
                 var s = a.current;
                 if (a.destroyed || s == null || !a.gameObject.activeInHierarchy) { animating.Remove(a); continue; }
-                float t = Mathf.Min((Time.time - a.startedAt) * s.speed, s.length);
+                a.Advance();
+                float t = Mathf.Min(s.time, s.length);
                 foreach (var e in s.clip.events.Where(e => e.time > a.firedUpTo && e.time <= t).ToArray())
                     a.gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
                 a.firedUpTo = t;
@@ -154,10 +156,16 @@ namespace UnityEngine
             }
         }
 
+        private void Advance()
+        {
+            current.time += (Time.time - seenAt) * current.speed;
+            seenAt = Time.time;
+        }
+
         private void Refresh()
         {
             if (current == null) return;
-            current.time = (Time.time - startedAt) * current.speed;
+            Advance();
             if (current.time >= current.length) Stop();
         }
     }
