@@ -98,9 +98,11 @@ public static class MainMenuCutscene
         return phrase.AddTranslation(language);
     }
 
+    /// <summary>The object's clip of that name, added when the object has none.</summary>
     private static AnimationClip Animate(GameObject go, string name, float length)
     {
         var animation = Make.Add<Animation>(go);
+        if (animation[name] != null) return animation[name].clip;
         animation.playAutomatically = false;
         var clip = new AnimationClip { length = length };
         animation.AddClip(clip, name);
