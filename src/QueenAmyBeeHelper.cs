@@ -9,10 +9,7 @@
 using UnityEngine;
 using GarnoLin.Infinity.InGame.Player;
 using Assets.Utilities.MessageBus;
-using Assets.Utilities.MessageBus.Listener;
 using GarnoLin.Infinity.Utilities;
-using Assets.Utilities.MessageBus.System;
-using Assets.Unit.HordeFramwerk;
 using Assets.InGame.Scripts;
 using Assets.InGame.Scripts.game;
 
@@ -43,7 +40,7 @@ public class QueenAmyBeeHelper : MonoBehaviour
         if (message is QueenAmySmallBeePowerMessage)
         {
             var type = message as QueenAmySmallBeePowerMessage;
-            if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.Power)
+            if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerUp)
                 this.Powerup();
             else if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerDown)
                 this.PowerDown();
