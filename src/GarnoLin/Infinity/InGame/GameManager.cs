@@ -200,7 +200,16 @@ namespace GarnoLin.Infinity.InGame
 
         private void ProcessNpcMessage(Message msg)
         {
-            if (msg is EnemyPointsMessage)
+            if (msg is NpcDeathMessage)
+            {
+                var death = msg as NpcDeathMessage;
+                if (death.WorthPoints)
+                {
+                    BugsKilled++;
+                    AddScore(death.Npc.CurrWorth);
+                }
+            }
+            else if (msg is EnemyPointsMessage)
             {
                 AddScore((msg as EnemyPointsMessage).Points);
             }

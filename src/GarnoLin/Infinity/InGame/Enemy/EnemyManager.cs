@@ -4,9 +4,9 @@
  * PathController lays while spawning is on gets NPCs up to its dorvodor units, scaled by the
  * enemy difficulty of the current interval: NPCs are drawn by weight from those the level cycle
  * allows, taken from their pools as children of this object, initiated and spawned at a point of
- * the segment's spawn area. A disposed NPC goes back to its pool. A boss is spawned on request
- * ahead of the player. When spawning stops at the end of the lightspeed zone, AllNpcsClearedMessage
- * follows once no NPC is left.
+ * the segment's spawn area. A dying NPC runs its death, and a disposed pooled NPC goes back to its
+ * pool. A boss is spawned on request ahead of the player. When spawning stops at the end of the
+ * lightspeed zone, AllNpcsClearedMessage follows once no NPC is left.
  */
 using System;
 using System.Linq;
@@ -170,9 +170,17 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if (msg is NpcDisposeMessage)
             {
                 var entity = (msg as NpcDisposeMessage).Entity;
-                if (entity != null && entity.transform.parent == transform)
+                if (entity != null && entity.GetComponent<DynamicObjectBase>().Id != null)
                 {
                     GameObjectManager.Instance.Return(entity);
+                }
+            }
+            else if (msg is NpcDeathMessage)
+            {
+                var npc = (msg as NpcDeathMessage).Npc;
+                if (npc != null && npc.gameObject.activeInHierarchy)
+                {
+                    npc.StartCoroutine(npc.DoDeath());
                 }
             }
             else if (msg is DisableNpcSpawnMessage)
