@@ -64,9 +64,13 @@ public class Phone
         Frame();
     }
 
+    /// <summary>Tilts the phone by x and, for tap controls, holds the screen on the side x points to (0 lets go).</summary>
     public void Steer(float x)
     {
-        Input.acceleration = new Vector3(Mathf.Clamp(x, -1f, 1f), 0f, 0f);
+        x = Mathf.Clamp(x, -1f, 1f);
+        Input.acceleration = new Vector3(x, 0f, 0f);
+        Input.HoldMouseButton(0, x != 0f);
+        Input.mousePosition = new Vector3(Screen.width * (0.5f + x / 2f), Screen.height / 2f, 0f);
     }
 
     /// <summary>The screen in words: the active objects of the scene, with their texts.</summary>

@@ -9,6 +9,7 @@ public static partial class Scenes
     {
         { "Splash", SplashScene.Build },
         { "MainMenu", MainMenuScene.Build },
+        { "PLAY", PlayScene.Build },
     };
 
     /// <summary>Button name to the method its press calls, where it is not OnClick.</summary>

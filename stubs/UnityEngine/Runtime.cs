@@ -134,8 +134,11 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static Vector3 acceleration { get; set; }
         public static int touchCount { get { return 0; } }
+        private static readonly bool[] held = new bool[3];
+        /// <summary>The host holds or lets go of a mouse button (a finger on the screen).</summary>
+        public static void HoldMouseButton(int b, bool down) { held[b] = down; }
         public static bool GetMouseButtonDown(int b) { return false; }
-        public static bool GetMouseButton(int b) { return false; }
+        public static bool GetMouseButton(int b) { return held[b]; }
         public static Vector3 mousePosition { get; set; }
     }
 
