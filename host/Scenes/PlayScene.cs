@@ -76,6 +76,7 @@ public static class PlayScene
         Make.Add<PathController>(Make.Object("PathController"));
         Make.Add<EnemyManager>(Make.Object("EnemyManager"));
         Make.Add<FlightPathController>(Make.Object("FlightPathController"));
+        PlayEnemies.Build(manager.GetComponent<GameManager>().zones);
         Make.Add<WakeLockManager>(Make.Object("WakeLockManager"));
 
         var environment = Make.Object("EnvironmentalController");

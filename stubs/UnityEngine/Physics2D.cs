@@ -112,7 +112,10 @@ namespace UnityEngine
                     now.Add(key);
                 }
             foreach (var (a, b) in now.Where(k => !touching.Contains(k)).ToArray()) Enter(a, b);
-            foreach (var (a, b) in touching.Where(k => !now.Contains(k)).ToArray()) Exit(a, b);
+            // Only pairs that moved apart part with exit messages: a collider disabled or deactivated
+            // leaves its pairs silently, as the game's code (a dying enemy turning its collider off
+            // and then playing its death) relies on.
+            foreach (var (a, b) in touching.Where(k => !now.Contains(k) && Live(k.Item1) && Live(k.Item2)).ToArray()) Exit(a, b);
             touching = now;
         }
 
@@ -129,6 +132,8 @@ namespace UnityEngine
                 Send(b, "OnCollisionEnter2D", MakeCollision(a, b));
             }
         }
+
+        private static bool Live(Collider2D c) { return !c.destroyed && c.enabled && c.gameObject.activeInHierarchy; }
 
         private static void Exit(Collider2D a, Collider2D b)
         {
