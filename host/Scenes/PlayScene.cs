@@ -88,7 +88,8 @@ public static class PlayScene
             LightSpeedEffects = Make.Object("LightSpeedEffects", environment, false), WideLivingRoomEffects = Make.Object("WideLivingRoomEffects", environment, false),
         });
 
-        Ui();
+        var ui = Ui();
+        PlayPowerups.Build(player, ui);
     }
 
     private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
@@ -244,7 +245,7 @@ public static class PlayScene
         });
     }
 
-    private static void Ui()
+    private static GameObject Ui()
     {
         var ui = Make.Object("UICamera");
         Make.Add<UISoundEffectManager>(ui, new { buttonClick = Make.Clip("ButtonClick", 0.2f) });
@@ -277,6 +278,7 @@ public static class PlayScene
         Make.Add<DifficultyIncreaseOverlay>(difficulty);
         Make.Add<ReturnOLOnTransitionOut>(difficulty);
         Make.Add<DifficultyIncreaseController>(overlays, new { uiContainer = overlays, difficultyIncrease = Overlay(difficulty.GetComponent<OverlayBase>()) });
+        return ui;
     }
 
     private static OverlayInformation Overlay(OverlayBase prefab) { return new OverlayInformation { OverlayPrefab = prefab }; }

@@ -31,6 +31,7 @@ namespace GarnoLin.Infinity.InGame
             GameObjectManager.Instance.Register(MagnetPowerup.gameObject, 2, 2);
             GameObjectManager.Instance.Register(ShieldPowerup.gameObject, 2, 2);
             MessageBus.Instance.AddReceiver(Message.MessageType.NpcEvent, ProcessNpcMessage);
+            MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, ProcessSystemMessage);
         }
 
         

@@ -12,6 +12,7 @@ using System.Collections;
 using Assets.InGame.Player;
 using Assets.Scripts.Game;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame.Coins;
 using GarnoLin.Infinity.Utilities;
 using GarnoLin.Infinity.Utilities.Controls;
 using UnityEngine;
@@ -26,6 +27,8 @@ namespace GarnoLin.Infinity.InGame.Player
         private WeaponSystem weapon;
         [SerializeField]
         private GameObject shield;
+        [SerializeField]
+        private Explosion bombExplosion;
         [SerializeField]
         private float horizontalMoveSpeed = 4f;
         [SerializeField]
@@ -333,7 +336,18 @@ namespace GarnoLin.Infinity.InGame.Player
             {
                 return;
             }
-            if (other.gameObject.layer == projectileLayer)
+            var powerup = other.GetComponent<Powerup>();
+            var coin = other.GetComponent<Coin>();
+            if (powerup != null)
+            {
+                PickUp(powerup);
+            }
+            else if (coin != null)
+            {
+                coin.StartCoroutine(coin.DoAcquired());
+                GameManager.Instance.CoinCollected();
+            }
+            else if (other.gameObject.layer == projectileLayer)
             {
                 var bullet = other.GetComponent<Bullet>();
                 if (bullet != null && bullet.bulletOwner != Bullet.BulletOwner.Player)
@@ -342,6 +356,35 @@ namespace GarnoLin.Infinity.InGame.Player
                     TakeHit(CauseOfDeath.Projectile);
                 }
             }
+        }
+
+        private void PickUp(Powerup powerup)
+        {
+            if (powerup.PowerupType == Powerup.Type.WeaponPowerup)
+            {
+                UpgradeWeapon();
+                if (OnCookiePickedUp != null)
+                {
+                    OnCookiePickedUp();
+                }
+            }
+            else if (powerup.PowerupType == Powerup.Type.ShieldPowerup)
+            {
+                ActivateShield();
+            }
+            MessageBus.Instance.PublishMessage(new PowerupAcquiredMessage(powerup.gameObject));
+        }
+
+        /// <summary>
+        /// A bomb's explosion where the message says; it flashes the screen, and the explosion's
+        /// own DestroyBomb ends it and lets the next bomb go.
+        /// </summary>
+        private void Explode(CreateExplosionMessage msg)
+        {
+            var explosion = (Explosion)Instantiate(bombExplosion, msg.Position, Quaternion.identity);
+            explosion.gameObject.SetActive(true);
+            explosion.Initialize(msg.Damage, msg.Scale, msg.ExplosionSource);
+            MessageBus.Instance.PublishMessage(new BombFlashMessage());
         }
 
         private void ProcessPlayerMessage(Message msg)
@@ -361,6 +404,10 @@ namespace GarnoLin.Infinity.InGame.Player
             if (msg is ControlTypeSettingMessage)
             {
                 SelectControls((msg as ControlTypeSettingMessage).ControlType);
+            }
+            else if (msg is CreateExplosionMessage)
+            {
+                Explode(msg as CreateExplosionMessage);
             }
         }
 
