@@ -3,6 +3,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using GarnoLin.Infinity.Utilities;
 using SIS;
 using UnityEngine;
@@ -16,6 +19,15 @@ public class StoreTests
     }
 
     private static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+    private static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
 
     /// <summary>The store entered again after signing in to the game services.</summary>
     private static void EnterOnline(Phone phone)
@@ -109,8 +121,17 @@ public class StoreTests
             Assert.Equal(700, PlayerState.Instance.CoinsInBank);
             Assert.Equal("700", Text("FundsLabel"));
 
+            // Signing in from the store: the network test reaches a web site on this machine.
             Assert.False(Shown("Buy small_coin_pack"));
-            EnterOnline(phone);
+            string server = WWW.Server;
+            var site = new HttpListener();
+            WWW.Server = "http://localhost:" + FreePort() + "/";
+            site.Prefixes.Add(WWW.Server);
+            site.Start();
+            Task.Run(() => { while (site.IsListening) try { var r = site.GetContext().Response; r.OutputStream.Write(new byte[] { 111, 107 }, 0, 2); r.Close(); } catch (Exception) { } });
+            try { Support.Run(phone, "tap Offline small_coin_pack", "wait 1", "tap Connect", "wait 4"); }
+            finally { site.Close(); WWW.Server = server; }
+            Assert.True(Shown("Connected"));
             Support.Run(phone, "tap Buy small_coin_pack");
             Assert.Contains("[billing] purchase of small_coin_pack asked for", output.ToString());
             Assert.Equal("Purchase failed: the payment was not made.", Text("Message"));
@@ -168,6 +189,10 @@ public class StoreTests
         Support.Run(phone, "wait 1", "tap DiodeOn", "tap LevelUp", "tap SetPrice", "tap Spawn");
         Assert.Equal(new[] { "1", "ON", "2", "7" }, new[] { Text("Level"), Text("State"), Text("IndicatorLevel"), Text("Price") });
         Assert.Equal(1, GameObject.Find("SpawnedItems").transform.childCount);
+        Support.Run(phone, "tap StartCounting", "wait 1");
+        Assert.InRange(int.Parse(Text("CounterValue")), 40, 60);
+        Support.Run(phone, "wait 1.1");
+        Assert.Equal("100", Text("CounterValue"));
         Support.Run(phone, "tap OnlineToggle");
         Assert.True(Shown("Offline"));
     }

@@ -3,6 +3,8 @@
 // real money), the shop's message box, the link to the outside shop and the way back.
 using System.Collections.Generic;
 using Assets.Scripts.SoundEffects;
+using Assets.Scripts.UI;
+using Assets.Scripts.UI.Overlays;
 using Assets.Scripts.UI.Store;
 using Assets.Scripts.UI.Tk2DMods;
 using Assets.Scripts.UI.Widgets;
@@ -75,6 +77,20 @@ public static class StoreScene
             }
         }
 
+        // Signing in to the game services from the store.
+        var templates = Make.Object("Templates", null, false);
+        var ask = StoreParts.Overlay<StoreConnectToGPGOverlay>("ConnectOverlay", templates, "Connect", "OnConnectClicked", "NotNow", "OnCancelClicked");
+        var connecting = StoreParts.Overlay<StoreAttemptingConnectionOverlay>("ConnectingOverlay", templates, "CancelConnecting", "CancelClicked");
+        var result = StoreParts.Overlay<StoreConnectionResultOverlay>("ConnectionResultOverlay", templates);
+        Make.Add<StoreConnectionResultOverlay>(result.gameObject, new { successButton = Make.Object("Connected", result.gameObject), failureButton = Make.Object("NotConnected", result.gameObject) });
+        Make.Add<StoreOnlineManager>(Make.Object("StoreOnlineManager"), new
+        {
+            connectionOverlayInfo = new OverlayInformation { OverlayPrefab = ask },
+            connectingOverlayInfo = new OverlayInformation { OverlayPrefab = connecting },
+            connectionResultInfo = new OverlayInformation { OverlayPrefab = result },
+            uiContainer = Make.Object("Overlays"),
+        });
+
         // The outside shop and the way back.
         Make.Add<MelviLorStoreButton>(Make.Object("OnlineShop"));
         Scenes.Wiring["OnlineShop"] = "OpenOnlineStore";
@@ -87,6 +103,23 @@ public static class StoreScene
 
 public static partial class StoreParts
 {
+    /// <summary>An overlay prefab with its entrance and exit clips and its buttons (name, method pairs).</summary>
+    public static T Overlay<T>(string name, GameObject parent, params string[] buttons) where T : OverlayBase
+    {
+        var go = Make.Object(name, parent);
+        var anim = Make.Add<Animation>(go, new { playAutomatically = false });
+        anim.AddClip(new AnimationClip { length = 0.5f }, "ConnectionGeneral_OL_Entrance");
+        anim.AddClip(new AnimationClip { length = 0.5f }, "ConnectionGeneral_OL_Exit");
+        var colliders = new Collider[buttons.Length / 2];
+        for (int i = 0; i < buttons.Length; i += 2)
+        {
+            var button = Button(buttons[i], go, go, buttons[i + 1]);
+            colliders[i / 2] = Make.Add<BoxCollider>(button);
+        }
+        Make.Add<ColliderEnableListener>(go, new { colliderList = colliders });
+        return Make.Add<T>(go);
+    }
+
     /// <summary>The products of the shop, by the ids of StoreKeys; virtual ones priced in coins.</summary>
     public static readonly IAPProduct[] Products =
     {

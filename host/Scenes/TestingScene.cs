@@ -57,6 +57,11 @@ public static class TestingScene
         StoreParts.Button("LevelUp", null, indicator.gameObject, "IncrementLevel");
         StoreParts.Button("LevelDown", null, indicator.gameObject, "DecrementLevel");
 
+        // A counter counted from 0 to 100 over two seconds on a tap.
+        var counter = Make.Add<LinearTimedCounter>(Make.Object("Counter"), new { display = Make.Text("CounterValue", Make.Object("CounterDisplay"), "0"), publishWhenFinished = false });
+        var caller = Make.Add<CounterCaller>(Make.Object("CounterCaller"), new { target = counter });
+        StoreParts.Button("StartCounting", null, caller.gameObject, "StartCounting");
+
         // Store items spawned into a panel.
         var template = Make.Object("StoreItem", Make.Object("Templates", null, false));
         var spawner = Make.Add<StoreItemSpawner>(Make.Object("StoreItemSpawner"), new { prefab = template, parent = Make.Object("SpawnedItems") });
