@@ -69,6 +69,11 @@ public class StoreTests
         Assert.Equal(7500 - 500 - 500 - 1000 - 300, PlayerState.Instance.CoinsInBank);
         Assert.True(DBManager.isPurchased("bug_bomb"));
 
+        // The next run plays Dorvodor with his weapon power.
+        Support.Run(phone, "tap Play", "wait 2");
+        Assert.Equal("Game", phone.Scene);
+        Assert.Equal(Assets.Scripts.Game.PlayerToken.Dorvodor, GarnoLin.Infinity.InGame.GameManager.Instance.CurrentPlayer);
+        Assert.Equal(2, GarnoLin.Infinity.InGame.Player.PlayerController.Instance.CurrentUpgradeLevel);
     }
 
     [Fact]

@@ -16,6 +16,7 @@ public static partial class Scenes
         { "Store", StoreScene.Build },
         { "Testing", TestingScene.Build },
         { "PLAY", PlayScene.Build },
+        { "Game", PlayScene.Build },
     };
 
     /// <summary>Button name to the method its press calls, where it is not OnClick.</summary>
