@@ -18,8 +18,10 @@ namespace UnityEngine
         public void AddForce(Vector2 force) { velocity += force; }
     }
 
-    public abstract class Collider2D : Behaviour, IStandInState
+    public abstract class Collider2D : Behaviour, IStandInState, IActivation
     {
+        /// <summary>A collider turned off or deactivated leaves its pairs at once and without exit messages.</summary>
+        void IActivation.OnActivation(bool active) { if (!active) Physics2D.Forget(this); }
         public bool isTrigger;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
@@ -111,12 +113,11 @@ namespace UnityEngine
                     var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
                     now.Add(key);
                 }
-            foreach (var (a, b) in now.Where(k => !touching.Contains(k)).ToArray()) Enter(a, b);
-            // Only pairs that moved apart part with exit messages: a collider disabled or deactivated
-            // leaves its pairs silently, as the game's code (a dying enemy turning its collider off
-            // and then playing its death) relies on.
-            foreach (var (a, b) in touching.Where(k => !now.Contains(k) && Live(k.Item1) && Live(k.Item2)).ToArray()) Exit(a, b);
+            var entered = now.Where(k => !touching.Contains(k)).ToArray();
+            var exited = touching.Where(k => !now.Contains(k)).ToArray();
             touching = now;
+            foreach (var (a, b) in entered) Enter(a, b);
+            foreach (var (a, b) in exited) Exit(a, b);
         }
 
         private static void Enter(Collider2D a, Collider2D b)
@@ -133,7 +134,12 @@ namespace UnityEngine
             }
         }
 
-        private static bool Live(Collider2D c) { return !c.destroyed && c.enabled && c.gameObject.activeInHierarchy; }
+        /// <summary>
+        /// Drops a collider's pairs when it is turned off or deactivated, so it gets no exit messages
+        /// (the game's code relies on it: a dying enemy turns its collider off and then plays its
+        /// death), and a new enter when it comes back while still overlapping.
+        /// </summary>
+        internal static void Forget(Collider2D c) { touching.RemoveWhere(k => ReferenceEquals(k.Item1, c) || ReferenceEquals(k.Item2, c)); }
 
         private static void Exit(Collider2D a, Collider2D b)
         {

@@ -178,9 +178,9 @@ namespace GarnoLin.Infinity.InGame.Enemy
             else if (msg is NpcDeathMessage)
             {
                 var npc = (msg as NpcDeathMessage).Npc;
-                if (npc != null && npc.gameObject.activeInHierarchy)
+                if (npc != null)
                 {
-                    npc.StartCoroutine(npc.DoDeath());
+                    StartCoroutine(npc.DoDeath());
                 }
             }
             else if (msg is DisableNpcSpawnMessage)

@@ -1,0 +1,166 @@
+// J5: the enemies of a run, through the host's PLAY scene; the rules they rest on (damage and death
+// by health, the pools, the formation's attack order, the flea's hops, the ant's detours).
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Game;
+using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame;
+using GarnoLin.Infinity.InGame.Enemy;
+using GarnoLin.Infinity.InGame.Player;
+using GarnoLin.Infinity.InGame.Utilities;
+using UnityEngine;
+using Xunit;
+
+public class EnemiesTests
+{
+    /// <summary>A run whose zones spawn nothing, the scene's enemy templates by kind, the NPC messages seen.</summary>
+    private static Dictionary<string, GameObject> QuietRun(out Phone phone, List<Message> messages, bool shooting = true)
+    {
+        phone = Support.NewPhone("PLAY");
+        var kinds = GameManager.Instance.zones[0].npcs.ToDictionary(n => n.npc.name.Replace("Controller", ""), n => n.npc);
+        foreach (var zone in GameManager.Instance.zones) zone.npcs = new EnemyManager.NpcInfo[0];
+        MessageBus.Instance.AddReceiver(Message.MessageType.NpcEvent, messages.Add);
+        phone.Wait(3f);
+        if (!shooting) PlayerController.Instance.StopShooting();
+        return kinds;
+    }
+
+    /// <summary>Spawns a kind's controller ahead of the player as the EnemyManager does.</summary>
+    private static GameObject Spawn(GameObject template, Vector3 offset)
+    {
+        GameObjectManager.Instance.Register(template, 4, 1);
+        var go = GameObjectManager.Instance.Get(template.name, EnemyManager.Instance.transform);
+        var pos = PlayerController.Instance.transform.position + offset;
+        go.transform.position = pos;
+        go.GetComponent<DynamicObjectBase>().Initiate();
+        go.SendMessage("Spawn", pos);
+        return go;
+    }
+
+    private static void Shoot(EnemyBase target, Bullet.BulletOwner owner)
+    {
+        var bullet = BulletPoolManager.instance.GetUsableBullet(WeaponSystem.BulletOption.Normal1);
+        bullet.transform.position = target.transform.position;
+        bullet.SetActive(true);
+        bullet.GetComponent<Bullet>().Fire(Vector3.up, 0f, owner);
+    }
+
+    [Fact]
+    public void PlayersBulletsKillAMosquitoForItsPointsWithADeathMessageAndItGoesBackToItsPool()
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages);
+        var controller = Spawn(kinds["Mosquito"], Vector3.up * 8f);
+        var middle = controller.GetComponentsInChildren<EnemyBase>()[1];
+        int scoreAtDeath = -1, scoreBefore = 0;
+        MessageBus.Instance.AddReceiver(Message.MessageType.NpcEvent, m => { if (m is NpcDeathMessage && scoreAtDeath < 0) scoreAtDeath = GameManager.Instance.CurrentScore; });
+        for (int i = 0; i < 300 && scoreAtDeath < 0; i++)
+        {
+            scoreBefore = GameManager.Instance.CurrentScore;
+            phone.Frame();
+        }
+        var death = messages.OfType<NpcDeathMessage>().First();
+        Assert.Same(middle, death.Npc);
+        Assert.True(death.WorthPoints);
+        Assert.Equal(10, scoreAtDeath - scoreBefore);
+        Assert.Equal(1, GameManager.Instance.BugsKilled);
+        phone.Wait(1f);
+        Assert.False(middle.gameObject.activeSelf);
+        Assert.Equal("CachedGameObjects", middle.transform.parent.name);
+        Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == middle.gameObject);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData("Moth", 3)]
+    [InlineData("Wasp", 3)]
+    [InlineData("Flea", 2)]
+    public void AnEnemyTakesPlayerBulletDamageAndFlashesUntilItsHealthIsGoneThenDiesForPoints(string kind, int shots)
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var enemy = Spawn(kinds[kind], new Vector3(6f, 8f, 0f)).GetComponentInChildren<EnemyBase>();
+        phone.Wait(0.1f);
+        Shoot(enemy, Bullet.BulletOwner.Enemy);
+        phone.Frame();
+        Assert.Equal(shots, enemy.CurrHealth);
+        for (int i = 1; i < shots; i++)
+        {
+            Shoot(enemy, Bullet.BulletOwner.Player);
+            phone.Frame();
+        }
+        Assert.Equal(1f, enemy.CurrHealth);
+        Assert.True(enemy.IsAlive);
+        phone.Frame();
+        Assert.NotEqual(Color.white, enemy.GetComponent<tk2dSprite>().color);
+        Assert.DoesNotContain(messages, m => m is NpcDeathMessage);
+        Shoot(enemy, Bullet.BulletOwner.Player);
+        phone.Frame();
+        Assert.True(messages.OfType<NpcDeathMessage>().Single().WorthPoints);
+        phone.Wait(1f);
+        Assert.False(enemy.IsAlive);
+        Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == enemy.gameObject);
+    }
+
+    [Fact]
+    public void AMosquitoFormationAttacksOneMemberAtATimeInOrderEveryAttackDelay()
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var members = Spawn(kinds["Mosquito"], new Vector3(6f, 8f, 0f)).GetComponentsInChildren<MosquitoEntity>();
+        var attackedAt = new float[members.Length];
+        float start = Time.time;
+        for (int i = 0; i < 400; i++)
+        {
+            phone.Frame();
+            for (int m = 0; m < members.Length; m++)
+                if (attackedAt[m] == 0f && Make.Get<bool>(members[m], "attacking")) attackedAt[m] = Time.time - start;
+        }
+        Assert.True(attackedAt.All(t => t > 0f), string.Join(",", attackedAt) + " " + Time.time);
+        Assert.Equal(new[] { 0, 1, 2 }, Enumerable.Range(0, 3).OrderBy(m => attackedAt[m]));
+        Assert.InRange(attackedAt[1] - attackedAt[0], 1.95f, 2.05f);
+        Assert.InRange(attackedAt[2] - attackedAt[1], 1.95f, 2.05f);
+    }
+
+    [Fact]
+    public void AFleaWaitsThenHopsTowardThePlayerLaughsAndHopsBackMirrored()
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var flea = Spawn(kinds["Flea"], new Vector3(4f, 8f, 0f)).GetComponentsInChildren<FleaEnemyAi>()[1];
+        var animator = flea.GetComponent<tk2dSpriteAnimator>();
+        var start = flea.transform.localPosition;
+        phone.Wait(0.4f);
+        Assert.Equal(start, flea.transform.localPosition);
+        phone.Wait(0.8f);
+        var afterHop = flea.transform.localPosition;
+        Assert.InRange(afterHop.x - start.x, -2.1f, -1.9f);
+        Assert.InRange(afterHop.y - start.y, -1.1f, -0.9f);
+        Assert.True(animator.IsPlaying("laugh"));
+        phone.Wait(0.5f);
+        Assert.Equal(afterHop, flea.transform.localPosition);
+        phone.Wait(1.5f);
+        var back = flea.transform.localPosition;
+        Assert.InRange(back.x - afterHop.x, 1.9f, 2.1f);
+        Assert.InRange(back.y - afterHop.y, -1.1f, -0.9f);
+    }
+
+    [Fact]
+    public void AnAntMeetingAnObstacleDetoursToTheClearSideAndWalksOnDown()
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var line = Spawn(kinds["Ant"], new Vector3(-6f, 12f, 0f));
+        var obstacle = Make.Object("Obstacle");
+        obstacle.layer = LayerMask.NameToLayer("Obstacle");
+        obstacle.transform.position = line.transform.position + Vector3.down * 2.5f;
+        Make.Add<BoxCollider2D>(obstacle, new { size = new Vector2(3f, 1f) });
+        phone.Wait(1f);
+        var ant = line.GetComponentInChildren<AntEntity>();
+        float x = ant.transform.position.x;
+        phone.Wait(2.5f);
+        Assert.True(ant.IsAlive);
+        Assert.InRange(ant.transform.position.x - x, 1.9f, 2.1f);
+        Assert.True(ant.transform.position.y < obstacle.transform.position.y - 1f);
+    }
+}
