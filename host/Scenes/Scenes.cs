@@ -9,6 +9,12 @@ public static partial class Scenes
     {
         { "Splash", SplashScene.Build },
         { "MainMenu", MainMenuScene.Build },
+        { "Credits", CreditsScene.Build },
+        { "Tutorial", TutorialScene.Build },
+        { "PickABug", PickABugScene.Build },
+        { "CharacterSelect", CharacterSelectScene.Build },
+        { "Store", StoreScene.Build },
+        { "Testing", TestingScene.Build },
         { "PLAY", PlayScene.Build },
     };
 
