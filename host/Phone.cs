@@ -15,6 +15,7 @@ public class Phone
         Application.persistentDataPath = dataPath;
         Application.Quitting = false;
         UnityEngine.Random.InitState(1);
+        Steer(0f);
         foreach (Message.MessageType type in Enum.GetValues(typeof(Message.MessageType)))
             MessageBus.Instance.AddReceiver(type, m => Console.WriteLine("[message] " + m.GetType().Name));
     }

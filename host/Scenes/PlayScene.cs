@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.InGame.Player;
+using Lean;
 using Assets.Scripts.Game;
 using Assets.Scripts.SoundEffects;
 using Assets.Scripts.UI.InGame;
@@ -48,6 +49,7 @@ public static class PlayScene
         phrases["CrushAnts"] = English("Crush the Ants!");
         phrases["EpisodeAct"] = English("Episode {0}, Act {1}");
         Make.Phrases(phrases);
+        Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
 
         Make.Object("CachedGameObjects");
         Make.Object("InitialPooledObjects");

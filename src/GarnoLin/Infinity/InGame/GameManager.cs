@@ -14,6 +14,7 @@ using Assets.Scripts.Game;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.InGame.Ui;
 using GarnoLin.Infinity.Utilities;
@@ -232,6 +233,8 @@ namespace GarnoLin.Infinity.InGame
             {
                 CurrentZone = zones.First(z => z.Id == CurrentZone.nextZoneId);
                 ZonesPastCount++;
+                PathController.Instance.SetSegments(CurrentZone.pathSegments);
+                PathController.Instance.Reset();
                 StateTransition(new GamePlayState(true));
                 MessageBus.Instance.PublishMessage(new ShowZoneBannerMessage(CurrentZone.Name));
                 MessageBus.Instance.PublishMessage(new StartBackAttackTrackingMessage());

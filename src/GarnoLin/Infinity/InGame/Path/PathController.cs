@@ -156,14 +156,9 @@ namespace GarnoLin.Infinity.InGame.Path
             {
                 Transitioning = true;
             }
-            else if (msg is SetUpNewZoneMessage || msg is SetUpPortalExitZoneMessage)
+            else if (msg is SetUpNewZoneMessage)
             {
-                var zone = GameManager.Instance.CurrentZone;
-                if (msg is SetUpPortalExitZoneMessage)
-                {
-                    zone = GameManager.Instance.zones.First(z => z.Id == zone.nextZoneId);
-                }
-                SetSegments(zone.pathSegments);
+                SetSegments(GameManager.Instance.CurrentZone.pathSegments);
                 Reset();
             }
         }

@@ -52,6 +52,7 @@ namespace GarnoLin.Infinity.InGame.Player
         private bool scrolling;
         private bool movementControls;
         private Vector3 normalScale;
+        private Vector3 startPosition;
         private IPlayerAnimation animations;
         private tk2dSpriteAnimator animator;
         private int pitfallLayer, waterLayer, fatalObstacleLayer, obstacleLayer, projectileLayer;
@@ -72,21 +73,21 @@ namespace GarnoLin.Infinity.InGame.Player
             obstacleLayer = LayerMask.NameToLayer("Obstacle");
             projectileLayer = LayerMask.NameToLayer("Projectile");
             normalScale = transform.localScale;
+            startPosition = transform.position;
             animator = GetComponentInChildren<tk2dSpriteAnimator>();
             animations = AnimationsOf(CharacterState.Instance.SelectedCharacterKey);
             SelectControls(SystemState.Instance.SelectedControlType);
             if (weapon != null)
             {
                 weapon.owner = Bullet.BulletOwner.Player;
-                weapon.autoFire = false;
             }
+            ResetPlayer();
         }
 
         private void Start()
         {
             MessageBus.Instance.AddReceiver(Message.MessageType.PlayerEvent, ProcessPlayerMessage);
             MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, ProcessSystemMessage);
-            ResetPlayer();
         }
 
         private void OnDestroy()
@@ -147,10 +148,12 @@ namespace GarnoLin.Infinity.InGame.Player
         }
 
         /// <summary>
-        /// The hero as a run starts: alive, scrolling, weapon at the bought levels, no shield.
+        /// The hero as a run starts: at the start, alive, scrolling, weapon at the bought levels,
+        /// no shield.
         /// </summary>
         public void ResetPlayer()
         {
+            transform.position = startPosition;
             transform.localScale = normalScale;
             DeactivateShield();
             CurrentUpgradeLevel = CharacterState.Instance.WeaponUpgradeLevel;
