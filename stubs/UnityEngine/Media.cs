@@ -17,7 +17,7 @@ namespace UnityEngine
         public static AudioClip Blank(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
     }
 
-    public class AudioSource : Behaviour, IStandInState
+    public class AudioSource : Behaviour, IStandInState, IActivation
     {
         private static readonly List<AudioSource> playing = new List<AudioSource>();
         public AudioClip clip;
@@ -48,6 +48,8 @@ namespace UnityEngine
         }
         public void Stop() { startedAt = -1f; oneShotUntil = -1f; playing.Remove(this); }
         public void Pause() { Stop(); }
+        /// <summary>Enabling plays the clip when playOnAwake is set; disabling stops the sound.</summary>
+        void IActivation.OnActivation(bool active) { if (!active) Stop(); else if (playOnAwake) Play(); }
 
         internal static void Tick()
         {
@@ -95,7 +97,8 @@ namespace UnityEngine
         public bool playAutomatically = true;
         private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         private AnimationState current;
-        private float startedAt;
+        /// <summary>Game time up to which the playing state's time has been advanced; time set on the state from outside is kept.</summary>
+        private float seenAt;
 
         private IEnumerable<AnimationClip> All { get { return (clip != null ? new[] { clip } : new AnimationClip[0]).Concat(clips.Where(c => c != null)).Distinct(); } }
 
@@ -120,7 +123,7 @@ namespace UnityEngine
         {
             var s = this[name];
             if (s == null) return false;
-            current = s; s.enabled = true; s.time = 0f; startedAt = Time.time;
+            current = s; s.enabled = true; s.time = 0f; seenAt = Time.time;
             firedUpTo = -1f;
             if (!animating.Contains(this)) animating.Add(this);
             return true;
@@ -130,7 +133,7 @@ namespace UnityEngine
         public void CrossFade(string name) { Play(name); }
         public void Stop() { if (current != null) current.enabled = false; current = null; }
         public void Stop(string name) { if (current != null && current.name == name) Stop(); }
-        public void Rewind() { startedAt = Time.time; if (current != null) current.time = 0f; }
+        public void Rewind() { seenAt = Time.time; if (current != null) current.time = 0f; }
         public void Rewind(string name) { Rewind(); }
         public void Sample() { }
         public bool isPlaying { get { Refresh(); return current != null; } }
@@ -144,7 +147,8 @@ namespace UnityEngine
             {
                 var s = a.current;
                 if (a.destroyed || s == null || !a.gameObject.activeInHierarchy) { animating.Remove(a); continue; }
-                float t = Mathf.Min((Time.time - a.startedAt) * s.speed, s.length);
+                a.Advance();
+                float t = Mathf.Min(s.time, s.length);
                 foreach (var e in s.clip.events.Where(e => e.time > a.firedUpTo && e.time <= t).ToArray())
                     a.gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
                 a.firedUpTo = t;
@@ -152,10 +156,16 @@ namespace UnityEngine
             }
         }
 
+        private void Advance()
+        {
+            current.time += (Time.time - seenAt) * current.speed;
+            seenAt = Time.time;
+        }
+
         private void Refresh()
         {
             if (current == null) return;
-            current.time = (Time.time - startedAt) * current.speed;
+            Advance();
             if (current.time >= current.length) Stop();
         }
     }
@@ -262,18 +272,23 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    /// <summary>A real HTTP GET; offline it fails as a phone without network would.</summary>
+    /// <summary>A real HTTP GET; offline it fails as a phone without network would. The request goes
+    /// to Server (the setting GAME_WEB, by default this machine) in place of the host the URL names.
+    /// While it is pending, each look at isDone lets up to a frame of real time pass, so game time
+    /// cannot outrun the network.</summary>
     public class WWW : System.IDisposable
     {
+        public static string Server = System.Environment.GetEnvironmentVariable("GAME_WEB") ?? "http://localhost:8080/";
         private static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) };
         private readonly Task<byte[]> request;
         public string url { get; private set; }
         public WWW(string url)
         {
             this.url = url;
-            request = client.GetByteArrayAsync(url);
+            var named = new System.Uri(url.Contains("://") ? url : "http://" + url);
+            request = client.GetByteArrayAsync(new System.Uri(new System.Uri(Server), named.PathAndQuery));
         }
-        public bool isDone { get { return request.IsCompleted; } }
+        public bool isDone { get { if (!request.IsCompleted) ((System.IAsyncResult)request).AsyncWaitHandle.WaitOne((int)(Engine.FrameTime * 1000)); return request.IsCompleted; } }
         public string error { get { return request.IsCompleted && !request.IsCompletedSuccessfully ? (request.Exception?.InnerException?.Message ?? "request failed") : null; } }
         public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
