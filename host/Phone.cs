@@ -15,6 +15,7 @@ public class Phone
         Application.persistentDataPath = dataPath;
         Application.Quitting = false;
         UnityEngine.Random.InitState(1);
+        Steer(0f);
         CultureInfo.CurrentCulture = new CultureInfo("en-US");
         foreach (Message.MessageType type in Enum.GetValues(typeof(Message.MessageType)))
             MessageBus.Instance.AddReceiver(type, m => Console.WriteLine("[message] " + m.GetType().Name));
@@ -110,7 +111,7 @@ public class Phone
         var font = t.GetComponent<tk2dTextMesh>()?.font;
         if (font != null) sb.Append(" [font ").Append(font.name).Append(']');
         var audio = t.GetComponent<AudioSource>();
-        if (audio != null && audio.isPlaying) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
+        if (audio != null && audio.isPlaying && audio.clip != null) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
         sb.AppendLine();
         foreach (Transform c in t) Describe(c, depth + 1, sb);
     }
