@@ -89,15 +89,21 @@ public class PowerupTests
     public void TheMagnetDrawsCoinsToTheHeroUntilItWearsOff()
     {
         var phone = Run(bombs: 0);
+        var drops = Object.FindObjectOfType<PowerupManager>();
+        drops.WeaponUpgradeSpawnProbablility = drops.MagnetSpawnProbablility = drops.ShieldSpawnProbablility = 0f;
         SpawnAtPlayer(Powerup.Type.MagnetPowerup);
         phone.Wait(0.1f);
-        KillBugAt(PlayerController.Instance.transform.position + new Vector3(3f, 2f, 0f));
-        phone.Wait(1f);
-        Assert.Equal(1, GameManager.Instance.CoinsCollected);
+        var aside = PlayerController.Instance.transform.position + new Vector3(3f, 2f, 0f);
+        KillBugAt(aside);
+        var drawn = Object.FindObjectsOfType<Coin>().Last();
+        phone.Wait(0.2f);
+        Assert.True(drawn.transform.position.x < aside.x);
 
         phone.Wait(10f);
-        KillBugAt(PlayerController.Instance.transform.position + new Vector3(3f, 2f, 0f));
-        phone.Wait(1f);
-        Assert.Equal(1, GameManager.Instance.CoinsCollected);
+        aside = PlayerController.Instance.transform.position + new Vector3(3f, 2f, 0f);
+        KillBugAt(aside);
+        var left = Object.FindObjectsOfType<Coin>().Last();
+        phone.Wait(0.2f);
+        Assert.Equal(aside.x, left.transform.position.x);
     }
 }
