@@ -9,6 +9,8 @@ using Assets.Scripts.UI.InGame;
 using GarnoLin.Infinity.InGame;
 using GarnoLin.Infinity.InGame.Coins;
 using GarnoLin.Infinity.InGame.Player;
+using GarnoLin.Infinity.Utilities;
+using GarnoLin.Infinity.Utilities.SaveMechanics;
 using UnityEngine;
 
 public static class PlayPowerups
@@ -47,6 +49,8 @@ public static class PlayPowerups
         Make.Add<DestroyBomb>(bomb);
         Make.Set(player.GetComponent<PlayerController>(), "bombExplosion", bomb.GetComponent<Explosion>());
 
+        if (CharacterState.Instance.SelectedCharacterKey == CharacterKeys.QueenAmy) HelperBee(player);
+
         Make.Add<BombButton>(Make.Object("BombButton", ui), new { text = Make.Text("BombCount", ui) });
         var flash = Make.Object("BombFlash", ui);
         var frames = Array.CreateInstance(typeof(BombFlash).GetNestedType("FlashData", System.Reflection.BindingFlags.NonPublic), 2);
@@ -58,6 +62,28 @@ public static class PlayPowerups
             frames.SetValue(data, i);
         }
         Make.Add<BombFlash>(flash, new { flashes = frames });
+    }
+
+    /// <summary>Queen Amy's helper bee: it flies at enemies above the hero with two guns of the hero's kind.</summary>
+    private static void HelperBee(GameObject player)
+    {
+        var weapon = player.GetComponentInChildren<WeaponSystem>(true).gameObject;
+        var bee = Make.Object("SmallBee", null, false);
+        Make.Add<QueenAmySmallBeeAi>(bee, new
+        {
+            SeekStrength = 4f, Speed = 6f, TargetChangeDelay = 1f, WithTargetFlyDistance = 1.5f,
+            TargetWithPlayerDistance = new Vector3(3f, 6f, 0f), BeeAirport = Make.Object("BeeAirport", player), BeeAirportDistance = 0.5f,
+            RightWeaponSystem = Gun(weapon, bee, "RightGun"), LeftWeaponSystem = Gun(weapon, bee, "LeftGun"),
+        });
+        Make.Add<QueenAmyBeeHelper>(Make.Object("QueenAmyBeeHelper"), new { SmallBee = bee });
+    }
+
+    private static WeaponSystem Gun(GameObject weapon, GameObject bee, string name)
+    {
+        var gun = UnityEngine.Object.Instantiate(weapon);
+        gun.name = name;
+        gun.transform.SetParent(bee.transform, false);
+        return gun.GetComponent<WeaponSystem>();
     }
 
     /// <summary>A power-up kind: the pooled controller and the pick-up it carries.</summary>
