@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.InGame.Player;
+using Assets.Scripts.CameraBehaviours;
 using Lean;
 using Assets.Scripts.Game;
 using Assets.Scripts.SoundEffects;
@@ -205,6 +206,8 @@ public static class PlayScene
             HorizontalSpringStrength = 4f, HorizontalSpringLength = 0.5f, VerticalSpringStrength = 8f,
             lightSpeedTransition = transition, normalTransition = transition, lightSpeedWhiteoutTime = 0.5f,
         });
+        Clips(cam, "CameraShake", "BombCameraShake");
+        Make.Add<CameraRotation>(cam, new { Speed = 40f, MaxAngle = 15f, cameraShake = Make.Add<CameraShake>(cam) });
         var zone = Make.Object("ActiveZone", cam);
         Body<BoxCollider2D>(zone, "ActiveZone", true).size = new Vector2(24f, 30f);
     }
