@@ -277,4 +277,30 @@ public class RunTests
         phone.Execute("steer -0.9");
         Assert.Equal(-1f, PlayerController.Instance.inputControls.Direction);
     }
+
+    [Fact]
+    public void AGrownPlayerGoesThroughLightspeedIntoTheNextZone()
+    {
+        var phone = InZone();
+        var heard = Listen(Message.MessageType.SystemEvent, Message.MessageType.PlayerEvent);
+        var game = GameManager.Instance;
+        MessageBus.Instance.PublishMessage(new PlayerGrowMessage());
+        phone.Wait(2f);
+        Assert.IsType<ZoneTransitionState>(game.CurrentState);
+        Assert.Equal(ZoneName.Bedroom, game.CurrentZone.Id);
+        Assert.Equal(1, game.ZonesPastCount);
+        Assert.Equal(0, Object.FindObjectOfType<GarnoLin.Infinity.InGame.Enemy.EnemyManager>().transform.childCount);
+        Assert.Contains(heard, m => m is ShowZoneBannerMessage && (m as ShowZoneBannerMessage).IsLightSpeed);
+
+        phone.Wait(6f);
+        Assert.IsType<GamePlayState>(game.CurrentState);
+        var types = heard.Select(m => m.GetType().Name).ToList();
+        var order = new[] { "PlayerGrowCompleteMessage", "TransitionToLightSpeedMessage", "EndLightSpeedZoneMessage", "AllNpcsClearedMessage",
+            "DisplayNextZoneBannerMessage", "PlayerShrinkCompleteMessage", "FinishLightSpeedTransitionOutMessage", "SetUpNewZoneMessage" };
+        Assert.Equal(order, types.Where(order.Contains).Distinct());
+        Assert.Contains(heard, m => m is ShowZoneBannerMessage && (m as ShowZoneBannerMessage).ZoneName == "Bedroom");
+        Assert.StartsWith("Bedroom", PathController.Instance.Segments[0].name);
+        Assert.Equal(Vector3.one, PlayerController.Instance.transform.localScale);
+        Assert.Empty(Engine.Errors);
+    }
 }

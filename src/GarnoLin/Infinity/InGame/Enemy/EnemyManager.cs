@@ -223,6 +223,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             }
             else if (msg is EnterZoneTransitionMessage)
             {
+                ReturnAll();
                 SetNpcList(lightSpeedNpcs);
             }
             else if (msg is EndLightSpeedZoneMessage)
@@ -233,12 +234,21 @@ namespace GarnoLin.Infinity.InGame.Enemy
             else if (msg is GameResetMessage)
             {
                 spawning = false;
-                foreach (Transform t in transform.Cast<Transform>().ToArray())
+                ReturnAll();
+            }
+        }
+
+        /// <summary>
+        /// Gives every live NPC back to its pool.
+        /// </summary>
+        private void ReturnAll()
+        {
+            pending.Clear();
+            foreach (Transform t in transform.Cast<Transform>().ToArray())
+            {
+                if (t.gameObject.activeSelf)
                 {
-                    if (t.gameObject.activeSelf)
-                    {
-                        t.gameObject.GetComponent<DynamicObjectBase>().Return();
-                    }
+                    t.gameObject.GetComponent<DynamicObjectBase>().Return();
                 }
             }
         }
