@@ -106,4 +106,19 @@ public class PowerupTests
         phone.Wait(0.2f);
         Assert.Equal(aside.x, left.transform.position.x);
     }
+
+    [Fact]
+    public void QueenAmysHelperBeeJoinsTheRun()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        CharacterState.Instance.SelectedCharacterKey = GarnoLin.Infinity.Utilities.SaveMechanics.CharacterKeys.QueenAmy;
+        phone.Load("PLAY");
+        phone.Wait(6f);
+        var bee = Object.FindObjectOfType<QueenAmySmallBeeAi>();
+        Assert.NotNull(bee);
+        var start = bee.transform.position;
+        phone.Wait(2f);
+        Assert.NotEqual(start, bee.transform.position);
+        Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+    }
 }
