@@ -106,6 +106,8 @@ public class Phone
         var font = t.GetComponent<tk2dTextMesh>()?.font;
         if (font != null) sb.Append(" [font ").Append(font.name).Append(']');
         var audio = t.GetComponent<AudioSource>();
+        var toggle = t.GetComponent<tk2dUIToggleButton>();
+        if (toggle != null && toggle.IsOn) sb.Append(" [on]");
         if (audio != null && audio.isPlaying) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
         sb.AppendLine();
         foreach (Transform c in t) Describe(c, depth + 1, sb);

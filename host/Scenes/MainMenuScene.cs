@@ -2,6 +2,7 @@
 // intro cutscene), the settings panel with its toggles and the credits button, the tutorial
 // overlay of a first play, the transition to the next scene, the menu's sound effects and music.
 using Assets.Scripts.SoundEffects;
+using Assets.Scripts.UI;
 using Assets.Scripts.UI.MainMenu;
 using Assets.Scripts.UI.Overlays;
 using UnityEngine;
@@ -28,6 +29,17 @@ public static class MainMenuScene
         MainMenuCutscene.Build(menuRoot, titleMenu, settingsButton);
         MainMenuOnline.Build();
         MainMenuQuests.Build();
+        var templates = titleMenu.transform.parent;
+        Make.Add<MainMenuPanelListener>(menuRoot, new { settingsPanelPrefab = SettingsPanel(), questPanelPrefab = templates.Find("QuestPanel").gameObject, questClaimPrefab = templates.Find("QuestClaim").gameObject, menuRoot });
+
+        Make.Add<MainMenuUIChoreographer>(Make.Object("Choreographer"), new
+        {
+            uiContainer = menuRoot,
+            connectToGPGOverlay = Connect<MainMenuConnectDialogOverlay>("ConnectDialog", "Would you like to sign in to Google Play Games?", "Yes", "OnConfirmPressed", "No", "OnCancelPressed"),
+            connectingOverlay = Connect<MainMenuConnectingOverlay>("ConnectingOverlay", "Connecting...", "CancelConnecting", "CancelClicked"),
+            connectionResultOverlay = ConnectionResult(),
+            loadSaveGamesOverlay = Connect<MainMenuLoadingSavesOverlay>("LoadingSavesOverlay", "Loading your saves...", "CancelLoading", "CancelClicked"),
+        });
 
         var tutorial = Make.Object("MainMenuTutorial", menuRoot);
         var page = TutorialPage("Tap Play to pick your hero and fly!");
@@ -60,10 +72,42 @@ public static class MainMenuScene
         return button;
     }
 
+    /// <summary>A connection overlay of the choreographer: its message and buttons (name, method), which it enables once in.</summary>
+    private static OverlayInformation Connect<T>(string name, string text, params string[] buttons) where T : OverlayBase
+    {
+        var overlay = Make.Prefab(name);
+        Clip(overlay, "MainMenu_GeneralConnectOL_Entrance", 0.5f);
+        Clip(overlay, "MainMenu_GeneralConnectOL_Exit", 0.5f);
+        Make.Text("Message", overlay, text);
+        var colliders = new Collider[buttons.Length / 2];
+        for (int i = 0; i < buttons.Length; i += 2)
+        {
+            colliders[i / 2] = Make.Add<BoxCollider>(Make.Object(buttons[i], overlay));
+            Scenes.Wiring[buttons[i]] = name + "/" + buttons[i + 1];
+        }
+        Make.Add<ColliderEnableListener>(overlay, new { colliderList = colliders });
+        var component = Make.Add<T>(overlay);
+        Make.Add<DestroyOLOnTransitionOut>(overlay);
+        return new OverlayInformation { OverlayPrefab = component };
+    }
+
+    private static OverlayInformation ConnectionResult()
+    {
+        var overlay = Make.Prefab("ConnectionResult");
+        Clip(overlay, "MainMenu_GeneralConnectOL_Entrance", 0.5f);
+        Clip(overlay, "MainMenu_GeneralConnectOL_Exit", 0.5f);
+        var pass = Make.Text("Connected", overlay, "Connected!");
+        var fail = Make.Text("NotConnected", overlay, "Could not connect.");
+        var result = Make.Add<MainMenuConnectionResultOverlay>(overlay, new { pass = pass.gameObject, fail = fail.gameObject });
+        Make.Add<DestroyOLOnTransitionOut>(overlay);
+        return new OverlayInformation { OverlayPrefab = result };
+    }
+
     /// <summary>The settings panel prefab: music, sound effects and control type toggles, exit and credits.</summary>
     private static GameObject SettingsPanel()
     {
         var panel = Make.Prefab("SettingsPanel");
+        Make.Text("Title", panel, "Settings");
         Clip(panel, "SettingsEntrance", 0.5f);
         Clip(panel, "SettingsExit", 0.5f).AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnExitComplete" });
         Make.Add<SettingsAnimationReciever>(panel);
