@@ -6,12 +6,95 @@ using Assets.Scripts.UI.Overlays;
 using Assets.Utilities.MessageBus;
 using GarnoLin.Infinity.InGame.Utilities;
 using GarnoLin.Infinity.Utilities;
+using GarnoLin.Infinity.Utilities.Controls;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests
 {
-    private static bool Showing(Phone phone, string name) { return phone.Show().Contains(name); }
+    /// <summary>A first start at the main menu: the cutscene flies the menu in, the sign-in prompt is declined and the tutorial closed.</summary>
+    private static Phone Menu(Phone phone = null)
+    {
+        phone = phone ?? Support.NewPhone("MainMenu");
+        phone.Wait(11f);
+        Assert.Contains("ConnectDialog", phone.Show());
+        phone.Tap("No");
+        phone.Wait(2f);
+        Assert.Contains("Tap Play to pick your hero", phone.Show());
+        phone.Tap("TutorialPage");
+        phone.Wait(1f);
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        return phone;
+    }
+
+    [Fact]
+    public void MenuAssemblesAndItsButtonsLeadOn()
+    {
+        var phone = Menu();
+        Assert.Contains("HighScoreValue: \"0\"", phone.Show());
+        phone.Tap("Quest");
+        phone.Wait(1f);
+        Assert.Contains("QuestPanel", phone.Show());
+        phone.Tap("CloseQuest");
+        phone.Wait(1f);
+        Assert.DoesNotContain("QuestPanel", phone.Show());
+        phone.Tap("Play");
+        phone.Wait(2f);
+        Assert.Equal("CharacterSelect", phone.Scene);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void FirstPlayShowsTheTutorialAfterTheSignInPromptIsDeclined()
+    {
+        Menu();
+        Assert.False(SystemState.Instance.ChoseToLoginToGPG);
+        Assert.True(SystemState.Instance.IsFirstTimePlaying);
+    }
+
+    [Fact]
+    public void SettingsToggleAndAreKeptAfterARestart()
+    {
+        var phone = Menu();
+        phone.Tap("SettingsButton");
+        phone.Wait(1f);
+        Assert.Contains("MusicOn [on]", phone.Show());
+        phone.Tap("MusicOff");
+        phone.Tap("EffectsOff");
+        phone.Tap("TiltControl");
+        Assert.True(AudioHelper.Instance.IsMusicMuted());
+        Assert.True(AudioHelper.Instance.IsSfxMuted());
+        phone.Tap("Exit");
+        phone.Wait(1f);
+        Assert.DoesNotContain("SettingsPanel", phone.Show());
+
+        phone = Menu(Support.Restart("MainMenu"));
+        Assert.True(AudioHelper.Instance.IsMusicMuted());
+        Assert.Equal(InputType.GYROSCOPIC, SystemState.Instance.SelectedControlType);
+        phone.Tap("SettingsButton");
+        phone.Wait(1f);
+        var screen = phone.Show();
+        Assert.Contains("MusicOff [on]", screen);
+        Assert.Contains("EffectsOff [on]", screen);
+        Assert.Contains("TiltControl [on]", screen);
+        phone.Tap("MusicOn");
+        Assert.False(AudioHelper.Instance.IsMusicMuted());
+        Assert.True(SystemState.Instance.IsMusicEnabled);
+    }
+
+    [Fact]
+    public void CreditsRunFromTheSettingsAndReturnToTheMenu()
+    {
+        var phone = Menu();
+        phone.Tap("SettingsButton");
+        phone.Wait(1f);
+        phone.Tap("Credits");
+        phone.Wait(2f);
+        Assert.Equal("Credits", phone.Scene);
+        phone.Wait(CreditsScene.RollLength);
+        Assert.Equal("MainMenu", phone.Scene);
+        Assert.Empty(Engine.Errors);
+    }
 
     [Fact]
     public void TutorialBookShowsItsPagesThenStartsTheGame()
@@ -27,17 +110,6 @@ public class MenuTests
         Assert.DoesNotContain("TutorialPage", phone.Show());
         Assert.False(SystemState.Instance.IsFirstTimePlaying);
         Assert.True(GameObject.Find("Transition").activeInHierarchy);
-    }
-
-    [Fact]
-    public void CreditsRollAndReturnToTheMenu()
-    {
-        var phone = Support.NewPhone("Credits");
-        phone.Wait(CreditsScene.RollLength - 1f);
-        Assert.Equal("Credits", phone.Scene);
-        phone.Wait(2f);
-        Assert.Equal("MainMenu", phone.Scene);
-        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
