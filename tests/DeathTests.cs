@@ -1,6 +1,9 @@
 // J8, J9, J10: death, continue and results; pause; the back attack; and the rules they rest on.
 using System.Collections.Generic;
 using Assets.Scripts.UI.Widgets;
+using GarnoLin.Infinity.InGame;
+using GarnoLin.Infinity.InGame.Player;
+using GarnoLin.Infinity.Utilities;
 using Assets.Utilities.MessageBus;
 using UnityEngine;
 using Xunit;
@@ -50,5 +53,42 @@ public class CounterRules
         phone.Wait(1.5f);
         Assert.Equal("250", text.text);
         Assert.Empty(finished);
+    }
+}
+
+public class DeathTests
+{
+    private static Phone Dying(int lives, double coins)
+    {
+        var phone = Support.NewPhone("PLAY");
+        PlayerState.Instance.ExtraLives = lives;
+        PlayerState.Instance.CoinsInBank = coins;
+        SystemState.Instance.UserHasRated = true;
+        phone.Wait(3f);
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(1f);
+        return phone;
+    }
+
+    [Fact]
+    public void J8_ALifeContinuesTheRunAndWithoutOneTheResultsShow()
+    {
+        var phone = Dying(1, 0);
+        Assert.Contains("LifeOnlyPanel", phone.Show());
+        Assert.DoesNotContain("AdAndLifePanel", phone.Show());
+        phone.Tap("UseLifeOrBuyOnly");
+        phone.Wait(1f);
+        phone.Tap("UseLifeOverlayYes");
+        phone.Wait(1.5f);
+        Assert.True(GameManager.Instance.GameIsRunning);
+        Assert.Equal(0, PlayerState.Instance.ExtraLives);
+        Assert.DoesNotContain("ContinueOverlay", phone.Show());
+
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(3f);
+        var screen = phone.Show();
+        System.IO.File.WriteAllText("/tmp/dbg2.txt", screen + string.Join("\n", Engine.Errors));
+        Assert.Contains("ResultsOverlay", screen);
+        Assert.DoesNotContain("ContinueOverlay", screen);
     }
 }
