@@ -58,13 +58,21 @@ public class CounterRules
 
 public class DeathTests
 {
-    private static Phone Dying(int lives, double coins)
+    /// <summary>A run of a player with these lives and coins who has rated the game, three seconds in.</summary>
+    public static Phone InRun(int lives, double coins)
     {
-        var phone = Support.NewPhone("PLAY");
+        var phone = Support.NewPhone("MainMenu");
         PlayerState.Instance.ExtraLives = lives;
         PlayerState.Instance.CoinsInBank = coins;
         SystemState.Instance.UserHasRated = true;
+        phone.Load("PLAY");
         phone.Wait(3f);
+        return phone;
+    }
+
+    private static Phone Dying(int lives, double coins)
+    {
+        var phone = InRun(lives, coins);
         GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
         phone.Wait(1f);
         return phone;
@@ -87,8 +95,37 @@ public class DeathTests
         GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
         phone.Wait(3f);
         var screen = phone.Show();
-        System.IO.File.WriteAllText("/tmp/dbg2.txt", screen + string.Join("\n", Engine.Errors));
         Assert.Contains("ResultsOverlay", screen);
         Assert.DoesNotContain("ContinueOverlay", screen);
+        Assert.DoesNotContain("RateUsOverlay", screen);
+        Assert.Contains("ScoreValue: \"" + GameManager.Instance.CurrentScore + "\"", screen);
+    }
+
+    [Fact]
+    public void J9_PauseStopsTheRunResumeGoesOnAndTheBackKeyQuits()
+    {
+        var phone = InRun(0, 0);
+        var quit = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is QuitGameMessage) quit.Add(m); });
+        phone.Tap("PauseButton");
+        phone.Wait(1f);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("PauseOverlay", phone.Show());
+        float distance = GameManager.Instance.DistanceTravelled;
+        phone.Wait(2f);
+        Assert.Equal(distance, GameManager.Instance.DistanceTravelled);
+        Assert.Contains("ScoreValue: \"" + GameManager.Instance.CurrentScore + "\"", phone.Show());
+
+        phone.Tap("Resume");
+        phone.Wait(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("PauseOverlay", phone.Show());
+        Assert.True(GameManager.Instance.DistanceTravelled > distance);
+
+        phone.Tap("PauseButton");
+        phone.Wait(1f);
+        phone.Key("Escape");
+        Assert.Single(quit);
+        System.IO.File.WriteAllText("/tmp/dbg3.txt", phone.Show() + string.Join("\n", Engine.Errors));
     }
 }
