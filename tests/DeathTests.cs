@@ -1,5 +1,7 @@
 // J8, J9, J10: death, continue and results; pause; the back attack; and the rules they rest on.
 using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Game;
 using Assets.Scripts.UI.Widgets;
 using GarnoLin.Infinity.InGame;
 using GarnoLin.Infinity.InGame.Player;
@@ -126,6 +128,32 @@ public class DeathTests
         phone.Wait(1f);
         phone.Key("Escape");
         Assert.Single(quit);
-        System.IO.File.WriteAllText("/tmp/dbg3.txt", phone.Show() + string.Join("\n", Engine.Errors));
+    }
+}
+
+public class BackAttackTests
+{
+    [Fact]
+    public void J10_TheWarningThenAttackersFromBehindWhoseDeathsScore()
+    {
+        var phone = DeathTests.InRun(0, 0);
+        var player = PlayerController.Instance.transform;
+        MessageBus.Instance.PublishMessage(new BackAttackWarningMessage(true, WarningSign.AttackDirection.Left));
+        phone.Wait(0.1f);
+        Assert.Contains("LeftWarningSprite", phone.Show());
+        phone.Wait(2.5f);
+        Assert.DoesNotContain("LeftWarningSprite", phone.Show());
+        var attacker = Object.FindObjectsOfType<BackAttackMosquitoEntity>().Single(e => e.transform.parent == null);
+        Assert.True(attacker.transform.position.y < player.position.y);
+        phone.Wait(1.5f);
+        Assert.True(attacker.transform.position.y > player.position.y);
+
+        int score = GameManager.Instance.CurrentScore;
+        var shot = new GameObject("Shot") { layer = LayerMask.NameToLayer("Projectile") };
+        shot.AddComponent<CircleCollider2D>().isTrigger = true;
+        Make.Add<Bullet>(shot, new { damage = 10f, bulletOwner = Bullet.BulletOwner.Player });
+        shot.transform.position = attacker.transform.position;
+        phone.Wait(0.1f);
+        Assert.True(GameManager.Instance.CurrentScore >= score + 100);
     }
 }

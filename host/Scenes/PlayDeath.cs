@@ -45,6 +45,87 @@ public static class PlayDeath
 
         var countdown = Make.Object("ContinueCountdown", overlays);
         Make.Add<ContinueCountdown>(countdown, new { display = Make.Text("CountdownText", countdown) });
+
+        BackAttack();
+    }
+
+    /// <summary>
+    /// The back attack: a warning sign on each side of the screen and, below the camera's view, a
+    /// group of attackers on each side (mosquitoes, then fireflies and wasps from the later zones),
+    /// sent by the controller once the run has gone far enough past its first zone.
+    /// </summary>
+    private static void BackAttack()
+    {
+        var ui = GameObject.Find("UICamera");
+        foreach (var side in new[] { WarningSign.AttackDirection.Left, WarningSign.AttackDirection.Right })
+        {
+            var sign = Make.Object(side + "Warning", ui);
+            var anim = Make.Add<Animation>(sign, new { playAutomatically = false });
+            anim.clips = new[] { new AnimationClip { name = "WarningSign", length = 0.4f } };
+            Make.Add<WarningSign>(sign, new { direction = side, sprite = Make.Object(side + "WarningSprite", sign, false) });
+        }
+
+        var library = new tk2dSpriteAnimation
+        {
+            clips = Enumerable.Range(0, 51).Select(i => new tk2dSpriteAnimationClip
+            {
+                name = i == 21 ? "splat" : "clip" + i, fps = 10f,
+                frames = Enumerable.Range(0, 4).Select(f => new tk2dSpriteAnimationFrame { spriteId = f }).ToArray(),
+                wrapMode = i == 21 ? tk2dSpriteAnimationClip.WrapMode.Once : tk2dSpriteAnimationClip.WrapMode.Loop,
+            }).ToArray(),
+        };
+        var prefabs = new[]
+        {
+            Attacker<BackAttackMosquitoEntity>("BackAttackMosquito", library, false),
+            Attacker<BackAttackFireflyEntity>("BackAttackFirefly", library, true),
+            Attacker<BackAttackWaspEntity>("BackAttackWasp", library, true),
+        };
+
+        var controller = Make.Object("BackAttack", GameObject.Find("Main Camera"));
+        controller.transform.localPosition = new Vector3(0f, -14f, 10f);
+        var left = Make.Add<BackEnemyController>(Make.Object("LeftAttackers", controller), new { prefabs });
+        var right = Make.Add<BackEnemyController>(Make.Object("RightAttackers", controller), new { prefabs });
+        var levers = Nested("AttackThresholdLevers", new { StartThreshold = 300f, MinimumThreshold = 100f, Decrementor = 25f, Variance = 50f });
+        var distances = Nested("HorizontalSpawnDistance", new { Easy = 2f, Medium = 2.5f, Hard = 3f });
+        Make.Add<BackAttackController>(controller, new { leftAttackers = left, rightAttackers = right, attackThresholdInfo = levers, horizontalDistances = distances });
+    }
+
+    /// <summary>A value of one of the controller's private serialized structs.</summary>
+    private static object Nested(string type, object fields)
+    {
+        var value = System.Activator.CreateInstance(typeof(BackAttackController).GetNestedType(type, System.Reflection.BindingFlags.NonPublic));
+        foreach (var p in fields.GetType().GetProperties()) value.GetType().GetField(p.Name).SetValue(value, p.GetValue(fields));
+        return value;
+    }
+
+    /// <summary>An attacker prefab: enemy body, sound helper, flash, its sprite with the animation library, a gun if it shoots, and its points.</summary>
+    private static GameObject Attacker<T>(string name, tk2dSpriteAnimation library, bool gun) where T : BackAttackEntityBase
+    {
+        var go = Make.Prefab(name);
+        go.layer = LayerMask.NameToLayer("Enemy");
+        Make.Add<BoxCollider2D>(go, new { isTrigger = true, size = new Vector2(0.8f, 0.8f) });
+        Make.Add<Rigidbody2D>(go, new { isKinematic = true });
+        var audio = Make.Add<AudioSource>(go, new { playOnAwake = false });
+        Make.Add<NPCSoundHelper>(go, new
+        {
+            NPCAudioSource = audio, AudioClips = new[] { Make.Clip(name + "Sound", 0.3f) }, DeathAudio = new[] { Make.Clip(name + "Death", 0.3f) },
+            AudioEffects = Enumerable.Range(0, 2).Select(i => Make.Clip(name + "Effect" + i, 0.3f)).ToArray(),
+            SmallShotAudio = new[] { Make.Clip(name + "Shot", 0.1f) }, HitAudioClip = Make.Clip(name + "Hit", 0.1f), BackGroundAudioSource = new[] { audio },
+        });
+        Make.Add<FlashOnHit>(go, new { HitFlashDuration = 0.2f, HitTintColor = Color.red, DefaultTint = Color.white });
+        var sprite = Make.Object(name + "Sprite", go);
+        Make.Add<tk2dSprite>(sprite);
+        Make.Add<tk2dSpriteAnimator>(sprite, new { Library = library });
+        var entity = Make.Add<T>(go, new { sprite });
+        if (gun)
+        {
+            var g = Make.Object("Gun", go);
+            g.transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
+            Make.Add<AudioSource>(g, new { playOnAwake = false });
+            Make.Set(entity, "gun", Make.Add<WeaponSystem>(g, new { bulletSpeed = 5f }));
+        }
+        Make.Add<BackAttackDeathPoints>(go);
+        return go;
     }
 
     private static OverlayInformation Info(OverlayBase prefab) { return new OverlayInformation { OverlayPrefab = prefab }; }
