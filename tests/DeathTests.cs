@@ -61,9 +61,10 @@ public class CounterRules
 public class DeathTests
 {
     /// <summary>A run of a player with these lives and coins who has rated the game, three seconds in.</summary>
-    public static Phone InRun(int lives, double coins)
+    public static Phone InRun(int lives, double coins, bool ads = false)
     {
         var phone = Support.NewPhone("MainMenu");
+        if (ads) Assets.Scripts.Online.AdvertisementServices.Instance.Initialize();
         PlayerState.Instance.ExtraLives = lives;
         PlayerState.Instance.CoinsInBank = coins;
         SystemState.Instance.UserHasRated = true;
@@ -72,9 +73,10 @@ public class DeathTests
         return phone;
     }
 
-    private static Phone Dying(int lives, double coins)
+    private static Phone Dying(int lives, double coins, bool pastFirstZone = false)
     {
-        var phone = InRun(lives, coins);
+        var phone = InRun(lives, coins, pastFirstZone);
+        if (pastFirstZone) typeof(GameManager).GetProperty("ZonesPastCount").SetValue(GameManager.Instance, 1);
         GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
         phone.Wait(1f);
         return phone;
@@ -101,6 +103,52 @@ public class DeathTests
         Assert.DoesNotContain("ContinueOverlay", screen);
         Assert.DoesNotContain("RateUsOverlay", screen);
         Assert.Contains("ScoreValue: \"" + GameManager.Instance.CurrentScore + "\"", screen);
+    }
+
+    [Fact]
+    public void J8_ABoughtLifeSpendsCoinsAndAWatchedAdAlsoContinues()
+    {
+        var phone = Dying(0, 3500);
+        phone.Tap("UseLifeOrBuyOnly");
+        phone.Wait(1f);
+        Assert.Contains("BuyLifeOverlay", phone.Show());
+        phone.Tap("BuyLifeOverlayYes");
+        phone.Wait(1.5f);
+        Assert.True(GameManager.Instance.GameIsRunning);
+        Assert.Equal(500, PlayerState.Instance.CoinsInBank);
+        Assert.Equal(0, PlayerState.Instance.ExtraLives);
+
+        phone = Dying(0, 0, true);
+        Assert.Contains("AdOnlyPanel", phone.Show());
+        phone.Tap("WatchAdOnly");
+        phone.Wait(10f);
+        Assert.True(GameManager.Instance.GameIsRunning);
+        Assert.DoesNotContain("ResultsOverlay", phone.Show());
+    }
+
+    [Fact]
+    public void TheOfferShowsOnlyWhatThePlayerCanUseAndCancellingLetsTheCountdownRunOut()
+    {
+        var phone = Dying(0, 2999);
+        Assert.Contains("ResultsOverlay", phone.Show());
+        Assert.DoesNotContain("ContinueOverlay", phone.Show());
+
+        phone = Dying(2, 0, true);
+        Assert.Contains("AdAndLifePanel", phone.Show());
+        Assert.DoesNotContain("LifeOnlyPanel", phone.Show());
+        phone.Wait(4f);
+        phone.Tap("UseLifeOrBuy");
+        phone.Wait(1f);
+        phone.Tap("UseLifeOverlayNo");
+        phone.Wait(4f);
+        Assert.Equal(2, PlayerState.Instance.ExtraLives);
+        Assert.Contains("ContinueOverlay", phone.Show());
+        Assert.DoesNotContain("ResultsOverlay", phone.Show());
+        phone.Wait(3f);
+        Assert.DoesNotContain("ContinueOverlay", phone.Show());
+        Assert.Contains("ResultsOverlay", phone.Show());
+        Assert.False(GameManager.Instance.GameIsRunning);
+        Assert.Equal(2, PlayerState.Instance.ExtraLives);
     }
 
     [Fact]
