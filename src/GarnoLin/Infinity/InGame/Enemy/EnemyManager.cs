@@ -9,6 +9,7 @@
  * lightspeed zone, AllNpcsClearedMessage follows once no NPC is left.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
@@ -46,6 +47,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         private NpcInfo[] lightSpeedNpcs = new NpcInfo[0];
 
         private NpcInfo[] npcs = new NpcInfo[0];
+        private readonly List<PathSegment> pending = new List<PathSegment>();
         private bool spawning;
         private bool clearing;
         private float enemyDifficulty = 1f;
@@ -83,14 +85,19 @@ namespace GarnoLin.Infinity.InGame.Enemy
         }
 
         /// <summary>
-        /// Called by the PathController for each segment it lays.
+        /// Called by the PathController for each segment it lays; its NPCs come once the segment
+        /// has started and knows its spawn area.
         /// </summary>
         public void SegmentPlaced(PathSegment segment)
         {
-            if (!spawning || npcs.Length == 0)
+            if (spawning && npcs.Length > 0)
             {
-                return;
+                pending.Add(segment);
             }
+        }
+
+        private void Populate(PathSegment segment)
+        {
             int count = Mathf.RoundToInt(segment.dorvodorUnits * enemyDifficulty);
             for (int i = 0; i < count; i++)
             {
@@ -122,7 +129,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private static Vector3 SpawnPoint(PathSegment segment)
         {
-            var areas = segment.GetComponents<Collider2D>();
+            var areas = segment.entitySpawnArea;
             Vector3 point = Vector3.Lerp(segment.startPos.position, segment.endPos.position, UnityEngine.Random.value);
             if (areas.Length == 0)
             {
@@ -158,6 +165,14 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private void Update()
         {
+            foreach (var segment in pending.Where(p => p.entitySpawnArea != null).ToArray())
+            {
+                pending.Remove(segment);
+                if (spawning && segment.gameObject.activeSelf)
+                {
+                    Populate(segment);
+                }
+            }
             if (clearing && LiveNpcs() == 0)
             {
                 clearing = false;
@@ -178,9 +193,9 @@ namespace GarnoLin.Infinity.InGame.Enemy
             else if (msg is NpcDeathMessage)
             {
                 var npc = (msg as NpcDeathMessage).Npc;
-                if (npc != null && npc.gameObject.activeInHierarchy)
+                if (npc != null)
                 {
-                    npc.StartCoroutine(npc.DoDeath());
+                    StartCoroutine(npc.DoDeath());
                 }
             }
             else if (msg is DisableNpcSpawnMessage)
