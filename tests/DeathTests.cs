@@ -103,6 +103,9 @@ public class DeathTests
         Assert.DoesNotContain("ContinueOverlay", screen);
         Assert.DoesNotContain("RateUsOverlay", screen);
         Assert.Contains("ScoreValue: \"" + GameManager.Instance.CurrentScore + "\"", screen);
+        MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
+        phone.Wait(1f);
+        Assert.Contains("New High Score!", phone.Show());
     }
 
     [Fact]
@@ -203,5 +206,23 @@ public class BackAttackTests
         shot.transform.position = attacker.transform.position;
         phone.Wait(0.1f);
         Assert.True(GameManager.Instance.CurrentScore >= score + 100);
+    }
+
+    [Fact]
+    public void AttacksComeOnlyPastTheFirstZoneOnceTheDistanceReachesTheThreshold()
+    {
+        var phone = DeathTests.InRun(0, 0);
+        var warnings = new List<BackAttackWarningMessage>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is BackAttackWarningMessage) warnings.Add((BackAttackWarningMessage)m); });
+        GameManager.Instance.DistanceTravelled += 1000f;
+        phone.Wait(0.5f);
+        Assert.Empty(warnings);
+
+        typeof(GameManager).GetProperty("ZonesPastCount").SetValue(GameManager.Instance, 1);
+        phone.Wait(0.1f);
+        Assert.Single(warnings);
+        Assert.True(warnings[0].IsStarting);
+        phone.Wait(1f);
+        Assert.Single(warnings);
     }
 }
