@@ -81,7 +81,7 @@ namespace Assets.Scripts.Game
             get
             {
                 var max = horizontalMoveSpeedMax;
-                var determined = movementSpeed + GameManager.Instance.CurrentLevelCycle * movementSpeedIncrementor;
+                var determined = horizontalMoveSpeed + GameManager.Instance.CurrentLevelCycle * horizontalMoveSpeedIncrementor;
                 return Mathf.Min(max, determined);
             }
         }
