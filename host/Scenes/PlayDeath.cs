@@ -2,8 +2,8 @@
 // with the overlays it summons (the continue offer with its countdown, the use-life and buy-life
 // dialogs, the error message, the results, the rating prompt and reward, the connection failure
 // and the quest claim), the new high score controller, the pause controller with the pause and
-// in-game settings overlays, the countdown shown when the run goes on and the quest manager the
-// pause and results overlays read.
+// in-game settings overlays, the quest manager the pause and results overlays read, and the back
+// attack's warning signs, attackers and controller.
 using System.Linq;
 using AssemblyCSharp;
 using Assets.Scripts.Game;
@@ -42,9 +42,6 @@ public static class PlayDeath
         Make.Add<NewHighScoreController>(overlays, new { uiContainer = overlays, newHighScoreOverlay = Info(highScore.GetComponent<OverlayBase>()) });
 
         Make.Add<PauseOverlayController>(overlays, new { uiContainer = overlays, pauseOverlay = Info(Pause()), settingsOverlay = Info(Settings()) });
-
-        var countdown = Make.Object("ContinueCountdown", overlays);
-        Make.Add<ContinueCountdown>(countdown, new { display = Make.Text("CountdownText", countdown) });
 
         BackAttack();
     }
