@@ -93,6 +93,7 @@ public static class PlayScene
 
         var ui = Ui();
         PlayPowerups.Build(player, ui);
+        PlayDeath.Build();
     }
 
     private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
