@@ -141,6 +141,28 @@ public class OnlineTests
     }
 
     [Fact]
+    public void J17_TheRankButtonSubmitsEachBoardAndHeroAndTheBoardsServeThemBack()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        phone.Wait(11f);
+        SignedIn(phone);
+        PlayerState.Instance.HighestScore = 5000;
+        PlayerState.Instance.AlexHighScore = 1234;
+        PlayerState.Instance.MostBugsKilled = 42;
+        phone.Tap("Rank");
+        phone.Wait(1f);
+
+        var served = new Dictionary<string, long>();
+        UM_GameServiceManager.ActionScoresListLoaded += r => served[r.Leaderboard.id] = r.Leaderboard.GetCurrentPlayerScore(UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore;
+        foreach (var board in new[] { "High Scores", "High Scores - Hero Alpha", "Most Bugs Killed" })
+            UM_GameServiceManager.Instance.LoadPlayerCenteredScores(board, 10, UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
+        phone.Wait(1.5f);
+        Assert.Equal(5000, served["High Scores"]);
+        Assert.Equal(1234, served["High Scores - Hero Alpha"]);
+        Assert.Equal(42, served["Most Bugs Killed"]);
+    }
+
+    [Fact]
     public void J16_ProgressIsSavedToTheCloudAndANewStartLoadsIt()
     {
         var phone = SignedIn(Support.NewPhone("MainMenu"));
