@@ -3,7 +3,6 @@ using UnityEngine;
 using GarnoLin.Infinity.InGame.Utilities;
 using GarnoLin.Infinity.InGame.Enemy;
 using GarnoLin.Infinity.InGame.Path;
-using GarnoLin.Infinity.InGame.Weapons;
 
 
 public class MosqulaMosquitoMoveState : FleaMoveState

@@ -6,7 +6,6 @@ namespace Assets.InGame.Enemies
   using GarnoLin.Infinity.InGame.Enemy;
   using GarnoLin.Infinity.InGame.Path;
   using GarnoLin.Infinity.InGame.Player;
-  using GarnoLin.Infinity.InGame.UserInterface.Controllers;
   using GarnoLin.Infinity.InGame.Utilities;
   using Assets.Utilities;
   using Assets.Utilities.MessageBus;

@@ -5,7 +5,7 @@ using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;
 using UnityEngine;
 using Assets.Utilities.MessageBus;
-using GarnoLin.Infinity.InGame.Pickup;
+using GarnoLin.Infinity.InGame.Utilities;
 using Message = Assets.Utilities.MessageBus.Message;
 
 

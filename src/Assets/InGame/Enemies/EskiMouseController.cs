@@ -3,7 +3,6 @@ using UnityEngine;
 using GarnoLin.Infinity.InGame.Enemy;
 using GarnoLin.Infinity.InGame.Player;
 using Assets.Utilities.MessageBus;
-using GarnoLin.Infinity.InGame.Spawning;
 using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Utilities;
 namespace Assets.InGame.Enemies

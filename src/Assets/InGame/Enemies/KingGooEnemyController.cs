@@ -1,10 +1,7 @@
 using GarnoLin.Infinity.InGame.Enemy;
 using Assets.Utilities.MessageBus;
 using UnityEngine;
-using Assets.Utilities.SceneLoader;
-using Assets.Scripts.Utilities.Views;
 using GarnoLin.Infinity.InGame.Utilities;
-using Assets.Scripts.InGame.Levels;
 
 namespace  Assets.InGame.Enemies
 {

@@ -61,7 +61,7 @@ namespace Assets.Scripts.CameraBehaviours
             if (msg is CreateExplosionMessage)
             {
                 // Explosions from any other source are ignored.
-                if((msg as CreateExplosionMessage).ExplosionSource == ExplosionSource.BombPowerup)
+                if((msg as CreateExplosionMessage).ExplosionSource == Assets.Scripts.Game.Explosion.Source.Bomb)
                     BombCameraShake();
             }
         }

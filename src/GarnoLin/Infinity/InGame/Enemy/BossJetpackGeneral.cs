@@ -1,22 +1,11 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using GarnoLin.Infinity.InGame.Weapon;
 using GarnoLin.Infinity.InGame.Utilities;
-using GarnoLin.Infinity.InGame.Audio;
 using System.Collections.Generic;
-using GarnoLin.Infinity.InGame.Pickup;
-using GarnoLin.Infinity.InGame.Enemy.Spawn;
 using Assets.Scripts.Game;
-using GarnoLin.Infinity.InGame.DropConfiguration;
 using Assets.InGame.Enemies;
-using Assets.Scripts.Utilities.Camera;
-using GarnoLin.Infinity.InGame.Utilities.Ads;
-using Assets.Scripts.Item;
 using Assets.Utilities.MessageBus;
-using GarnoLin.Infinity.InGame.Progression.Model;
-using Assets.Utilities.Constants;
-using Assets.Scripts.Game.Manager.Tutorial;
 
 namespace GarnoLin.Infinity.InGame.Enemy
 {

@@ -1,10 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using tk2dRuntime.TileMap;
 using GarnoLin.Infinity.InGame.Utilities;
 using GarnoLin.Infinity.InGame.Enemy;
-using Assets.InGame.Paths;
 
 using GarnoLin.Infinity.InGame.Player;
 

@@ -1,15 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GarnoLin.Infinity.Common;
-using GarnoLin.Infinity.Scores;
 using System;
 using GarnoLin.Infinity.InGame.Utilities;
 using Assets.Scripts.CameraBehaviours;
 using GarnoLin.Infinity.InGame.Player;
-using GarnoLin.Infinity.InGame.Utilities.GravityPolygon;
 using Assets.Utilities.MessageBus;
-using GarnoLin.Infinity.InGame.Audio;
 
 namespace GarnoLin.Infinity.InGame.Enemy
 {

@@ -45,7 +45,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 var bullet = other.GetComponent<Bullet>();
                 // Only bullets fired by the player hurt the boss.
-                if (bullet.bulletOwner == Bullet.Owner.Player)
+                if (bullet.bulletOwner == Bullet.BulletOwner.Player)
                 {
                     TakeDamage(bullet.GetDamage());
                     bullet.OnHit();
