@@ -4,7 +4,7 @@
  * PathController lays while spawning is on gets NPCs up to its dorvodor units, scaled by the
  * enemy difficulty of the current interval: NPCs are drawn by weight from those the level cycle
  * allows, taken from their pools as children of this object, initiated and spawned at a point of
- * the segment's spawn area. A dying NPC runs its death, and a disposed pooled NPC goes back to its
+ * the segment's spawn area. A dying NPC or boss runs its death, and a disposed pooled NPC goes back to its
  * pool. A boss is spawned on request ahead of the player. When spawning stops at the end of the
  * lightspeed zone, AllNpcsClearedMessage follows once no NPC is left.
  */
@@ -181,6 +181,14 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 if (npc != null && npc.gameObject.activeInHierarchy)
                 {
                     npc.StartCoroutine(npc.DoDeath());
+                }
+            }
+            else if (msg is BossDeathMessage)
+            {
+                var boss = (msg as BossDeathMessage).Entity.GetComponent<EnemyBase>();
+                if (boss.IsAlive)
+                {
+                    boss.StartCoroutine(boss.DoDeath());
                 }
             }
             else if (msg is DisableNpcSpawnMessage)
