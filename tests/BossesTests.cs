@@ -1,5 +1,6 @@
 // J6: a run reaching the zone's boss distance meets the boss; its death leads into the next zone.
 using System.Collections.Generic;
+using System.Linq;
 using Assets.InGame.Scripts.States;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities.MessageBus;
@@ -56,3 +57,63 @@ public class BossesTests
         Assert.IsType<ZoneTransitionState>(GameManager.Instance.CurrentState);
     }
 }
+
+public class BossRules
+{
+    private static BossJetpackGeneral SpawnBoss(out Phone phone)
+    {
+        phone = Support.NewPhone("PLAY");
+        phone.Wait(1f);
+        MessageBus.Instance.PublishMessage(new SpawnBossMessage(GameManager.Instance.CurrentZone.boss));
+        return Object.FindObjectOfType<BossJetpackGeneral>();
+    }
+
+    private static Collider2D Hit(string layer, System.Action<GameObject> setUp)
+    {
+        var go = new GameObject("Hit");
+        go.layer = LayerMask.NameToLayer(layer);
+        var c = go.AddComponent<CircleCollider2D>();
+        setUp(go);
+        return c;
+    }
+
+    [Fact]
+    public void BossIsHurtOnlyByPlayerBulletsAndExplosions()
+    {
+        var boss = SpawnBoss(out var phone);
+        float health = boss.CurrHealth;
+        var enemyShot = Hit("Projectile", go => { var b = go.AddComponent<Assets.Scripts.Game.Bullet>(); Make.Set(b, "damage", 5f); b.bulletOwner = Assets.Scripts.Game.Bullet.BulletOwner.Enemy; });
+        boss.SendMessage("OnTriggerEnter2D", enemyShot);
+        Assert.Equal(health, boss.CurrHealth);
+        var playerShot = Hit("Projectile", go => { var b = go.AddComponent<Assets.Scripts.Game.Bullet>(); Make.Set(b, "damage", 5f); b.bulletOwner = Assets.Scripts.Game.Bullet.BulletOwner.Player; });
+        boss.SendMessage("OnTriggerEnter2D", playerShot);
+        Assert.Equal(health - 5f, boss.CurrHealth);
+        Assert.False(playerShot.gameObject.activeSelf);
+        var blast = Hit("Explosion", go => go.AddComponent<Assets.Scripts.Game.Explosion>().Initialize(3f, 1f, Assets.Scripts.Game.Explosion.Source.Bomb));
+        boss.SendMessage("OnTriggerEnter2D", blast);
+        Assert.Equal(health - 8f, boss.CurrHealth);
+        boss.CurrHealth = 1f;
+        var seen = new System.Collections.Generic.List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.NpcEvent, m => seen.Add(m));
+        boss.SendMessage("OnTriggerEnter2D", blast);
+        Assert.Single(seen.OfType<BossDeathMessage>());
+        Assert.False(boss.IsAlive);
+    }
+
+    [Fact]
+    public void JetpackGeneralShootsBurstsThenChargesSpinsAndRecharges()
+    {
+        var boss = SpawnBoss(out var phone);
+        var clips = new System.Collections.Generic.List<string>();
+        var animator = boss.GetComponent<tk2dSpriteAnimator>();
+        for (int i = 0; i < 400; i++)
+        {
+            phone.Wait(0.05f);
+            if (animator.CurrentClip != null && (clips.Count == 0 || clips[clips.Count - 1] != animator.CurrentClip.name)) clips.Add(animator.CurrentClip.name);
+        }
+        var cycle = new[] { "loopMove", "rightShoot", "leftShoot", "loopChargeUp", "loopRotate", "loopRecharge" };
+        Assert.Equal(cycle, cycle.Where(clips.Contains).ToArray());
+        Assert.True(clips.IndexOf("loopChargeUp") < clips.IndexOf("loopRotate") && clips.IndexOf("loopRotate") < clips.IndexOf("loopRecharge"));
+    }
+}
+
