@@ -55,6 +55,8 @@ public class BossesTests
         Assert.Contains(seen, m => m is TransitionToLightSpeedMessage);
         Assert.Equal(ZoneName.Bedroom, GameManager.Instance.CurrentZone.Id);
         Assert.IsType<ZoneTransitionState>(GameManager.Instance.CurrentState);
+        phone.Wait(15f);
+        Assert.IsType<GamePlayState>(GameManager.Instance.CurrentState);
     }
 }
 

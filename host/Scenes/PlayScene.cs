@@ -5,6 +5,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.InGame.Player;
+using Assets.Scripts.CameraBehaviours;
+using Lean;
 using Assets.Scripts.Game;
 using Assets.Scripts.SoundEffects;
 using Assets.Scripts.UI.InGame;
@@ -48,6 +50,7 @@ public static class PlayScene
         phrases["CrushAnts"] = English("Crush the Ants!");
         phrases["EpisodeAct"] = English("Episode {0}, Act {1}");
         Make.Phrases(phrases);
+        Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
 
         Make.Object("CachedGameObjects");
         Make.Object("InitialPooledObjects");
@@ -88,7 +91,8 @@ public static class PlayScene
             LightSpeedEffects = Make.Object("LightSpeedEffects", environment, false), WideLivingRoomEffects = Make.Object("WideLivingRoomEffects", environment, false),
         });
 
-        Ui();
+        var ui = Ui();
+        PlayPowerups.Build(player, ui);
         PlayBosses.Build(manager.GetComponent<GameManager>().zones);
     }
 
@@ -204,6 +208,8 @@ public static class PlayScene
             HorizontalSpringStrength = 4f, HorizontalSpringLength = 0.5f, VerticalSpringStrength = 8f,
             lightSpeedTransition = transition, normalTransition = transition, lightSpeedWhiteoutTime = 0.5f,
         });
+        Clips(cam, "CameraShake", "BombCameraShake");
+        Make.Add<CameraRotation>(cam, new { Speed = 40f, MaxAngle = 15f, cameraShake = Make.Add<CameraShake>(cam) });
         var zone = Make.Object("ActiveZone", cam);
         Body<BoxCollider2D>(zone, "ActiveZone", true).size = new Vector2(24f, 30f);
     }
@@ -245,7 +251,7 @@ public static class PlayScene
         });
     }
 
-    private static void Ui()
+    private static GameObject Ui()
     {
         var ui = Make.Object("UICamera");
         Make.Add<UISoundEffectManager>(ui, new { buttonClick = Make.Clip("ButtonClick", 0.2f) });
@@ -278,6 +284,7 @@ public static class PlayScene
         Make.Add<DifficultyIncreaseOverlay>(difficulty);
         Make.Add<ReturnOLOnTransitionOut>(difficulty);
         Make.Add<DifficultyIncreaseController>(overlays, new { uiContainer = overlays, difficultyIncrease = Overlay(difficulty.GetComponent<OverlayBase>()) });
+        return ui;
     }
 
     private static OverlayInformation Overlay(OverlayBase prefab) { return new OverlayInformation { OverlayPrefab = prefab }; }

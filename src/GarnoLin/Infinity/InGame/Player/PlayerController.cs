@@ -12,6 +12,7 @@ using System.Collections;
 using Assets.InGame.Player;
 using Assets.Scripts.Game;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame.Coins;
 using GarnoLin.Infinity.Utilities;
 using GarnoLin.Infinity.Utilities.Controls;
 using UnityEngine;
@@ -26,6 +27,8 @@ namespace GarnoLin.Infinity.InGame.Player
         private WeaponSystem weapon;
         [SerializeField]
         private GameObject shield;
+        [SerializeField]
+        private Explosion bombExplosion;
         [SerializeField]
         private float horizontalMoveSpeed = 4f;
         [SerializeField]
@@ -52,6 +55,7 @@ namespace GarnoLin.Infinity.InGame.Player
         private bool scrolling;
         private bool movementControls;
         private Vector3 normalScale;
+        private Vector3 startPosition;
         private IPlayerAnimation animations;
         private tk2dSpriteAnimator animator;
         private int pitfallLayer, waterLayer, fatalObstacleLayer, obstacleLayer, projectileLayer;
@@ -72,21 +76,21 @@ namespace GarnoLin.Infinity.InGame.Player
             obstacleLayer = LayerMask.NameToLayer("Obstacle");
             projectileLayer = LayerMask.NameToLayer("Projectile");
             normalScale = transform.localScale;
+            startPosition = transform.position;
             animator = GetComponentInChildren<tk2dSpriteAnimator>();
             animations = AnimationsOf(CharacterState.Instance.SelectedCharacterKey);
             SelectControls(SystemState.Instance.SelectedControlType);
             if (weapon != null)
             {
                 weapon.owner = Bullet.BulletOwner.Player;
-                weapon.autoFire = false;
             }
+            ResetPlayer();
         }
 
         private void Start()
         {
             MessageBus.Instance.AddReceiver(Message.MessageType.PlayerEvent, ProcessPlayerMessage);
             MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, ProcessSystemMessage);
-            ResetPlayer();
         }
 
         private void OnDestroy()
@@ -147,10 +151,12 @@ namespace GarnoLin.Infinity.InGame.Player
         }
 
         /// <summary>
-        /// The hero as a run starts: alive, scrolling, weapon at the bought levels, no shield.
+        /// The hero as a run starts: at the start, alive, scrolling, weapon at the bought levels,
+        /// no shield.
         /// </summary>
         public void ResetPlayer()
         {
+            transform.position = startPosition;
             transform.localScale = normalScale;
             DeactivateShield();
             CurrentUpgradeLevel = CharacterState.Instance.WeaponUpgradeLevel;
@@ -333,7 +339,18 @@ namespace GarnoLin.Infinity.InGame.Player
             {
                 return;
             }
-            if (other.gameObject.layer == projectileLayer)
+            var powerup = other.GetComponent<Powerup>();
+            var coin = other.GetComponent<Coin>();
+            if (powerup != null)
+            {
+                PickUp(powerup);
+            }
+            else if (coin != null)
+            {
+                coin.StartCoroutine(coin.DoAcquired());
+                GameManager.Instance.CoinCollected();
+            }
+            else if (other.gameObject.layer == projectileLayer)
             {
                 var bullet = other.GetComponent<Bullet>();
                 if (bullet != null && bullet.bulletOwner != Bullet.BulletOwner.Player)
@@ -342,6 +359,35 @@ namespace GarnoLin.Infinity.InGame.Player
                     TakeHit(CauseOfDeath.Projectile);
                 }
             }
+        }
+
+        private void PickUp(Powerup powerup)
+        {
+            if (powerup.PowerupType == Powerup.Type.WeaponPowerup)
+            {
+                UpgradeWeapon();
+                if (OnCookiePickedUp != null)
+                {
+                    OnCookiePickedUp();
+                }
+            }
+            else if (powerup.PowerupType == Powerup.Type.ShieldPowerup)
+            {
+                ActivateShield();
+            }
+            MessageBus.Instance.PublishMessage(new PowerupAcquiredMessage(powerup.gameObject));
+        }
+
+        /// <summary>
+        /// A bomb's explosion where the message says; it flashes the screen, and the explosion's
+        /// own DestroyBomb ends it and lets the next bomb go.
+        /// </summary>
+        private void Explode(CreateExplosionMessage msg)
+        {
+            var explosion = (Explosion)Instantiate(bombExplosion, msg.Position, Quaternion.identity);
+            explosion.gameObject.SetActive(true);
+            explosion.Initialize(msg.Damage, msg.Scale, msg.ExplosionSource);
+            MessageBus.Instance.PublishMessage(new BombFlashMessage());
         }
 
         private void ProcessPlayerMessage(Message msg)
@@ -361,6 +407,10 @@ namespace GarnoLin.Infinity.InGame.Player
             if (msg is ControlTypeSettingMessage)
             {
                 SelectControls((msg as ControlTypeSettingMessage).ControlType);
+            }
+            else if (msg is CreateExplosionMessage)
+            {
+                Explode(msg as CreateExplosionMessage);
             }
         }
 
