@@ -94,6 +94,7 @@ public static class PlayScene
         var ui = Ui();
         PlayPowerups.Build(player, ui);
         PlayDeath.Build();
+        PlayBosses.Build(manager.GetComponent<GameManager>().zones);
     }
 
     private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
