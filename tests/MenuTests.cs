@@ -158,4 +158,47 @@ public class MenuTests
         MessageBus.Instance.PublishMessage(new ColliderEnableMessage(false));
         Assert.True(collider.enabled);
     }
+
+    private static T Overlay<T>(string name) where T : OverlayBase
+    {
+        var go = Make.Object(name, null, false);
+        Make.Add<ColliderEnableListener>(go, new { colliderList = new Collider[] { Make.Add<BoxCollider>(Make.Object("Button", go)) } });
+        var overlay = go.AddComponent<T>();
+        if (overlay is RatingRewardOverlay) Make.Set(overlay, "coinCountDisplay", Make.Text("RewardText", go));
+        go.SetActive(true);
+        return overlay;
+    }
+
+    [Fact]
+    public void RatePromptPutOffAsksAgainAfterThreeToFivePlays()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
+        var seen = new HashSet<int>();
+        for (int i = 0; i < 30; i++)
+        {
+            var prompt = Overlay<RateUsOverlay>("RateUs" + i);
+            phone.Wait(0.1f);
+            prompt.OnLaterButtonPressed();
+            seen.Add(SystemState.Instance.RatingPlaysCount);
+        }
+        Assert.Equal(new HashSet<int> { 3, 4, 5 }, seen);
+        Assert.False(SystemState.Instance.UserHasRated);
+    }
+
+    [Fact]
+    public void RatingRewardGivesItsCoinsOnceAndMarksTheGameRated()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
+        Overlay<RateUsOverlay>("RateUs");
+        var reward = Overlay<RatingRewardOverlay>("RatingReward");
+        phone.Wait(0.1f);
+        Assert.Equal("Have 4000 coins as thanks!", reward.GetComponentInChildren<tk2dTextMesh>().text);
+        var coins = PlayerState.Instance.CoinsInBank;
+        reward.OnAcceptPressed();
+        phone.Wait(1f);
+        Assert.Equal(coins + 4000, PlayerState.Instance.CoinsInBank);
+        Assert.True(SystemState.Instance.UserHasRated);
+    }
 }
