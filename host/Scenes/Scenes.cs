@@ -15,6 +15,7 @@ public static partial class Scenes
         { "CharacterSelect", CharacterSelectScene.Build },
         { "Store", StoreScene.Build },
         { "Testing", TestingScene.Build },
+        { "PLAY", PlayScene.Build },
     };
 
     /// <summary>Button name to the method its press calls, where it is not OnClick.</summary>
