@@ -112,7 +112,7 @@ public class Phone
         var audio = t.GetComponent<AudioSource>();
         var toggle = t.GetComponent<tk2dUIToggleButton>();
         if (toggle != null && toggle.IsOn) sb.Append(" [on]");
-        if (audio != null && audio.isPlaying) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
+        if (audio != null && audio.isPlaying && audio.clip != null) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
         sb.AppendLine();
         foreach (Transform c in t) Describe(c, depth + 1, sb);
     }

@@ -201,4 +201,27 @@ public class MenuTests
         Assert.Equal(coins + 4000, PlayerState.Instance.CoinsInBank);
         Assert.True(SystemState.Instance.UserHasRated);
     }
+
+    [Fact]
+    public void ScreenshotIsCapturedAndShared()
+    {
+        var phone = Support.NewPhone("PLAY");
+        var output = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            phone.Tap("Screenshot");
+            phone.Wait(0.5f);
+            MessageBus.Instance.PublishMessage(new ShareMessage(true));
+            phone.Wait(1f);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("ScreenshotPanel", phone.Show());
+        Assert.NotNull(Object.FindObjectOfType<ScreenshotDisplay>().Image);
+        var shot = System.IO.Directory.GetFiles(Application.persistentDataPath, "screen_64x96_*.png");
+        Assert.Single(shot);
+        Assert.Contains("[share] ", output.ToString());
+        Assert.Contains("file://" + shot[0], output.ToString());
+    }
 }

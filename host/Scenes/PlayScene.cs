@@ -259,6 +259,7 @@ public static class PlayScene
         });
         Make.Add<InGameUIMessenger>(pause, new { uiCamera = ui });
         Scenes.Wiring["PauseButton"] = "PauseButtonClicked";
+        MenuSharing.Sharing(ui);
 
         Make.Add<ScoreScript>(Make.Text("Score", ui, "0").gameObject);
         Make.Add<UiCoinScript>(Make.Text("Coins", ui, "0").gameObject);
