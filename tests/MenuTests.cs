@@ -110,6 +110,8 @@ public class MenuTests
         Assert.DoesNotContain("TutorialPage", phone.Show());
         Assert.False(SystemState.Instance.IsFirstTimePlaying);
         Assert.True(GameObject.Find("Transition").activeInHierarchy);
+        phone.Wait(1.5f);
+        Assert.Equal("Game", phone.Scene);
     }
 
     [Fact]
