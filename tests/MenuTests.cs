@@ -140,6 +140,26 @@ public class MenuTests
     }
 
     [Fact]
+    public void CharacterSelectTutorialShowsItsPagesOnAFirstPlayOnly()
+    {
+        var phone = Support.NewPhone("CharacterSelect");
+        phone.Wait(1f);
+        foreach (var page in CharacterSelectTutorial.Pages)
+        {
+            Assert.Contains(page, phone.Show());
+            phone.Tap("TutorialPage");
+            phone.Wait(1.2f);
+        }
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        Assert.False(GameObject.Find("CharacterTutorial").transform.Find("TutorialBackground").gameObject.activeSelf);
+
+        SystemState.Instance.IsFirstTimePlaying = false;
+        phone = Support.Restart("CharacterSelect");
+        phone.Wait(1f);
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+    }
+
+    [Fact]
     public void CollidersFollowMessagesForTheirOverlayAndUntargetedOnes()
     {
         var phone = Support.NewPhone("Credits");

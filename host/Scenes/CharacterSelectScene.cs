@@ -134,6 +134,7 @@ public static class CharacterSelectScene
             Make.Add<BoxCollider>(button);
             Make.Add<ConsumablesButton>(button, new { IapType = IAPType.consumableVirtual, productId = id });
         }
+        CharacterSelectTutorial.Build();
     }
 
     private static void BackButton(GameObject go, SelectionCharacterTransItionComplete leave, ScenesType.Scenes scene, bool returnHere)
