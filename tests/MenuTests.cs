@@ -110,6 +110,8 @@ public class MenuTests
         Assert.DoesNotContain("TutorialPage", phone.Show());
         Assert.False(SystemState.Instance.IsFirstTimePlaying);
         Assert.True(GameObject.Find("Transition").activeInHierarchy);
+        phone.Wait(1.5f);
+        Assert.Equal("Game", phone.Scene);
     }
 
     [Fact]
@@ -138,6 +140,26 @@ public class MenuTests
     }
 
     [Fact]
+    public void CharacterSelectTutorialShowsItsPagesOnAFirstPlayOnly()
+    {
+        var phone = Support.NewPhone("CharacterSelect");
+        phone.Wait(1f);
+        foreach (var page in CharacterSelectTutorial.Pages)
+        {
+            Assert.Contains(page, phone.Show());
+            phone.Tap("TutorialPage");
+            phone.Wait(1.2f);
+        }
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        Assert.False(GameObject.Find("CharacterTutorial").transform.Find("TutorialBackground").gameObject.activeSelf);
+
+        SystemState.Instance.IsFirstTimePlaying = false;
+        phone = Support.Restart("CharacterSelect");
+        phone.Wait(1f);
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+    }
+
+    [Fact]
     public void CollidersFollowMessagesForTheirOverlayAndUntargetedOnes()
     {
         var phone = Support.NewPhone("Credits");
@@ -157,5 +179,71 @@ public class MenuTests
         Make.Set(listener, "acceptUntargetedMessages", false);
         MessageBus.Instance.PublishMessage(new ColliderEnableMessage(false));
         Assert.True(collider.enabled);
+    }
+
+    private static T Overlay<T>(string name) where T : OverlayBase
+    {
+        var go = Make.Object(name, null, false);
+        Make.Add<ColliderEnableListener>(go, new { colliderList = new Collider[] { Make.Add<BoxCollider>(Make.Object("Button", go)) } });
+        var overlay = go.AddComponent<T>();
+        if (overlay is RatingRewardOverlay) Make.Set(overlay, "coinCountDisplay", Make.Text("RewardText", go));
+        go.SetActive(true);
+        return overlay;
+    }
+
+    [Fact]
+    public void RatePromptPutOffAsksAgainAfterThreeToFivePlays()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
+        var seen = new HashSet<int>();
+        for (int i = 0; i < 30; i++)
+        {
+            var prompt = Overlay<RateUsOverlay>("RateUs" + i);
+            phone.Wait(0.1f);
+            prompt.OnLaterButtonPressed();
+            seen.Add(SystemState.Instance.RatingPlaysCount);
+        }
+        Assert.Equal(new HashSet<int> { 3, 4, 5 }, seen);
+        Assert.False(SystemState.Instance.UserHasRated);
+    }
+
+    [Fact]
+    public void RatingRewardGivesItsCoinsOnceAndMarksTheGameRated()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
+        Overlay<RateUsOverlay>("RateUs");
+        var reward = Overlay<RatingRewardOverlay>("RatingReward");
+        phone.Wait(0.1f);
+        Assert.Equal("Have 4000 coins as thanks!", reward.GetComponentInChildren<tk2dTextMesh>().text);
+        var coins = PlayerState.Instance.CoinsInBank;
+        reward.OnAcceptPressed();
+        phone.Wait(1f);
+        Assert.Equal(coins + 4000, PlayerState.Instance.CoinsInBank);
+        Assert.True(SystemState.Instance.UserHasRated);
+    }
+
+    [Fact]
+    public void ScreenshotIsCapturedAndShared()
+    {
+        var phone = Support.NewPhone("PLAY");
+        var output = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            phone.Tap("Screenshot");
+            phone.Wait(0.5f);
+            MessageBus.Instance.PublishMessage(new ShareMessage(true));
+            phone.Wait(1f);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("ScreenshotPanel", phone.Show());
+        Assert.NotNull(Object.FindObjectOfType<ScreenshotDisplay>().Image);
+        var shot = System.IO.Directory.GetFiles(Application.persistentDataPath, "screen_64x96_*.png");
+        Assert.Single(shot);
+        Assert.Contains("[share] ", output.ToString());
+        Assert.Contains("file://" + shot[0], output.ToString());
     }
 }
