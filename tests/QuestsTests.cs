@@ -18,6 +18,70 @@ public class QuestsTests
 
     private static void Publish(Message m) { MessageBus.Instance.PublishMessage(m); }
 
+    private static bool Showing(string name) { return GameObject.Find(name) != null; }
+
+    /// <summary>What the player holds of each kind of reward.</summary>
+    private static double Held(RewardType type)
+    {
+        switch (type)
+        {
+            case RewardType.Coins: return PlayerState.Instance.CoinsInBank;
+            case RewardType.Bomb: return CharacterState.Instance.BombCount;
+            case RewardType.Life: return PlayerState.Instance.ExtraLives;
+            default: return PlayerState.Instance.Portals;
+        }
+    }
+
+    [Fact]
+    public void J15_WhenTheCountdownEndsTheBugBonusOpensPickABugAndASquishSetsTheNextUnlock()
+    {
+        Support.NewPhone("MainMenu");
+        PlayerState.Instance.BugBonusTimes = 1;
+        PlayerState.Instance.NextMiniGameUnlock = DateTime.Now.AddSeconds(2);
+        var phone = Support.Restart("MainMenu");
+        Assert.True(Showing("BugBonusLocked"));
+        Assert.False(Showing("BugBonus"));
+        System.Threading.Thread.Sleep(2100);
+        phone.Wait(0.6f);
+        Assert.True(Showing("BugBonus"));
+
+        phone.Tap("BugBonus");
+        phone.Wait(1.5f);
+        Assert.Equal("PickABug", phone.Scene);
+        phone.Wait(4f);
+        var bugs = UnityEngine.Object.FindObjectsOfType<Assets.Scripts.Common.SquishableBug>();
+        Assert.Equal(3, bugs.Length);
+        Assert.All(bugs, b => Assert.Equal(0f, b.transform.localPosition.y - 1f, 3));
+        phone.Tap(bugs[0].name);
+        Assert.Single(bugs, b => b.IsSquished);
+        Assert.Equal(2, PlayerState.Instance.BugBonusTimes);
+        Assert.InRange((PlayerState.Instance.NextMiniGameUnlock - DateTime.Now).TotalMinutes, 2.9, 3);
+
+        phone.Wait(2f);
+        phone.Tap("Collect");
+        phone.Wait(2f);
+        Assert.Equal("MainMenu", phone.Scene);
+        Assert.True(Showing("BugBonusLocked"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void J14_TheSquishedBugsRewardIsDrawnFromItsDistributionShownAndApplied()
+    {
+        var phone = Support.NewPhone("PickABug");
+        var gifts = new List<Reward>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is BugSquishedMessage) gifts.Add(((BugSquishedMessage)m).Gift); });
+        phone.Wait(4f);
+        var bug = UnityEngine.Object.FindObjectOfType<Assets.Scripts.Common.SquishableBug>();
+        Assert.Contains(PickABugScene.BugRewards, d => d.Items.Type == bug.Items.Type && d.Items.Quantity == bug.Items.Quantity);
+        double before = Held(bug.Items.Type);
+        phone.Tap(bug.name);
+        Assert.Equal(bug.Items, Assert.Single(gifts));
+        Assert.Equal(before + bug.Items.Quantity, Held(bug.Items.Type));
+        phone.Wait(2f);
+        Assert.StartsWith("You got ", GameObject.Find("Message").GetComponent<tk2dTextMesh>().text);
+    }
+
     [Fact]
     public void AQuestIsDrawnFromTheDistributionAndExpiresAtTheEndOfTheDay()
     {

@@ -36,9 +36,9 @@ public static class MainMenuQuests
         QuestPanel();
         QuestClaim();
 
-        // var transition = Make.Object("MiniGameTransition");
-        // Clips(transition, "Transition_OL_Entrance", "Transition_OL_Exit");
-        // Make.Add<TransitionManager>(transition);
+        var transition = Make.Object("MiniGameTransition");
+        Clips(transition, "Transition_OL_Entrance", "Transition_OL_Exit");
+        Make.Add<TransitionManager>(transition);
 
         var bonus = Make.Object("BugBonusButton");
         var locked = Make.Object("BugBonusLocked", bonus);
