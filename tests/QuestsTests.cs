@@ -33,6 +33,21 @@ public class QuestsTests
     }
 
     [Fact]
+    public void J13_ARunThatKillsBugsRaisesTheProgressOfAKillQuest()
+    {
+        Support.NewPhone("MainMenu");
+        QuestState.Instance.TypeOfQuest = QuestType.EnemyQuest;
+        QuestState.Instance.QuestThreshold = 1000;
+        var phone = Support.Restart("PLAY");
+        int kills = 0;
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { var t = m as QuestTokenMessage; if (t != null && t.TypeOfQuest == QuestType.EnemyQuest) kills += t.Tokens; });
+        phone.Wait(30f);
+        Assert.True(kills > 0);
+        Assert.Equal(kills, QuestManager.Instance.CurrentCount);
+        Assert.Equal(kills, QuestState.Instance.CurrentCount);
+    }
+
+    [Fact]
     public void J15_WhenTheCountdownEndsTheBugBonusOpensPickABugAndASquishSetsTheNextUnlock()
     {
         Support.NewPhone("MainMenu");
@@ -179,6 +194,22 @@ public class QuestsTests
         PlayerState.Instance.DoubleCoins = true;
         var coins = RewardGenerator.Generate(new[] { MainMenuQuests.Prize(RewardType.Coins, 10, 1) });
         Assert.Equal(20, coins.Quantity);
+    }
+
+    [Fact]
+    public void AHeldPortalIsOfferedAfterTheZoneBannerAndUsingItSpendsOne()
+    {
+        Support.NewPhone("MainMenu");
+        PlayerState.Instance.Portals = 2;
+        var phone = Support.Restart("PLAY");
+        var used = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is PortalUsedMessage || m is QuestTokenMessage && ((QuestTokenMessage)m).TypeOfQuest == QuestType.PortalQuest) used.Add(m); });
+        phone.Wait(6f);
+        Assert.Equal("2", GameObject.Find("PortalCount").GetComponent<tk2dTextMesh>().text);
+        phone.Tap("UsePortal");
+        phone.Wait(1f);
+        Assert.Equal(1, PlayerState.Instance.Portals);
+        Assert.Equal(2, used.Count);
     }
 
     [Fact]

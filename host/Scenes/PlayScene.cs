@@ -89,6 +89,7 @@ public static class PlayScene
         });
 
         Ui();
+        PlayQuests.Build();
     }
 
     private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
