@@ -77,6 +77,7 @@ public static class PlayScene
         Make.Add<EnemyManager>(Make.Object("EnemyManager"));
         Make.Add<FlightPathController>(Make.Object("FlightPathController"));
         PlayEnemies.Build(manager.GetComponent<GameManager>().zones);
+        PlayQuests.Build();
         Make.Add<WakeLockManager>(Make.Object("WakeLockManager"));
 
         var environment = Make.Object("EnvironmentalController");
@@ -89,7 +90,6 @@ public static class PlayScene
         });
 
         Ui();
-        PlayQuests.Build();
     }
 
     private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
