@@ -32,6 +32,44 @@ public class QuestsTests
         }
     }
 
+    [Fact(Skip = "the quest button's panels come with the menu's MainMenuPanelListener; passes once it is in the build")]
+    public void J13_TheQuestButtonShowsTheQuestAndAFinishedQuestIsClaimedForItsReward()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        phone.Wait(11f);
+        phone.Tap("No");
+        phone.Wait(2f);
+        phone.Tap("TutorialPage");
+        phone.Wait(1f);
+        phone.Tap("Quest");
+        phone.Wait(1f);
+        var screen = phone.Show();
+        Assert.Contains("Goal: \"" + Manager.QuestDescription + "\"", screen);
+        Assert.Contains("Count: \"0 ", screen);
+        Assert.Matches("Time: \"\\d\\d:\\d\\d:\\d\\d\"", screen);
+        phone.Tap("CloseQuest");
+        phone.Wait(1f);
+
+        // The run's kills, as its enemies announce them.
+        Publish(new QuestTokenMessage(QuestState.Instance.TypeOfQuest, Manager.RequiredAmount));
+        var type = Manager.TypeOfReward;
+        double before = Held(type);
+        phone.Tap("Quest");
+        phone.Wait(1f);
+        Assert.Contains("RewardCount: \"" + Manager.RewardQuantity, phone.Show());
+        phone.Tap("Claim");
+        phone.Wait(1f);
+        Assert.Equal(before + Manager.RewardQuantity, Held(type));
+        Assert.DoesNotContain("QuestClaim", phone.Show());
+
+        phone.Tap("Quest");
+        phone.Wait(1f);
+        screen = phone.Show();
+        Assert.Contains("Goal: \"Quest Completed!\"", screen);
+        Assert.Contains("Time: \"Next Quest In: ", screen);
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void J13_ARunThatKillsBugsRaisesTheProgressOfAKillQuest()
     {
