@@ -6,12 +6,95 @@ using Assets.Scripts.UI.Overlays;
 using Assets.Utilities.MessageBus;
 using GarnoLin.Infinity.InGame.Utilities;
 using GarnoLin.Infinity.Utilities;
+using GarnoLin.Infinity.Utilities.Controls;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests
 {
-    private static bool Showing(Phone phone, string name) { return phone.Show().Contains(name); }
+    /// <summary>A first start at the main menu: the cutscene flies the menu in, the sign-in prompt is declined and the tutorial closed.</summary>
+    private static Phone Menu(Phone phone = null)
+    {
+        phone = phone ?? Support.NewPhone("MainMenu");
+        phone.Wait(11f);
+        Assert.Contains("ConnectDialog", phone.Show());
+        phone.Tap("No");
+        phone.Wait(2f);
+        Assert.Contains("Tap Play to pick your hero", phone.Show());
+        phone.Tap("TutorialPage");
+        phone.Wait(1f);
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        return phone;
+    }
+
+    [Fact]
+    public void MenuAssemblesAndItsButtonsLeadOn()
+    {
+        var phone = Menu();
+        Assert.Contains("HighScoreValue: \"0\"", phone.Show());
+        phone.Tap("Quest");
+        phone.Wait(1f);
+        Assert.Contains("QuestPanel", phone.Show());
+        phone.Tap("CloseQuest");
+        phone.Wait(1f);
+        Assert.DoesNotContain("QuestPanel", phone.Show());
+        phone.Tap("Play");
+        phone.Wait(2f);
+        Assert.Equal("CharacterSelect", phone.Scene);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void FirstPlayShowsTheTutorialAfterTheSignInPromptIsDeclined()
+    {
+        Menu();
+        Assert.False(SystemState.Instance.ChoseToLoginToGPG);
+        Assert.True(SystemState.Instance.IsFirstTimePlaying);
+    }
+
+    [Fact]
+    public void SettingsToggleAndAreKeptAfterARestart()
+    {
+        var phone = Menu();
+        phone.Tap("SettingsButton");
+        phone.Wait(1f);
+        Assert.Contains("MusicOn [on]", phone.Show());
+        phone.Tap("MusicOff");
+        phone.Tap("EffectsOff");
+        phone.Tap("TiltControl");
+        Assert.True(AudioHelper.Instance.IsMusicMuted());
+        Assert.True(AudioHelper.Instance.IsSfxMuted());
+        phone.Tap("Exit");
+        phone.Wait(1f);
+        Assert.DoesNotContain("SettingsPanel", phone.Show());
+
+        phone = Menu(Support.Restart("MainMenu"));
+        Assert.True(AudioHelper.Instance.IsMusicMuted());
+        Assert.Equal(InputType.GYROSCOPIC, SystemState.Instance.SelectedControlType);
+        phone.Tap("SettingsButton");
+        phone.Wait(1f);
+        var screen = phone.Show();
+        Assert.Contains("MusicOff [on]", screen);
+        Assert.Contains("EffectsOff [on]", screen);
+        Assert.Contains("TiltControl [on]", screen);
+        phone.Tap("MusicOn");
+        Assert.False(AudioHelper.Instance.IsMusicMuted());
+        Assert.True(SystemState.Instance.IsMusicEnabled);
+    }
+
+    [Fact]
+    public void CreditsRunFromTheSettingsAndReturnToTheMenu()
+    {
+        var phone = Menu();
+        phone.Tap("SettingsButton");
+        phone.Wait(1f);
+        phone.Tap("Credits");
+        phone.Wait(2f);
+        Assert.Equal("Credits", phone.Scene);
+        phone.Wait(CreditsScene.RollLength);
+        Assert.Equal("MainMenu", phone.Scene);
+        Assert.Empty(Engine.Errors);
+    }
 
     [Fact]
     public void TutorialBookShowsItsPagesThenStartsTheGame()
@@ -27,17 +110,8 @@ public class MenuTests
         Assert.DoesNotContain("TutorialPage", phone.Show());
         Assert.False(SystemState.Instance.IsFirstTimePlaying);
         Assert.True(GameObject.Find("Transition").activeInHierarchy);
-    }
-
-    [Fact]
-    public void CreditsRollAndReturnToTheMenu()
-    {
-        var phone = Support.NewPhone("Credits");
-        phone.Wait(CreditsScene.RollLength - 1f);
-        Assert.Equal("Credits", phone.Scene);
-        phone.Wait(2f);
-        Assert.Equal("MainMenu", phone.Scene);
-        Assert.Empty(Engine.Errors);
+        phone.Wait(1.5f);
+        Assert.Equal("Game", phone.Scene);
     }
 
     [Fact]
@@ -66,6 +140,26 @@ public class MenuTests
     }
 
     [Fact]
+    public void CharacterSelectTutorialShowsItsPagesOnAFirstPlayOnly()
+    {
+        var phone = Support.NewPhone("CharacterSelect");
+        phone.Wait(1f);
+        foreach (var page in CharacterSelectTutorial.Pages)
+        {
+            Assert.Contains(page, phone.Show());
+            phone.Tap("TutorialPage");
+            phone.Wait(1.2f);
+        }
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        Assert.False(GameObject.Find("CharacterTutorial").transform.Find("TutorialBackground").gameObject.activeSelf);
+
+        SystemState.Instance.IsFirstTimePlaying = false;
+        phone = Support.Restart("CharacterSelect");
+        phone.Wait(1f);
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+    }
+
+    [Fact]
     public void CollidersFollowMessagesForTheirOverlayAndUntargetedOnes()
     {
         var phone = Support.NewPhone("Credits");
@@ -85,5 +179,71 @@ public class MenuTests
         Make.Set(listener, "acceptUntargetedMessages", false);
         MessageBus.Instance.PublishMessage(new ColliderEnableMessage(false));
         Assert.True(collider.enabled);
+    }
+
+    private static T Overlay<T>(string name) where T : OverlayBase
+    {
+        var go = Make.Object(name, null, false);
+        Make.Add<ColliderEnableListener>(go, new { colliderList = new Collider[] { Make.Add<BoxCollider>(Make.Object("Button", go)) } });
+        var overlay = go.AddComponent<T>();
+        if (overlay is RatingRewardOverlay) Make.Set(overlay, "coinCountDisplay", Make.Text("RewardText", go));
+        go.SetActive(true);
+        return overlay;
+    }
+
+    [Fact]
+    public void RatePromptPutOffAsksAgainAfterThreeToFivePlays()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
+        var seen = new HashSet<int>();
+        for (int i = 0; i < 30; i++)
+        {
+            var prompt = Overlay<RateUsOverlay>("RateUs" + i);
+            phone.Wait(0.1f);
+            prompt.OnLaterButtonPressed();
+            seen.Add(SystemState.Instance.RatingPlaysCount);
+        }
+        Assert.Equal(new HashSet<int> { 3, 4, 5 }, seen);
+        Assert.False(SystemState.Instance.UserHasRated);
+    }
+
+    [Fact]
+    public void RatingRewardGivesItsCoinsOnceAndMarksTheGameRated()
+    {
+        var phone = Support.NewPhone("Credits");
+        new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
+        Overlay<RateUsOverlay>("RateUs");
+        var reward = Overlay<RatingRewardOverlay>("RatingReward");
+        phone.Wait(0.1f);
+        Assert.Equal("Have 4000 coins as thanks!", reward.GetComponentInChildren<tk2dTextMesh>().text);
+        var coins = PlayerState.Instance.CoinsInBank;
+        reward.OnAcceptPressed();
+        phone.Wait(1f);
+        Assert.Equal(coins + 4000, PlayerState.Instance.CoinsInBank);
+        Assert.True(SystemState.Instance.UserHasRated);
+    }
+
+    [Fact]
+    public void ScreenshotIsCapturedAndShared()
+    {
+        var phone = Support.NewPhone("PLAY");
+        var output = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            phone.Tap("Screenshot");
+            phone.Wait(0.5f);
+            MessageBus.Instance.PublishMessage(new ShareMessage(true));
+            phone.Wait(1f);
+        }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("ScreenshotPanel", phone.Show());
+        Assert.NotNull(Object.FindObjectOfType<ScreenshotDisplay>().Image);
+        var shot = System.IO.Directory.GetFiles(Application.persistentDataPath, "screen_64x96_*.png");
+        Assert.Single(shot);
+        Assert.Contains("[share] ", output.ToString());
+        Assert.Contains("file://" + shot[0], output.ToString());
     }
 }

@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.InGame.Player;
+using Assets.Scripts.CameraBehaviours;
 using Lean;
 using Assets.Scripts.Game;
 using Assets.Scripts.SoundEffects;
@@ -91,7 +92,10 @@ public static class PlayScene
             LightSpeedEffects = Make.Object("LightSpeedEffects", environment, false), WideLivingRoomEffects = Make.Object("WideLivingRoomEffects", environment, false),
         });
 
-        Ui();
+        var ui = Ui();
+        PlayPowerups.Build(player, ui);
+        PlayDeath.Build();
+        PlayBosses.Build(manager.GetComponent<GameManager>().zones);
     }
 
     private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
@@ -206,6 +210,8 @@ public static class PlayScene
             HorizontalSpringStrength = 4f, HorizontalSpringLength = 0.5f, VerticalSpringStrength = 8f,
             lightSpeedTransition = transition, normalTransition = transition, lightSpeedWhiteoutTime = 0.5f,
         });
+        Clips(cam, "CameraShake", "BombCameraShake");
+        Make.Add<CameraRotation>(cam, new { Speed = 40f, MaxAngle = 15f, cameraShake = Make.Add<CameraShake>(cam) });
         var zone = Make.Object("ActiveZone", cam);
         Body<BoxCollider2D>(zone, "ActiveZone", true).size = new Vector2(24f, 30f);
     }
@@ -247,7 +253,7 @@ public static class PlayScene
         });
     }
 
-    private static void Ui()
+    private static GameObject Ui()
     {
         var ui = Make.Object("UICamera");
         Make.Add<UISoundEffectManager>(ui, new { buttonClick = Make.Clip("ButtonClick", 0.2f) });
@@ -262,6 +268,7 @@ public static class PlayScene
         });
         Make.Add<InGameUIMessenger>(pause, new { uiCamera = ui });
         Scenes.Wiring["PauseButton"] = "PauseButtonClicked";
+        MenuSharing.Sharing(ui);
 
         Make.Add<ScoreScript>(Make.Text("Score", ui, "0").gameObject);
         Make.Add<UiCoinScript>(Make.Text("Coins", ui, "0").gameObject);
@@ -280,6 +287,7 @@ public static class PlayScene
         Make.Add<DifficultyIncreaseOverlay>(difficulty);
         Make.Add<ReturnOLOnTransitionOut>(difficulty);
         Make.Add<DifficultyIncreaseController>(overlays, new { uiContainer = overlays, difficultyIncrease = Overlay(difficulty.GetComponent<OverlayBase>()) });
+        return ui;
     }
 
     private static OverlayInformation Overlay(OverlayBase prefab) { return new OverlayInformation { OverlayPrefab = prefab }; }

@@ -4,7 +4,7 @@
  * PathController lays while spawning is on gets NPCs up to its dorvodor units, scaled by the
  * enemy difficulty of the current interval: NPCs are drawn by weight from those the level cycle
  * allows, taken from their pools as children of this object, initiated and spawned at a point of
- * the segment's spawn area. A dying NPC runs its death, and a disposed pooled NPC goes back to its
+ * the segment's spawn area. A dying NPC or boss runs its death, and a disposed pooled NPC goes back to its
  * pool. A boss is spawned on request ahead of the player. When spawning stops at the end of the
  * lightspeed zone, AllNpcsClearedMessage follows once no NPC is left.
  */
@@ -198,6 +198,14 @@ namespace GarnoLin.Infinity.InGame.Enemy
                     StartCoroutine(npc.DoDeath());
                 }
             }
+            else if (msg is BossDeathMessage)
+            {
+                var boss = (msg as BossDeathMessage).Entity.GetComponent<EnemyBase>();
+                if (boss.IsAlive)
+                {
+                    boss.StartCoroutine(boss.DoDeath());
+                }
+            }
             else if (msg is DisableNpcSpawnMessage)
             {
                 spawning = false;
@@ -223,6 +231,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             }
             else if (msg is EnterZoneTransitionMessage)
             {
+                ReturnAll();
                 SetNpcList(lightSpeedNpcs);
             }
             else if (msg is EndLightSpeedZoneMessage)
@@ -233,12 +242,21 @@ namespace GarnoLin.Infinity.InGame.Enemy
             else if (msg is GameResetMessage)
             {
                 spawning = false;
-                foreach (Transform t in transform.Cast<Transform>().ToArray())
+                ReturnAll();
+            }
+        }
+
+        /// <summary>
+        /// Gives every live NPC back to its pool.
+        /// </summary>
+        private void ReturnAll()
+        {
+            pending.Clear();
+            foreach (Transform t in transform.Cast<Transform>().ToArray())
+            {
+                if (t.gameObject.activeSelf)
                 {
-                    if (t.gameObject.activeSelf)
-                    {
-                        t.gameObject.GetComponent<DynamicObjectBase>().Return();
-                    }
+                    t.gameObject.GetComponent<DynamicObjectBase>().Return();
                 }
             }
         }
