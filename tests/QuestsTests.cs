@@ -32,7 +32,7 @@ public class QuestsTests
         }
     }
 
-    [Fact(Skip = "the quest button's panels come with the menu's MainMenuPanelListener; passes once it is in the build")]
+    [Fact]
     public void J13_TheQuestButtonShowsTheQuestAndAFinishedQuestIsClaimedForItsReward()
     {
         var phone = Support.NewPhone("MainMenu");
