@@ -80,6 +80,7 @@ public static class PlayScene
         Make.Add<EnemyManager>(Make.Object("EnemyManager"));
         Make.Add<FlightPathController>(Make.Object("FlightPathController"));
         PlayEnemies.Build(manager.GetComponent<GameManager>().zones);
+        PlayQuests.Build();
         Make.Add<WakeLockManager>(Make.Object("WakeLockManager"));
 
         var environment = Make.Object("EnvironmentalController");
