@@ -278,13 +278,14 @@ public class OnlineTests
             {
                 WWW.Server = site.Url;
                 PersistentGameServices.Instance.TestNetwork();
-                phone.Wait(1f);
+                for (int i = 0; i < 10 && !seen.Exists(m => m is ConnectionTestResultMessage); i++) phone.Wait(0.5f);
                 Assert.True(PersistentGameServices.Instance.ConnectionTestResult);
                 Assert.Contains(seen, m => m is ConnectionTestResultMessage && ((ConnectionTestResultMessage)m).IsOnline);
             }
             seen.Clear();
+            WWW.Server = "http://localhost:1/";
             PersistentGameServices.Instance.TestNetwork();
-            phone.Wait(1f);
+            for (int i = 0; i < 20 && !seen.Exists(m => m is ConnectionTestResultMessage); i++) phone.Wait(0.5f);
             Assert.False(PersistentGameServices.Instance.ConnectionTestResult);
             Assert.Equal(5, seen.FindAll(m => m is ConnectionAttemptResultMessage).Count);
             Assert.Single(seen, m => m is ConnectionTestResultMessage);
