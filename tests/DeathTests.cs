@@ -103,7 +103,8 @@ public class DeathTests
         Assert.DoesNotContain("ContinueOverlay", screen);
         Assert.DoesNotContain("RateUsOverlay", screen);
         Assert.Contains("ScoreValue: \"" + GameManager.Instance.CurrentScore + "\"", screen);
-        MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
+        Assert.True(GameManager.Instance.CurrentScore == PlayerState.Instance.HighestScore, GameManager.Instance.CurrentScore + " vs " + PlayerState.Instance.HighestScore);
+        Assert.True(PlayerState.Instance.FarthestDistance > 0);
         phone.Wait(1f);
         Assert.Contains("New High Score!", phone.Show());
     }
@@ -175,10 +176,13 @@ public class DeathTests
         Assert.DoesNotContain("PauseOverlay", phone.Show());
         Assert.True(GameManager.Instance.DistanceTravelled > distance);
 
-        phone.Tap("PauseButton");
+        phone.Key("Escape");
         phone.Wait(1f);
+        Assert.Equal(0f, Time.timeScale);
         phone.Key("Escape");
         Assert.Single(quit);
+        phone.Wait(0.5f);
+        Assert.Equal("MainMenu", phone.Scene);
     }
 }
 

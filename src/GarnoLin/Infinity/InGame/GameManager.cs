@@ -11,6 +11,7 @@ using System.Linq;
 using Assets.InGame.Scripts;
 using Assets.InGame.Scripts.States;
 using Assets.Scripts.Game;
+using Assets.Scripts.Online;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
@@ -25,6 +26,11 @@ namespace GarnoLin.Infinity.InGame
     public class GameManager : MonoBehaviour
     {
         public static GameManager Instance { get; private set; }
+
+        /// <summary>
+        /// The results of this run have been kept; the overlay may come in again over them.
+        /// </summary>
+        private bool runRecorded;
 
         public Zone[] zones;
         public ZoneName startingZoneId;
@@ -261,9 +267,18 @@ namespace GarnoLin.Infinity.InGame
                     MessageBus.Instance.PublishMessage(new ContinueAfterDeathMessage());
                 }
             }
+            else if (msg is TransitionInDoneMessage && (msg as TransitionInDoneMessage).Type == OverlayType.GameOver)
+            {
+                RecordRun();
+            }
             else if (msg is RetryMessage)
             {
                 ResetRun();
+            }
+            else if (msg is QuitGameMessage)
+            {
+                Time.timeScale = 1f;
+                Application.LoadLevel("MainMenu");
             }
         }
 
@@ -282,10 +297,40 @@ namespace GarnoLin.Infinity.InGame
         }
 
         /// <summary>
+        /// The run is over and its results show: the coins are banked, the records kept (they only rise), a beaten high
+        /// score is announced and the scores go to the leaderboards.
+        /// </summary>
+        private void RecordRun()
+        {
+            if (runRecorded)
+            {
+                return;
+            }
+            runRecorded = true;
+            var records = PlayerState.Instance;
+            bool newHighScore = CurrentScore > records.HighestScore;
+            records.CoinsInBank += records.DoubleCoins ? CoinsCollected * 2 : CoinsCollected;
+            records.HighestScore = CurrentScore;
+            records.CurrentCharacterHighScore = CurrentScore;
+            records.FarthestDistance = (int)DistanceTravelled;
+            records.MostBugsKilled = BugsKilled;
+            records.MostCoinsCollected = CoinsCollected;
+            records.TotalCoinsCollected += CoinsCollected;
+            records.TotalEnemiesKilled += BugsKilled;
+            records.TotalDistance += (long)DistanceTravelled;
+            if (newHighScore)
+            {
+                MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
+            }
+            PersistentGameServices.Instance.SubmitScores();
+        }
+
+        /// <summary>
         /// Starts the run again from the entrance, with every count at zero.
         /// </summary>
         private void ResetRun()
         {
+            runRecorded = false;
             Time.timeScale = 1f;
             DistanceTravelled = 0f;
             BugsKilled = 0;
