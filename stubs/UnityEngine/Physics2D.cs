@@ -110,8 +110,7 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject) continue;
                     if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
                     if (!Overlap(a, b)) continue;
-                    var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
-                    now.Add(key);
+                    now.Add(touching.Contains((b, a)) ? (b, a) : (a, b));
                 }
             var entered = now.Where(k => !touching.Contains(k)).ToArray();
             var exited = touching.Where(k => !now.Contains(k)).ToArray();
