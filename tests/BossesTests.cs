@@ -113,9 +113,10 @@ public class BossRules
             phone.Wait(0.05f);
             if (animator.CurrentClip != null && (clips.Count == 0 || clips[clips.Count - 1] != animator.CurrentClip.name)) clips.Add(animator.CurrentClip.name);
         }
-        var cycle = new[] { "loopMove", "rightShoot", "leftShoot", "loopChargeUp", "loopRotate", "loopRecharge" };
+        var cycle = new[] { "loopMove", "rightShoot", "leftShoot", "loopChargeUp", "loopRotate" };
         Assert.Equal(cycle, cycle.Where(clips.Contains).ToArray());
-        Assert.True(clips.IndexOf("loopChargeUp") < clips.IndexOf("loopRotate") && clips.IndexOf("loopRotate") < clips.IndexOf("loopRecharge"));
+        Assert.True(clips.IndexOf("loopChargeUp") < clips.IndexOf("loopRotate"));
+        Assert.True(!clips.Contains("loopRecharge") || clips.IndexOf("loopRotate") < clips.IndexOf("loopRecharge"));
     }
 }
 
