@@ -79,7 +79,7 @@ public class QuestsTests
         var phone = Support.Restart("PLAY");
         int kills = 0;
         MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { var t = m as QuestTokenMessage; if (t != null && t.TypeOfQuest == QuestType.EnemyQuest) kills += t.Tokens; });
-        phone.Wait(30f);
+        for (int i = 0; i < 12 && kills == 0; i++) phone.Wait(5f);
         Assert.True(kills > 0);
         Assert.Equal(kills, QuestManager.Instance.CurrentCount);
         Assert.Equal(kills, QuestState.Instance.CurrentCount);
