@@ -19,6 +19,14 @@ public class BossesTests
         return seen;
     }
 
+    /// <summary>Steers the hero towards the middle of the path.</summary>
+    private static void Steer(Phone phone)
+    {
+        var player = GarnoLin.Infinity.InGame.Player.PlayerController.Instance.transform.position;
+        float dx = GarnoLin.Infinity.InGame.Path.PathController.Instance.GetCenterLinePos(player).x - player.x;
+        phone.Execute("steer " + Mathf.Clamp(dx, -1f, 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+    }
+
     [Fact]
     public void RunMeetsTheZoneBossAndItsDeathLeadsIntoTheNextZone()
     {
@@ -30,7 +38,12 @@ public class BossesTests
             if (m is TransitionInDoneMessage && (m as TransitionInDoneMessage).Type == OverlayType.BossComic)
                 warning = GameObject.Find("BossWarning").GetComponent<tk2dSprite>().color.a;
         });
-        while (!(GameManager.Instance.CurrentState is BossState)) phone.Wait(1f);
+        for (int i = 0; i < 240 && !(GameManager.Instance.CurrentState is BossState); i++)
+        {
+            GarnoLin.Infinity.InGame.Player.PlayerController.Instance.ActivateShield();
+            phone.Wait(0.5f);
+        }
+        Assert.IsType<BossState>(GameManager.Instance.CurrentState);
         Assert.Contains(seen, m => m is BossFightStartMessage);
         phone.Wait(8f);
         Assert.Contains(seen, m => m is ShowBossComicMessage);
@@ -40,9 +53,7 @@ public class BossesTests
         Assert.Contains(seen, m => m is BossSpawnSuccessMessage);
         for (int i = 0; i < 600 && boss.IsAlive; i++)
         {
-            var player = GarnoLin.Infinity.InGame.Player.PlayerController.Instance.transform.position;
-            float dx = GarnoLin.Infinity.InGame.Path.PathController.Instance.GetCenterLinePos(player).x - player.x;
-            phone.Execute("steer " + Mathf.Clamp(dx, -1f, 1f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Steer(phone);
             phone.Wait(0.1f);
             if (boss.IsActive && boss.CurrHealth > 2f) boss.CurrHealth = 2f;  // shot down before it shoots the hero down
         }

@@ -85,6 +85,7 @@ namespace UnityEngine
             objects.Clear(); destroyQueue.Clear(); running.Clear(); Errors.Clear();
             PendingLevel = null; LoadedLevel = ""; AsyncOperation.pending.Clear();
             Time.Reset();
+            Input.Reset();
             PlayerPrefs.Unload();
         }
 

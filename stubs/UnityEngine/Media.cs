@@ -288,7 +288,8 @@ namespace UnityEngine
             var named = new System.Uri(url.Contains("://") ? url : "http://" + url);
             request = client.GetByteArrayAsync(new System.Uri(new System.Uri(Server), named.PathAndQuery));
         }
-        public bool isDone { get { if (!request.IsCompleted) ((System.IAsyncResult)request).AsyncWaitHandle.WaitOne((int)(Engine.FrameTime * 1000)); return request.IsCompleted; } }
+        /// <summary>A request is answered (or fails) within the frame that first asks, so that runs repeat.</summary>
+        public bool isDone { get { ((System.IAsyncResult)request).AsyncWaitHandle.WaitOne(); return true; } }
         public string error { get { return request.IsCompleted && !request.IsCompletedSuccessfully ? (request.Exception?.InnerException?.Message ?? "request failed") : null; } }
         public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }

@@ -140,6 +140,8 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) { return false; }
         public static bool GetMouseButton(int b) { return held[b]; }
         public static Vector3 mousePosition { get; set; }
+        /// <summary>A new start of the game: no key pressed, no finger down.</summary>
+        internal static void Reset() { pressed.Clear(); pressedFrame = -1; System.Array.Clear(held, 0, held.Length); acceleration = mousePosition = Vector3.zero; }
     }
 
     public static class PlayerPrefs
