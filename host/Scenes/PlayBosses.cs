@@ -14,7 +14,7 @@ using UnityEngine;
 
 public static class PlayBosses
 {
-    private static GameObject templates;
+    internal static GameObject templates;
 
     public static void Build(Zone[] zones)
     {
@@ -22,6 +22,8 @@ public static class PlayBosses
         var bosses = new Dictionary<BossToken, GameObject>
         {
             { BossToken.JetpackGeneral, JetpackGeneral() },
+            // bosses of the first helper
+            // bosses of the second helper
         };
         foreach (var zone in zones)
         {
@@ -31,7 +33,7 @@ public static class PlayBosses
         Ui(GameObject.Find("UICamera"));
     }
 
-    private static tk2dSpriteAnimation Library(params string[] names)
+    internal static tk2dSpriteAnimation Library(params string[] names)
     {
         return new tk2dSpriteAnimation
         {
@@ -44,13 +46,13 @@ public static class PlayBosses
         };
     }
 
-    private static AudioClip[] Clips(string name, int count)
+    internal static AudioClip[] Clips(string name, int count)
     {
         return Enumerable.Range(0, count).Select(i => Make.Clip(name + i, 0.5f)).ToArray();
     }
 
     /// <summary>A boss entity: trigger collider, kinematic body, sounds, sprite animation, flash, AI and its death explosion.</summary>
-    private static T Entity<T>(string name, NpcType type, float health, int worth, tk2dSpriteAnimation library, object fields) where T : EnemyBase
+    internal static T Entity<T>(string name, NpcType type, float health, int worth, tk2dSpriteAnimation library, object fields) where T : EnemyBase
     {
         var go = Make.Object(name, templates);
         go.layer = LayerMask.NameToLayer("Enemy");
@@ -76,7 +78,7 @@ public static class PlayBosses
         return ai;
     }
 
-    private static BossSoundHelper BossSounds(GameObject go, string name, int count)
+    internal static BossSoundHelper BossSounds(GameObject go, string name, int count)
     {
         return Make.Add<BossSoundHelper>(go, new
         {
@@ -86,7 +88,7 @@ public static class PlayBosses
     }
 
     /// <summary>A gun child aiming down at the player's side of the screen.</summary>
-    private static WeaponSystem Gun(GameObject parent, string name, Vector3 at)
+    internal static WeaponSystem Gun(GameObject parent, string name, Vector3 at)
     {
         var go = Make.Object(name, parent);
         go.transform.localPosition = at;
@@ -96,7 +98,7 @@ public static class PlayBosses
     }
 
     /// <summary>The boss's controller template, holding its entity.</summary>
-    private static GameObject Controller<T>(string name, EnemyBase entity, object fields) where T : EnemyController
+    internal static GameObject Controller<T>(string name, EnemyBase entity, object fields) where T : EnemyController
     {
         var go = Make.Object(name, templates);
         go.layer = LayerMask.NameToLayer("Enemy");
