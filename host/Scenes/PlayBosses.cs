@@ -22,8 +22,6 @@ public static class PlayBosses
         var bosses = new Dictionary<BossToken, GameObject>
         {
             { BossToken.JetpackGeneral, JetpackGeneral() },
-            // bosses of the first helper
-            // bosses of the second helper
         };
         foreach (var zone in zones)
         {
