@@ -22,6 +22,8 @@ public static class PlayBosses
         var bosses = new Dictionary<BossToken, GameObject>
         {
             { BossToken.JetpackGeneral, JetpackGeneral() },
+            { BossToken.FalseQueen, PlayBossesB.FalseQueen() },
+            { BossToken.KingGoo, PlayBossesB.KingGoo() },
         };
         foreach (var zone in zones)
         {
