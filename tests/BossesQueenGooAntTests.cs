@@ -30,12 +30,13 @@ public class BossesQueenGooAntTests
 
     private static GameObject ZoneBoss(Zone[] zones, ZoneName id) { return zones.First(z => z.Id == id).boss; }
 
-    /// <summary>Waits up to seconds in short steps, keeping the hero shielded, recording each new clip of the animators.</summary>
+    /// <summary>Waits up to seconds in short steps, keeping the hero shielded and his gun quiet (only the test's shots hurt the boss), recording each new clip of the animators.</summary>
     private static void Watch(float seconds, List<string> clips, System.Func<bool> until = null, params tk2dSpriteAnimator[] animators)
     {
         for (float t = 0f; t < seconds && (until == null || !until()); t += 0.05f)
         {
             PlayerController.Instance.ActivateShield();
+            PlayerController.Instance.StopShooting();
             phone.Wait(0.05f);
             foreach (var a in animators)
                 if (a.gameObject.activeInHierarchy && a.Playing && a.CurrentClip != null && (clips.Count == 0 || clips[clips.Count - 1] != a.CurrentClip.name)) clips.Add(a.CurrentClip.name);
@@ -95,5 +96,76 @@ public class BossesQueenGooAntTests
         phone.Wait(3f);
         Assert.Empty(Object.FindObjectsOfType<FalseQueenSoldierBeeAi>());
         AssertControllerPooled(queen);
+    }
+
+    [Fact]
+    public void KingGooGrowsFliersThenFiresHisSideGunsThenRisesForHisMiddleGunsByHealth()
+    {
+        var goo = Spawn<KingGoo>(z => ZoneBoss(z, ZoneName.Garage));
+        var clips = new List<string>();
+        var fliers = new System.Func<EnemyBase[]>(() => Object.FindObjectsOfType<EnemyBase>().Where(e => e is FireFlyAi || e is WaspAi).Where(e => e.transform.parent == goo.transform.parent).ToArray());
+        Watch(8f, clips, () => fliers().Length == 3 && fliers().All(e => e.transform.localScale.x >= 1f), goo.P1HeadAnimator, goo.P1LeftHandAnimator);
+        Assert.Equal(new[] { "loopBodyIdle", "loopHandPoint" }, clips.Distinct());
+        Assert.Equal(3, fliers().Length);
+        Assert.False(goo.P2HeadAnimator.gameObject.activeSelf);
+
+        float health = goo.CurrHealth;
+        var enemyShot = new GameObject("EnemyShot") { layer = LayerMask.NameToLayer("Projectile") };
+        var shot = enemyShot.AddComponent<CircleCollider2D>();
+        enemyShot.AddComponent<Bullet>().bulletOwner = Bullet.BulletOwner.Enemy;
+        goo.SendMessage("OnTriggerEnter2D", shot);
+        Assert.Equal(health, goo.CurrHealth);
+
+        var guns = goo.GetComponentInChildren<KingGooGunControl>();
+        Shoot(goo, health * 0.34f + 0.5f);
+        Watch(5f, clips, () => guns.LeftGun.IsRunning && guns.RightGun.IsRunning && EnemyShots(), goo.P2HeadAnimator);
+        Assert.True(guns.LeftGun.IsRunning && guns.RightGun.IsRunning && EnemyShots());
+        Assert.Equal("loopP2Attack", clips.Last());
+        Assert.False(goo.P1LeftHandAnimator.gameObject.activeSelf);
+        Assert.DoesNotContain(fliers(), e => e.gameObject.activeSelf);
+
+        Shoot(goo, health * 0.33f);
+        Watch(8f, clips, () => goo.P1HeadAnimator.gameObject.activeSelf && goo.P1HeadAnimator.CurrentClip.name == "loopP3Attack", goo.P1HeadAnimator);
+        Assert.Equal("loopP3Attack", clips.Last());
+        Assert.False(goo.P2HeadAnimator.gameObject.activeSelf || guns.LeftGun.IsRunning);
+        Watch(5f, clips, () => guns.MiddleRotationGun.IsRunning || guns.MiddleGun[0].autoFire);
+        Assert.True(guns.MiddleRotationGun.IsRunning || guns.MiddleGun[0].autoFire);
+
+        Shoot(goo, goo.CurrHealth);
+        Assert.False(goo.IsAlive);
+        Watch(10f, clips, () => seen.OfType<BossDeathMessage>().Any());
+        Assert.Contains(seen, m => m is ShowFinalBossDieOverlayMessage);
+        Assert.Single(seen.OfType<BossDeathMessage>());
+        AssertControllerPooled(goo);
+    }
+
+    [Fact]
+    public void SoldierAntBossWalksAndFiresVolleysUntilAnExplosionKillsIt()
+    {
+        var ant = Spawn<SoldierAntBossEntity>(z => PlayBossesB.SoldierAnt());
+        var gun = ant.GetComponent<WeaponSystem>();
+        var clips = new List<string>();
+        int volleys = 0;
+        bool shooting = false;
+        Watch(6f, clips, () =>
+        {
+            bool now = EnemyShots();
+            if (now && !shooting) volleys++;
+            shooting = now;
+            return volleys >= 2 && ant.IsActive;
+        }, ant.GetComponent<tk2dSpriteAnimator>());
+        Assert.True(volleys >= 2 && ant.IsActive && gun.enabled);
+        Assert.Equal(new[] { "loopMove" }, clips);
+        Assert.True(Mathf.Abs(ant.transform.position.y - PlayerController.Instance.transform.position.y - 7f) < 1.5f);  // its controller follows the hero, lagging behind its spring
+
+        var blast = new GameObject("Blast") { layer = LayerMask.NameToLayer("Explosion") };
+        var collider = blast.AddComponent<CircleCollider2D>();
+        blast.AddComponent<Explosion>().Initialize(ant.CurrHealth, 1f, Explosion.Source.Bomb);
+        ant.SendMessage("OnTriggerEnter2D", collider);
+        Assert.Single(seen.OfType<BossDeathMessage>());
+        Assert.False(ant.IsAlive || gun.enabled);
+        phone.Wait(3f);
+        Assert.Contains(seen, m => m is NpcDisposeMessage && (m as NpcDisposeMessage).Entity == ant.gameObject);
+        AssertControllerPooled(ant);
     }
 }

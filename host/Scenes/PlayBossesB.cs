@@ -225,7 +225,7 @@ public static class PlayBossesB
     // ---- The Soldier Ant boss ----
 
     /// <summary>The Soldier Ant boss: it walks on its move clip, following the hero once in view, and its own gun fires volleys at the hero while it lives.</summary>
-    internal static GameObject SoldierAnt()
+    public static GameObject SoldierAnt()
     {
         var boss = PlayBosses.Entity<SoldierAntBossEntity>("SoldierAntBoss", NpcType.SoldierAntBoss, 25f, 800, PlayBosses.Library("loopMove"), new { MoveAnimationClip = 0 });
         Make.Add<WeaponSystem>(boss.gameObject, new
