@@ -1,4 +1,5 @@
 // J7: power-ups, coins and the bomb in a run from the host's PLAY scene; the rules they rest on.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.InGame.Game;
@@ -10,6 +11,7 @@ using GarnoLin.Infinity.InGame.Coins;
 using GarnoLin.Infinity.InGame.Enemy;
 using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.Utilities;
+using GarnoLin.Infinity.Utilities.SaveMechanics;
 using UnityEngine;
 using Xunit;
 
@@ -119,6 +121,75 @@ public class PowerupTests
         var start = bee.transform.position;
         phone.Wait(2f);
         Assert.NotEqual(start, bee.transform.position);
+        Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+    }
+
+    private static Phone RunAs(string hero)
+    {
+        var phone = Support.NewPhone("MainMenu");
+        CharacterState.Instance.SelectedCharacterKey = hero;
+        phone.Load("PLAY");
+        phone.Wait(1f);
+        return phone;
+    }
+
+    /// <summary>The angles (degrees, left positive) the hero's bullets fly at, as fired over the seconds given.</summary>
+    private static List<float> ShotAngles(Phone phone, float seconds)
+    {
+        var angles = new List<float>();
+        var seen = new HashSet<Bullet>();
+        for (int i = 0; i < seconds * 60; i++)
+        {
+            PlayerController.Instance.ActivateShield();
+            phone.Frame();
+            foreach (var b in Object.FindObjectsOfType<Bullet>().Where(b => b.bulletOwner == Bullet.BulletOwner.Player && seen.Add(b)))
+                angles.Add(Mathf.Atan2(-b.transform.up.x, b.transform.up.y) * Mathf.Rad2Deg);
+            seen.RemoveWhere(b => !b.gameObject.activeSelf);
+        }
+        return angles;
+    }
+
+    [Fact]
+    public void AntonisRotatingGunTurnsAtRandomAndShootsAcrossItsRange()
+    {
+        var phone = RunAs(CharacterKeys.Antoni);
+        var gun = Object.FindObjectOfType<AntoniRotatingGun>();
+        Assert.Same(gun.RotatingObject.transform, PlayerController.Instance.Weapon.transform.parent);
+        var turns = new HashSet<float>();
+        for (int i = 0; i < 10; i++) { phone.Frame(); turns.Add(gun.RotatingObject.transform.localEulerAngles.z); }
+        Assert.True(turns.Count > 5 && turns.All(a => a >= 29.9f && a <= gun.FreeAngleRange + 0.1f), string.Join(", ", turns));
+
+        var angles = ShotAngles(phone, 4f);
+        float spread = PlayerController.Instance.Weapon.spreadAngle * PlayerController.Instance.Weapon.bulletCount;
+        Assert.Contains(angles, a => a > 5f);
+        Assert.Contains(angles, a => a < -5f);
+        Assert.All(angles, a => Assert.InRange(a, -60f - spread, 60f + spread));
+
+        // A hit leaves a spark in the hero's spark colour, which ends with its animation.
+        var bullet = BulletPoolManager.instance.GetUsableBullet(WeaponSystem.BulletOption.Normal1);
+        bullet.SetActive(true);
+        bullet.GetComponent<Bullet>().Fire(Vector3.up, 0f, Bullet.BulletOwner.Player);
+        bullet.GetComponent<Bullet>().OnHit();
+        phone.Frame();
+        var spark = Object.FindObjectOfType<SparkDestruct>();
+        Assert.Equal(PlayerController.Instance.SparkColor, spark.GetComponent<tk2dSprite>().color);
+        phone.Wait(0.5f);
+        Assert.False(spark.gameObject.activeSelf);
+        Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+    }
+
+    [Fact]
+    public void DorvodorsGunAimsAtItsTargetSweepingToAndFro()
+    {
+        var phone = RunAs(CharacterKeys.Dorvodor);
+        var target = Object.FindObjectOfType<DorvodorGunTarget>();
+        Assert.Same(target.transform, PlayerController.Instance.Weapon.target.parent);
+
+        // From 30 degrees left it turns right through its range, then back.
+        var angles = ShotAngles(phone, 4f);
+        Assert.Contains(angles, a => a > 20f);
+        Assert.Contains(angles, a => a < -20f);
+        Assert.All(angles, a => Assert.InRange(a, -31f - 8f * 4, 31f + 8f * 4));
         Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
 }

@@ -1,6 +1,6 @@
 // The PLAY scene's power-ups, coins and bomb: the power-up manager with its three kinds, the coin
 // pool with its pick-up effect, the power-up icon over the hero, the bomb button, its explosion and
-// the screen flash.
+// the screen flash; the chosen hero's helper parts (Queen Amy's bee here, the gun parts in PlayHeroGuns).
 using System;
 using Assets.InGame.Game;
 using Assets.Scripts.Game;
@@ -50,6 +50,7 @@ public static class PlayPowerups
         Make.Set(player.GetComponent<PlayerController>(), "bombExplosion", bomb.GetComponent<Explosion>());
 
         if (CharacterState.Instance.SelectedCharacterKey == CharacterKeys.QueenAmy) HelperBee(player);
+        PlayHeroGuns.Build(player);
 
         Make.Add<BombButton>(Make.Object("BombButton", ui), new { text = Make.Text("BombCount", ui) });
         var flash = Make.Object("BombFlash", ui);

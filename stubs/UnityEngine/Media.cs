@@ -171,10 +171,11 @@ namespace UnityEngine
     }
     public enum PlayMode { StopSameLayer, StopAll }
 
-    public class ParticleSystem : Component, IStandInState
+    public class ParticleSystem : Component, IStandInState, IActivation
     {
         public float duration = 1f;
         public bool loop;
+        public bool playOnAwake = true;
         private float startedAt = -1f;
         private float simulated;
         public float time { get { return startedAt < 0 ? simulated : Mathf.Min(Time.time - startedAt + simulated, duration); } set { simulated = value; } }
@@ -192,6 +193,8 @@ namespace UnityEngine
         public void Simulate(float t) { Simulate(t, true, true); }
         public void Simulate(float t, bool withChildren, bool restart) { if (restart) simulated = 0; simulated += t; startedAt = -1f; }
         public void Emit(int count) { }
+        /// <summary>Enabling plays the system when playOnAwake is set; disabling stops it.</summary>
+        void IActivation.OnActivation(bool active) { if (!active) Stop(); else if (playOnAwake) Play(); }
     }
 
     public class Material : Object
