@@ -63,6 +63,7 @@ public class ButtonStateControl : MonoBehaviour
         if (GarnoLin.Infinity.Utilities.PlayerState.Instance.CoinsInBank < price)
         {
             SetButtonDisabled();
-        }        
+        }
+        else SetButtonActive();
     }
 }

@@ -93,6 +93,21 @@ public class StoreTests
     }
 
     [Fact]
+    public void AnUpgradeDisabledForWantOfCoinsIsEnabledAgainWhenItsPriceIsWithinReach()
+    {
+        var phone = Enter("CharacterSelect", 3000);
+        var speed = GameObject.Find("Upgrade WeaponSpeed");
+        Support.Run(phone, "tap Next", "wait 0.5", "tap Unlock", "tap Confirm", "wait 0.5");
+        // Dorvodor's weapon speed 2 costs 1000 of the 500 coins left; Alex's speed 1 costs 500.
+        Assert.False(speed.GetComponent<BoxCollider>().enabled);
+        Assert.True(speed.transform.Find("Disabled").gameObject.activeSelf);
+        Support.Run(phone, "tap Previous", "wait 0.5");
+        Assert.Equal("Alex", Text("Name"));
+        Assert.True(speed.GetComponent<BoxCollider>().enabled);
+        Assert.Equal(new[] { true, false }, new[] { speed.transform.Find("Enabled").gameObject.activeSelf, speed.transform.Find("Disabled").gameObject.activeSelf });
+    }
+
+    [Fact]
     public void UpgradesStopAtTheHerosMaximumWithThePricesOfEachLevel()
     {
         var phone = Enter("CharacterSelect", 100000);
