@@ -1,9 +1,12 @@
 // J1 (the menu), J2, J20 (the tutorial), J21, J22 through the host's scenes, and the rules of the
 // overlay framework they rest on.
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame;
+using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.InGame.Utilities;
 using GarnoLin.Infinity.Utilities;
 using GarnoLin.Infinity.Utilities.Controls;
@@ -192,7 +195,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void RatePromptPutOffAsksAgainAfterThreeToFivePlays()
+    public void RatePromptPutOffSetsAWaitOfThreeToFivePlays()
     {
         var phone = Support.NewPhone("Credits");
         new GameObject("Sounds").AddComponent<TutorialOverlaySoundEffects>();
@@ -222,6 +225,90 @@ public class MenuTests
         phone.Wait(1f);
         Assert.Equal(coins + 4000, PlayerState.Instance.CoinsInBank);
         Assert.True(SystemState.Instance.UserHasRated);
+    }
+
+    /// <summary>A player without lives who has never rated the game dies at their first game over; the web answers through site.</summary>
+    private static Phone FirstGameOver(string site)
+    {
+        WWW.Server = site;
+        var phone = Support.NewPhone("PLAY");
+        PlayerState.Instance.ExtraLives = 0;
+        phone.Wait(3f);
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(2f);
+        Assert.Contains("Enjoying the game? Rate us!", phone.Show());
+        return phone;
+    }
+
+    [Fact]
+    public void J22_RatingAtTheFirstGameOverOpensTheRatingPageAndGivesTheReward()
+    {
+        string server = WWW.Server;
+        var site = new System.Net.HttpListener();
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        site.Prefixes.Add("http://localhost:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/");
+        probe.Stop();
+        site.Start();
+        System.Threading.Tasks.Task.Run(() => { while (site.IsListening) try { var r = site.GetContext().Response; r.OutputStream.Write(new byte[] { 111, 107 }, 0, 2); r.Close(); } catch (System.Exception) { } });
+        var output = new System.IO.StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            var phone = FirstGameOver(site.Prefixes.First());
+            phone.Tap("RateYes");
+            phone.Wait(1f);
+            Assert.Contains("[rating] open app rating page market://", output.ToString());
+            Assert.Contains("RewardCoins: \"Have 4000 coins as thanks!\"", phone.Show());
+            var coins = PlayerState.Instance.CoinsInBank;
+            phone.Tap("RatingRewardAccept");
+            phone.Wait(2f);
+            Assert.Equal(coins + 4000, PlayerState.Instance.CoinsInBank);
+            Assert.True(SystemState.Instance.UserHasRated);
+            Assert.DoesNotContain("RateUsOverlay", phone.Show());
+        }
+        finally { System.Console.SetOut(console); site.Close(); WWW.Server = server; }
+    }
+
+    /// <summary>The next run, from a new start (the results decide on the prompt as the scene starts), to its game over.</summary>
+    private static string NextGameOver(ref Phone phone)
+    {
+        phone = Support.Restart("PLAY");
+        phone.Wait(3f);
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(2f);
+        Assert.Contains("ResultsOverlay", phone.Show());
+        return phone.Show();
+    }
+
+    [Fact]
+    public void RatePromptWaitsItsCountOfPlaysAfterAFailedRatingOrAPutOff()
+    {
+        string server = WWW.Server;
+        try
+        {
+            var phone = FirstGameOver("http://localhost:1/");
+            phone.Tap("RateYes");
+            phone.Wait(1f);
+            Assert.Contains("ConnectFailedOverlay", phone.Show());
+            phone.Tap("ConnectFailedOk");
+            phone.Wait(2f);
+            Assert.DoesNotContain("RateUsOverlay", phone.Show());
+            Assert.InRange(SystemState.Instance.RatingPlaysCount, 3, 5);
+            Assert.False(SystemState.Instance.UserHasRated);
+            Assert.DoesNotContain("RateUsOverlay", NextGameOver(ref phone));
+
+            SystemState.Instance.RatingPlaysCount = 0;
+            Assert.Contains("RateUsOverlay", NextGameOver(ref phone));
+            Assert.False(GameObject.Find("Retry").GetComponent<Collider>().enabled);
+            phone.Tap("RateLater");
+            phone.Wait(2f);
+            Assert.DoesNotContain("RateUsOverlay", phone.Show());
+            Assert.InRange(SystemState.Instance.RatingPlaysCount, 3, 5);
+            Assert.True(GameObject.Find("Retry").GetComponent<Collider>().enabled);
+        }
+        finally { WWW.Server = server; }
     }
 
     [Fact]
