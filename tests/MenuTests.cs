@@ -297,9 +297,12 @@ public class MenuTests
             Assert.DoesNotContain("RateUsOverlay", phone.Show());
             Assert.InRange(SystemState.Instance.RatingPlaysCount, 3, 5);
             Assert.False(SystemState.Instance.UserHasRated);
+            int wait = SystemState.Instance.RatingPlaysCount;
             Assert.DoesNotContain("RateUsOverlay", NextGameOver(ref phone));
+            Assert.Equal(wait - 1, SystemState.Instance.RatingPlaysCount);  // each play counts the wait down
 
-            SystemState.Instance.RatingPlaysCount = 0;
+            SystemState.Instance.RatingPlaysCount = 1;
+            Assert.DoesNotContain("RateUsOverlay", NextGameOver(ref phone));
             Assert.Contains("RateUsOverlay", NextGameOver(ref phone));
             Assert.False(GameObject.Find("Retry").GetComponent<Collider>().enabled);
             phone.Tap("RateLater");

@@ -318,6 +318,8 @@ namespace GarnoLin.Infinity.InGame
             records.TotalCoinsCollected += CoinsCollected;
             records.TotalEnemiesKilled += BugsKilled;
             records.TotalDistance += (long)DistanceTravelled;
+            // A play counts down the plays the rate prompt waits (SystemState keeps it at 0 or more).
+            SystemState.Instance.RatingPlaysCount--;
             if (newHighScore)
             {
                 MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
