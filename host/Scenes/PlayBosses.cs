@@ -22,6 +22,9 @@ public static class PlayBosses
         var bosses = new Dictionary<BossToken, GameObject>
         {
             { BossToken.JetpackGeneral, JetpackGeneral() },
+            { BossToken.CountMosqula, PlayBossesA.CountMosqula() },
+            { BossToken.Silverfish, PlayBossesA.Silverfish() },
+            { BossToken.Eskimouse, PlayBossesA.EskiMouse() },
         };
         foreach (var zone in zones)
         {
