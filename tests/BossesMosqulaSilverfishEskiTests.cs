@@ -146,6 +146,6 @@ public class BossCycles
             EnemyManager.Instance.transform.Cast<Transform>().Any(t => t.gameObject.activeSelf && t.GetComponent<EnemyController>() == null), animator);
         InOrder(clips, "loopTalk", "loopWalk", "loopFireWalk", "loopWalk", "loopFireWalk", "loopWalk", "jump");
         Assert.True(Fired(guns.LeftGun.WeaponSystemObject) && Fired(guns.RightGun.WeaponSystemObject));
-        Assert.False(guns.MiddleGun.Any(Fired));
+        Assert.DoesNotContain(guns.MiddleGun, g => Fired(g));
     }
 }
