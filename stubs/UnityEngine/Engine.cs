@@ -197,9 +197,11 @@ namespace UnityEngine
                 co.done = true;
                 return co;
             }
-            owner.coroutines.Add(co);
             running.Add(co);
+            // The first step runs before the coroutine is listed on its owner, so a StopAllCoroutines
+            // that it calls itself (a death that first stops the other routines) leaves it going.
             Advance(co);
+            if (!co.done && !co.stopped) owner.coroutines.Add(co);
             return co;
         }
 
