@@ -162,4 +162,42 @@ public class EnemiesTests
         Assert.InRange(ant.transform.position.x - x, 1.9f, 2.1f);
         Assert.True(ant.transform.position.y < obstacle.transform.position.y - 1f);
     }
+
+    [Fact]
+    public void ABeetleDivesAtThePlayerLosesItsShellToBulletsThenDiesForPointsAndItAndItsControllerGoBackToTheirPools()
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        phone.Wait(1.5f);
+        var controller = Spawn(kinds["Beetle"], Vector3.up * 6f);
+        var beetle = controller.GetComponentInChildren<BasicBeetleAi>();
+        PlayerController.Instance.ActivateShield();
+        float lowest = 0f;
+        for (int i = 0; i < 250; i++)
+        {
+            phone.Frame();
+            lowest = Mathf.Min(lowest, beetle.transform.localPosition.y);
+        }
+        Assert.InRange(lowest, -5.1f, -4.9f);
+        Assert.True(beetle.IsAlive && beetle.Head.activeSelf && beetle.RightWing.activeSelf);
+        int scoreAtDeath = -1, scoreBefore = 0;
+        MessageBus.Instance.AddReceiver(Message.MessageType.NpcEvent, m => { if (m is NpcDeathMessage && scoreAtDeath < 0) scoreAtDeath = GameManager.Instance.CurrentScore; });
+        for (int shot = 1; shot <= 10 && scoreAtDeath < 0; shot++)
+        {
+            Shoot(beetle, Bullet.BulletOwner.Player);
+            for (int i = 0; i < 30 && scoreAtDeath < 0; i++)
+            {
+                scoreBefore = GameManager.Instance.CurrentScore;
+                phone.Frame();
+            }
+            if (shot == 2) Assert.True(beetle.IsAlive && !beetle.LeftWing.activeSelf && !beetle.RightWing.activeSelf);
+        }
+        Assert.Same(beetle, messages.OfType<NpcDeathMessage>().Single().Npc);
+        Assert.Equal(30, scoreAtDeath - scoreBefore);
+        phone.Wait(1.5f);
+        Assert.False(beetle.gameObject.activeSelf || controller.activeSelf);
+        Assert.Equal("CachedGameObjects", beetle.transform.parent.name);
+        Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -50,11 +50,11 @@ public static class PlayEnemies
             { "BlackFly", BlackFlies() }, { "Mosquito", Mosquitoes() }, { "Bedbug", Bedbugs() }, { "Flea", Fleas() },
             { "Moth", Moths() }, { "Tick", Ticks() }, { "Boatman", Boatmen() }, { "Cockroach", Cockroaches() },
             { "Pillbug", Pillbugs() }, { "FireFly", FireFlies() }, { "RobberFly", RobberFlies() }, { "SoldierBee", SoldierBees() },
-            { "WorkerBee", WorkerBees() }, { "Wasp", Wasps() },
+            { "WorkerBee", WorkerBees() }, { "Wasp", Wasps() }, { "Beetle", Beetles() },
         };
         var byZone = new Dictionary<ZoneName, string[]>
         {
-            { ZoneName.Bedroom, new[] { "Bedbug", "Flea", "Moth", "Tick", "Mosquito" } },
+            { ZoneName.Bedroom, new[] { "Bedbug", "Flea", "Moth", "Tick", "Mosquito", "Beetle" } },
             { ZoneName.Bathroom, new[] { "Boatman", "Cockroach", "Pillbug", "BlackFly" } },
             { ZoneName.Kitchen, new[] { "Ant", "FireAnt", "Cockroach", "Aphid", "Flea" } },
             { ZoneName.Garden, new[] { "SoldierBee", "WorkerBee", "Wasp", "FireFly", "RobberFly", "Aphid" } },
@@ -459,5 +459,37 @@ public static class PlayEnemies
         var go = Formed<RobberFlyController>("RobberFly", fly, new[] { Vector3.zero });
         Make.Set(go.GetComponent<RobberFlyController>(), "possiblePaths", Flights(typeof(RobberFlyController), new Vector3(-6f, 4f, 0f), 2f, 0, new Vector3(6f, 4f, 0f), 2f, 1));
         return go;
+    }
+
+    /// <summary>A shelled beetle kept ahead of the player by its controller: body, head and wings (each with its
+    /// sprite and animator), two head guns it fires in turn, its dive (move) and sideways swing states.</summary>
+    private static GameObject Beetles()
+    {
+        var beetle = Entity<BasicBeetleAi>("Beetle", NpcType.BasicBeetle, 3f, 30, false, new
+        {
+            MoveDownClip = WalkDown, FallDownClip = Fall, BeetleWalkAnimationclip = WalkDown, BeetleFiringAnimationclip = Shoot,
+            FallTimeInterval = 3f, DownMobileSpeed = 2f, MobileSpeedIncrementor = 0.2f, MobileSpeedMax = 4f, DownMobileDistance = 5f,
+            ShellStrength = 1f, ShellStrengthIncrementor = 0.5f, ShellStrengthMax = 3f, FiringSpeed = 1.5f, FireSpeedDecrementor = 0.1f,
+            FireSpeedMin = 0.8f, WaitPlayerTime = 0.5f,
+        });
+        var ai = beetle.GetComponent<BasicBeetleAi>();
+        ai.DorvodorUnits = 2f;
+        var parts = new[] { "Body", "Head", "LeftWing", "RightWing" }.Select(n =>
+        {
+            var part = Make.Object(n, beetle);
+            Make.Add<tk2dSprite>(part);
+            Make.Add<tk2dSpriteAnimator>(part, new { Library = library });
+            return part;
+        }).ToArray();
+        ai.Body = parts[0];
+        ai.Head = parts[1];
+        ai.LeftWing = parts[2];
+        ai.RightWing = parts[3];
+        var shooting = State<BeetleShootingState>(beetle);
+        Gun(shooting.gameObject, "GunLeft").transform.localPosition = new Vector3(-0.3f, -0.4f, 0f);
+        Gun(shooting.gameObject, "GunRight").transform.localPosition = new Vector3(0.3f, -0.4f, 0f);
+        State<BeetleMoveState>(beetle, new { MovingObject = beetle.transform });
+        State<BeetleSwingState>(beetle, new { MovingObject = beetle.transform, SingleMobileTime = 1f, SingleMovingDirection = Vector3.right, MovementSpeed = 1f });
+        return Controller<BeetleController>("Beetle", beetle, new { VerticalOffsetFromPlayer = 6f });
     }
 }
