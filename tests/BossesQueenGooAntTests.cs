@@ -94,6 +94,7 @@ public class BossesQueenGooAntTests
         Assert.False(queen.IsAlive);
         Assert.Equal("death", animator.CurrentClip.name);
         phone.Wait(3f);
+        Assert.Contains(seen, m => m is NpcDisposeMessage && (m as NpcDisposeMessage).Entity == queen.gameObject);
         Assert.Empty(Object.FindObjectsOfType<FalseQueenSoldierBeeAi>());
         AssertControllerPooled(queen);
     }
