@@ -5,6 +5,7 @@ using System.Linq;
 using Assets.InGame.Enemies;
 using Assets.Scripts.Game;
 using Assets.Utilities.MessageBus;
+using Assets.Scripts.UI.Overlays;
 using GarnoLin.Infinity.InGame;
 using GarnoLin.Infinity.InGame.Enemy;
 using GarnoLin.Infinity.InGame.Player;
@@ -136,6 +137,7 @@ public class BossesQueenGooAntTests
         Assert.False(goo.IsAlive);
         Watch(10f, clips, () => seen.OfType<BossDeathMessage>().Any());
         Assert.Contains(seen, m => m is ShowFinalBossDieOverlayMessage);
+        Assert.Contains(seen, m => m is TransitionInDoneMessage && (m as TransitionInDoneMessage).Type == OverlayType.SolveFinalBoss);
         Assert.Single(seen.OfType<BossDeathMessage>());
         AssertControllerPooled(goo);
     }

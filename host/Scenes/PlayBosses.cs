@@ -135,7 +135,7 @@ public static class PlayBosses
         return Controller<BossJetpackGeneralController>("JetpackGeneralBoss", boss, new { VerticalOffsetFromPlayer = 7f });
     }
 
-    private static AnimationClip Clip(string name, float length, params object[] events)
+    internal static AnimationClip Clip(string name, float length, params object[] events)
     {
         var clip = new AnimationClip { name = name, length = length };
         for (int i = 0; i < events.Length; i += 2) clip.AddEvent(new AnimationEvent { time = (float)events[i], functionName = (string)events[i + 1] });
@@ -170,5 +170,6 @@ public static class PlayBosses
         var banner = Make.Object("VictoryBanner", null, false);
         var victory = Make.Add<VictoryBannerBehaviour>(banner, new { delayForAlexExpandMessage = 1.5f, scoreText = Make.Text("VictoryScore", banner) });
         Make.Add<VictoryBannerController>(Make.Object("VictoryBannerController", ui), new { bannerPrefab = victory, uiContainer = ui });
+        PlayFinalBoss.Build(ui);
     }
 }

@@ -26,6 +26,16 @@ namespace Assets.Scripts.UI.Overlays
             base.Awake();
         }
 
+        private void Start()
+        {
+            MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, ProcessSystemEvents);
+        }
+
+        private void OnDestroy()
+        {
+            MessageBus.Instance.RemoveReceiver(Message.MessageType.SystemEvent, ProcessSystemEvents);
+        }
+
         private void ProcessSystemEvents(Message msg)
         {
             if(msg is TransitionInDoneMessage)
