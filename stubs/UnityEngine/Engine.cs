@@ -73,7 +73,9 @@ namespace UnityEngine
         /// <summary>Destroys every object not kept with DontDestroyOnLoad, as a scene load does.</summary>
         public static void UnloadScene()
         {
-            foreach (var go in objects.Where(o => !o.destroyed && o.transform.parent == null && !o.keepOnLoad).ToArray())
+            // Inactive roots (the host's prefab templates) go last: prefabs are assets that outlive the
+            // scene, so an OnDestroy may still read them.
+            foreach (var go in objects.Where(o => !o.destroyed && o.transform.parent == null && !o.keepOnLoad).OrderBy(o => o.activeSelf ? 0 : 1).ToArray())
                 DestroyNow(go);
             objects.RemoveAll(o => o.destroyed);
         }
@@ -81,7 +83,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, kept ones too: a fresh start of the player.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.Where(o => !o.destroyed && o.transform.parent == null).ToArray()) DestroyNow(go);
+            foreach (var go in objects.Where(o => !o.destroyed && o.transform.parent == null).OrderBy(o => o.activeSelf ? 0 : 1).ToArray()) DestroyNow(go);
             objects.Clear(); destroyQueue.Clear(); running.Clear(); Errors.Clear();
             PendingLevel = null; LoadedLevel = ""; AsyncOperation.pending.Clear();
             Time.Reset();
@@ -162,8 +164,9 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (go.activeInHierarchy) Deactivate(go);
+                // Components go in the reverse of their order of adding: one that requires another goes first.
                 foreach (var t in Tree(go.transform).Reverse().ToArray())
-                    foreach (var c in t.gameObject.components.ToArray()) DestroyComponent(c);
+                    foreach (var c in t.gameObject.components.AsEnumerable().Reverse().ToArray()) DestroyComponent(c);
                 foreach (var t in Tree(go.transform).ToArray()) t.gameObject.destroyed = true;
                 go.transform.parent?.children.Remove(go.transform);
             }
