@@ -145,6 +145,22 @@ public class EnemiesTests
     }
 
     [Fact]
+    public void AFleaTouchingAnArmedHeroTakesAWeaponLevelWithAPowerDownPopup()
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        var flea = Spawn(kinds["Flea"], new Vector3(4f, 8f, 0f)).GetComponentsInChildren<FleaEnemyAi>()[1];
+        phone.Wait(0.4f);
+        var player = PlayerController.Instance;
+        player.DeactivateShield();
+        player.UpgradeWeapon();
+        int level = player.CurrentUpgradeLevel;
+        flea.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+        phone.Wait(0.1f);
+        Assert.Equal(level - 1, player.CurrentUpgradeLevel);
+        Assert.Contains("PopupText: \"Power Down!\"", phone.Show());
+    }
+
+    [Fact]
     public void AnAntMeetingAnObstacleDetoursToTheClearSideAndWalksOnDown()
     {
         var messages = new List<Message>();

@@ -167,7 +167,7 @@ public class RunTests
         var before = path.Segments.ToList();
         var end = before.Last().endPos.position;
         path.Return();
-        Assert.False(before[0].gameObject.activeSelf);
+        Assert.True(!before[0].gameObject.activeSelf || path.Segments.Last() == before[0]);  // back in its pool, or laid again from it
         Assert.Equal(before.Skip(1), path.Segments.Take(2));
         Assert.Equal(end, path.Segments.Last().startPos.position);
 

@@ -66,6 +66,16 @@ public static class PlayEnemies
             if (!byZone.TryGetValue(zone.Id, out names)) names = kinds.Keys.ToArray();
             zone.npcs = names.Select(n => new EnemyManager.NpcInfo { npc = kinds[n], weight = 1f }).ToArray();
         }
+        Popups();
+    }
+
+    /// <summary>The pop-up messages an enemy raises (the flea's power-down): a pooled text with its Display clip.</summary>
+    private static void Popups()
+    {
+        var popup = Make.Object("GamePopup", templates);
+        Make.Add<Animation>(popup, new { playAutomatically = false }).clips = new[] { new AnimationClip { name = "Display", length = 1f } };
+        Make.Add<Assets.Scripts.Game.GamePopup>(popup, new { display = Make.Text("PopupText", popup) });
+        Make.Add<Assets.Scripts.Game.PopupController>(Make.Object("PopupController"), new { popupTemplate = popup.GetComponent<Assets.Scripts.Game.GamePopup>() });
     }
 
     /// <summary>A controller template: a trigger box the active zone wakes, and its fields.</summary>

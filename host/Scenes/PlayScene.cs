@@ -124,7 +124,7 @@ public static class PlayScene
         {
             Id = id,
             nextZoneId = index + 1 < Order.Length ? Order[index + 1] : ZoneName.Bedroom,
-            pathSegments = new[] { Segment(id + "PathStraight", 0f, 0, 0), Segment(id + "PathBend", 2f, 0, 0) },
+            pathSegments = new[] { Segment(id + "PathStraight", 0f, 0, 0), Segment(id + "PathBend", 2f, 0, 0), Segment(id + "PathBendBack", -2f, 0, 0) },
             npcs = new EnemyManager.NpcInfo[0],
             BossName = Bosses[index],
             bossMusic = Make.Clip(id + "BossMusic", 120f),
