@@ -183,6 +183,7 @@ public class DeathTests
         Assert.Single(quit);
         phone.Wait(0.5f);
         Assert.Equal("MainMenu", phone.Scene);
+        Assert.Empty(Engine.Errors);
     }
 }
 
