@@ -50,11 +50,13 @@ public class Phone
 
     /// <summary>Presses a button of the scene: the method the scene wires to it, OnClick by default.
     /// A wiring "Target/Method" sends the method to the object Target, as a button's message target does.
-    /// A copy of a prefab answers to its prefab's name.</summary>
+    /// A copy of a prefab answers to its prefab's name; a button whose collider is off answers no touch.</summary>
     public bool Tap(string name)
     {
         var button = Find(name);
         if (button == null) { Console.WriteLine("no button " + name); return false; }
+        var touch = button.GetComponent<Collider>();
+        if (touch != null && !touch.enabled) { Console.WriteLine(name + " does not answer a touch now"); return false; }
         string method;
         if (!Scenes.Wiring.TryGetValue(name, out method)) method = "OnClick";
         int slash = method.IndexOf('/');

@@ -80,10 +80,9 @@ public class StoreTests
     public void TooFewCoinsRefuseUnlockUpgradeAndConsumables()
     {
         var phone = Enter("CharacterSelect", 400);
-        Support.Run(phone, "tap Upgrade WeaponPower");
+        Assert.False(phone.Tap("Upgrade WeaponPower"));  // switched off for want of coins
         Assert.Equal(1, CharacterState.Instance.WeaponPowerLevel);
-        Assert.True(Shown("MoneyNotEnoughPanel"));
-        Support.Run(phone, "tap Close", "tap Next", "wait 0.5", "tap Unlock");
+        Support.Run(phone, "tap Next", "wait 0.5", "tap Unlock");
         Assert.True(Shown("MoneyNotEnoughPanel"));
         Assert.False(Shown("UnlockPanel"));
         Assert.True(CharacterState.Instance.CharacterLocked);
