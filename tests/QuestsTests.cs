@@ -71,6 +71,21 @@ public class QuestsTests
     }
 
     [Fact]
+    public void J13_ARunThatKillsBugsRaisesTheProgressOfAKillQuest()
+    {
+        Support.NewPhone("MainMenu");
+        QuestState.Instance.TypeOfQuest = QuestType.EnemyQuest;
+        QuestState.Instance.QuestThreshold = 1000;
+        var phone = Support.Restart("PLAY");
+        int kills = 0;
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { var t = m as QuestTokenMessage; if (t != null && t.TypeOfQuest == QuestType.EnemyQuest) kills += t.Tokens; });
+        for (int i = 0; i < 12 && kills == 0; i++) phone.Wait(5f);
+        Assert.True(kills > 0);
+        Assert.Equal(kills, QuestManager.Instance.CurrentCount);
+        Assert.Equal(kills, QuestState.Instance.CurrentCount);
+    }
+
+    [Fact]
     public void J15_WhenTheCountdownEndsTheBugBonusOpensPickABugAndASquishSetsTheNextUnlock()
     {
         Support.NewPhone("MainMenu");
