@@ -71,14 +71,35 @@ public static class PlayBosses
         Make.Add<tk2dSprite>(go);
         Make.Add<tk2dSpriteAnimator>(go, new { Library = library });
         Make.Add<FlashOnHit>(go, new { HitFlashDuration = 0.2f, HitTintColor = Color.red, DefaultTint = Color.white });
+        var ai = Ai<T>(go, library, sounds, type, health, worth, fields);
+        Make.Set(ai, "ExplosionPrefab", Make.Object(name + "Explosion", templates));
+        return ai;
+    }
+
+    /// <summary>An enemy's AI with its kind, health, worth, animations and sounds.</summary>
+    internal static T Ai<T>(GameObject go, tk2dSpriteAnimation library, NPCSoundHelper sounds, NpcType type, float health, int worth, object fields) where T : EnemyBase
+    {
         var ai = Make.Add<T>(go, fields);
         ai.Type = type;
         ai.Health = health;
         ai.Worth = worth;
         ai.AnimationLibrary = library;
         ai.EnemySoundHelper = sounds;
-        Make.Set(ai, "ExplosionPrefab", Make.Object(name + "Explosion", templates));
         return ai;
+    }
+
+    /// <summary>A part of a boss: a child at the given place.</summary>
+    internal static GameObject Part(GameObject parent, string name, Vector3 at = default(Vector3))
+    {
+        var go = Make.Object(name, parent);
+        go.transform.localPosition = at;
+        return go;
+    }
+
+    internal static tk2dSpriteAnimator Animator(GameObject go, tk2dSpriteAnimation library)
+    {
+        Make.Add<tk2dSprite>(go);
+        return Make.Add<tk2dSpriteAnimator>(go, new { Library = library });
     }
 
     internal static BossSoundHelper BossSounds(GameObject go, string name, int count)

@@ -9,16 +9,10 @@ using Assets.Scripts.Game;
 using GarnoLin.Infinity.InGame.Coins;
 using GarnoLin.Infinity.InGame.Enemy;
 using UnityEngine;
+using static PlayBosses;
 
 public static class PlayBossesA
 {
-    private static GameObject Part(GameObject parent, string name, Vector3 at = default(Vector3))
-    {
-        var go = Make.Object(name, parent);
-        go.transform.localPosition = at;
-        return go;
-    }
-
     /// <summary>A gun that a rotation state turns: its holder sets the direction the turning starts from.</summary>
     private static WeaponSystem Swivel(GameObject parent, string name, Vector3 at, float angle)
     {
@@ -37,12 +31,6 @@ public static class PlayBossesA
         Make.Add<CircleCollider2D>(go, new { radius });
         Make.Add<Rigidbody2D>(go, new { isKinematic = true });
         return go;
-    }
-
-    private static tk2dSpriteAnimator Animator(GameObject go, tk2dSpriteAnimation library)
-    {
-        Make.Add<tk2dSprite>(go);
-        return Make.Add<tk2dSpriteAnimator>(go, new { Library = library });
     }
 
     public static GameObject CountMosqula()

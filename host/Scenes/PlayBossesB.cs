@@ -12,13 +12,6 @@ using UnityEngine;
 
 public static class PlayBossesB
 {
-    private static GameObject Part(string name, GameObject parent, Vector3 at)
-    {
-        var go = Make.Object(name, parent);
-        go.transform.localPosition = at;
-        return go;
-    }
-
     /// <summary>The body parts every small flier of these bosses has: collider, sounds, sprite animation and flash.</summary>
     private static NPCSoundHelper Flier<TCollider>(GameObject go, tk2dSpriteAnimation library) where TCollider : Collider2D
     {
@@ -34,17 +27,6 @@ public static class PlayBossesB
         Make.Add<tk2dSpriteAnimator>(go, new { Library = library });
         Make.Add<FlashOnHit>(go, new { HitFlashDuration = 0.2f, HitTintColor = Color.red, DefaultTint = Color.white });
         return sounds;
-    }
-
-    private static T Fly<T>(GameObject go, tk2dSpriteAnimation library, NPCSoundHelper sounds, NpcType type, float health, int worth, object fields) where T : EnemyBase
-    {
-        var ai = Make.Add<T>(go, fields);
-        ai.Type = type;
-        ai.Health = health;
-        ai.Worth = worth;
-        ai.AnimationLibrary = library;
-        ai.EnemySoundHelper = sounds;
-        return ai;
     }
 
     // ---- The False Queen ----
@@ -91,11 +73,11 @@ public static class PlayBossesB
         for (int row = 0; row < 2; row++)
             for (int column = firstColumn; column < firstColumn + 3; column++)
             {
-                var bee = Part("SoldierBee" + (column + row * 6), company, new Vector3(Columns[column], row == 0 ? -3f : -2f, 0f));
+                var bee = PlayBosses.Part(company, "SoldierBee" + (column + row * 6), new Vector3(Columns[column], row == 0 ? -3f : -2f, 0f));
                 var sounds = Flier<CircleCollider2D>(bee, library);
                 bee.GetComponent<CircleCollider2D>().radius = 0.5f;
                 PlayBosses.Gun(bee, "Gun", new Vector3(0f, -0.3f, 0f)).bulletSpeed = 5f;
-                Fly<FalseQueenSoldierBeeAi>(bee, library, sounds, NpcType.WorkerBee, 2f, 25, new
+                PlayBosses.Ai<FalseQueenSoldierBeeAi>(bee, library, sounds, NpcType.WorkerBee, 2f, 25, new
                 {
                     AnimationClipId = 0, FlyAnimationclip = 0, TransitionAnimationclip = 1, ShootAnimationclip = 2, TransitionBackAnimationclip = 3,
                     SoldierBeeID = column + row * 6, FirstRow = row == 0, LastRow = row == 1,
@@ -113,7 +95,7 @@ public static class PlayBossesB
         Make.Add<WorkerBeeMoveState>(bee, new { MovingObject = bee.transform });
         Make.Add<CurveMotionStateMachineState>(bee, new { MoveGameObject = bee.transform, SeekStrength = 2f });
         PlayBosses.Gun(bee, "Gun", Vector3.zero).bulletSpeed = 5f;
-        Fly<FalseQueenWorkerBee>(bee, library, sounds, NpcType.WorkerBee, 1f, 20, new
+        PlayBosses.Ai<FalseQueenWorkerBee>(bee, library, sounds, NpcType.WorkerBee, 1f, 20, new
         {
             AnimationClipId = 0, FlyAnimationclip = 0, TransitionAnimationclip = 1, ShootAnimationclip = 2, DieAnimationclip = 3,
             MovementSpeed = 4f, VerticalDistanceToPlayer = 3f,
@@ -162,7 +144,7 @@ public static class PlayBossesB
         Make.Add<KingGooProductionFactory>(factory, new
         {
             KingGoosEnemys = new EnemyBase[] { fly.GetComponent<EnemyBase>(), wasp.GetComponent<EnemyBase>() },
-            Docks = new[] { new Vector3(-2f, -1f, 0f), new Vector3(0f, -2f, 0f), new Vector3(2f, -1f, 0f) }.Select((at, i) => Part("Dock" + i, factory, at).transform).ToArray(),
+            Docks = new[] { new Vector3(-2f, -1f, 0f), new Vector3(0f, -2f, 0f), new Vector3(2f, -1f, 0f) }.Select((at, i) => PlayBosses.Part(factory, "Dock" + i, at).transform).ToArray(),
             GrowSpeed = 1.5f,
         });
         var controller = PlayBosses.Controller<KingGooSController>("KingGooBoss", goo, new { VerticalOffsetFromPlayer = 8f });
@@ -172,15 +154,13 @@ public static class PlayBossesB
 
     private static tk2dSpriteAnimator Animated(string name, GameObject parent, Vector3 at, tk2dSpriteAnimation library)
     {
-        var go = Part(name, parent, at);
-        Make.Add<tk2dSprite>(go);
-        return Make.Add<tk2dSpriteAnimator>(go, new { Library = library });
+        return PlayBosses.Animator(PlayBosses.Part(parent, name, at), library);
     }
 
     /// <summary>A gun on a pivot that sweeps it round from straight down, firing at each step.</summary>
     private static WeaponRotationBaseState RotaryGun(GameObject parent, string name, Vector3 at, Vector3 direction)
     {
-        var pivot = Part(name, parent, at);
+        var pivot = PlayBosses.Part(parent, name, at);
         var gun = PlayBosses.Gun(pivot, name + "Barrel", Vector3.zero);
         return Make.Add<WeaponRotationBaseState>(pivot, new { GunObject = pivot.transform, WeaponSystemObject = gun, RotationDirection = direction });
     }
@@ -193,7 +173,7 @@ public static class PlayBossesB
         var sounds = Flier<BoxCollider2D>(go, library);
         go.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
         Make.Add<Rigidbody2D>(go, new { isKinematic = true });
-        Fly<T>(go, library, sounds, type, health, worth, fields);
+        PlayBosses.Ai<T>(go, library, sounds, type, health, worth, fields);
         Make.Add<KingGooEnemyController>(go, new { Enemy = go, Templates = new GameObject[0] });
         Make.Add<EnemyMoveBaseState>(go, new { MovingObject = go.transform });
         PlayBosses.Gun(go, "Gun", Vector3.zero).bulletSpeed = 5f;
