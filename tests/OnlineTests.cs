@@ -292,4 +292,26 @@ public class OnlineTests
         }
         finally { WWW.Server = server; }
     }
+
+    [Fact]
+    public void AFailedNetworkTestEndsInCouldNotConnectOnTheMenuAndInTheStore()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        string server = WWW.Server;
+        WWW.Server = "http://localhost:1/";
+        try
+        {
+            Support.Run(phone, "wait 11", "tap Yes", "wait 2.5");
+            Assert.Contains("Could not connect.", phone.Show());
+            phone.Wait(2f);
+            Assert.DoesNotMatch(@"Connect\w*\(Clone\)", phone.Show());
+
+            phone.Load("Store");
+            Support.Run(phone, "wait 1", "tap Offline small_coin_pack", "wait 1", "tap Connect", "wait 2.5");
+            Assert.NotNull(GameObject.Find("NotConnected"));
+            phone.Wait(2f);
+            Assert.Equal(0, GameObject.Find("Overlays").transform.childCount);
+        }
+        finally { WWW.Server = server; }
+    }
 }

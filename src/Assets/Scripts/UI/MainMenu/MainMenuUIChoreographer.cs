@@ -115,7 +115,6 @@ namespace Assets.Scripts.UI.MainMenu
 			{
 				if ((msg as DialogResultMessage).Result)
 				{
-					PersistentGameServices.Instance.TestNetwork();
 					SystemState.Instance.ChoseToLoginToGPG = true;
 					waitingForConnection = true;
 				}
@@ -141,6 +140,9 @@ namespace Assets.Scripts.UI.MainMenu
 				else
 					QueueDisplayResult(false);
 			}
+			// Test the network once the connecting overlay is in, so that its result finds it there.
+			else if (msg is TransitionInDoneMessage && (msg as TransitionInDoneMessage).Type == OverlayType.Connecting)
+				PersistentGameServices.Instance.TestNetwork();
 			else if (msg is TransitionOutDoneMessage)
 			{
 				OverlayType ot = (msg as TransitionOutDoneMessage).Type;
@@ -150,7 +152,7 @@ namespace Assets.Scripts.UI.MainMenu
 					internalState = MainMenuState.Normal;
 					MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true));
 				}
-				// Transition to the connecting overlay upon exit of the choice dialog, if the network check succeeded.
+				// Transition to the connecting overlay upon exit of the choice dialog, if the player chose to connect.
 				else if (waitingForConnection && ot == OverlayType.AttemptConnection)
 					SummonOverlayHelper(connectingOverlay);
 				// We're done attempting and we can move to the results overlay.

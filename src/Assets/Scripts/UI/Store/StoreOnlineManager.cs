@@ -87,7 +87,6 @@ namespace Assets.Scripts.UI.Store
                     if (this.attemptSignIn)
                     {
                         this.waitingOnResult = true;
-                        Online.PersistentGameServices.Instance.TestNetwork();
                         this.SummonConnectingOverlay();
                     }
                     // Or if they don't, we give enable the gui back to the player for more menu logic
@@ -118,6 +117,12 @@ namespace Assets.Scripts.UI.Store
                     MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true));
                     Destroy(this.connectionResultInstance);
                 }
+            }
+            // The network is tested once the Connecting overlay is in, so that it can leave on the result
+            else if (msg is TransitionInDoneMessage &&
+                (msg as TransitionInDoneMessage).Type == Overlays.OverlayType.Connecting)
+            {
+                Online.PersistentGameServices.Instance.TestNetwork();
             }
             // If we're waiting to start the GPG process, we
             // start the process after we've verified we have
