@@ -179,16 +179,40 @@ public class StoreTests
             Support.Run(phone, "tap Buy eliminate_ads");
             Assert.True(DBManager.isPurchased("eliminate_ads"));
             Assert.False(Shown("MessageBox"));
-            Support.Run(phone, "tap Buy eliminate_ads");
-            Assert.Equal("Already purchased.", Text("Message"));
+            Assert.False(phone.Tap("Buy eliminate_ads"));
         }
         finally { IAPManager.billingPays = false; }
-        phone.Load("Store");
-        phone.Wait(0.5f);
         Assert.True(Shown("Sold"));
-        Assert.False(Shown("Buy eliminate_ads"));
         Assert.True(PlayerState.Instance.NoAds);
+    }
 
+    [Fact]
+    public void BoughtConsumablesAreOwnedAndReachTheNextRun()
+    {
+        var phone = Enter("Store", 1000);
+        Support.Run(phone, "tap Buy bug_bomb", "tap Buy extra_life", "tap Buy alien_portal");
+        Assert.Equal("Insufficient funds.", Text("Message"));
+        Assert.Equal(new[] { "1", "1", "0" }, new[] { "bug_bomb", "extra_life", "alien_portal" }.Select(id => GameObject.Find(id).transform.Find("Owned").GetComponent<tk2dTextMesh>().text));
+        Assert.Equal(0, PlayerState.Instance.Portals);
+
+        phone.Load("PLAY");
+        phone.Wait(3f);
+        Assert.Equal("1", Text("BombCount"));
+        GarnoLin.Infinity.InGame.GameManager.Instance.PlayerDeath(GarnoLin.Infinity.InGame.Player.CauseOfDeath.Projectile);
+        Support.Run(phone, "wait 1", "tap UseLifeOrBuyOnly", "wait 1");
+        Assert.Contains("UseLifeOverlay", phone.Show());
+    }
+
+    [Fact]
+    public void PacksGiveTheirCountAndACoinPackItsCoins()
+    {
+        var phone = Enter("Store", 1600);
+        EnterOnline(phone);
+        IAPManager.billingPays = true;
+        try { Support.Run(phone, "tap Buy alien_portal_pack", "tap Buy small_coin_pack"); }
+        finally { IAPManager.billingPays = false; }
+        Assert.Equal(5, PlayerState.Instance.Portals);
+        Assert.Equal(1000, PlayerState.Instance.CoinsInBank);
     }
 
     [Fact]

@@ -148,11 +148,13 @@ public static partial class StoreParts
         }
     }
 
-    /// <summary>The scene's IAPManager with the products, showing refusals in the message window.</summary>
+    /// <summary>The scene's IAPManager with the products, showing refusals in the message window, and the IAPListener that hands purchases to the player.</summary>
     public static IAPManager Shop(GameObject messageWindow, Text messageText)
     {
         var products = new List<IAPProduct>(Products);
-        return Make.Add<IAPManager>(Make.Object("IAPManager"), new { products, messageWindow, messageText });
+        var shop = Make.Object("IAPManager");
+        Make.Add<IAPListener>(shop);
+        return Make.Add<IAPManager>(shop, new { products, messageWindow, messageText });
     }
 
     /// <summary>A shop item: its IAPItem with name and description labels, translated by Lean.</summary>
