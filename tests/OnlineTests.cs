@@ -162,29 +162,42 @@ public class OnlineTests
         Assert.Equal(42, served["Most Bugs Killed"]);
     }
 
-    [Fact]
-    public void J16_ProgressIsSavedToTheCloudAndANewStartLoadsIt()
+    /// <summary>A start at the main menu over this data folder, signed in through the prompt with a web site answering the network test.</summary>
+    private static Phone SignedInThroughThePrompt(string data)
     {
-        var phone = SignedIn(Support.NewPhone("MainMenu"));
-        Assert.True(PersistentGameServices.Instance.CloudSavesOn);
-        Assert.True(PersistentGameServices.Instance.SaveGameLoaded);
+        var phone = Support.NewPhone("MainMenu", data);
+        string server = WWW.Server;
+        using (var site = new LocalSite())
+        {
+            WWW.Server = site.Url;
+            try { Support.Run(phone, "wait 11", "tap Yes", "wait 4"); }
+            finally { WWW.Server = server; }
+        }
+        Assert.True(PersistentGameServices.IsConnected);
+        return phone;
+    }
+
+    [Fact]
+    public void J16_APurchaseIsSavedToTheCloudOnLeavingTheStoreAndANewStartLoadsIt()
+    {
+        var phone = SignedInThroughThePrompt(null);
         PlayerState.Instance.CoinsInBank = 500;
-        CharacterState.Instance.BombCount = 4;
         CharacterState.Instance.SelectedCharacterKey = "Adam";
         CharacterState.Instance.CharacterLocked = false;
         CharacterState.Instance.WeaponPowerLevel = 3;
         CharacterState.Instance.SelectedCharacterKey = "Alex";
-        PersistentGameServices.Instance.SaveGame();
-        phone.Wait(1f);
+        phone.Load("Store");
+        Support.Run(phone, "wait 1", "tap Buy bug_bomb", "tap Back", "wait 1");
         Assert.Equal(1, SystemState.Instance.SaveCount);
 
-        PlayerState.Instance.CoinsInBank = 20;
-        CharacterState.Instance.BombCount = 0;
-        phone = SignedIn(Support.Restart("MainMenu"));
-        phone.Wait(1f);
+        // A new phone: a fresh data folder that shares the saved games.
+        string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        Directory.CreateSymbolicLink(Path.Combine(data, "GameServices"), Path.Combine(Application.persistentDataPath, "GameServices"));
+        phone = SignedInThroughThePrompt(data);
         Assert.True(PersistentGameServices.Instance.SaveGameLoaded);
-        Assert.Equal(500, PlayerState.Instance.CoinsInBank);
-        Assert.Equal(4, CharacterState.Instance.BombCount);
+        Assert.Equal(200, PlayerState.Instance.CoinsInBank);
+        Assert.Equal(1, CharacterState.Instance.BombCount);
         Assert.Equal("Alex", CharacterState.Instance.SelectedCharacterKey);
         CharacterState.Instance.SelectedCharacterKey = "Adam";
         Assert.False(CharacterState.Instance.CharacterLocked);
