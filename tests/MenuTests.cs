@@ -65,6 +65,7 @@ public class MenuTests
         phone.Tap("MusicOff");
         phone.Tap("EffectsOff");
         phone.Tap("TiltControl");
+        phone.Tap("CloudSaveOff");
         Assert.True(AudioHelper.Instance.IsMusicMuted());
         Assert.True(AudioHelper.Instance.IsSfxMuted());
         phone.Tap("Exit");
@@ -80,6 +81,8 @@ public class MenuTests
         Assert.Contains("MusicOff [on]", screen);
         Assert.Contains("EffectsOff [on]", screen);
         Assert.Contains("TiltControl [on]", screen);
+        Assert.Contains("CloudSaveOff [on]", screen);
+        Assert.False(SystemState.Instance.IsCloudSaveEnabled);
         phone.Tap("MusicOn");
         Assert.False(AudioHelper.Instance.IsMusicMuted());
         Assert.True(SystemState.Instance.IsMusicEnabled);

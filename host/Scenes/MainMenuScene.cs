@@ -103,7 +103,7 @@ public static class MainMenuScene
         return new OverlayInformation { OverlayPrefab = result };
     }
 
-    /// <summary>The settings panel prefab: music, sound effects and control type toggles, exit and credits.</summary>
+    /// <summary>The settings panel prefab: music, sound effects, control type and cloud save toggles, exit and credits.</summary>
     private static GameObject SettingsPanel()
     {
         var panel = Make.Prefab("SettingsPanel");
@@ -114,6 +114,7 @@ public static class MainMenuScene
         Toggle(panel, SettingsType.MUSIC, "Music", "MusicOn", "MusicOff");
         Toggle(panel, SettingsType.SOUND_EFFECTS, "Effects", "EffectsOn", "EffectsOff");
         Toggle(panel, SettingsType.CONTROL_TYPE, "Controls", "TapControl", "TiltControl");
+        Toggle(panel, SettingsType.SOCIAL_MEDIA, "CloudSave", "CloudSaveOn", "CloudSaveOff");
         Make.Add<ExitButton>(Make.Object("Exit", panel), new { panel });
         Make.Object("Credits", panel);
         Scenes.Wiring["Credits"] = "Transitioner/TransitionToCredits";
