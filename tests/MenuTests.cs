@@ -100,20 +100,26 @@ public class MenuTests
     }
 
     [Fact]
-    public void TutorialBookShowsItsPagesThenStartsTheGame()
+    public void FirstPlayGoesThroughTheTutorialBookAndLaterPlaysStraightToTheRun()
     {
-        var phone = Support.NewPhone("Tutorial");
-        phone.Wait(1f);
+        var phone = Support.NewPhone("CharacterSelect");
+        Support.Run(phone, "wait 1", "tap Play", "wait 2");
+        Assert.Equal("Tutorial", phone.Scene);
         for (int page = 1; page <= TutorialScene.Pages.Length; page++)
         {
             Assert.Contains(page + "/" + TutorialScene.Pages.Length + " ", phone.Show());
-            phone.Tap("TutorialPage");
-            phone.Wait(1.2f);
+            Support.Run(phone, "tap TutorialPage", "wait 1.2");
         }
         Assert.DoesNotContain("TutorialPage", phone.Show());
         Assert.False(SystemState.Instance.IsFirstTimePlaying);
-        Assert.True(GameObject.Find("Transition").activeInHierarchy);
         phone.Wait(1.5f);
+        Assert.Equal("Game", phone.Scene);
+
+        phone = Support.Restart("MainMenu");
+        phone.Wait(13f);
+        Assert.DoesNotContain("ConnectDialog", phone.Show());
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        Support.Run(phone, "tap Play", "wait 2", "tap Play", "wait 2");
         Assert.Equal("Game", phone.Scene);
     }
 

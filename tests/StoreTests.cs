@@ -38,11 +38,12 @@ public class StoreTests
         phone.Wait(0.5f);
     }
 
-    /// <summary>The scene, entered again with this many coins in the bank.</summary>
+    /// <summary>The scene, entered again after a first play with this many coins in the bank.</summary>
     private static Phone Enter(string scene, double coins)
     {
         Support.NewPhone(scene);
         PlayerState.Instance.CoinsInBank = coins;
+        SystemState.Instance.IsFirstTimePlaying = false;
         var phone = Support.Restart(scene);
         phone.Wait(0.5f);
         return phone;

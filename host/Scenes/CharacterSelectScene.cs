@@ -61,7 +61,8 @@ public static class CharacterSelectScene
         GameObject on, off;
         var play = StoreParts.TwoStateButton("Play", null, out on, out off);
         var playButton = Make.Add<PlayButtonControl>(play, new { enableButton = on, disabledButton = off });
-        BackButton(play, leave, ScenesType.Scenes.PLAY, false);
+        // A first play goes through the Tutorial scene, whose last page ends it and starts the run.
+        BackButton(play, leave, GarnoLin.Infinity.Utilities.SystemState.Instance.IsFirstTimePlaying ? ScenesType.Scenes.Tutorial : ScenesType.Scenes.PLAY, false);
         BackButton(Make.Object("Back"), leave, ScenesType.Scenes.MainMenu, false);
         BackButton(Make.Object("Store"), leave, ScenesType.Scenes.STORE, true);
 
