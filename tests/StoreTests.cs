@@ -196,6 +196,7 @@ public class StoreTests
     public void TestSceneSettersFireOnceAfterTheirDelayAndPollersShowTheirSubjects()
     {
         var phone = Support.NewPhone("Testing");
+        Assert.True(Shown("Offline"));
         phone.Wait(0.8f);
         Assert.Equal(new[] { "0", "0", "$0.99" }, new[] { Text("Level"), Text("Price"), Text("IAPPriceShown") });
         Assert.True(Shown("Online"));
@@ -206,14 +207,25 @@ public class StoreTests
         Assert.Equal("$0.00", Text("IAPPriceShown"));
 
         GameObject.Find("LevelBar").GetComponent<Assets.Scripts.UI.Widgets.LevelBar>().Level = 1;
-        Support.Run(phone, "wait 1", "tap DiodeOn", "tap LevelUp", "tap SetPrice", "tap Spawn");
-        Assert.Equal(new[] { "1", "ON", "2", "7" }, new[] { Text("Level"), Text("State"), Text("IndicatorLevel"), Text("Price") });
+        Support.Run(phone, "wait 1", "tap DiodeOn", "tap LevelUp", "tap SetPrice", "tap Spawn", "tap ProgressUp");
+        Assert.Equal(new[] { "1", "ON", "2", "7", "51/100" }, new[] { Text("Level"), Text("State"), Text("IndicatorLevel"), Text("Price"), Text("ProgressShown") });
         Assert.Equal(1, GameObject.Find("SpawnedItems").transform.childCount);
         Support.Run(phone, "tap StartCounting", "wait 1");
         Assert.InRange(int.Parse(Text("CounterValue")), 40, 60);
         Support.Run(phone, "wait 1.1");
         Assert.Equal("100", Text("CounterValue"));
-        Support.Run(phone, "tap OnlineToggle");
+        Support.Run(phone, "tap OnlineToggle", "tap OnlineToggle");
         Assert.True(Shown("Offline"));
+
+        // The summoner brings the quest panel of the faux quest manager's quest, 40 bugs of 100.
+        Support.Run(phone, "tap QuestButton", "wait 1");
+        Assert.Equal(new[] { "Kill 100 Bugs", "40 Bugs", "500" }, new[] { Text("Goal"), Text("Count"), Text("RewardCount") });
+        Support.Run(phone, "tap CloseQuest", "wait 1");
+        Assert.False(Shown("QuestPanel(Clone)"));
+
+        // The debug coins fill the wallet, and the data folder keeps them.
+        Support.Run(phone, "tap DebugCoins");
+        Support.Restart("Store");
+        Assert.Equal(10000, PlayerState.Instance.CoinsInBank);
     }
 }

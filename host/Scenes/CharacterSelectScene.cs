@@ -36,7 +36,6 @@ public static class CharacterSelectScene
         });
         Make.Add<MainMenuSFXManager>(Make.Object("MainMenuSFXManager"), new { buttonClick = Make.Clip("Click", 0.2f) });
         Make.Add<UISoundEffectManager>(Make.Object("UISoundEffectManager"), new { buttonClick = Make.Clip("Click", 0.2f) });
-        Make.Add<CleanUpgradeLevel>(Make.Object("DebugCoins"), new { walletStart = 10000L });
         Make.Add<WalletDisplay>(Make.Object("Wallet"), new { coins = Make.Text("Coins", Make.Object("WalletCoins")) });
 
         // The veil behind the popups.

@@ -1,10 +1,14 @@
 // The Testing scene: the test-scene helpers of src/Assets/Testing on their subjects. The automated
 // setters each change their subject once after their delay; the pollers show their subject's value
-// every frame; the manual helpers act on a tap.
+// every frame; the manual helpers act on a tap. DebugCoins fills the wallet for testing the shops.
+using Assets.Scripts.QuestSystem;
+using Assets.Scripts.Rewards;
+using Assets.Scripts.UI.Overlays;
 using Assets.Scripts.UI.Store;
 using Assets.Scripts.UI.Widgets;
 using Assets.Testing.Automated.IntegrationTests.Scripts;
 using Assets.Testing.Manual.Scripts;
+using Assets.Testing.Scripts;
 using SIS;
 using UnityEngine;
 
@@ -12,6 +16,10 @@ public static class TestingScene
 {
     public static void Build()
     {
+        Make.Add<UISoundEffectManager>(Make.Object("UISoundEffectManager"), new { buttonClick = Make.Clip("Click", 0.2f) });
+        Make.Add<TutorialOverlaySoundEffects>(Make.Object("SoundEffects"), new { buttonClick = Make.Clip("Click", 0.2f), panelIntroOutro = Make.Clip("PanelEffect", 0.4f) });
+        Make.Add<CleanUpgradeLevel>(Make.Object("DebugCoins"), new { walletStart = 10000L });
+
         // A level bar of five diodes, set to 3 after a second.
         var bar = Make.Object("LevelBar");
         var cells = new Diode[5];
@@ -28,7 +36,7 @@ public static class TestingScene
         var priceSetter = Make.Add<PriceSetter>(Make.Object("PriceSetter"), new { sourceText = priceSource, testSubject = priceButton });
         StoreParts.Button("SetPrice", null, priceSetter.gameObject, "SetPrice");
 
-        // A real-money purchase button: online after half a second, priced 2.99 after one, 0.00 after 1.5.
+        // A real-money purchase button, offline as its toggle: online after half a second, priced 2.99 after one, 0.00 after 1.5.
         var item = Make.Add<IAPItem>(Make.Object("IAPItem"), new { productId = Assets.Utilities.StoreKeys.SmallCoinPack, type = IAPType.consumable });
         var iapObject = Make.Object("IAPButton", item.gameObject);
         var iapButton = Make.Add<IAPPurchaseButton>(iapObject, new
@@ -39,7 +47,7 @@ public static class TestingScene
         Make.Add<SetIAPPrice>(Make.Object("SetIAPPrice"), new { target = iapButton, price = 2.99f, delay = 1f });
         Make.Add<SetIAPPriceText>(Make.Object("SetIAPPriceText"), new { target = iapButton, delay = 1.5f });
         Make.Add<IAPPricePoller>(Make.Object("IAPPricePoller"), new { testSubject = iapButton, displayText = Make.Text("IAPPriceShown", Make.Object("IAPPriceDisplay")) });
-        var toggle = Make.Add<tk2dUIToggleButton>(Make.Object("OnlineToggle"), new { isOn = true, changeMethod = "UpdateTarget" });
+        var toggle = Make.Add<tk2dUIToggleButton>(Make.Object("OnlineToggle"), new { isOn = false, changeMethod = "UpdateTarget" });
         var imitator = Make.Add<OnlineStateImitator>(Make.Object("OnlineStateImitator"), new { referenceButton = toggle, testSubject = iapButton });
         Make.Set(toggle, "changeTarget", imitator.gameObject);
         var iapSource = Make.Text("IAPPriceSource", null, "4.99");
@@ -66,6 +74,53 @@ public static class TestingScene
         var template = Make.Object("StoreItem", Make.Object("Templates", null, false));
         var spawner = Make.Add<StoreItemSpawner>(Make.Object("StoreItemSpawner"), new { prefab = template, parent = Make.Object("SpawnedItems") });
         StoreParts.Button("Spawn", null, spawner.gameObject, "Spawn");
+
+        // A progress bar of 50/100 stepped by taps, and the quest overlays fed by a faux quest of 40 bugs of 100.
+        var progress = Make.Add<ProgressBar>(Make.Object("ProgressBar"), new { bar = Make.Add<tk2dSprite>(Make.Object("Bar")) });
+        var progressCaller = Make.Add<ProgressBarCaller>(Make.Object("ProgressBarCaller"), new { bar = progress });
+        StoreParts.Button("ProgressUp", null, progressCaller.gameObject, "IncrementProgress");
+        StoreParts.Button("ProgressDown", null, progressCaller.gameObject, "DecrementProgress");
+        Make.Add<ProgressBarPoller>(Make.Object("ProgressBarPoller"), new { target = progress, display = Make.Text("ProgressShown", Make.Object("ProgressDisplay")) });
+        Make.Add<FauxQuestManager>(Make.Object("FauxQuestManager"), new { typeOfQuest = QuestType.EnemyQuest, thresholdValue = 100, currentCount = 40, typeOfReward = RewardType.Coins, rewardQuantity = 500 });
+        var summoner = Make.Add<QuestPanelSummoner>(Make.Object("QuestPanelSummoner"), new { questPanelPrefab = QuestPanel(), questClaimPrefab = QuestClaim() });
+        StoreParts.Button("QuestButton", null, summoner.gameObject, "QuestButtonPressed");
+    }
+
+    /// <summary>The quest panel: goal, progress, count, expiry and reward; it goes with its exit.</summary>
+    private static GameObject QuestPanel()
+    {
+        var panel = Make.Prefab("QuestPanel");
+        MainMenuQuests.Clips(panel, "SettingsEntrance", "SettingsExit")["SettingsExit"].clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnExitComplete" });
+        Make.Add<SettingsAnimationReciever>(panel);
+        var progress = Make.Object("Progress", panel);
+        var expiry = Make.Object("Expiry", panel);
+        Make.Add<QuestInfoOverlay>(panel, new
+        {
+            descriptionDisplay = Make.Text("Goal", panel), countDisplay = Make.Text("Count", panel), rewards = RewardBox(panel),
+            progressBar = Make.Add<ProgressBar>(progress, new { bar = Make.Add<tk2dSprite>(progress) }),
+            expiryDisplay = Make.Add<Assets.Scripts.UI.Widgets.ExpiryCountdown>(expiry, new { textDisplay = Make.Text("Time", expiry) }),
+        });
+        Make.Object("CloseQuest", panel);
+        Scenes.Wiring["CloseQuest"] = "QuestPanel/Exit";
+        return panel;
+    }
+
+    /// <summary>The claim panel of a finished quest: its reward and the claim button.</summary>
+    private static GameObject QuestClaim()
+    {
+        var panel = Make.Prefab("QuestClaim");
+        MainMenuQuests.Clips(panel, "QuestClaimOL_Entrance", "QuestClaimOL_Exit");
+        Make.Add<QuestClaimOverlay>(panel, new { display = RewardBox(panel) });
+        Make.Add<DestroyOLOnTransitionOut>(panel);
+        Make.Object("Claim", panel);
+        Scenes.Wiring["Claim"] = "QuestClaim/ClaimButtonPressed";
+        return panel;
+    }
+
+    private static RewardsDisplay RewardBox(GameObject panel)
+    {
+        var rewards = Make.Object("Reward", panel);
+        return Make.Add<RewardsDisplay>(rewards, new { icon = Make.Add<tk2dSprite>(rewards), count = Make.Text("RewardCount", rewards) });
     }
 
     private static Diode Diode(string name, GameObject parent)
