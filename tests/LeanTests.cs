@@ -49,6 +49,26 @@ public class LeanTests
     }
 
     [Fact]
+    public void StoreItemsAndTheZoneBannerSpeakGermanAndALanguageWithoutPhrasesFallsBack()
+    {
+        Application.systemLanguage = SystemLanguage.German;
+        try
+        {
+            var phone = Support.NewPhone("Store");
+            phone.Wait(0.5f);
+            var item = GameObject.Find("bug_bomb").transform;
+            Assert.Equal(new[] { "Käferbombe", "300 Münzen" }, new[] { item.Find("Title").GetComponent<Text>().text, item.Find("Description").GetComponent<Text>().text });
+            phone.Load("PLAY");
+            phone.Wait(2f);
+            Assert.Equal("Wohnzimmer", Find<tk2dTextMesh>("ZoneName").text);
+            Application.systemLanguage = SystemLanguage.French;
+            Support.NewPhone("PLAY").Wait(2f);
+            Assert.Equal("Pilot", Find<tk2dTextMesh>("ZoneName").text);
+        }
+        finally { Application.systemLanguage = SystemLanguage.English; }
+    }
+
+    [Fact]
     public void AMissingTranslationFallsBackOnlyWhereTheComponentAllowsIt()
     {
         MainMenuIn(SystemLanguage.German);

@@ -30,6 +30,13 @@ public static class PlayScene
         { ZoneName.WideLivingRoom, "Wide Living Room" },
     };
 
+    private static readonly Dictionary<ZoneName, string> GermanZoneTitles = new Dictionary<ZoneName, string>
+    {
+        { ZoneName.Pilot, "Wohnzimmer" }, { ZoneName.Bedroom, "Schlafzimmer" }, { ZoneName.Bathroom, "Badezimmer" },
+        { ZoneName.Kitchen, "Küche" }, { ZoneName.Garden, "Garten" }, { ZoneName.Garage, "Garage" },
+        { ZoneName.WideLivingRoom, "Großes Wohnzimmer" },
+    };
+
     private static readonly ZoneName[] Order =
     {
         ZoneName.Pilot, ZoneName.Bedroom, ZoneName.Bathroom, ZoneName.Kitchen, ZoneName.Garden, ZoneName.Garage, ZoneName.WideLivingRoom,
@@ -45,10 +52,10 @@ public static class PlayScene
 
     public static void Build()
     {
-        var phrases = ZoneTitles.ToDictionary(z => z.Key.ToString(), z => English(z.Value));
-        phrases["LightSpeed"] = English("Lightspeed!");
-        phrases["CrushAnts"] = English("Crush the Ants!");
-        phrases["EpisodeAct"] = English("Episode {0}, Act {1}");
+        var phrases = ZoneTitles.ToDictionary(z => z.Key.ToString(), z => Phrase(z.Value, GermanZoneTitles[z.Key]));
+        phrases["LightSpeed"] = Phrase("Lightspeed!", "Lichtgeschwindigkeit!");
+        phrases["CrushAnts"] = Phrase("Crush the Ants!", "Zerquetsch die Ameisen!");
+        phrases["EpisodeAct"] = Phrase("Episode {0}, Act {1}", "Episode {0}, Akt {1}");
         Make.Phrases(phrases);
         Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
 
@@ -98,7 +105,7 @@ public static class PlayScene
         PlayBosses.Build(manager.GetComponent<GameManager>().zones);
     }
 
-    private static Dictionary<string, string> English(string text) { return new Dictionary<string, string> { { "English", text } }; }
+    private static Dictionary<string, string> Phrase(string english, string german) { return new Dictionary<string, string> { { "English", english }, { "German", german } }; }
 
     /// <summary>An inactive template object, as a prefab of the scene.</summary>
     private static GameObject Prefab(string name) { return Make.Object(name, null, false); }

@@ -30,8 +30,9 @@ public static class StoreScene
         var phrases = new Dictionary<string, Dictionary<string, string>>();
         foreach (var p in StoreParts.Products)
         {
-            phrases[p.id] = new Dictionary<string, string> { { "English", StoreParts.Title(p.id) } };
-            phrases[p.id + "_desc"] = new Dictionary<string, string> { { "English", p.virtualPrice > 0 ? p.virtualPrice + " coins" : "$" + StoreParts.RealPrice(p.id) } };
+            phrases[p.id] = new Dictionary<string, string> { { "English", StoreParts.Title(p.id) }, { "German", StoreParts.GermanTitles[p.id] } };
+            string price = "$" + StoreParts.RealPrice(p.id);
+            phrases[p.id + "_desc"] = new Dictionary<string, string> { { "English", p.virtualPrice > 0 ? p.virtualPrice + " coins" : price }, { "German", p.virtualPrice > 0 ? p.virtualPrice + " Münzen" : price } };
         }
         Make.Phrases(phrases);
         Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
@@ -135,6 +136,14 @@ public static partial class StoreParts
     private static IAPProduct Real(string id, IAPType type) { return new IAPProduct { id = id, type = type }; }
 
     public static string Title(string id) { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(id.Replace('_', ' ')); }
+
+    public static readonly Dictionary<string, string> GermanTitles = new Dictionary<string, string>
+    {
+        { StoreKeys.BugBomb, "Käferbombe" }, { StoreKeys.BugBombPack, "Käferbomben-Paket" }, { StoreKeys.ExtraLife, "Extraleben" },
+        { StoreKeys.ExtraLifePack, "Extraleben-Paket" }, { StoreKeys.AlienPortal, "Alien-Portal" }, { StoreKeys.AlienPortalPack, "Alien-Portal-Paket" },
+        { StoreKeys.SmallCoinPack, "Kleines Münzpaket" }, { StoreKeys.MediumCoinPack, "Mittleres Münzpaket" }, { StoreKeys.LargeCoinPack, "Großes Münzpaket" },
+        { StoreKeys.HugeCoinPack, "Riesiges Münzpaket" }, { StoreKeys.NoAds, "Werbung entfernen" }, { StoreKeys.DoubleCoins, "Doppelte Münzen" },
+    };
 
     public static string RealPrice(string id)
     {
