@@ -112,10 +112,10 @@ public class Phone
         if (sprite != null) sb.Append(" [sprite ").Append(sprite.name).Append(']');
         var font = t.GetComponent<tk2dTextMesh>()?.font;
         if (font != null) sb.Append(" [font ").Append(font.name).Append(']');
-        var audio = t.GetComponent<AudioSource>();
         var toggle = t.GetComponent<tk2dUIToggleButton>();
         if (toggle != null && toggle.IsOn) sb.Append(" [on]");
-        if (audio != null && audio.isPlaying && audio.clip != null) sb.Append(" [plays ").Append(audio.clip.name).Append(']');
+        foreach (var audio in t.GetComponents<AudioSource>().Where(a => a.isPlaying && a.clip != null))
+            sb.Append(" [plays ").Append(audio.clip.name).Append(audio.mute ? "] [muted]" : "]");
         sb.AppendLine();
         foreach (Transform c in t) Describe(c, depth + 1, sb);
     }

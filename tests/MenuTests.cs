@@ -63,6 +63,7 @@ public class MenuTests
         phone.Wait(1f);
         Assert.Contains("MusicOn [on]", phone.Show());
         phone.Tap("MusicOff");
+        Assert.Contains("AudioHelper [plays TitleMusic] [muted]", phone.Show());
         phone.Tap("EffectsOff");
         phone.Tap("TiltControl");
         Assert.True(AudioHelper.Instance.IsMusicMuted());
@@ -81,6 +82,7 @@ public class MenuTests
         Assert.Contains("EffectsOff [on]", screen);
         Assert.Contains("TiltControl [on]", screen);
         phone.Tap("MusicOn");
+        Assert.DoesNotContain("[muted]", phone.Show());
         Assert.False(AudioHelper.Instance.IsMusicMuted());
         Assert.True(SystemState.Instance.IsMusicEnabled);
     }
