@@ -1,5 +1,6 @@
 // J1: the splash runs through the host's loop to the main menu; the rules it rests on.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
@@ -21,6 +22,14 @@ public class StartTests
         phone.Wait(2f);
         Assert.Equal("MainMenu", phone.Scene);
         Assert.Empty(Engine.Errors);
+
+        // A second start replaces the notification of the first.
+        var output = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try { Support.Restart().Wait(1.5f); }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("[notification] cancelled #1\n[notification] scheduled #1: ", output.ToString());
     }
 }
 

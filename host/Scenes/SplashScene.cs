@@ -24,7 +24,7 @@ public static class SplashScene
 
         var splash = Make.Object("Splash");
         Make.Add<tk2dSprite>(splash);
-        Make.Add<SplashScreenController>(splash, new { dailyNotification = new ELANNotification(), dailyMessages = DailyMessages });
+        Make.Add<SplashScreenController>(splash, new { dailyNotification = new ELANNotification { ID = 1 }, dailyMessages = DailyMessages });
         Make.Add<TitleScreenMusic>(Make.Object("TitleScreenMusic"), new { bgMusic = Make.Clip("TitleMusic", 60f) });
         SplashOnline.Build();
     }
