@@ -63,6 +63,7 @@ public class MenuTests
         phone.Wait(1f);
         Assert.Contains("MusicOn [on]", phone.Show());
         phone.Tap("MusicOff");
+        Assert.Contains("AudioHelper [plays TitleMusic] [muted]", phone.Show());
         phone.Tap("EffectsOff");
         phone.Tap("TiltControl");
         phone.Tap("CloudSaveOff");
@@ -84,6 +85,7 @@ public class MenuTests
         Assert.Contains("CloudSaveOff [on]", screen);
         Assert.False(SystemState.Instance.IsCloudSaveEnabled);
         phone.Tap("MusicOn");
+        Assert.DoesNotContain("[muted]", phone.Show());
         Assert.False(AudioHelper.Instance.IsMusicMuted());
         Assert.True(SystemState.Instance.IsMusicEnabled);
     }
@@ -103,20 +105,26 @@ public class MenuTests
     }
 
     [Fact]
-    public void TutorialBookShowsItsPagesThenStartsTheGame()
+    public void FirstPlayGoesThroughTheTutorialBookAndLaterPlaysStraightToTheRun()
     {
-        var phone = Support.NewPhone("Tutorial");
-        phone.Wait(1f);
+        var phone = Support.NewPhone("CharacterSelect");
+        Support.Run(phone, "wait 1", "tap Play", "wait 2");
+        Assert.Equal("Tutorial", phone.Scene);
         for (int page = 1; page <= TutorialScene.Pages.Length; page++)
         {
             Assert.Contains(page + "/" + TutorialScene.Pages.Length + " ", phone.Show());
-            phone.Tap("TutorialPage");
-            phone.Wait(1.2f);
+            Support.Run(phone, "tap TutorialPage", "wait 1.2");
         }
         Assert.DoesNotContain("TutorialPage", phone.Show());
         Assert.False(SystemState.Instance.IsFirstTimePlaying);
-        Assert.True(GameObject.Find("Transition").activeInHierarchy);
         phone.Wait(1.5f);
+        Assert.Equal("Game", phone.Scene);
+
+        phone = Support.Restart("MainMenu");
+        phone.Wait(13f);
+        Assert.DoesNotContain("ConnectDialog", phone.Show());
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+        Support.Run(phone, "tap Play", "wait 2", "tap Play", "wait 2");
         Assert.Equal("Game", phone.Scene);
     }
 

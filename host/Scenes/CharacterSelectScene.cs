@@ -36,7 +36,6 @@ public static class CharacterSelectScene
         });
         Make.Add<MainMenuSFXManager>(Make.Object("MainMenuSFXManager"), new { buttonClick = Make.Clip("Click", 0.2f) });
         Make.Add<UISoundEffectManager>(Make.Object("UISoundEffectManager"), new { buttonClick = Make.Clip("Click", 0.2f) });
-        Make.Add<CleanUpgradeLevel>(Make.Object("DebugCoins"), new { walletStart = 10000L });
         Make.Add<WalletDisplay>(Make.Object("Wallet"), new { coins = Make.Text("Coins", Make.Object("WalletCoins")) });
 
         // The veil behind the popups.
@@ -61,7 +60,8 @@ public static class CharacterSelectScene
         GameObject on, off;
         var play = StoreParts.TwoStateButton("Play", null, out on, out off);
         var playButton = Make.Add<PlayButtonControl>(play, new { enableButton = on, disabledButton = off });
-        BackButton(play, leave, ScenesType.Scenes.PLAY, false);
+        // A first play goes through the Tutorial scene, whose last page ends it and starts the run.
+        BackButton(play, leave, GarnoLin.Infinity.Utilities.SystemState.Instance.IsFirstTimePlaying ? ScenesType.Scenes.Tutorial : ScenesType.Scenes.PLAY, false);
         BackButton(Make.Object("Back"), leave, ScenesType.Scenes.MainMenu, false);
         BackButton(Make.Object("Store"), leave, ScenesType.Scenes.STORE, true);
 
