@@ -63,7 +63,15 @@ public class PowerupTests
         Assert.Equal(1, GameManager.Instance.CoinsCollected);
         Assert.Empty(Object.FindObjectsOfType<Coin>());
 
+        phone.Wait(2f);
+        var bug = Object.FindObjectOfType<EnemyBase>();
+        bug.transform.position = player.transform.position + new Vector3(-2f, 8f, 0f);
+        int score = GameManager.Instance.CurrentScore;
         phone.Tap("BombButton");
+        phone.Wait(0.05f);
+        Assert.False(bug.IsAlive);
+        Assert.Equal(2, GameManager.Instance.BugsKilled);
+        Assert.True(GameManager.Instance.CurrentScore >= score + bug.CurrWorth);
         Assert.Equal(1, CharacterState.Instance.BombCount);
         Assert.Equal("1", GameObject.Find("BombCount").GetComponent<tk2dTextMesh>().text);
         Assert.NotNull(Object.FindObjectOfType<Explosion>());

@@ -42,7 +42,8 @@ public static class PlayPowerups
         Make.Add<PowerUpIconController>(player, new { powerUpPrefab = icon });
 
         var bomb = Make.Prefab("BombExplosion");
-        Trigger(bomb, 2f);
+        bomb.layer = LayerMask.NameToLayer("Explosion");
+        Trigger(bomb, 10f);
         Clips(bomb, "Explosion").playAutomatically = true;
         Make.Add<tk2dSpriteAnimator>(bomb, new { Library = new tk2dSpriteAnimation { clips = new[] { new tk2dSpriteAnimationClip { name = "Explosion" } } } });
         Make.Add<Explosion>(bomb, new { AnimationLibrary = bomb.GetComponent<tk2dSpriteAnimator>().Library });
