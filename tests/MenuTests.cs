@@ -271,10 +271,10 @@ public class MenuTests
         finally { System.Console.SetOut(console); site.Close(); WWW.Server = server; }
     }
 
-    /// <summary>The next run, from a new start (the results decide on the prompt as the scene starts), to its game over.</summary>
+    /// <summary>The next run, after Retry, to its game over.</summary>
     private static string NextGameOver(ref Phone phone)
     {
-        phone = Support.Restart("PLAY");
+        Assert.True(phone.Tap("Retry"));
         phone.Wait(3f);
         GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
         phone.Wait(2f);

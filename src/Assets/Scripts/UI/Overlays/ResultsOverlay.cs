@@ -79,9 +79,6 @@ namespace Assets.Scripts.UI.Overlays
             controller = FindObjectOfType<ContinueAndDeathOverlayController>();
 
             colliderToggle = GetComponent<ColliderEnableListener>();
-
-            questToProcess = CheckQuestProcessing();
-            ratingToProcess = CheckRatingProcessing();
         }
 
         private bool CheckQuestProcessing()
@@ -267,6 +264,8 @@ namespace Assets.Scripts.UI.Overlays
         {
             colliderToggle.DisableColliders();
 
+            ratingToProcess = CheckRatingProcessing();
+
             if (transInDoneCB == null)
             {
                 transInDoneCB += HandleTransitionInDone;
@@ -286,6 +285,8 @@ namespace Assets.Scripts.UI.Overlays
         {
             StartCounting();
 
+            // The run's records, with its points and distance tokens, are in by now
+            questToProcess = CheckQuestProcessing();
             if (questToProcess)
             {
                 internalState = GameOverState.QuestReward;
