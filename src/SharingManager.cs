@@ -133,6 +133,7 @@ public class SharingManager : MonoBehaviour {
 		}
 
 		ShareCapturedScreenshot(filename);
+		Assets.Utilities.MessageBus.MessageBus.Instance.PublishMessage (new Assets.Utilities.MessageBus.ScreenshotShowingMessage (false));
 	}
 
 	void ShowCapturedScreenshot(Texture2D texture)

@@ -315,25 +315,27 @@ public class MenuTests
     }
 
     [Fact]
-    public void ScreenshotIsCapturedAndShared()
+    public void J22_TheRunsEndIsCapturedSharedFromTheResultsAndTheShownScreenshotCloses()
     {
-        var phone = Support.NewPhone("PLAY");
+        var phone = DeathTests.InRun(0, 0);
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(2f);
         var output = new System.IO.StringWriter();
         var console = System.Console.Out;
         System.Console.SetOut(output);
         try
         {
-            phone.Tap("Screenshot");
-            phone.Wait(0.5f);
-            MessageBus.Instance.PublishMessage(new ShareMessage(true));
+            phone.Tap("Share");
+            Assert.Contains("ScreenshotPanel", phone.Show());
+            Assert.NotNull(Object.FindObjectOfType<ScreenshotDisplay>().Image);
             phone.Wait(1f);
         }
         finally { System.Console.SetOut(console); }
-        Assert.Contains("ScreenshotPanel", phone.Show());
-        Assert.NotNull(Object.FindObjectOfType<ScreenshotDisplay>().Image);
         var shot = System.IO.Directory.GetFiles(Application.persistentDataPath, "screen_64x96_*.png");
         Assert.Single(shot);
         Assert.Contains("[share] ", output.ToString());
         Assert.Contains("file://" + shot[0], output.ToString());
+        Assert.DoesNotContain("ScreenshotPanel", phone.Show());
+        Assert.True(phone.Tap("Retry"));
     }
 }

@@ -182,6 +182,7 @@ namespace GarnoLin.Infinity.InGame
             GameIsRunning = false;
             PlayerController.Instance.Die(cause);
             MessageBus.Instance.PublishMessage(new PlayerDiedMessage());
+            MessageBus.Instance.PublishMessage(new CaptureScreenshotMessage());
             MessageBus.Instance.PublishMessage(new UpdateChoreographyMessage(OverlayType.Continue));
         }
 
