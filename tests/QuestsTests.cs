@@ -8,6 +8,8 @@ using Assets.Scripts.Rewards;
 using Assets.Scripts.UI.Quests;
 using Assets.Scripts.Utilities;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame;
+using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.Utilities;
 using UnityEngine;
 using Xunit;
@@ -83,6 +85,34 @@ public class QuestsTests
         Assert.True(kills > 0);
         Assert.Equal(kills, QuestManager.Instance.CurrentCount);
         Assert.Equal(kills, QuestState.Instance.CurrentCount);
+    }
+
+    [Fact]
+    public void J13_ARunsPointsCountTowardsAPointsQuestAndAQuestFinishedInARetriedRunShowsItsClaim()
+    {
+        Support.NewPhone("MainMenu");
+        PlayerState.Instance.ExtraLives = 0;
+        SystemState.Instance.UserHasRated = true;
+        QuestState.Instance.TypeOfQuest = QuestType.PointsQuest;
+        QuestState.Instance.QuestThreshold = 1000000;
+        var phone = Support.Restart("PLAY");
+        phone.Wait(3f);
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(2f);
+        Assert.Equal(GameManager.Instance.CurrentScore, Manager.CurrentCount);
+        Assert.False(Showing("QuestClaimOverlay(Clone)"));
+
+        phone.Tap("Retry");
+        phone.Wait(3f);
+        Publish(new QuestTokenMessage(QuestType.PointsQuest, Manager.RequiredAmount));
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(2f);
+        Assert.True(Showing("QuestClaimOverlay(Clone)"));
+        var type = Manager.TypeOfReward;
+        double before = Held(type);
+        phone.Tap("QuestClaimOk");
+        phone.Wait(2f);
+        Assert.Equal(before + Manager.RewardQuantity, Held(type));
     }
 
     [Fact]

@@ -20,6 +20,8 @@ public static class MainMenuQuests
         Quest(QuestType.AntQuest, 10, 10, 25),
         Quest(QuestType.BombQuest, 10, 3, 6),
         Quest(QuestType.BossQuest, 10, 1, 3),
+        Quest(QuestType.PointsQuest, 10, 5000, 20000),
+        Quest(QuestType.DistanceQuest, 10, 200, 800),
     };
 
     public static readonly RewardDistribution[] Rewards =

@@ -12,6 +12,7 @@ using Assets.InGame.Scripts;
 using Assets.InGame.Scripts.States;
 using Assets.Scripts.Game;
 using Assets.Scripts.Online;
+using Assets.Scripts.QuestSystem;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
@@ -298,8 +299,8 @@ namespace GarnoLin.Infinity.InGame
         }
 
         /// <summary>
-        /// The run is over and its results show: the coins are banked, the records kept (they only rise), a beaten high
-        /// score is announced and the scores go to the leaderboards.
+        /// The run is over and its results show: the coins are banked, the records kept (they only rise), the points and
+        /// distance count towards their quests, a beaten high score is announced and the scores go to the leaderboards.
         /// </summary>
         private void RecordRun()
         {
@@ -321,6 +322,8 @@ namespace GarnoLin.Infinity.InGame
             records.TotalDistance += (long)DistanceTravelled;
             // A play counts down the plays the rate prompt waits (SystemState keeps it at 0 or more).
             SystemState.Instance.RatingPlaysCount--;
+            MessageBus.Instance.PublishMessage(new QuestTokenMessage(QuestType.PointsQuest, CurrentScore));
+            MessageBus.Instance.PublishMessage(new QuestTokenMessage(QuestType.DistanceQuest, TotalDistanceTravelled));
             if (newHighScore)
             {
                 MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
