@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 using Assets.Scripts.CloudSave;
 using Assets.Scripts.Online;
 using Assets.Utilities.MessageBus;
+using GarnoLin.Infinity.InGame;
+using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.Utilities;
 using UnityEngine;
 using Xunit;
@@ -73,6 +75,24 @@ public class OnlineTests
 
         Support.Restart().Wait(0.1f);
         Assert.Equal(2, SystemState.Instance.AdCount);
+    }
+
+    [Fact]
+    public void J18_RunsInARowBringAnAdAtTheThresholdButNotWithAdsBoughtOff()
+    {
+        var phone = DeathTests.InRun(0, 0, true);
+        var seen = Listen();
+        for (int run = 1; run <= 4; run++)
+        {
+            if (run == 4) { PlayerState.Instance.NoAds = true; SystemState.Instance.AdCount = 2; }
+            if (run > 1) phone.Tap("Retry");
+            phone.Wait(3f);
+            GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+            phone.Wait(2f);
+            Assert.Equal(run >= 3 ? 1 : 0, seen.FindAll(m => m is AdvertisementPlayMessage).Count);
+            Assert.Equal(new[] { 1, 2, 0, 3 }[run - 1], SystemState.Instance.AdCount);
+            phone.Wait(2f);
+        }
     }
 
     [Fact]

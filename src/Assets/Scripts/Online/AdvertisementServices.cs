@@ -72,6 +72,10 @@ namespace Assets.Scripts.Online
 			{
 				PlayerPrefs.SetInt("AdCount",0);
 			}
+			if(!PlayerPrefs.HasKey("AdCountThreshold"))
+			{
+				PlayerPrefs.SetInt("AdCountThreshold",3);
+			}
 			
 			if(!PlayerPrefs.HasKey("PlayedCounter"))
 			{

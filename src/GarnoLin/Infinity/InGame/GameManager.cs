@@ -300,7 +300,8 @@ namespace GarnoLin.Infinity.InGame
 
         /// <summary>
         /// The run is over and its results show: the coins are banked, the records kept (they only rise), the points and
-        /// distance count towards their quests, a beaten high score is announced and the scores go to the leaderboards.
+        /// distance count towards their quests, a beaten high score is announced, the scores go to the leaderboards and
+        /// an ad may come.
         /// </summary>
         private void RecordRun()
         {
@@ -329,6 +330,14 @@ namespace GarnoLin.Infinity.InGame
                 MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
             }
             PersistentGameServices.Instance.SubmitScores();
+            // Each run counts towards the next ad between runs, unless ads were bought off.
+            var ads = AdvertisementServices.Instance;
+            SystemState.Instance.AdCount++;
+            if (SystemState.Instance.AdCount >= SystemState.Instance.AdCountThreshold && !records.NoAds && (ads.IsVungleAdReady || ads.IsUnityAdReady))
+            {
+                if (ads.IsVungleAdReady) ads.PlayVungleAd(); else ads.PlayUnityAd();
+                SystemState.Instance.AdCount = 0;
+            }
         }
 
         /// <summary>
