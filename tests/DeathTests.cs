@@ -125,8 +125,10 @@ public class DeathTests
         phone = Dying(0, 0, true);
         Assert.Contains("AdOnlyPanel", phone.Show());
         phone.Tap("WatchAdOnly");
+        phone.Tap("WatchAdOnly");
         phone.Wait(10f);
         Assert.True(GameManager.Instance.GameIsRunning);
+        Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain("ResultsOverlay", phone.Show());
     }
 

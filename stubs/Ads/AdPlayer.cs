@@ -1,7 +1,8 @@
 // Stand-in for the phone's ad networks (Unity Ads and Vungle): the object that holds their state
 // and times what they do. An ad is fetched a short time after its network starts, plays for a few
-// seconds of real time and then reports its end; the next one is fetched after it. Kept across
-// scene loads, so a fresh start of the player begins with no ads and no listeners.
+// seconds of real time and then reports its end; the next one is fetched after it. While one ad
+// shows, no other is ready or shown. Kept across scene loads, so a fresh start of the player begins
+// with no ads and no listeners.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -14,7 +15,7 @@ public class AdPlayer : MonoBehaviour
 
     private static AdPlayer shared;
 
-    internal bool unityStarted, unityShowing, vungleReady;
+    internal bool unityStarted, showing, vungleReady;
     internal Action<bool> vunglePlayable;
     internal Action<AdFinishedEventArgs> vungleFinished;
 
@@ -47,9 +48,11 @@ public class AdPlayer : MonoBehaviour
     {
         float scale = Time.timeScale;
         if (pause) Time.timeScale = 0f;
+        showing = true;
         Console.WriteLine("[ads] " + network + " ad showing");
         After(AdLength, () =>
         {
+            showing = false;
             if (pause) Time.timeScale = scale;
             Console.WriteLine("[ads] " + network + " ad finished");
             finished();

@@ -1,5 +1,5 @@
-// Stand-in for Unity Ads: after Initialize a zone's ad is ready; Show plays it (see AdPlayer) and
-// hands the result to the caller's callback, Failed when no ad was ready.
+// Stand-in for Unity Ads: after Initialize a zone's ad is ready while no ad shows; Show plays it (see
+// AdPlayer) and hands the result to the caller's callback, Failed when no ad was ready.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -26,7 +26,7 @@ namespace UnityEngine.Advertisements
         public static bool IsReady(string zoneId)
         {
             var player = AdPlayer.Existing;
-            return player != null && player.unityStarted && !player.unityShowing;
+            return player != null && player.unityStarted && !player.showing;
         }
 
         public static void Show(string zoneId, ShowOptions options)
@@ -37,11 +37,8 @@ namespace UnityEngine.Advertisements
                 if (options.resultCallback != null) options.resultCallback(ShowResult.Failed);
                 return;
             }
-            var player = AdPlayer.Instance;
-            player.unityShowing = true;
-            player.Play("Unity " + zoneId, options.pause, () =>
+            AdPlayer.Instance.Play("Unity " + zoneId, options.pause, () =>
             {
-                player.unityShowing = false;
                 if (options.resultCallback != null) options.resultCallback(ShowResult.Finished);
             });
         }

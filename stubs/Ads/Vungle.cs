@@ -1,5 +1,6 @@
 // Stand-in for the Vungle ad plug-in: init fetches an ad and reports it playable; playAd plays it
-// (see AdPlayer), reports it finished and fetches the next. The events live on AdPlayer.
+// (see AdPlayer) unless another ad shows, reports it finished and fetches the next. The events live
+// on AdPlayer.
 using System;
 using UnityEngine;
 
@@ -21,7 +22,7 @@ public static class Vungle
     public static void playAd(bool incentivized, string user, int orientation)
     {
         var player = AdPlayer.Instance;
-        if (!player.vungleReady) { Console.WriteLine("[ads] no Vungle ad ready"); return; }
+        if (!player.vungleReady || player.showing) { Console.WriteLine("[ads] no Vungle ad ready"); SetPlayable(player.vungleReady); return; }
         SetPlayable(false);
         player.Play("Vungle", true, () =>
         {
