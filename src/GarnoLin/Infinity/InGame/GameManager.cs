@@ -12,6 +12,7 @@ using Assets.InGame.Scripts;
 using Assets.InGame.Scripts.States;
 using Assets.Scripts.Game;
 using Assets.Scripts.Online;
+using Assets.Scripts.QuestSystem;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
@@ -182,6 +183,7 @@ namespace GarnoLin.Infinity.InGame
             GameIsRunning = false;
             PlayerController.Instance.Die(cause);
             MessageBus.Instance.PublishMessage(new PlayerDiedMessage());
+            MessageBus.Instance.PublishMessage(new CaptureScreenshotMessage());
             MessageBus.Instance.PublishMessage(new UpdateChoreographyMessage(OverlayType.Continue));
         }
 
@@ -297,8 +299,9 @@ namespace GarnoLin.Infinity.InGame
         }
 
         /// <summary>
-        /// The run is over and its results show: the coins are banked, the records kept (they only rise), a beaten high
-        /// score is announced and the scores go to the leaderboards.
+        /// The run is over and its results show: the coins are banked, the records kept (they only rise), the points and
+        /// distance count towards their quests, a beaten high score is announced, the scores go to the leaderboards and
+        /// an ad may come.
         /// </summary>
         private void RecordRun()
         {
@@ -320,11 +323,21 @@ namespace GarnoLin.Infinity.InGame
             records.TotalDistance += (long)DistanceTravelled;
             // A play counts down the plays the rate prompt waits (SystemState keeps it at 0 or more).
             SystemState.Instance.RatingPlaysCount--;
+            MessageBus.Instance.PublishMessage(new QuestTokenMessage(QuestType.PointsQuest, CurrentScore));
+            MessageBus.Instance.PublishMessage(new QuestTokenMessage(QuestType.DistanceQuest, TotalDistanceTravelled));
             if (newHighScore)
             {
                 MessageBus.Instance.PublishMessage(new NewHighScoreMessage());
             }
             PersistentGameServices.Instance.SubmitScores();
+            // Each run counts towards the next ad between runs, unless ads were bought off.
+            var ads = AdvertisementServices.Instance;
+            SystemState.Instance.AdCount++;
+            if (SystemState.Instance.AdCount >= SystemState.Instance.AdCountThreshold && !records.NoAds && (ads.IsVungleAdReady || ads.IsUnityAdReady))
+            {
+                if (ads.IsVungleAdReady) ads.PlayVungleAd(); else ads.PlayUnityAd();
+                SystemState.Instance.AdCount = 0;
+            }
         }
 
         /// <summary>
