@@ -54,7 +54,7 @@ public static class MainMenuQuests
     }
 
     /// <summary>The quest panel: the goal, the progress, the expiry countdown and the reward; it goes with its exit.</summary>
-    private static GameObject QuestPanel()
+    public static GameObject QuestPanel()
     {
         var panel = Make.Prefab("QuestPanel");
         Clips(panel, "SettingsEntrance", "SettingsExit")["SettingsExit"].clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnExitComplete" });
@@ -75,7 +75,7 @@ public static class MainMenuQuests
     }
 
     /// <summary>The claim panel of a finished quest: its reward and the claim button.</summary>
-    private static GameObject QuestClaim()
+    public static GameObject QuestClaim()
     {
         var panel = Make.Prefab("QuestClaim");
         Clips(panel, "QuestClaimOL_Entrance", "QuestClaimOL_Exit");

@@ -3,7 +3,6 @@
 // every frame; the manual helpers act on a tap. DebugCoins fills the wallet for testing the shops.
 using Assets.Scripts.QuestSystem;
 using Assets.Scripts.Rewards;
-using Assets.Scripts.UI.Overlays;
 using Assets.Scripts.UI.Store;
 using Assets.Scripts.UI.Widgets;
 using Assets.Testing.Automated.IntegrationTests.Scripts;
@@ -82,45 +81,8 @@ public static class TestingScene
         StoreParts.Button("ProgressDown", null, progressCaller.gameObject, "DecrementProgress");
         Make.Add<ProgressBarPoller>(Make.Object("ProgressBarPoller"), new { target = progress, display = Make.Text("ProgressShown", Make.Object("ProgressDisplay")) });
         Make.Add<FauxQuestManager>(Make.Object("FauxQuestManager"), new { typeOfQuest = QuestType.EnemyQuest, thresholdValue = 100, currentCount = 40, typeOfReward = RewardType.Coins, rewardQuantity = 500 });
-        var summoner = Make.Add<QuestPanelSummoner>(Make.Object("QuestPanelSummoner"), new { questPanelPrefab = QuestPanel(), questClaimPrefab = QuestClaim() });
+        var summoner = Make.Add<QuestPanelSummoner>(Make.Object("QuestPanelSummoner"), new { questPanelPrefab = MainMenuQuests.QuestPanel(), questClaimPrefab = MainMenuQuests.QuestClaim() });
         StoreParts.Button("QuestButton", null, summoner.gameObject, "QuestButtonPressed");
-    }
-
-    /// <summary>The quest panel: goal, progress, count, expiry and reward; it goes with its exit.</summary>
-    private static GameObject QuestPanel()
-    {
-        var panel = Make.Prefab("QuestPanel");
-        MainMenuQuests.Clips(panel, "SettingsEntrance", "SettingsExit")["SettingsExit"].clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "OnExitComplete" });
-        Make.Add<SettingsAnimationReciever>(panel);
-        var progress = Make.Object("Progress", panel);
-        var expiry = Make.Object("Expiry", panel);
-        Make.Add<QuestInfoOverlay>(panel, new
-        {
-            descriptionDisplay = Make.Text("Goal", panel), countDisplay = Make.Text("Count", panel), rewards = RewardBox(panel),
-            progressBar = Make.Add<ProgressBar>(progress, new { bar = Make.Add<tk2dSprite>(progress) }),
-            expiryDisplay = Make.Add<Assets.Scripts.UI.Widgets.ExpiryCountdown>(expiry, new { textDisplay = Make.Text("Time", expiry) }),
-        });
-        Make.Object("CloseQuest", panel);
-        Scenes.Wiring["CloseQuest"] = "QuestPanel/Exit";
-        return panel;
-    }
-
-    /// <summary>The claim panel of a finished quest: its reward and the claim button.</summary>
-    private static GameObject QuestClaim()
-    {
-        var panel = Make.Prefab("QuestClaim");
-        MainMenuQuests.Clips(panel, "QuestClaimOL_Entrance", "QuestClaimOL_Exit");
-        Make.Add<QuestClaimOverlay>(panel, new { display = RewardBox(panel) });
-        Make.Add<DestroyOLOnTransitionOut>(panel);
-        Make.Object("Claim", panel);
-        Scenes.Wiring["Claim"] = "QuestClaim/ClaimButtonPressed";
-        return panel;
-    }
-
-    private static RewardsDisplay RewardBox(GameObject panel)
-    {
-        var rewards = Make.Object("Reward", panel);
-        return Make.Add<RewardsDisplay>(rewards, new { icon = Make.Add<tk2dSprite>(rewards), count = Make.Text("RewardCount", rewards) });
     }
 
     private static Diode Diode(string name, GameObject parent)
