@@ -8,8 +8,10 @@ using Assets.InGame.Scripts.States;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities.MessageBus;
 using GarnoLin.Infinity.InGame;
+using GarnoLin.Infinity.InGame.Enemy;
 using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;
+using GarnoLin.Infinity.InGame.Utilities;
 using GarnoLin.Infinity.Utilities;
 using GarnoLin.Infinity.Utilities.Controls;
 using UnityEngine;
@@ -301,6 +303,30 @@ public class RunTests
         Assert.Contains(heard, m => m is ShowZoneBannerMessage && (m as ShowZoneBannerMessage).ZoneName == "Bedroom");
         Assert.StartsWith("Bedroom", PathController.Instance.Segments[0].name);
         Assert.Equal(Vector3.one, PlayerController.Instance.transform.localScale);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ASoldierBeeTakenBackMidDescentStaysStillWhenReusedUntilItsFormationReleasesIt()
+    {
+        var phone = InZone();
+        var template = GameManager.Instance.zones[0].npcs.Single(n => n.npc.name == "SoldierBeeController").npc;
+        var manager = EnemyManager.Instance.transform;
+        GameObjectManager.Instance.Register(template, 4, 1);
+        var controller = GameObjectManager.Instance.Get(template.name, manager);
+        controller.transform.position = PlayerController.Instance.transform.position + Vector3.up * 40f;
+        controller.GetComponent<DynamicObjectBase>().Initiate();
+        controller.SendMessage("Spawn", controller.transform.position);
+        var bee = controller.GetComponentInChildren<SoldierBeeAi>();
+        bee.WaitPlayerTime = 0f;
+        bee.EnemySetActive = true;
+        phone.Wait(0.5f);
+        bee.Return();  // as when it leaves the screen on its way down
+        bee.gameObject.SetActive(true);
+        bee.Initiate();  // as the pool's next formation spawns it
+        var held = bee.transform.localPosition;
+        phone.Wait(1f);
+        Assert.Equal(held, bee.transform.localPosition);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -252,6 +252,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             pastTime = 0;
             // Returns the bee to an inert WaitPlayer until the controller sets EnemySetActive.
             soldierBeeState = SoldierBeeState.WaitPlayer;
+            soldierBeeMoveState.Stop();
             isStart = false;
             enemyActive = false;
             readyAttack = false;
