@@ -64,7 +64,7 @@ public class SplashScreenController : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android && !Application.isEditor)
         {
-            var msgIter = UnityEngine.Random.Range(0, dailyMessages.Length - 1);
+            var msgIter = UnityEngine.Random.Range(0, dailyMessages.Length);
             // The stored key records that a notification was sent on an earlier run, so that one
             // is cancelled before a new one is sent.
             if (PlayerPrefs.HasKey("DailyNotification"))

@@ -133,6 +133,24 @@ public class DeathTests
     }
 
     [Fact]
+    public void AnAdBetweenRunsDoesNotReviveTheNextRun()
+    {
+        var phone = InRun(0, 3500, true);
+        SystemState.Instance.AdCount = SystemState.Instance.AdCountThreshold - 1;
+        var continued = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is ContinueAfterDeathMessage) continued.Add(m); });
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        Support.Run(phone, "wait 1", "tap Skip", "wait 5");
+        Assert.Equal(0, SystemState.Instance.AdCount);
+        Support.Run(phone, "tap Retry", "wait 3");
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        Support.Run(phone, "wait 1", "tap Skip", "wait 3");
+        Assert.Empty(continued);
+        Assert.False(GameManager.Instance.GameIsRunning);
+        Assert.Contains("ResultsOverlay", phone.Show());
+    }
+
+    [Fact]
     public void TheOfferShowsOnlyWhatThePlayerCanUseAndCancellingLetsTheCountdownRunOut()
     {
         var phone = Dying(0, 2999);

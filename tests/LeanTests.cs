@@ -62,6 +62,8 @@ public class LeanTests
             phone.Wait(2f);
             Assert.Equal("Wohnzimmer", Find<tk2dTextMesh>("ZoneName").text);
             Application.systemLanguage = SystemLanguage.French;
+            Support.NewPhone("Store").Wait(0.5f);
+            Assert.Equal("Bug Bomb", GameObject.Find("bug_bomb").transform.Find("Title").GetComponent<Text>().text);
             Support.NewPhone("PLAY").Wait(2f);
             Assert.Equal("Pilot", Find<tk2dTextMesh>("ZoneName").text);
         }

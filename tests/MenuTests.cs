@@ -2,6 +2,7 @@
 // overlay framework they rest on.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.Overlays;
 using Assets.Utilities.MessageBus;
@@ -36,8 +37,11 @@ public class MenuTests
         var phone = Menu();
         Assert.Contains("HighScoreValue: \"0\"", phone.Show());
         phone.Tap("Quest");
+        Assert.False(phone.Tap("Quest"));
         phone.Wait(1f);
-        Assert.Contains("QuestPanel", phone.Show());
+        Assert.Single(Regex.Matches(phone.Show(), "QuestPanel"));
+        Assert.False(phone.Tap("Play"));
+        Assert.False(phone.Tap("SettingsButton"));
         phone.Tap("CloseQuest");
         phone.Wait(1f);
         Assert.DoesNotContain("QuestPanel", phone.Show());

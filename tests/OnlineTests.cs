@@ -164,7 +164,7 @@ public class OnlineTests
     public void J17_TheRankButtonSubmitsEachBoardAndHeroAndTheBoardsServeThemBack()
     {
         var phone = Support.NewPhone("MainMenu");
-        phone.Wait(11f);
+        Support.Run(phone, "wait 11", "tap No", "wait 2");
         SignedIn(phone);
         PlayerState.Instance.HighestScore = 5000;
         PlayerState.Instance.AlexHighScore = 1234;
@@ -344,6 +344,28 @@ public class OnlineTests
             Assert.NotNull(GameObject.Find("NotConnected"));
             phone.Wait(2f);
             Assert.Equal(0, GameObject.Find("Overlays").transform.childCount);
+        }
+        finally { WWW.Server = server; }
+    }
+
+    [Fact]
+    public void AConnectCancelledWhileItsOverlayComesInStartsNoTestAndEndsInCouldNotConnect()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        var seen = Listen();
+        string server = WWW.Server;
+        try
+        {
+            using (var site = new LocalSite())
+            {
+                WWW.Server = site.Url;
+                Support.Run(phone, "wait 11", "tap Yes", "wait 0.6", "tap CancelConnecting", "wait 2.5");
+                Assert.Contains("Could not connect.", phone.Show());
+                phone.Wait(3f);
+                Assert.DoesNotContain(seen, m => m is ConnectionTestResultMessage);
+                Assert.False(PersistentGameServices.IsConnected);
+                Assert.DoesNotMatch(@"Connect\w*\(Clone\)", phone.Show());
+            }
         }
         finally { WWW.Server = server; }
     }

@@ -85,6 +85,15 @@ public class QuestsTests
         Assert.True(kills > 0);
         Assert.Equal(kills, QuestManager.Instance.CurrentCount);
         Assert.Equal(kills, QuestState.Instance.CurrentCount);
+
+        // Each pause shows the count of the moment.
+        for (int pause = 0; pause < 2; pause++)
+        {
+            Support.Run(phone, "tap PauseButton", "wait 1");
+            Assert.Contains("QuestCount: \"" + Manager.CurrentCountDisplay + "\"", phone.Show());
+            Support.Run(phone, "tap Resume", "wait 1");
+            Publish(new QuestTokenMessage(QuestType.EnemyQuest, 5));
+        }
     }
 
     [Fact]
@@ -105,6 +114,7 @@ public class QuestsTests
         phone.Tap("Retry");
         phone.Wait(3f);
         Publish(new QuestTokenMessage(QuestType.PointsQuest, Manager.RequiredAmount));
+        SystemState.Instance.UserHasRated = false;
         GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
         phone.Wait(2f);
         Assert.True(Showing("QuestClaimOverlay(Clone)"));
@@ -113,6 +123,12 @@ public class QuestsTests
         phone.Tap("QuestClaimOk");
         phone.Wait(2f);
         Assert.Equal(before + Manager.RewardQuantity, Held(type));
+        Assert.True(Showing("RateUsOverlay(Clone)"));
+
+        Support.Run(phone, "tap RateLater", "wait 2", "tap Retry", "wait 3");
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(2f);
+        Assert.False(Showing("QuestClaimOverlay(Clone)"));
     }
 
     [Fact]

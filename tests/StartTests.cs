@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets.Utilities;
 using Assets.Utilities.MessageBus;
 using UnityEngine;
@@ -108,5 +109,13 @@ public class SplashRules
     {
         Assert.StartsWith("Tägliche Nachricht", NotificationAfterSplash(true, SystemLanguage.German));
         Assert.Contains(NotificationAfterSplash(false, SystemLanguage.German), SplashScene.DailyMessages);
+        var splash = Object.FindObjectOfType<SplashScreenController>();
+        var sent = new HashSet<string>();
+        for (int i = 0; i < 100; i++)
+        {
+            typeof(SplashScreenController).GetMethod("SetupNotification", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(splash, null);
+            sent.Add(splash.dailyNotification.message);
+        }
+        Assert.Equal(SplashScene.DailyMessages.Length, sent.Count);
     }
 }

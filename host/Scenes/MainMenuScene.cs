@@ -46,25 +46,29 @@ public static class MainMenuScene
         Make.Add<MainMenuTutorial>(tutorial, new { uiContainer = menuRoot, showObject = Make.Object("TutorialBackground", tutorial, false), OverlayObject = new OverlayInformation { OverlayPrefab = page } });
     }
 
-    /// <summary>The title menu prefab: the main buttons and the high score.</summary>
+    /// <summary>The title menu prefab: the main buttons, switched off while a panel is up, and the high score.</summary>
     private static GameObject TitleMenu()
     {
         var menu = Make.Prefab("TitleMenu");
         Make.Add<MainMenuController>(menu);
-        foreach (var button in new[] { "Play", "Store", "Rank", "Quest" })
+        var buttons = new[] { "Play", "Store", "Rank", "Quest" };
+        var colliders = new Collider[buttons.Length];
+        for (int i = 0; i < buttons.Length; i++)
         {
-            Make.Object(button, menu);
-            Scenes.Wiring[button] = "TitleMenu/" + button + "ButtonClicked";
+            colliders[i] = Make.Add<BoxCollider>(Make.Object(buttons[i], menu));
+            Scenes.Wiring[buttons[i]] = "TitleMenu/" + buttons[i] + "ButtonClicked";
         }
+        Make.Add<ColliderEnableListener>(menu, new { colliderList = colliders });
         var highScore = Make.Object("HighScore", menu);
         Make.Add<HighScoreDisplay>(highScore, new { display = Make.Text("HighScoreValue", highScore) });
         return menu;
     }
 
-    /// <summary>The settings button prefab, which flies in and out with the menu.</summary>
+    /// <summary>The settings button prefab, which flies in and out with the menu and is switched off while a panel is up.</summary>
     private static GameObject SettingsButton()
     {
         var button = Make.Prefab("SettingsButton");
+        Make.Add<ColliderEnableListener>(button, new { colliderList = new Collider[] { Make.Add<BoxCollider>(button) } });
         Make.Add<SettingsButtonOverlay>(button);
         Clip(button, "SettingsButtonEntrance", 0.5f);
         Clip(button, "SettingsButtonExit", 0.5f);

@@ -32,7 +32,7 @@ public static class StoreScene
         {
             phrases[p.id] = new Dictionary<string, string> { { "English", StoreParts.Title(p.id) }, { "German", StoreParts.GermanTitles[p.id] } };
             string price = "$" + StoreParts.RealPrice(p.id);
-            phrases[p.id + "_desc"] = new Dictionary<string, string> { { "English", p.virtualPrice > 0 ? p.virtualPrice + " coins" : price }, { "German", p.virtualPrice > 0 ? p.virtualPrice + " Münzen" : price } };
+            phrases[p.id + "_desc"] = new Dictionary<string, string> { { "English", StoreParts.Description(p) }, { "German", p.virtualPrice > 0 ? p.virtualPrice + " Münzen" : price } };
         }
         Make.Phrases(phrases);
         Make.Add<SystemLanguageReader>(Make.Object("SystemLanguageReader"));
@@ -54,7 +54,7 @@ public static class StoreScene
         Make.Add<PanelBoundaries>(panel);
         foreach (var p in StoreParts.Products)
         {
-            var item = StoreParts.Item(p.id, panel, p.type);
+            var item = StoreParts.Item(p, panel);
             if (p.virtualPrice > 0)
             {
                 Make.Add<StoreVirtualItem>(item.gameObject, new
@@ -137,6 +137,8 @@ public static partial class StoreParts
 
     public static string Title(string id) { return System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(id.Replace('_', ' ')); }
 
+    public static string Description(IAPProduct p) { return p.virtualPrice > 0 ? p.virtualPrice + " coins" : "$" + RealPrice(p.id); }
+
     public static readonly Dictionary<string, string> GermanTitles = new Dictionary<string, string>
     {
         { StoreKeys.BugBomb, "Käferbombe" }, { StoreKeys.BugBombPack, "Käferbomben-Paket" }, { StoreKeys.ExtraLife, "Extraleben" },
@@ -166,13 +168,13 @@ public static partial class StoreParts
         return Make.Add<IAPManager>(shop, new { products, messageWindow, messageText });
     }
 
-    /// <summary>A shop item: its IAPItem with name and description labels, translated by Lean.</summary>
-    public static IAPItem Item(string id, GameObject parent, IAPType type)
+    /// <summary>A shop item: its IAPItem with name and description labels, holding the English ones and translated by Lean.</summary>
+    public static IAPItem Item(IAPProduct p, GameObject parent)
     {
-        var go = Make.Object(id, parent);
+        var go = Make.Object(p.id, parent);
         var item = Make.Add<IAPItem>(go, new
         {
-            productId = id, type, title = Make.Add<Text>(Make.Object("Title", go)), description = Make.Add<Text>(Make.Object("Description", go)),
+            productId = p.id, p.type, title = Make.Add<Text>(Make.Object("Title", go), new { text = Title(p.id) }), description = Make.Add<Text>(Make.Object("Description", go), new { text = Description(p) }),
         });
         Make.Add<LeanLocalizedIAPItem>(go);
         return item;

@@ -3,6 +3,7 @@
 // every frame; the manual helpers act on a tap. DebugCoins fills the wallet for testing the shops.
 using Assets.Scripts.QuestSystem;
 using Assets.Scripts.Rewards;
+using Assets.Scripts.UI;
 using Assets.Scripts.UI.Store;
 using Assets.Scripts.UI.Widgets;
 using Assets.Testing.Automated.IntegrationTests.Scripts;
@@ -82,7 +83,8 @@ public static class TestingScene
         Make.Add<ProgressBarPoller>(Make.Object("ProgressBarPoller"), new { target = progress, display = Make.Text("ProgressShown", Make.Object("ProgressDisplay")) });
         Make.Add<FauxQuestManager>(Make.Object("FauxQuestManager"), new { typeOfQuest = QuestType.EnemyQuest, thresholdValue = 100, currentCount = 40, typeOfReward = RewardType.Coins, rewardQuantity = 500 });
         var summoner = Make.Add<QuestPanelSummoner>(Make.Object("QuestPanelSummoner"), new { questPanelPrefab = MainMenuQuests.QuestPanel(), questClaimPrefab = MainMenuQuests.QuestClaim() });
-        StoreParts.Button("QuestButton", null, summoner.gameObject, "QuestButtonPressed");
+        var questButton = StoreParts.Button("QuestButton", null, summoner.gameObject, "QuestButtonPressed");
+        Make.Add<ColliderEnableListener>(questButton, new { colliderList = new Collider[] { Make.Add<BoxCollider>(questButton) } });
     }
 
     private static Diode Diode(string name, GameObject parent)

@@ -129,6 +129,7 @@ namespace Assets.Scripts.UI.MainMenu
 			}
 			else if (msg is CancelConnectionAttemptMessage)
 			{
+				waitingForConnection = false;
 				PersistentGameServices.Instance.AbortNetworkTest();
 				QueueDisplayResult(false);
 			}
@@ -140,9 +141,14 @@ namespace Assets.Scripts.UI.MainMenu
 				else
 					QueueDisplayResult(false);
 			}
-			// Test the network once the connecting overlay is in, so that its result finds it there.
+			// Test the network once the connecting overlay is in, so that its result finds it there; a cancelled attempt gives its failure again, which the overlay now takes.
 			else if (msg is TransitionInDoneMessage && (msg as TransitionInDoneMessage).Type == OverlayType.Connecting)
-				PersistentGameServices.Instance.TestNetwork();
+			{
+				if (waitingForConnection)
+					PersistentGameServices.Instance.TestNetwork();
+				else
+					QueueDisplayResult(false);
+			}
 			else if (msg is TransitionOutDoneMessage)
 			{
 				OverlayType ot = (msg as TransitionOutDoneMessage).Type;

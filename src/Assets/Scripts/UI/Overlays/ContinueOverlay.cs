@@ -34,6 +34,7 @@ namespace Assets.Scripts.UI.Overlays
     private GameObject advertisementOnlyPanel;
 
     private bool lifeConsumed;
+    private bool advertisementRequested;
     private float startStamp;
     private float endStamp;
     private ColliderEnableListener colliderToggle;
@@ -129,7 +130,7 @@ namespace Assets.Scripts.UI.Overlays
         colliderToggle.EnableColliders();
         countdown.StartCounting(10, 0, countdownSeconds);
       }
-      else if (msg is AdvertisementFinishedMessage)
+      else if (msg is AdvertisementFinishedMessage && advertisementRequested)
       {
         AdvertisementRevive();
       }
@@ -255,6 +256,7 @@ namespace Assets.Scripts.UI.Overlays
       {
         // Pause countdown until the player has well, finished watching their ad
         countdown.PauseCount();
+        advertisementRequested = true;
         if (AdvertisementServices.Instance.IsVungleAdReady)
         {
           AdvertisementServices.Instance.PlayVungleAd();
@@ -352,6 +354,7 @@ namespace Assets.Scripts.UI.Overlays
     {
       // Reset ad count
       SystemState.Instance.AdCount = 0;
+      advertisementRequested = false;
       ConsumeLifeHelper();
     }
 

@@ -211,7 +211,7 @@ namespace Assets.Scripts.UI.Overlays
         {
             hasCounted = false;
 
-            questProgress.UpdateDisplay();
+            questProgress.UpdateQuestInfo();
 
             base.Initiate();
         }

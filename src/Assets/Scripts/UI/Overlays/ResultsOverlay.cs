@@ -157,6 +157,8 @@ namespace Assets.Scripts.UI.Overlays
 
                 if (type == OverlayType.QuestClaim)
                 {
+                    questManager.ClaimReward();
+
                     if (ratingToProcess)
                     {
                         internalState = GameOverState.RateOffer;
@@ -168,8 +170,6 @@ namespace Assets.Scripts.UI.Overlays
                     {
                         internalState = GameOverState.Normal;
                         colliderToggle.EnableColliders();
-
-                        questManager.ClaimReward();
                     }
                 }
             }
