@@ -182,17 +182,23 @@ public class OnlineTests
         Assert.Equal(42, served["Most Bugs Killed"]);
     }
 
-    /// <summary>A start at the main menu over this data folder, signed in through the prompt with a web site answering the network test.</summary>
-    private static Phone SignedInThroughThePrompt(string data)
+    /// <summary>Runs the body with the game's web requests going to a local site that answers them.</summary>
+    private static void OnSite(Action body)
     {
-        var phone = Support.NewPhone("MainMenu", data);
         string server = WWW.Server;
         using (var site = new LocalSite())
         {
             WWW.Server = site.Url;
-            try { Support.Run(phone, "wait 11", "tap Yes", "wait 4"); }
+            try { body(); }
             finally { WWW.Server = server; }
         }
+    }
+
+    /// <summary>A start at the main menu over this data folder, signed in through the prompt with a web site answering the network test.</summary>
+    private static Phone SignedInThroughThePrompt(string data)
+    {
+        var phone = Support.NewPhone("MainMenu", data);
+        OnSite(() => Support.Run(phone, "wait 11", "tap Yes", "wait 4"));
         Assert.True(PersistentGameServices.IsConnected);
         return phone;
     }
@@ -353,20 +359,14 @@ public class OnlineTests
     {
         var phone = Support.NewPhone("MainMenu");
         var seen = Listen();
-        string server = WWW.Server;
-        try
+        OnSite(() =>
         {
-            using (var site = new LocalSite())
-            {
-                WWW.Server = site.Url;
-                Support.Run(phone, "wait 11", "tap Yes", "wait 0.6", "tap CancelConnecting", "wait 2.5");
-                Assert.Contains("Could not connect.", phone.Show());
-                phone.Wait(3f);
-                Assert.DoesNotContain(seen, m => m is ConnectionTestResultMessage);
-                Assert.False(PersistentGameServices.IsConnected);
-                Assert.DoesNotMatch(@"Connect\w*\(Clone\)", phone.Show());
-            }
-        }
-        finally { WWW.Server = server; }
+            Support.Run(phone, "wait 11", "tap Yes", "wait 0.6", "tap CancelConnecting", "wait 2.5");
+            Assert.Contains("Could not connect.", phone.Show());
+            phone.Wait(3f);
+        });
+        Assert.DoesNotContain(seen, m => m is ConnectionTestResultMessage);
+        Assert.False(PersistentGameServices.IsConnected);
+        Assert.DoesNotMatch(@"Connect\w*\(Clone\)", phone.Show());
     }
 }
