@@ -369,4 +369,20 @@ public class OnlineTests
         Assert.False(PersistentGameServices.IsConnected);
         Assert.DoesNotMatch(@"Connect\w*\(Clone\)", phone.Show());
     }
+
+    [Fact]
+    public void AStoreConnectCancelledWhileSigningInEndsInNotConnectedWithoutErrors()
+    {
+        var phone = Support.NewPhone("Store");
+        OnSite(() =>
+        {
+            Support.Run(phone, "wait 1", "tap Offline small_coin_pack", "wait 1", "tap Connect", "wait 1.3");
+            Assert.Equal(UM_ConnectionState.CONNECTING, UM_GameServiceManager.Instance.ConnectionSate);
+            Support.Run(phone, "tap CancelConnecting", "wait 1");
+            Assert.NotNull(GameObject.Find("NotConnected"));
+            phone.Wait(2f);
+        });
+        Assert.Empty(Engine.Errors);
+        Assert.Equal(0, GameObject.Find("Overlays").transform.childCount);
+    }
 }

@@ -143,12 +143,15 @@ namespace Assets.Scripts.UI.Store
                 }
             }
             // Exceptional case: if the Connecting overlay is in
-            // transition out, we flag it here and cancel the connection process
+            // transition out, we flag it here and cancel the connection process,
+            // so a sign-in that ends later no longer reports here
             else if (msg is CancelConnectionAttemptMessage)
             {
                 this.waitingOnResult = false;
                 this.cancelled = true;
                 Online.PersistentGameServices.Instance.AbortNetworkTest();
+                UM_GameServiceManager.OnPlayerConnected -= this.OnPlayerConnected;
+                UM_GameServiceManager.OnPlayerDisconnected -= this.OnPlayerDisconnected;
                 this.connectingOverlayInstance.GetComponent<Overlays.OverlayBase>().TransitionOut();
             }
             // GPG gives us back a bool and we route the logic
