@@ -319,4 +319,30 @@ public class QuestsTests
         }
         Assert.Equal(table.Length, PlayerState.Instance.ExtraLives);
     }
+
+    [Fact]
+    public void PickABugsBugsFlyToTheirPointsInTheirFlyTime()
+    {
+        var phone = Support.NewPhone("PickABug");
+        for (int i = 0; i < 300 && UnityEngine.Object.FindObjectOfType<Assets.Scripts.Common.SquishableBug>() == null; i++) phone.Wait(0.02f);
+        phone.Wait(0.6f);
+        var bugs = UnityEngine.Object.FindObjectsOfType<Assets.Scripts.Common.SquishableBug>();
+        Assert.Equal(3, bugs.Length);
+        Assert.All(bugs, b => Assert.Equal(0f, b.transform.localPosition.y - 1f, 3));
+    }
+
+    [Fact]
+    public void AnExpiryCountdownExpiresTheQuestOnlyOnceItsExpiryIsSet()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        var expired = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, m => { if (m is QuestExpiredMessage) expired.Add(m); });
+        var widget = Make.Object("Expiry");
+        var countdown = Make.Add<Assets.Scripts.UI.Widgets.ExpiryCountdown>(widget, new { textDisplay = Make.Text("Time", widget) });
+        phone.Wait(0.1f);
+        Assert.Empty(expired);
+        countdown.Expiry = DateTime.Now.AddSeconds(-1);
+        phone.Wait(0.1f);
+        Assert.Single(expired);
+    }
 }

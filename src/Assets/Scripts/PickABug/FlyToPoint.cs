@@ -22,7 +22,7 @@ namespace Assets.Scripts.PickABug {
 		public void SetLocation(Vector3 position, float time) {
 			target = position;
 
-			velocity = target - this.gameObject.transform.position;
+			velocity = (target - this.gameObject.transform.position) / time;
 			isFlying = true;
 
             col.enabled = false;

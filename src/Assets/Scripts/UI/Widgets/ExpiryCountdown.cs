@@ -9,7 +9,8 @@ using Assets.Utilities.MessageBus;
         [SerializeField]
         private tk2dTextMesh textDisplay = null;
 
-        private bool messageFired = false;
+        // Set until an expiry is given, so the default date expires no quest.
+        private bool messageFired = true;
 
         private DateTime expiry;
 
