@@ -89,13 +89,20 @@ public class EquipmentCommoditySystem
     /// </summary>
     public void LevelDown(EquipmentTypes.VirtualEquipmentTypes type, int downleve)
     {
-        int nowLevel = CharacterState.Instance.WeaponSpeedLevel;
+        int nowLevel = LevelShow(type);
         // Example: level 3 with downleve 2 becomes 1, while downleve 5 fails the check and leaves
         // the level at 3, so this step never stores a negative level.
         if (nowLevel - downleve >= 0)//如果回退后的等级大于等于0则回退。
         {
             nowLevel -= downleve;
-            CharacterState.Instance.WeaponSpeedLevel = nowLevel;
+            switch (type)
+            {
+                case EquipmentTypes.VirtualEquipmentTypes.ShootSpeedPower: CharacterState.Instance.WeaponSpeedLevel = nowLevel; break;
+                case EquipmentTypes.VirtualEquipmentTypes.BombSize: CharacterState.Instance.BombSizeLevel = nowLevel; break;
+                case EquipmentTypes.VirtualEquipmentTypes.BombDamage: CharacterState.Instance.BombDamageLevel = nowLevel; break;
+                case EquipmentTypes.VirtualEquipmentTypes.BombCount: CharacterState.Instance.BombCount = nowLevel; break;
+                case EquipmentTypes.VirtualEquipmentTypes.PortalCount: CharacterState.Instance.PortalCount = nowLevel; break;
+            }
         }
     }
 

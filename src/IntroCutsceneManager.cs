@@ -159,6 +159,8 @@ public class IntroCutsceneManager : MonoBehaviour {
 
     private void ProcessSystemEvents(Message msg) {
         if (msg is CutsceneSkipFadeCompleteMessage) {
+            // A skip that ends after the menu flew in leaves that menu as it is.
+            bool menuFlownIn = flyMainMenuIn;
             StartCoroutine(SendDelayedFinishedMessage());
 
             if (audiosource.isPlaying) {
@@ -181,26 +183,28 @@ public class IntroCutsceneManager : MonoBehaviour {
             asc.SkipToEndOfAnimation();
             rzc.SkipToZoomEnd();
 
-            GameObject go = Instantiate(titleMenuPrefab) as GameObject;
-            go.transform.parent = menuRoot.transform;
-            go.transform.position = new Vector3(0, -2.05f, 2.36f);
+            if (!menuFlownIn) {
+                GameObject go = Instantiate(titleMenuPrefab) as GameObject;
+                go.transform.parent = menuRoot.transform;
+                go.transform.position = new Vector3(0, -2.05f, 2.36f);
 
-            Animation a = go.GetComponent<Animation>();
+                Animation a = go.GetComponent<Animation>();
 
-            a["MainMenuFlyIn"].time = 1f;
-            a.Play("MainMenuFlyIn");
+                a["MainMenuFlyIn"].time = 1f;
+                a.Play("MainMenuFlyIn");
 
-            Message m = new TransitionInDoneMessage(OverlayType.Main);
+                Message m = new TransitionInDoneMessage(OverlayType.Main);
 
-            StartCoroutine(NotifyFlyInDone(a, m));
+                StartCoroutine(NotifyFlyInDone(a, m));
 
-            GameObject settingsGo = Instantiate(settingsButtonPrefab) as GameObject;
-            settingsGo.transform.parent = menuRoot.transform;
-            settingsGo.transform.localPosition = Vector3.zero;
+                GameObject settingsGo = Instantiate(settingsButtonPrefab) as GameObject;
+                settingsGo.transform.parent = menuRoot.transform;
+                settingsGo.transform.localPosition = Vector3.zero;
 
-            Animation sa = settingsGo.GetComponent<Animation>();
-            sa["SettingsButtonEntrance"].time = 1f;
-            sa.Play("SettingsButtonEntrance");
+                Animation sa = settingsGo.GetComponent<Animation>();
+                sa["SettingsButtonEntrance"].time = 1f;
+                sa.Play("SettingsButtonEntrance");
+            }
 
             uiCamera.GetComponent<CameraWander>().enabled = true;
         }

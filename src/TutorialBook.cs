@@ -26,7 +26,8 @@ public class TutorialBook : TutorialShowBase
     protected void Start()
     {
         currOverlayInfID = 0;
-        currOverlay = SummonOverlayHelper(OverlayObject[currOverlayInfID]);
+        if (IsShowed)
+            currOverlay = SummonOverlayHelper(OverlayObject[currOverlayInfID]);
     }
     
     void OnDestroy()

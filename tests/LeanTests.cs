@@ -220,4 +220,21 @@ public class LeanTests
         Assert.Equal(-7f, camera.localPosition.z, 3);
         Assert.True(wander.enabled);
     }
+
+    [Fact]
+    public void ASkipEndingAfterTheMenuFlewInLeavesThatOneMenu()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        var seen = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, seen.Add);
+        phone.Wait(8.2f);
+        phone.Tap("CutsceneWindow");
+        phone.Wait(4f);
+        Assert.Single(seen.OfType<CutsceneSkipFadeCompleteMessage>());
+        var menu = GameObject.Find("MenuRoot").GetComponentsInChildren<Transform>();
+        Assert.Single(menu, t => t.name == "TitleMenu(Clone)");
+        Assert.Single(menu, t => t.name == "SettingsButton(Clone)");
+        Assert.Single(seen.OfType<TransitionInDoneMessage>(), t => t.Type == OverlayType.Main);
+        Assert.Empty(Engine.Errors);
+    }
 }

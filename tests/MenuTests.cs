@@ -353,4 +353,26 @@ public class MenuTests
         Assert.DoesNotContain("ScreenshotPanel", phone.Show());
         Assert.True(phone.Tap("Retry"));
     }
+
+    [Fact]
+    public void ARotatingItemUnderATurnedParentTurnsSteadilyFromItsOwnAngle()
+    {
+        var phone = Support.NewPhone("Credits");
+        var parent = new GameObject("Turned");
+        parent.transform.localEulerAngles = new Vector3(0f, 0f, 90f);
+        var item = Make.Object("Spinner", parent);
+        Make.Add<Assets.Scripts.UI.Widgets.RotatingItem>(item, new { speed = 90f });
+        phone.Wait(0.5f);
+        Assert.InRange(item.transform.localEulerAngles.z, 313f, 317f);
+    }
+
+    [Fact]
+    public void TheTutorialBookShowsNoPageWhenItIsNotAFirstPlay()
+    {
+        var phone = Support.NewPhone("MainMenu");
+        SystemState.Instance.IsFirstTimePlaying = false;
+        phone.Load("Tutorial");
+        phone.Wait(1f);
+        Assert.DoesNotContain("TutorialPage", phone.Show());
+    }
 }

@@ -200,4 +200,14 @@ public class PowerupTests
         Assert.All(angles, a => Assert.InRange(a, -31f - 8f * 4, 31f + 8f * 4));
         Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
+
+    [Fact]
+    public void ABombAtBombLevelZeroExplodesWithTheFirstLevelsDamage()
+    {
+        var phone = Run(bombs: 1, bombLevel: 0);
+        phone.Tap("BombButton");
+        Assert.Equal(0, CharacterState.Instance.BombCount);
+        Assert.Equal(PlayerController.Instance.bombDamageLevels[0], Object.FindObjectOfType<Explosion>().Damage);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -115,7 +115,7 @@ public class BombButton : MonoBehaviour
 		// Find the bomb damage in the array
 		int maxIndex = PlayerController.Instance.bombDamageLevels.Length - 1;
 		int myIndex = CharacterState.Instance.BombDamageLevel - 1;
-		int min = Mathf.Min(maxIndex, myIndex);
+		int min = Mathf.Max(0, Mathf.Min(maxIndex, myIndex));
 		if (Application.isEditor && myIndex > maxIndex)
 		{
 			Debug.LogWarning(PlayerController.Instance.name +

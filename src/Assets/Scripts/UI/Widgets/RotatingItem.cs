@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.Widgets
             // frame turns 1.8 degrees.
             float rotationProportion = Mathf.Abs(this.speed) * timeStep;
 
-            Vector3 tempOrientation = this.transform.rotation.eulerAngles;
+            Vector3 tempOrientation = this.transform.localEulerAngles;
 
             if (this.direction == RotationParity.Clockwise)
             {
