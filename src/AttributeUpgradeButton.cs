@@ -17,9 +17,9 @@ public class AttributeUpgradeButton : MonoBehaviour
 
     protected void OnClick()
     {
-        CharacterSelectSoundEffects.Instance.PlayPurchase();
         if (PlayerWallet.Instance.SpendMoney(thisButtonStateControl.Price))
         {
+            CharacterSelectSoundEffects.Instance.PlayPurchase();
             switch(equipmentType)
             {
                 case EquipmentTypes.VirtualEquipmentTypes.ShootSpeedPower: 

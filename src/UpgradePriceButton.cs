@@ -28,7 +28,7 @@ public class UpgradePriceButton : MainMenuButton
     protected override void OnClick()
     {
         base.OnClick();
-        if(PlayerWallet.Instance.PlayerMoney > CommodityPrices)
+        if(PlayerWallet.Instance.PlayerMoney >= CommodityPrices)
         {
             UpshowBuyTip();
         }

@@ -23,6 +23,7 @@ public class WalletDisplay : MonoBehaviour
     {
         if (totalCoinsDisp != PlayerWallet.Instance.PlayerMoney)
         {
+            StartCounting();
 	        this.StartCoroutine(CalculateMoney());
 	        coins.text = ((long)totalCoinsDisp).ToString();
         }

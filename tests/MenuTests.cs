@@ -375,4 +375,23 @@ public class MenuTests
         phone.Wait(1f);
         Assert.DoesNotContain("TutorialPage", phone.Show());
     }
+
+    [Fact]
+    public void AnOverlayInASceneWithoutSoundEffectsStillComesInAndGoesOut()
+    {
+        var phone = Support.NewPhone("Credits");
+        var seen = new List<Message>();
+        MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, seen.Add);
+        var go = new GameObject("Prompt");
+        var anim = go.AddComponent<Animation>();
+        anim.AddClip(new AnimationClip { length = 0.5f }, "PlayerPrompt_OL_Entrance");
+        anim.AddClip(new AnimationClip { length = 0.5f }, "PlayerPrompt_OL_Exit");
+        var overlay = go.AddComponent<PlayerPromptOverlay>();
+        overlay.TransitionIn();
+        phone.Wait(1f);
+        overlay.TransitionOut();
+        phone.Wait(1f);
+        Assert.Single(seen.OfType<TransitionInDoneMessage>());
+        Assert.Single(seen.OfType<TransitionOutDoneMessage>());
+    }
 }

@@ -252,4 +252,17 @@ public class StoreTests
         Support.Restart("Store");
         Assert.Equal(10000, PlayerState.Instance.CoinsInBank);
     }
+
+    [Fact]
+    public void TheWalletCountsUpABoughtCoinPackWithinItsCountTime()
+    {
+        var phone = Enter("Store", 0);
+        EnterOnline(phone);
+        phone.Wait(1f);
+        IAPManager.billingPays = true;
+        try { Support.Run(phone, "tap Buy small_coin_pack"); }
+        finally { IAPManager.billingPays = false; }
+        phone.Wait(1.5f);
+        Assert.Equal("1000", Text("Coins"));
+    }
 }

@@ -221,7 +221,10 @@ namespace Assets.Scripts.UI.MainMenu
 		private void AttemptGPGConnection()
 		{
 			if (Application.isEditor)
+			{
+				cachedConnectionResult = fakeSuccessInEditor;
 				QueueDisplayResult(fakeSuccessInEditor);
+			}
 			else
 			{
 				UM_GameServiceManager.OnPlayerConnected += this.OnPlayerConnected;

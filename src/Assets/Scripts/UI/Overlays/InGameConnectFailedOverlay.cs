@@ -39,7 +39,7 @@ namespace Assets.Scripts.UI.Overlays
 
     private void OnDestroy()
     {
-      transOutDoneCB -= colliderToggle.EnableColliders;
+      transInDoneCB -= colliderToggle.EnableColliders;
     }
 
     /// <inheritdoc />

@@ -99,7 +99,7 @@ namespace Assets.Scripts.UI.Overlays
                 new TransitionInDoneMessage(
                     this.TypeOfOverlay,
                     this.gameObject),
-                this.soundEffects.PlayPanelEffect,
+                this.soundEffects != null ? (System.Action)this.soundEffects.PlayPanelEffect : null,
                 this.shouldPlayEntranceEffect,
                 this.transInDoneCB);
         }
@@ -112,7 +112,7 @@ namespace Assets.Scripts.UI.Overlays
                 new TransitionOutDoneMessage(
                     this.TypeOfOverlay,
                     this.gameObject),
-                this.soundEffects.PlayPanelEffect,
+                this.soundEffects != null ? (System.Action)this.soundEffects.PlayPanelEffect : null,
                 this.shouldPlayExitEffect,
                 this.transOutDoneCB);
         }
