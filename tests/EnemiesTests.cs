@@ -216,4 +216,24 @@ public class EnemiesTests
         Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void FirefliesLeftWhenOneWasKilledAheadOfTheActiveZoneAreAllWokenWhenTheirFormationEntersIt()
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var controller = Spawn(kinds["FireFly"], Vector3.up * 40f);
+        var flies = controller.GetComponentsInChildren<FireFlyAi>();
+        for (int i = 0; i < 5 && !messages.OfType<NpcDeathMessage>().Any(); i++)
+        {
+            Shoot(flies[0], Bullet.BulletOwner.Player);
+            phone.Frame();
+        }
+        phone.Wait(1f);
+        Assert.False(flies[0].gameObject.activeSelf || flies[1].EnemySetActive);
+        controller.transform.position = PlayerController.Instance.transform.position + Vector3.up * 8f;
+        phone.Wait(0.1f);
+        Assert.True(flies[1].EnemySetActive && flies[2].EnemySetActive);
+        Assert.Empty(Engine.Errors);
+    }
 }

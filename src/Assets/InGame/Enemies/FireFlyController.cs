@@ -1,5 +1,5 @@
 /*
- * Wakes every firefly in the formation once, giving each its own FireStageTime by index, so
+ * Wakes every firefly still in the formation once, giving each its own FireStageTime by index, so
  * FireStageTime needs at least as many entries as there are entities.
  */
 using System.Collections;
@@ -24,6 +24,8 @@ namespace Assets.InGame.Enemies
         
                 for (int i = 0; i < entities.Count(); i++)
                 {
+                    if (entities[i] == null)
+                        continue;
                     entities[i].SetActive(true);
                     FireFlyAi fireFly = entities[i].GetComponent<FireFlyAi>();
                     fireFly.FireStageTime = FireStageTime[i];
