@@ -236,4 +236,23 @@ public class EnemiesTests
         Assert.True(flies[1].EnemySetActive && flies[2].EnemySetActive);
         Assert.Empty(Engine.Errors);
     }
+
+    [Theory]
+    [InlineData("Pillbug")]
+    [InlineData("Boatman")]
+    [InlineData("Cockroach")]
+    [InlineData("Flea")]
+    public void AGroupLeavingTheActiveZoneWithLiveMembersGoesBackToItsPoolOnce(string kind)
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var controller = Spawn(kinds[kind], Vector3.up * 8f);
+        var members = controller.GetComponentsInChildren<EnemyBase>();
+        phone.Wait(0.5f);
+        controller.transform.position = PlayerController.Instance.transform.position + Vector3.down * 40f;
+        phone.Wait(0.1f);
+        Assert.False(controller.activeSelf);
+        Assert.Single(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
+        Assert.All(members, e => Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == e.gameObject));
+    }
 }

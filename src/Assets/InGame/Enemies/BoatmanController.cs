@@ -141,8 +141,8 @@ namespace Assets.InGame.Enemies
               Dispose(entities[c]);
           }
         }
-
-        Return();
+        else
+          Return();
       }
     }
 

@@ -160,7 +160,7 @@ namespace Assets.InGame.Enemies
             base.OnTriggerExit2D(other);
 
             // On leaving the active zone, every member still in a slot is disposed through
-            // Dispose, then the group is returned.
+            // Dispose, whose last call returns the group; with none left, it is returned here.
             if (other.gameObject.layer == activeZone)
             {
                 //Kills all the remaining entities
@@ -174,7 +174,8 @@ namespace Assets.InGame.Enemies
                         }
                     }
                 }
-                Return();
+                else
+                    Return();
             }
         }      
 

@@ -153,7 +153,8 @@ namespace Assets.InGame.Enemies
                     }
 
                 }
-                Return();
+                else
+                    Return();
             }
         }
 

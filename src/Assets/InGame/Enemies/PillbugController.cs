@@ -128,7 +128,8 @@ namespace Assets.InGame.Enemies
                         }
                     }
                 }
-                Return();
+                else
+                    Return();
             }
         }
 
