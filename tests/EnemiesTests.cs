@@ -255,4 +255,16 @@ public class EnemiesTests
         Assert.Single(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
         Assert.All(members, e => Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == e.gameObject));
     }
+
+    [Fact]
+    public void RobberFliesLeftOfAShiftedCenterLineDropAcrossItOnTheirFirstEntry()
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        foreach (var segment in Object.FindObjectsOfType<GarnoLin.Infinity.InGame.Path.PathSegment>())
+            segment.transform.position += Vector3.right * 6f;
+        var player = PlayerController.Instance.transform.position;
+        var fly = Spawn(kinds["RobberFly"], new Vector3(3f - player.x, 8f, 0f)).GetComponentInChildren<RobberFlyAi>();
+        phone.Wait(0.1f);
+        Assert.Equal(new Vector3(1f, -1f, 0f), fly.FirstDropDirection);
+    }
 }

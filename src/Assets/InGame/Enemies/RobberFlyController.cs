@@ -281,9 +281,10 @@ namespace Assets.InGame.Enemies
             if (!activated)
             {
                 activated = true;
+                StartCoroutine(UpdateMidPoint());
 
-                // Right of the target line gives +1, left or level gives -1. targetXPosition is
-                // read before UpdateMidPoint starts here, so it holds the field's earlier value.
+                // Right of the target line gives +1, left or level gives -1. UpdateMidPoint's first
+                // pass has just set targetXPosition to the center line at the group's height.
                 float enemyToPaly = this.transform.position.x - targetXPosition;
                 Vector3 enemydirection = enemyToPaly > 0f ? new Vector3(1f, 0f, 0f) : new Vector3(-1f, 0f, 0f);
 
@@ -312,8 +313,6 @@ namespace Assets.InGame.Enemies
                         robberFlyAi.FlyToFormation();
                     }
                 }
-
-                StartCoroutine(UpdateMidPoint());
             }
             Logger.Log("FlyingEntityController", @"InitiateIntroSequence", "End", Logger.Level.Verbose);
             yield break;
