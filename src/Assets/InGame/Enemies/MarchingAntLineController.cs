@@ -3,9 +3,9 @@
  * then moves every finished ant once per frame. Spawning starts when the active zone enters the
  * trigger, or right away in Spawn when EarlyStart is set. Initiate resets the counters, and Spawn
  * allocates the entities and scripts arrays that Update, Dispose, Return and the coroutines share.
- * SpawnAntsInLine polls for the next ant, and each SpawnAnt stores its ant in the arrays once it
- * is fully grown. Dispose empties slots and counts deaths, DoDeath kills the ants still alive, and
- * Return sends everything back to the pool.
+ * SpawnAntsInLine polls for the next ant, and each SpawnAnt stores its ant in entities at once and
+ * in scripts once it is fully grown. Dispose empties slots and counts deaths, DoDeath kills the
+ * ants still alive, and Return sends everything back to the pool.
  */
 using System.Collections;
 using System.Linq;
@@ -310,6 +310,7 @@ namespace Assets.InGame.Enemies
             // Taken from the pool by the template's Id and parented here so its local position and
             // scale are relative to the line.
             var npc = GameObjectManager.Instance.Get(id, transform);
+            entities[antsSpawned - 1] = npc;
             npc.transform.parent = transform;
             npc.transform.localPosition = new Vector3(0, 0, -.02f) + SpawnOffset;
             // Starts at zero scale so the loop below can grow it.
@@ -326,6 +327,7 @@ namespace Assets.InGame.Enemies
                 npc.transform.localScale += Vector3.one*Time.deltaTime/SpawnScaleTime;
                 yield return new WaitForEndOfFrame();
             }
+            if (npc == null) yield break;
 
             // Snaps to the exact FullScale to remove the last frame's overshoot.
             npc.transform.localScale = npcBase.FullScale;
@@ -341,7 +343,6 @@ namespace Assets.InGame.Enemies
                     // Uses antsSpawned at the end of growth; this relies on no later SpawnAnt
                     // having started, which the spacing of SpawnScaleTime plus TimeBetweenAnts
                     // works toward.
-                    entities[(antsSpawned - 1)] = npc;
                     scripts[(antsSpawned - 1)] = npc.GetComponent<AntEntity>();
                 }
             }

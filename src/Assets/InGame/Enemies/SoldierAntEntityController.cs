@@ -198,6 +198,7 @@ namespace Assets.InGame.Enemies
 			GameObject template = Templates[0];
 			string id = template.GetComponent<DynamicEntityBase>().Id;
 			GameObject npc = GameObjectManager.Instance.Get(id, transform);
+			entities[antsSpawned - 1] = npc;
             npc.transform.parent = transform;
             npc.transform.localPosition = new Vector3(0, 0, -0.02f) + SpawnOffset;
             npc.transform.localScale = Vector3.zero;
@@ -210,6 +211,7 @@ namespace Assets.InGame.Enemies
                 npc.transform.localScale += Vector3.one * Time.deltaTime / SpawnScaleTime;
                 yield return new WaitForEndOfFrame();
             }
+            if (npc == null) yield break;
 
             npc.transform.localScale = npcBase.FullScale;
 
@@ -219,7 +221,6 @@ namespace Assets.InGame.Enemies
             }
             else if(npc != null)
             {
-				entities[antsSpawned - 1] = npc;
 				scripts[antsSpawned - 1] = npc.GetComponent<SoldierAntEntity>();
             }
 
