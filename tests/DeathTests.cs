@@ -250,4 +250,27 @@ public class BackAttackTests
         phone.Wait(1f);
         Assert.Single(warnings);
     }
+
+    [Fact]
+    public void AWaspMidAttackWhenTheRunContinuesStaysHomeWithItsGunOff()
+    {
+        var phone = DeathTests.InRun(1, 0);
+        var wasp = Object.FindObjectsOfType<BackAttackWaspEntity>().First();
+        var home = wasp.transform.parent;
+        wasp.BeginBackAttack();
+        phone.Wait(0.5f);
+        GameManager.Instance.PlayerDeath(CauseOfDeath.Projectile);
+        phone.Wait(1f);
+        phone.Tap("UseLifeOrBuyOnly");
+        phone.Wait(1f);
+        phone.Tap("UseLifeOverlayYes");
+        phone.Wait(1.5f);
+        Assert.True(GameManager.Instance.GameIsRunning);
+        var gun = Make.Get<WeaponSystem>(wasp, "gun");
+        for (int i = 0; i < 250; i++)
+        {
+            phone.Frame();
+            Assert.True(wasp.transform.parent == home && wasp.transform.localPosition == Vector3.zero && !gun.autoFire, "frame " + i);
+        }
+    }
 }

@@ -125,6 +125,7 @@ namespace Assets.Scripts.Game
 
 		public override void ReturnToPool()
 		{
+			StopAllCoroutines();
 			gun.autoFire = false;
 			
 			isAttacking = false;
@@ -141,7 +142,7 @@ namespace Assets.Scripts.Game
 			transform.parent = null;
 
 			//Fly upwards until we get far enough ahead of the player.
-			while (this.transform.position.y < PlayerController.Instance.transform.position.y + offsetFromPlayer)
+			while (this.transform.position.y < PlayerController.Instance.transform.position.y + OffsetFromPlayer)
 			{
 				this.transform.position += currentSpeed * Vector3.up * Time.deltaTime;
 				yield return new WaitForEndOfFrame();

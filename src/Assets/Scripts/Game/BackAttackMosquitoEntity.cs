@@ -78,6 +78,7 @@ namespace Assets.Scripts.Game
 
 		public override void ReturnToPool()
 		{
+			StopAllCoroutines();
 			isAttacking = false;
 
 			coll.enabled = false;
@@ -92,7 +93,7 @@ namespace Assets.Scripts.Game
 			transform.parent = null;
 
 			//Fly upwards until we get far enough ahead of the player.
-			while (this.transform.position.y < GarnoLin.Infinity.InGame.Player.PlayerController.Instance.transform.position.y + offsetFromPlayer)
+			while (this.transform.position.y < GarnoLin.Infinity.InGame.Player.PlayerController.Instance.transform.position.y + OffsetFromPlayer)
 			{
 				this.transform.position += currentSpeed * Vector3.up * Time.deltaTime;
 				yield return new WaitForEndOfFrame();

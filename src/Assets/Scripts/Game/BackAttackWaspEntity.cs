@@ -130,6 +130,7 @@ namespace Assets.Scripts.Game
 
         public override void ReturnToPool()
         {
+            StopAllCoroutines();
             gun.autoFire = false;
             isAttacking = false;
             coll.enabled = false;
@@ -142,7 +143,7 @@ namespace Assets.Scripts.Game
         private IEnumerator FlyToAttackPosition()
         {
             transform.parent = null;
-            while (transform.position.y < PlayerController.Instance.transform.position.y + offsetFromPlayer)
+            while (transform.position.y < PlayerController.Instance.transform.position.y + OffsetFromPlayer)
             {
                 transform.position += currentSpeed * Vector3.up * Time.deltaTime;
                 yield return new WaitForEndOfFrame();
