@@ -215,7 +215,7 @@ public class ChasingNPC : MonoBehaviour
 
 	public void Bomb()
 	{
-		transform.localPosition += Vector3.up * bombPushBack;
+		transform.localPosition += Vector3.down * bombPushBack;
 	}
 
 	public void Stop()

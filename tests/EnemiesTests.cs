@@ -267,4 +267,16 @@ public class EnemiesTests
         phone.Wait(0.1f);
         Assert.Equal(new Vector3(1f, -1f, 0f), fly.FirstDropDirection);
     }
+
+    [Fact]
+    public void ABombPushesTheChasingBugFartherBelowThePlayer()
+    {
+        QuietRun(out var phone, new List<Message>(), shooting: false);
+        var chaser = Make.Add<ChasingNPC>(Make.Object("ChasingNPC", PlayerController.Instance.gameObject));
+        phone.Wait(1f);
+        float y = chaser.transform.localPosition.y;
+        Assert.True(y < 0f);
+        chaser.Bomb();
+        Assert.Equal(y - 2f, chaser.transform.localPosition.y, 3);
+    }
 }
