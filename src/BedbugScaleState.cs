@@ -26,8 +26,8 @@ public class BedbugScaleState : MonoBehaviour
     {
         if (isPlaying)
         {
+            objectSize = Mathf.Clamp01(objectSize + Time.deltaTime * ChangeSpeed * ChangeDirection);
             Object.transform.localScale = new Vector3(objectSize, objectSize, objectSize);
-            objectSize += Time.deltaTime * ChangeSpeed * ChangeDirection;
 
             if ((ChangeDirection > 0) && (objectSize >= 1.0f))
             {

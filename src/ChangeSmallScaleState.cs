@@ -28,8 +28,8 @@ public class ChangeSmallScaleState : MonoBehaviour
 	{
 		if (isPlaying)
 		{
+			objectSize = Mathf.Clamp01(objectSize + Time.deltaTime * ChangeSpeed * ChangeDirection);
 			Object.transform.localScale = new Vector3(objectSize, objectSize, objectSize);
-			objectSize += Time.deltaTime * ChangeSpeed * ChangeDirection;
 			if (ChangeDirection > 0)
 			{
 				if (objectSize >= 1f)

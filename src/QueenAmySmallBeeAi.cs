@@ -289,9 +289,8 @@ public class QueenAmySmallBeeAi : MonoBehaviour
         }
     }
     /// <summary>
-    /// Adds fixedDeltaTime on each call, and on the first call after reaching the limit resets and
-    /// returns true; called from Update, the real interval therefore scales with how often Update
-    /// runs.
+    /// Adds deltaTime on each call, and on the first call after reaching the limit resets and
+    /// returns true; called from Update, it counts the frames' own time.
     /// </summary>
     protected virtual bool TimerHelper(float time)
     {
@@ -300,7 +299,7 @@ public class QueenAmySmallBeeAi : MonoBehaviour
             this.pastTime = 0;
             return true;
         }
-        this.pastTime += Time.fixedDeltaTime;
+        this.pastTime += Time.deltaTime;
         return false;
     }
 }
