@@ -217,23 +217,28 @@ public class EnemiesTests
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void FirefliesLeftWhenOneWasKilledAheadOfTheActiveZoneAreAllWokenWhenTheirFormationEntersIt()
+    [Theory]
+    [InlineData("FireFly")]
+    [InlineData("SoldierBee")]
+    [InlineData("WorkerBee")]
+    [InlineData("Wasp")]
+    public void MembersLeftWhenOneWasKilledAheadOfTheActiveZoneAreAllWokenWhenTheirFormationEntersIt(string kind)
     {
         var messages = new List<Message>();
         var kinds = QuietRun(out var phone, messages, shooting: false);
-        var controller = Spawn(kinds["FireFly"], Vector3.up * 40f);
-        var flies = controller.GetComponentsInChildren<FireFlyAi>();
-        for (int i = 0; i < 5 && !messages.OfType<NpcDeathMessage>().Any(); i++)
+        var controller = Spawn(kinds[kind], Vector3.up * 40f);
+        var members = controller.GetComponentsInChildren<EnemyBase>();
+        System.Func<EnemyBase, bool> awake = e => (bool)e.GetType().GetProperty("EnemySetActive").GetValue(e);
+        for (int i = 0; i < 10 && !messages.OfType<NpcDeathMessage>().Any(); i++)
         {
-            Shoot(flies[0], Bullet.BulletOwner.Player);
+            Shoot(members[0], Bullet.BulletOwner.Player);
             phone.Frame();
         }
         phone.Wait(1f);
-        Assert.False(flies[0].gameObject.activeSelf || flies[1].EnemySetActive);
+        Assert.False(members[0].gameObject.activeSelf || awake(members[1]));
         controller.transform.position = PlayerController.Instance.transform.position + Vector3.up * 8f;
         phone.Wait(0.1f);
-        Assert.True(flies[1].EnemySetActive && flies[2].EnemySetActive);
+        Assert.All(members.Skip(1), e => Assert.True(awake(e)));
         Assert.Empty(Engine.Errors);
     }
 

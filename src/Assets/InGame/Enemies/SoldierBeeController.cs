@@ -1,6 +1,6 @@
 /*
- * Releases a bee group once: every member is switched on and given its own wait before descending,
- * then the inherited UpdateMidPoint starts.
+ * Releases a bee group once: every member left is switched on and given its own wait before
+ * descending, then the inherited UpdateMidPoint starts.
  */
 using GarnoLin.Infinity.InGame.Enemy;
 using System.Collections;
@@ -22,6 +22,8 @@ namespace Assets.InGame.Enemies
 
                 for (int i = 0; i < entities.Count(); i++)
                 {
+                    if (entities[i] == null)
+                        continue;
                     entities[i].SetActive(true);
                     SoldierBeeAi soldierBee = entities[i].GetComponent<SoldierBeeAi>();
                     // MoveDownTime is read by member index, so it needs an entry for each

@@ -23,6 +23,8 @@ namespace Assets.InGame.Enemies
                 activated = true;
                 for (int i = 0; i < entities.Count(); i++)
                 {
+                    if (entities[i] == null)
+                        continue;
                     entities[i].SetActive(true);
                     
                     WaspAi wasp = entities[i].GetComponent<WaspAi>();
