@@ -216,4 +216,72 @@ public class EnemiesTests
         Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
         Assert.Empty(Engine.Errors);
     }
+
+    [Theory]
+    [InlineData("FireFly")]
+    [InlineData("SoldierBee")]
+    [InlineData("WorkerBee")]
+    [InlineData("Wasp")]
+    public void MembersLeftWhenOneWasKilledAheadOfTheActiveZoneAreAllWokenWhenTheirFormationEntersIt(string kind)
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var controller = Spawn(kinds[kind], Vector3.up * 40f);
+        var members = controller.GetComponentsInChildren<EnemyBase>();
+        System.Func<EnemyBase, bool> awake = e => (bool)e.GetType().GetProperty("EnemySetActive").GetValue(e);
+        for (int i = 0; i < 10 && !messages.OfType<NpcDeathMessage>().Any(); i++)
+        {
+            Shoot(members[0], Bullet.BulletOwner.Player);
+            phone.Frame();
+        }
+        phone.Wait(1f);
+        Assert.False(members[0].gameObject.activeSelf || awake(members[1]));
+        controller.transform.position = PlayerController.Instance.transform.position + Vector3.up * 8f;
+        phone.Wait(0.1f);
+        Assert.All(members.Skip(1), e => Assert.True(awake(e)));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Theory]
+    [InlineData("Pillbug")]
+    [InlineData("Boatman")]
+    [InlineData("Cockroach")]
+    [InlineData("Flea")]
+    public void AGroupLeavingTheActiveZoneWithLiveMembersGoesBackToItsPoolOnce(string kind)
+    {
+        var messages = new List<Message>();
+        var kinds = QuietRun(out var phone, messages, shooting: false);
+        var controller = Spawn(kinds[kind], Vector3.up * 8f);
+        var members = controller.GetComponentsInChildren<EnemyBase>();
+        phone.Wait(0.5f);
+        controller.transform.position = PlayerController.Instance.transform.position + Vector3.down * 40f;
+        phone.Wait(0.1f);
+        Assert.False(controller.activeSelf);
+        Assert.Single(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
+        Assert.All(members, e => Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == e.gameObject));
+    }
+
+    [Fact]
+    public void RobberFliesLeftOfAShiftedCenterLineDropAcrossItOnTheirFirstEntry()
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        foreach (var segment in Object.FindObjectsOfType<GarnoLin.Infinity.InGame.Path.PathSegment>())
+            segment.transform.position += Vector3.right * 6f;
+        var player = PlayerController.Instance.transform.position;
+        var fly = Spawn(kinds["RobberFly"], new Vector3(3f - player.x, 8f, 0f)).GetComponentInChildren<RobberFlyAi>();
+        phone.Wait(0.1f);
+        Assert.Equal(new Vector3(1f, -1f, 0f), fly.FirstDropDirection);
+    }
+
+    [Fact]
+    public void ABombPushesTheChasingBugFartherBelowThePlayer()
+    {
+        QuietRun(out var phone, new List<Message>(), shooting: false);
+        var chaser = Make.Add<ChasingNPC>(Make.Object("ChasingNPC", PlayerController.Instance.gameObject));
+        phone.Wait(1f);
+        float y = chaser.transform.localPosition.y;
+        Assert.True(y < 0f);
+        chaser.Bomb();
+        Assert.Equal(y - 2f, chaser.transform.localPosition.y, 3);
+    }
 }
