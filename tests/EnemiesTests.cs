@@ -216,4 +216,113 @@ public class EnemiesTests
         Assert.Contains(messages, m => m is NpcDisposeMessage d && d.Entity == controller);
         Assert.Empty(Engine.Errors);
     }
+    /// <summary>A collider of the layer at the position, as the path's obstacles and pits are.</summary>
+    private static GameObject Block(string layer, Vector3 position, Vector2 size)
+    {
+        var go = Make.Object(layer);
+        go.layer = LayerMask.NameToLayer(layer);
+        go.transform.position = position;
+        Make.Add<BoxCollider2D>(go, new { size = size });
+        return go;
+    }
+
+    [Fact]
+    public void AnAntMeetingAnObstacleWithWallsCloseOnBothSidesKeepsWalkingStraightDown()
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        var line = Spawn(kinds["Ant"], new Vector3(-6f, 12f, 0f));
+        var at = line.transform.position;
+        Block("Obstacle", at + Vector3.down * 2.5f, new Vector2(3f, 1f));
+        Block("Obstacle", at + new Vector3(-1.2f, -1f, 0f), new Vector2(0.2f, 4f));
+        Block("Obstacle", at + new Vector3(1.2f, -1f, 0f), new Vector2(0.2f, 4f));
+        phone.Wait(0.5f);
+        var ant = line.GetComponentInChildren<AntEntity>();
+        float x = ant.transform.position.x;
+        phone.Wait(3f);
+        Assert.True(ant.IsAlive);
+        Assert.InRange(ant.transform.position.x - x, -0.01f, 0.01f);
+    }
+
+    [Fact]
+    public void ABeetleWhoseHeadShellIsShotOffFiresNoMoreAfterItsNextDive()
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        phone.Wait(1.5f);
+        var beetle = Spawn(kinds["Beetle"], Vector3.up * 6f).GetComponentInChildren<BasicBeetleAi>();
+        var shooting = beetle.GetComponentInChildren<BeetleShootingState>();
+        PlayerController.Instance.ActivateShield();
+        phone.Wait(1f);
+        Assert.True(shooting.IsRunning);
+        for (int shot = 0; shot < 3 && shooting.IsRunning; shot++)
+        {
+            Shoot(beetle, Bullet.BulletOwner.Player);
+            phone.Wait(0.1f);
+        }
+        Assert.True(beetle.IsAlive && !shooting.IsRunning);
+        phone.Wait(7f);
+        Assert.True(beetle.IsAlive);
+        Assert.InRange(beetle.transform.localPosition.y, -0.1f, 0.1f);
+        Assert.False(shooting.IsRunning);
+    }
+
+    [Fact]
+    public void ACockroachBumpingAnObstacleOnItsWayDownStopsDescendingAndOnlySwings()
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        var roach = Spawn(kinds["Cockroach"], new Vector3(0f, 8f, 0f)).GetComponentInChildren<CockroachAi>();
+        float start = roach.transform.localPosition.y;
+        for (int i = 0; i < 100 && roach.transform.localPosition.y > start - 0.3f; i++) phone.Frame();
+        Block("Obstacle", roach.transform.position + Vector3.down * 0.6f, new Vector2(1f, 0.2f));
+        phone.Wait(0.2f);
+        float y = roach.transform.localPosition.y;
+        phone.Wait(1f);
+        Assert.True(y > start - 1f);
+        Assert.InRange(roach.transform.localPosition.y - y, -0.01f, 0.01f);
+    }
+
+    [Theory]
+    [InlineData("Flea")]
+    [InlineData("Pillbug")]
+    public void ABugTakenBackFromItsPoolShrinksAwayInAPitAsSlowlyAsANewOne(string kind)
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        GameObjectManager.Instance.Register(kinds[kind].GetComponent<Assets.InGame.Enemies.EnemyController>().Templates[0], 4, 1);
+        AntEntity before = null;
+        for (int round = 0; round < 2; round++)
+        {
+            var bug = Spawn(kinds[kind], new Vector3(4f, 8f, 0f)).GetComponentInChildren<AntEntity>();
+            Assert.True(round == 0 || bug == before);
+            before = bug;
+            phone.Wait(0.6f);
+            var pit = Block("Pitfall", bug.transform.position, Vector2.one);
+            phone.Wait(0.5f);
+            Assert.True(bug.gameObject.activeSelf);
+            Assert.InRange(bug.transform.localScale.x, 0.3f, 0.7f);
+            Object.Destroy(pit);
+            phone.Wait(1f);
+            Assert.False(bug.gameObject.activeSelf);
+        }
+    }
+
+    [Theory]
+    [InlineData(0.9f, 0f, 0)]
+    [InlineData(3f, 0.5f, 10)]
+    public void ASoldierAntWalksOnBetweenItsBarragesWhateverItsShotDelay(float shotDelay, float decreasePerCycle, int cycles)
+    {
+        var kinds = QuietRun(out var phone, new List<Message>(), shooting: false);
+        var template = kinds["SoldierAnt"].GetComponent<Assets.InGame.Enemies.EnemyController>().Templates[0].GetComponent<SoldierAntEntity>();
+        template.ShotDelay = shotDelay;
+        template.ShotDelayDecreaseInterval = decreasePerCycle;
+        for (int i = 0; i < cycles; i++) GameManager.Instance.IncreaseLevelCycle();
+        var line = Spawn(kinds["SoldierAnt"], new Vector3(-6f, 12f, 0f));
+        phone.Wait(1f);
+        var ant = line.GetComponentInChildren<SoldierAntEntity>();
+        int walking = 0, alive = 0;
+        for (int i = 0; i < 120 && ant.IsAlive; i++, alive++)
+        {
+            phone.Frame();
+            if (ant.currentMoveSpeed > 0f) walking++;
+        }
+        Assert.True(alive > 60 && walking > alive / 5, walking + " of " + alive);
+    }
 }

@@ -224,7 +224,7 @@ public static class PlayEnemies
         Make.Add<SoldierAntEntity>(ant, new
         {
             ShootAnimationClip = Shoot, LeftshootAnimationClip = Shoot, RightshootAnimationClip = Shoot, ShotDelay = 3f, ShotDelayDecreaseInterval = 0.1f,
-            ShotMoveDelay = 1f, ShotMoveDelayDecreaseInterval = 0.05f, BarrageRange = 60f, FireAngleInterval = 15f, CircleCenter = center.transform,
+            ShotDelayDecreaseMax = 1f, ShotMoveDelay = 1f, ShotMoveDelayDecreaseInterval = 0.05f, BarrageRange = 60f, FireAngleInterval = 15f, CircleCenter = center.transform,
         });
         return Controller<SoldierAntEntityController>("SoldierAnt", ant, new { AntsInLine = 3, TimeBetweenAnts = 0.5f, SpawnScaleTime = 0.5f });
     }

@@ -155,6 +155,11 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 CheckMaxDist(ref maxDist, ref offset);
             }
+            // With walls too close on both sides no point is chosen, and the ant keeps on down.
+            if (targetPos == Vector3.zero)
+            {
+                return;
+            }
 
             // Heading toward the chosen point; the clip is picked by the horizontal sign first, so
             // the up and down clips play only when x is exactly zero.

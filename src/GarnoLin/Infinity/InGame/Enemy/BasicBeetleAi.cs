@@ -340,12 +340,18 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if ((!isStart)&&(IsAlive))
             {
                 isStart = true;
-                //播放头部发射动画和行走动画
-                headAnimator.Play(AnimationLibrary.GetClipById(BeetleFiringAnimationclip));
+                //播放头部发射动画和行走动画（头部损坏后不再播放）
+                if (shellState < ShellState.HeadBroken)
+                {
+                    headAnimator.Play(AnimationLibrary.GetClipById(BeetleFiringAnimationclip));
+                }
                 //播放头部的摆动状态
                 beetleSwingState.Play();
-                //开启射击状态
-                beetleShootingState.Play(currFiringSpeed);
+                //开启射击状态（头部损坏后不再射击）
+                if (shellState < ShellState.HeadBroken)
+                {
+                    beetleShootingState.Play(currFiringSpeed);
+                }
             }
         }
 

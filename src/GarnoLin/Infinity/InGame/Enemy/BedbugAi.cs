@@ -236,7 +236,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             float pastTime = 0.0f;
             while (pastTime < waitTime)
             {
-                pastTime += Time.fixedDeltaTime;
+                pastTime += Time.deltaTime;
                 yield return null;
             }
             scaleStateMachine.Play(changeSpeed, changeDirection);

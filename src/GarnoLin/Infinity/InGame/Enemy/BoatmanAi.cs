@@ -91,6 +91,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                     case BoatmanState.CollisionDrift:
                         if (boatmanMoveState.Finished)
                         {
+                            ResetCounters();
                             boatmanState = BoatmanState.MoveDown;
                         }
                         break;

@@ -207,6 +207,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if (this.phaseTimeBaseHelper.Finished)
             {
                 this.ResetCounters();
+                this.lastRowBeeDeath = false;
                 this.falseQueenStates = FalseQueenStates.WaitingPlayer;
                 this.bossAnimator.Play(this.bossAnimator.GetClipById(this.P1LaughLoopAnimationClip));
                 this.BossSoundHelpers.LoopPlayBossSound(LaughLoop);

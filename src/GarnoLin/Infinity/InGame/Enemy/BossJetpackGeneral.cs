@@ -191,7 +191,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			var countingInterval = 0.0f;
 			while (rotationedAngle < allAngle && IsAlive)
 			{
-				if (countingInterval >= SpinShotAngle)
+				if (countingInterval >= currSpinShotAngle)
 				{
 					countingInterval = 0;
 					WeaponLeft.ShootWithCoolDown();
@@ -254,11 +254,11 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			if (Math.Abs(this.transform.position.x - this.transform.parent.position.x) > HorizontalMovementDistance)
 			{
 				direction = -direction;
-				this.transform.position += new Vector3(HorizontalMovementSpeed * 1.5f * direction * Time.deltaTime, 0f, 0f);
+				this.transform.position += new Vector3(bossInitialSpeed * 1.5f * direction * Time.deltaTime, 0f, 0f);
 			}
 			else
 			{
-				this.transform.position += new Vector3(HorizontalMovementSpeed * direction * Time.deltaTime, 0f, 0f);
+				this.transform.position += new Vector3(bossInitialSpeed * direction * Time.deltaTime, 0f, 0f);
 			}
 		}
 

@@ -164,6 +164,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 //撞击到障碍物，之后继续Swing模式，或是状态切换为AntMoveState.Swing状态
                 if (cockroachState == CockroachState.MoveDown)
                 {
+                    enemyMoveState.Stop();
                     cockroachState = CockroachState.Swing;
 
                     ResetCounters();

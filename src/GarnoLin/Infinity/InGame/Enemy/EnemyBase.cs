@@ -103,7 +103,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         public override void Return()
         {
             Logger.Log("EnemyBase", "Return", gameObject.name + " " 
-                + gameObject.GetType().ToString(), Logger.Level.Verbose);
+                + GetType().ToString(), Logger.Level.Verbose);
 
             Owner.Dispose(gameObject);
         }

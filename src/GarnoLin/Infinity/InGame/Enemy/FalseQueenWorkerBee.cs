@@ -133,6 +133,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
             if (System.Math.Abs(transform.position.y - PlayerController.Instance.transform.position.y) < VerticalDistanceToPlayer) {
                 curveMotionStateMachineState.Stop();
                 workerBeeState = WorkerBeeState.ReadyAttack;
+                ResetCounters();
             }
         }
 

@@ -32,13 +32,18 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 if (Time.time - lastShotTime > currShotDelay)
                 {
                     lastShotTime = Time.time;
-                    prevMoveSpeed = currentMoveSpeed;
-                    currentMoveSpeed = 0;
-                    moveStopTime = Time.time;
+                    // A shot while the ant is already stopped keeps the speed, clip and stop time
+                    // of the shot that stopped it.
+                    if (currentMoveSpeed != 0)
+                    {
+                        prevMoveSpeed = currentMoveSpeed;
+                        currentMoveSpeed = 0;
+                        moveStopTime = Time.time;
+                        currentClipId = animator.CurrentClip;
+                    }
 
                     if (animator)
                     {
-                        currentClipId = animator.CurrentClip;
                         animator.Play(AnimationLibrary.GetClipById(ShootAnimationClip));
                     }
                     weapon.ShootWithCoolDown();

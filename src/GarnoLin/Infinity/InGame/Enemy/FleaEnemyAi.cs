@@ -38,7 +38,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         public int JumpAnimationClip;
         public int LaughAnimationClip;
         /// <summary>
-        /// Current scale used by ShrinkAnt; it starts at 1 and only decreases.
+        /// Current scale used by ShrinkAnt; Initiate sets it to 1, and after that it only decreases.
         /// </summary>
         private float antSize = 1;
 
@@ -330,6 +330,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
             pastTime = 0;
             isStart = false;
+            antSize = 1;
             FleaSetActive = false;
             fleaState = FleaStates.WaitingPlayer;
             animator.Play(AnimationLibrary.GetClipById(JumpAnimationClip));

@@ -49,7 +49,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
 			Vector3 dir = targetPos - transform.localPosition;
 			dir.Normalize();
-			transform.localPosition += dir * RoamSpeed * Time.deltaTime;
+			transform.localPosition += dir * Mathf.Min(RoamSpeed * Time.deltaTime, (targetPos - transform.localPosition).magnitude);
 			
 			if((transform.localPosition - targetPos).magnitude < 0.01f) {
 				GetTargetPosition();
@@ -152,7 +152,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 		public override void Return()
 		{
 			Logger.Log("AntEntity", "Return", "Start", Logger.Level.Verbose);
-            Logger.Log("FlyingEntity", "Return", name + " " + gameObject.GetType(), Logger.Level.Verbose);
+            Logger.Log("FlyingEntity", "Return", name + " " + GetType(), Logger.Level.Verbose);
 	
 			gameObject.SetActive(false);
 			Owner.Dispose(gameObject);

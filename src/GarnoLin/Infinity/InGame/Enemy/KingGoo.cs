@@ -519,7 +519,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             ResetCounters();
             shootNumber = 0;
             bossCollider2D.enabled = true;
-            currPhase2BigFireInterval = Phase2BigFireInterval + currPhase2BulletCount*currPhase2ShotFireInterval;
+            currPhase2BigFireInterval = currPhase2BigFireInterval + currPhase2BulletCount*currPhase2ShotFireInterval;
             P1AnimatedHelper(true);
             p2Health = Phase2HealthPercentage*CurrHealth;
             p3Health = Phase3HealthPercentage*CurrHealth;

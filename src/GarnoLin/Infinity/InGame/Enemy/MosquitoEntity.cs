@@ -76,7 +76,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             Vector3 direction = targetPos - transform.localPosition;
             direction.Normalize();
 
-            transform.localPosition += direction*RoamSpeed*Time.deltaTime;
+            transform.localPosition += direction*Mathf.Min(RoamSpeed*Time.deltaTime, (targetPos - transform.localPosition).magnitude);
 
             // A target within 0.01 counts as reached, and a new one is picked.
             if ((transform.localPosition - targetPos).magnitude < 0.01f)

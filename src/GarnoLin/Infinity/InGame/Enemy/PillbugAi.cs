@@ -117,6 +117,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if (!isStart)
             {
+                isStart = true;
                 // should be faster than the pillbugspeed so that it would not be  stuck behind the pillbug
                 enemyMoveBaseState.Play(0, 100f, 0, currentMoveSpeed * .2f, Vector3.down);
             }
@@ -287,6 +288,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             StopAllCoroutines();
             pastTime = 0;
             isStart = false;
+            antSize = 1;
             enemyActive = false;
             pillbugState = PillbugStates.WaitingPlayer;
             animator.Play(animator.GetClipById(PillbugWalkAnimationclip));

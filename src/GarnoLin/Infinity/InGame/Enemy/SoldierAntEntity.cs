@@ -58,13 +58,18 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			if (Time.time - lastShotTime > currShotDelay)
 			{
 				lastShotTime = Time.time;
-				prevMoveSpeed = currentMoveSpeed;
-				currentMoveSpeed = 0;
-				moveStopTime = Time.time;
+				// A shot while the ant is already stopped keeps the speed, clip and stop time of the
+				// shot that stopped it.
+				if (currentMoveSpeed != 0)
+				{
+					prevMoveSpeed = currentMoveSpeed;
+					currentMoveSpeed = 0;
+					moveStopTime = Time.time;
+					currentClipId = animator.CurrentClip;
+				}
 				
 				if (animator)
 				{
-					currentClipId = animator.CurrentClip;
 					StartCoroutine(SwingingTraverse());
 					if(rotationDirection == 1)
 					{
@@ -164,13 +169,13 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			prevMoveSpeed = currentMoveSpeed;
 			currentClipId = animator.CurrentClip;
 
-			currShotDelay = ShotDelay - GameManager.Instance.CurrentLevelCycle * ShotDelayDecreaseInterval;
+			currShotDelay = ShotDelay - Mathf.Min(GameManager.Instance.CurrentLevelCycle * ShotDelayDecreaseInterval, ShotDelayDecreaseMax);
 			currShotMoveDelay = ShotMoveDelay - GameManager.Instance.CurrentLevelCycle * ShotMoveDelayDecreaseInterval;
 			if(currShotMoveDelay <= 0)
 			{
 				currShotMoveDelay = 1;
 			}
-			currFireAngleInterval = FireAngleInterval -  GameManager.Instance.CurrentLevelCycle * FireAngleDelayDecreaseInterval;
+			currFireAngleInterval = FireAngleInterval - Mathf.Min(GameManager.Instance.CurrentLevelCycle * FireAngleDelayDecreaseInterval, FireAngleDelayDecreaseMax);
 
 			if(PositiveDirection == false)
 			{

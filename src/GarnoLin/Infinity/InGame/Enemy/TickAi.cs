@@ -252,7 +252,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             var pastTime = 0f;
             while (pastTime < waitTime)
             {
-                pastTime += Time.fixedDeltaTime;
+                pastTime += Time.deltaTime;
                 yield return null;
             }
             this.scaleStateMachine.Play(changeSpeed, changeDirection);
