@@ -171,4 +171,30 @@ public class BossesQueenGooAntTests
         Assert.Contains(seen, m => m is NpcDisposeMessage && (m as NpcDisposeMessage).Entity == ant.gameObject);
         AssertControllerPooled(ant);
     }
+    [Fact]
+    public void FalseQueenWorkerBeesTurnBeforeTheyStingAndHerNextBeePhaseHoldsUntilASoldierBeeFalls()
+    {
+        var queen = Spawn<BossFalseQueenAi>(z => ZoneBoss(z, ZoneName.Garden));
+        var clips = new List<string>();
+        var animator = queen.GetComponent<tk2dSpriteAnimator>();
+        Watch(12f, clips, () => clips.LastOrDefault() == "loopLaugh" && clips.Contains("loopSummon"), animator);
+        Shoot(queen, 1f);
+        FalseQueenWorkerBee bee = null;
+        Watch(10f, clips, () => (bee = Object.FindObjectsOfType<FalseQueenWorkerBee>().FirstOrDefault()) != null, animator);
+        var beeClips = new List<string>();
+        Watch(4f, beeClips, () => beeClips.Contains("shoot"), bee.GetComponent<tk2dSpriteAnimator>());
+        Assert.Equal(new[] { "loopFly", "transition", "shoot" }, beeClips);
+
+        clips.Clear();
+        Watch(20f, clips, () => clips.Contains("loopSummon") && clips.Last() == "loopLaugh", animator);
+        Assert.Equal(new[] { "loopLaugh", "summonTransition", "loopSummon", "loopLaugh" }, clips.SkipWhile(c => c == "loopPoint"));
+        Shoot(queen, 1f);
+        Watch(2f, clips, null, animator);
+        Assert.Equal("loopLaugh", clips.Last());
+        var soldier = Object.FindObjectsOfType<FalseQueenSoldierBeeAi>().First(b => b.FirstRow && b.IsAlive);
+        Shoot(soldier, soldier.CurrHealth);
+        Shoot(queen, 1f);
+        Watch(2f, clips, () => clips.Last() == "clearSoldiersTransition", animator);
+        Assert.Equal("clearSoldiersTransition", clips.Last());
+    }
 }

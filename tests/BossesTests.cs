@@ -129,5 +129,30 @@ public class BossRules
         Assert.True(clips.IndexOf("loopChargeUp") < clips.IndexOf("loopRotate"));
         Assert.True(!clips.Contains("loopRecharge") || clips.IndexOf("loopRotate") < clips.IndexOf("loopRecharge"));
     }
+    [Fact]
+    public void JetpackGeneralMovesAndSpinFiresFasterOnALaterLevelCycle()
+    {
+        var phone = Support.NewPhone("PLAY");
+        phone.Wait(1f);
+        GameManager.Instance.IncreaseLevelCycle();
+        GameManager.Instance.IncreaseLevelCycle();
+        MessageBus.Instance.PublishMessage(new SpawnBossMessage(GameManager.Instance.CurrentZone.boss));
+        var boss = Object.FindObjectOfType<BossJetpackGeneral>();
+        var speeds = new System.Collections.Generic.List<float>();
+        var shots = new System.Collections.Generic.List<float>();
+        float x = boss.transform.position.x;
+        for (int i = 0; i < 1500 && Make.Get<object>(boss, "jetpackState").ToString() != "RechargeState"; i++)
+        {
+            GarnoLin.Infinity.InGame.Player.PlayerController.Instance.ActivateShield();
+            phone.Frame();
+            string state = Make.Get<object>(boss, "jetpackState").ToString();
+            if (state == "MovingState") speeds.Add(Mathf.Abs(boss.transform.position.x - x) / Time.deltaTime);
+            float shot = Make.Get<float>(boss.WeaponLeft, "lastShotTime");
+            if (state == "SpinState" && !shots.Contains(shot)) shots.Add(shot);
+            x = boss.transform.position.x;
+        }
+        speeds.Sort();
+        Assert.InRange(speeds[speeds.Count / 2], 2.35f, 2.45f);
+        Assert.InRange(shots.Count, 30, 36);
+    }
 }
-
