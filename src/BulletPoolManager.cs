@@ -28,9 +28,9 @@ public class BulletPoolManager : MonoBehaviour {
 		/// GetUsableBullet tests the integer value of a BulletOption against these masks; a type
 		/// that sets bits in several masks is served by the first check that matches.
 		/// </summary>
-		private const int NormalBulletMask = 4870289;
+		private const int NormalBulletMask = 4853905;
 		private const int PowerBulletMask = 9446472;
-		private const int SmallBulletMask = 2459938;
+		private const int SmallBulletMask = 2427170;
 		private const int SpecialNormalBulletMask = 16384;
 		private const int SpecialSmallBulletMask = 32768;
 		

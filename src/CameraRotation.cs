@@ -17,7 +17,7 @@ public class CameraRotation : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        currAngle = transform.rotation.y;        
+        currAngle = Mathf.DeltaAngle(0f, transform.eulerAngles.y);
 	}
 	
 	// Update is called once per frame
@@ -44,7 +44,7 @@ public class CameraRotation : MonoBehaviour {
             // For example, Speed 40, Direction 1 and a 0.5 second frame add 20 to an angle of 0,
             // which a MaxAngle of 15 clamps to 15.
             currAngle = Mathf.Clamp(currAngle, -MaxAngle, MaxAngle);
-            transform.rotation = Quaternion.Euler(transform.rotation.x, currAngle, transform.rotation.z);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, currAngle, transform.eulerAngles.z);
         }
     }
 
@@ -60,6 +60,6 @@ public class CameraRotation : MonoBehaviour {
             currAngle += Speed * 0.3f * Time.deltaTime;
             if (currAngle > 0) currAngle = 0;
         }
-        transform.rotation = Quaternion.Euler(transform.rotation.x, currAngle, transform.rotation.z);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, currAngle, transform.eulerAngles.z);
     }
 }

@@ -97,6 +97,8 @@ public class HazardController :MonoBehaviour {
     /// </summary>
     public virtual void DestoryAll()
     {
+        // Stops a creation still under way, so it makes no hazards after they are destroyed.
+        StopAllCoroutines();
         for (int i = 0; i < EachHazardNumber; i++)
         {
             Destroy(pitfalls[i]);

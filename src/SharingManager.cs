@@ -44,6 +44,8 @@ public class SharingManager : MonoBehaviour {
 
 	byte[] imagebytes;
 
+	Thread writer;
+
 	static string CraftScreenshotName(int width, int height) {
 		string timestamp = System.DateTime.Now.ToString ("yyyy-MM-dd_HH-mm-ss");
 
@@ -116,8 +118,8 @@ public class SharingManager : MonoBehaviour {
 		if (!Application.isEditor) {
 			yield return null;
 
-			Thread t = new Thread(ThreadWriteBytes);
-	        t.Start();
+			writer = new Thread(ThreadWriteBytes);
+	        writer.Start();
 		}
 	}
 
@@ -128,7 +130,8 @@ public class SharingManager : MonoBehaviour {
 	IEnumerator Share() {
 		float timestamp = Time.realtimeSinceStartup + delay;
 
-		while (Time.realtimeSinceStartup < timestamp) {
+		// Also waits for the screenshot's file to be written in full.
+		while (Time.realtimeSinceStartup < timestamp || (writer != null && writer.IsAlive)) {
 			yield return new WaitForEndOfFrame ();
 		}
 

@@ -220,4 +220,19 @@ public class LeanTests
         Assert.Equal(-7f, camera.localPosition.z, 3);
         Assert.True(wander.enabled);
     }
+
+    [Fact]
+    public void ALanguageWithTextButNoFontKeepsTheFontAndShowsTheText()
+    {
+        MainMenuIn(SystemLanguage.English);
+        var label = Find<LeanLocalizedTk2dTextMesh>("SkipLabel");
+        int told = 0;
+        label.RegisterTranslationCB(() => told++);
+        LeanLocalization.GetInstance().Phrases.Find(p => p.Name == "TapToSkip").AddTranslation("Spanish").Text = "Toca para saltar";
+
+        LeanLocalization.GetInstance().SetLanguage("Spanish");
+        Assert.Equal("Toca para saltar", Find<tk2dTextMesh>("SkipLabel").text);
+        Assert.Equal("MainFont-English", Find<tk2dTextMesh>("SkipLabel").font.name);
+        Assert.Equal(1, told);
+    }
 }

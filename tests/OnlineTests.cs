@@ -369,4 +369,21 @@ public class OnlineTests
         Assert.False(PersistentGameServices.IsConnected);
         Assert.DoesNotMatch(@"Connect\w*\(Clone\)", phone.Show());
     }
+
+    [Fact]
+    public void ACloudSaveHoldsPrincessDove()
+    {
+        var phone = SignedIn(Support.NewPhone("MainMenu"));
+        string saved = null;
+        GooglePlaySavedGamesManager.ActionGameSaveResult += r => saved = r.Snapshot.stringData;
+        CharacterState.Instance.SelectedCharacterKey = "PrincessDove";
+        CharacterState.Instance.CharacterLocked = false;
+        CharacterState.Instance.WeaponPowerLevel = 4;
+        CharacterState.Instance.SelectedCharacterKey = "Alex";
+        PersistentGameServices.Instance.SaveGame();
+        phone.Wait(1f);
+        var dove = Array.Find(CloudSaveParser.ParseGlobalSaveData(saved).CharacterInfo, c => c.Name == "PrincessDove");
+        Assert.True(dove.UnlockState);
+        Assert.Equal(4, dove.AttackPower);
+    }
 }

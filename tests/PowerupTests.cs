@@ -200,4 +200,18 @@ public class PowerupTests
         Assert.All(angles, a => Assert.InRange(a, -31f - 8f * 4, 31f + 8f * 4));
         Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
+
+    [Fact]
+    public void AResetClearsThePowerUpsOnlyWhenItNamesThem()
+    {
+        var phone = Run(bombs: 0);
+        var manager = Object.FindObjectOfType<PowerupManager>();
+        typeof(PowerupManager).GetMethod("Spawn", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(manager, new object[] { manager.ShieldPowerup.Id, PlayerController.Instance.transform.position + new Vector3(4f, 6f, 0f) });
+        phone.Wait(0.1f);
+        MessageBus.Instance.PublishMessage(new GameResetMessage(GameResetMessage.Systems.Enemy | GameResetMessage.Systems.Coin));
+        Assert.Single(Object.FindObjectsOfType<Powerup>());
+        MessageBus.Instance.PublishMessage(new GameResetMessage(GameResetMessage.Systems.Path | GameResetMessage.Systems.PowerUp));
+        Assert.Empty(Object.FindObjectsOfType<Powerup>());
+    }
 }

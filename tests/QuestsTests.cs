@@ -319,4 +319,15 @@ public class QuestsTests
         }
         Assert.Equal(table.Length, PlayerState.Instance.ExtraLives);
     }
+
+    [Fact]
+    public void APortalQuestIsDrawnFromAListOfSeveral()
+    {
+        var data = new[]
+        {
+            new QuestDistribution { Type = QuestType.PortalQuest, Weight = 1, RangeMin = 1, RangeMax = 2 },
+            new QuestDistribution { Type = QuestType.AntQuest, Weight = 0, RangeMin = 5, RangeMax = 5 },
+        };
+        Assert.Equal(QuestType.PortalQuest, QuestGenerator.GenerateQuest(data).TypeOfQuest);
+    }
 }

@@ -329,4 +329,72 @@ public class RunTests
         Assert.Equal(held, bee.transform.localPosition);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void ASingleObstaclePathRunsAgainWhenTheObstacleIsEnabledAgain()
+    {
+        var phone = InZone();
+        var gpe = Make.Object("Obstacle", null, false);
+        var end = Make.Object("End", gpe);
+        end.transform.position = new Vector3(0f, 1f, 0f);
+        var rock = Make.Object("Rock", gpe);
+        Make.Add<Assets.InGame.Scripts.GPE.SelfPathingObstacle>(gpe, new
+        {
+            PathNodes = new[] { Make.Object("Start", gpe).transform, end.transform }, Obstacle = rock,
+            Behavior = Assets.InGame.Scripts.GPE.SelfPathingObstacle.MovementBehavior.Single, MoveSpeed = 2f,
+        });
+        gpe.SetActive(true);
+        phone.Wait(1f);
+        Assert.Equal(end.transform.position, rock.transform.position);
+
+        gpe.SetActive(false);
+        gpe.SetActive(true);
+        phone.Wait(0.25f);
+        Assert.InRange(rock.transform.position.y, 0.3f, 0.7f);
+        phone.Wait(1f);
+        Assert.Equal(end.transform.position, rock.transform.position);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void SpecialBulletsComeFromTheirOwnPools()
+    {
+        InZone();
+        var pools = BulletPoolManager.instance;
+        var hero = pools.Alex;  // the scene gives every hero the same bullets
+        hero.SpecialNormalBulletPrefab = Make.Prefab("SpecialBullet");
+        hero.SpecialNormalBulletsToSpawn = 2;
+        hero.SpecialSmallBulletPrefab = Make.Prefab("SpecialSmallBullet");
+        hero.SpecialSmallBulletsToSpawn = 2;
+        hero.Initialize();
+        Assert.StartsWith("SpecialBullet", pools.GetUsableBullet(WeaponSystem.BulletOption.SpecialNormal).name);
+        Assert.StartsWith("SpecialSmallBullet", pools.GetUsableBullet(WeaponSystem.BulletOption.SpecialSmall).name);
+        Assert.StartsWith("NormalBullet", pools.GetUsableBullet(WeaponSystem.BulletOption.Normal7).name);
+        Assert.StartsWith("SmallBullet", pools.GetUsableBullet(WeaponSystem.BulletOption.Small7).name);
+    }
+
+    [Fact]
+    public void TheCameraFollowsWithItsSmoothAttachSetInTheSceneAndKeepsItsTiltWhileTurning()
+    {
+        var phone = InZone();
+        var follower = Make.Object("FollowingCamera", null, false);
+        follower.transform.position = PlayerController.Instance.transform.position + new Vector3(5f, 3f, 0f);
+        Make.Add<GarnoLin.Infinity.InGame.Ui.CameraScript>(follower, new
+        {
+            Attached = true, smoothAttach = true, HorizontalSpringStrength = 1f, HorizontalSpringLength = 0.5f,
+            VerticalSpringStrength = 1f, VerticalSpringLength = 0.25f, cameraDepth = 10f,
+        });
+        follower.SetActive(true);
+        phone.Wait(4f);
+        Assert.InRange(follower.transform.position.x - PlayerController.Instance.transform.position.x, 0.5f, 4f);
+
+        var cam = GameObject.Find("Main Camera").transform;
+        cam.rotation = Quaternion.Euler(10f, 0f, 0f);
+        phone.Execute("steer 1");
+        phone.Wait(0.5f);
+        phone.Execute("steer 0");
+        Assert.Equal(10f, cam.eulerAngles.x, 2);
+        Assert.True(cam.eulerAngles.y > 5f);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -198,4 +198,22 @@ public class SavesTests
         CharacterState.Instance.PortalCount -= 5;
         Assert.Equal(0, CharacterState.Instance.PortalCount);
     }
+
+    [Fact]
+    public void SavedTimesReadTheSameAfterThePhonesRegionChanges()
+    {
+        Support.NewPhone("MainMenu");
+        var expiry = new DateTime(2030, 1, 2, 3, 4, 5);
+        var claim = new DateTime(2029, 11, 12, 13, 14, 15);
+        var unlock = new DateTime(2030, 3, 4, 5, 6, 7);
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        QuestState.Instance.Expiry = expiry;
+        QuestState.Instance.LastClaim = claim;
+        PlayerState.Instance.NextMiniGameUnlock = unlock;
+
+        Support.Restart("MainMenu");  // a phone set to English now
+        Assert.Equal(expiry, QuestState.Instance.Expiry);
+        Assert.Equal(claim, QuestState.Instance.LastClaim);
+        Assert.Equal(unlock, PlayerState.Instance.NextMiniGameUnlock);
+    }
 }

@@ -56,6 +56,21 @@ public class MessageBusRules
         bus.PublishMessage(new Ping());
         Assert.Equal(new[] { "first", "second", "late" }, calls);
     }
+
+    [Fact]
+    public void AHandlerLeavingTheBusWhileItsMessageIsPublishedSkipsNoOtherHandler()
+    {
+        Support.ForgetSingletons();
+        var bus = MessageBus.Instance;
+        var calls = new List<string>();
+        MessageBus.ProcessMessage once = null;
+        once = m => { calls.Add("once"); bus.RemoveReceiver(Message.MessageType.NpcEvent, once); };
+        bus.AddReceiver(Message.MessageType.NpcEvent, once);
+        bus.AddReceiver(Message.MessageType.NpcEvent, m => calls.Add("next"));
+        bus.PublishMessage(new Ping());
+        bus.PublishMessage(new Ping());
+        Assert.Equal(new[] { "once", "next", "next" }, calls);
+    }
 }
 
 public class LoggerRules

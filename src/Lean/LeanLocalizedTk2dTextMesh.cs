@@ -82,10 +82,13 @@ namespace Lean
                 return;  
             }
             // The font key is the enum name; for example, FontStyle.Bold looks up "Bold". That
-            // phrase must exist and hold a GameObject with a tk2dFont.
+            // phrase's translation must hold a GameObject with a tk2dFont; a language without one
+            // keeps the current font.
             var ft = LeanLocalization.GetTranslation(font.ToString());
-            var replacementFont = (ft.Object as GameObject).GetComponent<tk2dFont>();
-            textMesh.font = replacementFont.data;
+            if (ft != null) {
+                var replacementFont = (ft.Object as GameObject).GetComponent<tk2dFont>();
+                textMesh.font = replacementFont.data;
+            }
 
             textMesh.text = translation.Text;
             textMesh.Commit();

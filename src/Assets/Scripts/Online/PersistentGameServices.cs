@@ -40,6 +40,7 @@ namespace Assets.Scripts.Online {
         private bool timeoutDone;
         private IEnumerator connect;
         private IEnumerator timeout;
+        private long playTimeSaved;
 
         private static PersistentGameServices GenerateInstance() {
             var gameObject = new GameObject(GameObjectName);
@@ -505,7 +506,8 @@ namespace Assets.Scripts.Online {
             //Parse out all of the data
             string data = GrabSaveData();
 
-            long playTime = SystemState.Instance.PlayTime + (long)Time.realtimeSinceStartup;
+            long playTime = SystemState.Instance.PlayTime + (long)Time.realtimeSinceStartup - this.playTimeSaved;
+            this.playTimeSaved = (long)Time.realtimeSinceStartup;
             SystemState.Instance.PlayTime = playTime;
             #endregion
 
@@ -537,6 +539,7 @@ namespace Assets.Scripts.Online {
             characterData.Add(GetCharacter("Alyssa"));
             characterData.Add(GetCharacter("QueenAmy"));
             characterData.Add(GetCharacter("Antoni"));
+            characterData.Add(GetCharacter("PrincessDove"));
             CharacterState.Instance.SelectedCharacterKey = character;
 
             return characterData.ToArray();

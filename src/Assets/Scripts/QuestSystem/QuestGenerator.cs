@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Assets.Scripts.QuestSystem {
     public static class QuestGenerator {
 
-        private const int TypeCount = 9;
+        private const int TypeCount = 10;
 
         public static Quest GenerateQuest(QuestDistribution[] probabilities) {
 

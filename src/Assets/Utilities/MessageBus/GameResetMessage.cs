@@ -15,12 +15,12 @@ namespace Assets.Utilities.MessageBus
         [Flags]
         public enum Systems
         {
-            Projectiles = 0,
-            Enemy = 1,
-            Path = 2,
-            Player = 3,
-            Coin = 4,
-            PowerUp = 5
+            Projectiles = 1,
+            Enemy = 2,
+            Path = 4,
+            Player = 8,
+            Coin = 16,
+            PowerUp = 32
         }
     }
 }

@@ -53,10 +53,21 @@ namespace Assets.Utilities.MessageBus
             Logger.Log("MessageBus", "PublishMessage", "Publishing Message: " + message.Type, Logger.Level.Verbose);
             List<ProcessMessage> MessageProcessors = MessageHandlers[message.Type];
             // Count is read on every pass, so a handler added for this type during publishing is
-            // also called in this pass.
+            // also called in this pass. A handler removed during a call shifts the ones after it
+            // down, so the list is then gone over again from the start, passing those already called.
+            HashSet<ProcessMessage> called = new HashSet<ProcessMessage>();
             for(int i = 0; i < MessageProcessors.Count(); i++)
             {
-                MessageProcessors[i](message);
+                ProcessMessage processor = MessageProcessors[i];
+                if(!called.Add(processor))
+                {
+                    continue;
+                }
+                processor(message);
+                if(i >= MessageProcessors.Count() || MessageProcessors[i] != processor)
+                {
+                    i = -1;
+                }
             }
             Logger.Log("MessageBus", "PublishMessage", "End", Logger.Level.Verbose);
         }

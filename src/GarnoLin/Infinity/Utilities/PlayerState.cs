@@ -8,6 +8,7 @@
  * them.
  */
 using System;
+using System.Globalization;
 using GarnoLin.Infinity.Utilities.SaveMechanics;
 
 namespace GarnoLin.Infinity.Utilities
@@ -162,9 +163,9 @@ namespace GarnoLin.Infinity.Utilities
             }
             set
             {
-                // A value of 0 or less is ignored and the old total stays, unlike the clamping
-                // setters, so setting 0 does not reset it.
-                if (value > 0)
+                // A negative value is ignored and the old total stays, unlike the clamping
+                // setters; setting 0 resets it.
+                if (value >= 0)
                 {
                     this._saveMechanic.SetInt("Total Coins Collected", value);
                 }
@@ -261,16 +262,16 @@ namespace GarnoLin.Infinity.Utilities
                 // value and earlier than any real current time.
                 if (!String.IsNullOrEmpty(dateTime))
                 {
-                    dt = DateTime.Parse(dateTime);
+                    dt = DateTime.Parse(dateTime, CultureInfo.InvariantCulture);
                 }
 
                 return dt;
             }
             set
             {
-                // Written with ToString and read back with DateTime.Parse, so the stored text must
-                // stay in a format Parse accepts.
-                this._saveMechanic.SetString("Next Mini Game Unlock Time", value.ToString());
+                // Written with ToString and read back with DateTime.Parse, both in the invariant
+                // culture, so the stored text reads the same after the phone's region changes.
+                this._saveMechanic.SetString("Next Mini Game Unlock Time", value.ToString(CultureInfo.InvariantCulture));
             }
         }
 

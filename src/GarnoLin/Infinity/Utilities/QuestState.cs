@@ -5,6 +5,7 @@
  * parsing. IsExpired and HasClaimedToday compare those times with the device clock.
  */
 using System;
+using System.Globalization;
 using Assets.Scripts.QuestSystem;
 using Assets.Scripts.Rewards;
 using GarnoLin.Infinity.Utilities.SaveMechanics;
@@ -122,7 +123,7 @@ namespace GarnoLin.Infinity.Utilities
                 DateTime dt = new DateTime();
                 if (!String.IsNullOrEmpty(dateTime))
                 {
-                    dt = DateTime.Parse(dateTime);
+                    dt = DateTime.Parse(dateTime, CultureInfo.InvariantCulture);
                 }
 
                 return dt;
@@ -132,7 +133,7 @@ namespace GarnoLin.Infinity.Utilities
                 // Caching first means this run sees the new expiry without reading it back from
                 // the saver.
                 this._expiry = value;
-                this._saveMechanic.SetString("QuestExpiry", value.ToString());
+                this._saveMechanic.SetString("QuestExpiry", value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -149,7 +150,7 @@ namespace GarnoLin.Infinity.Utilities
                 DateTime dt = new DateTime();
                 if (!String.IsNullOrEmpty(dateTime))
                 {
-                    dt = DateTime.Parse(dateTime);
+                    dt = DateTime.Parse(dateTime, CultureInfo.InvariantCulture);
                 }
 
                 return dt;
@@ -157,7 +158,7 @@ namespace GarnoLin.Infinity.Utilities
             set
             {
                 this._lastClaim = value;
-                this._saveMechanic.SetString("LastQuestClaim", value.ToString());
+                this._saveMechanic.SetString("LastQuestClaim", value.ToString(CultureInfo.InvariantCulture));
             }
         }
 

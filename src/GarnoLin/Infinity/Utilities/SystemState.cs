@@ -6,6 +6,7 @@
  * memory.
  */
 using System;
+using System.Globalization;
 using System.Text;
 using Assets.Utilities;
 using GarnoLin.Infinity.Utilities.SaveMechanics;
@@ -313,7 +314,7 @@ namespace GarnoLin.Infinity.Utilities
                 DateTime dt = new DateTime();
                 if (!String.IsNullOrEmpty(dateTime))
                 {
-                    dt = DateTime.Parse(dateTime);
+                    dt = DateTime.Parse(dateTime, CultureInfo.InvariantCulture);
                 }
 
                 return dt;
@@ -322,7 +323,7 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Cached so reads later in this run return the set value without parsing.
                 this._nextAd = value;
-                this._saveMechanic.SetString("QuestExpiry", value.ToString());
+                this._saveMechanic.SetString("QuestExpiry", value.ToString(CultureInfo.InvariantCulture));
             }
         }
     }

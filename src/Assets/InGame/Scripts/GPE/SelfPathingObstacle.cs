@@ -36,8 +36,9 @@ namespace Assets.InGame.Scripts.GPE
         public void OnEnable()
         {
             this.Obstacle.SetActive(true);
-            // direction and targetNodeIndex are not reset here, so after re-enabling the obstacle
-            // heads from node 0 toward whichever node it was last targeting.
+            // The path starts again from node 0 toward node 1, also after a Single path ended.
+            this.direction = 1;
+            this.targetNodeIndex = 1;
             this.Obstacle.transform.position = this.PathNodes[0].position;
             this.processMovement = true;
             // System and NPC events share one handler, which filters by message class.
@@ -143,7 +144,7 @@ namespace Assets.InGame.Scripts.GPE
         private void SingleTargetNodeUpdate()
         {
             // Movement stops on the last node, with the index left at Length; the processMovement
-            // guard in Update keeps it from being read.
+            // guard in Update keeps it from being read until OnEnable starts the path again.
             this.targetNodeIndex = this.targetNodeIndex + this.direction;
             if (this.targetNodeIndex >= this.PathNodes.Length)
             {

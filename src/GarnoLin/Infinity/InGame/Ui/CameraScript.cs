@@ -34,7 +34,7 @@ namespace GarnoLin.Infinity.InGame.Ui
         private float VerticalSpringStrength = 1.0f;
         /// <summary>
         /// Rate per second at which the current spring strengths rise during a smooth attach.
-        /// SmoothAttach sets these to twice the configured strengths.
+        /// Start and SmoothAttach set these to twice the configured strengths.
         /// </summary>
         private float horizontalSnapSpeed = -1.0f;
         private float verticalSnapSpeed = -1.0f;
@@ -62,6 +62,8 @@ namespace GarnoLin.Infinity.InGame.Ui
             player = FindObjectOfType(typeof(PlayerController)) as PlayerController;
             currHorizontalSpringStrength = HorizontalSpringStrength;
             currVerticalSpringStrength = VerticalSpringStrength;
+            horizontalSnapSpeed = HorizontalSpringStrength * 2;
+            verticalSnapSpeed = VerticalSpringStrength * 2;
 
             MessageBus.Instance.AddReceiver(
                 Message.MessageType.SystemEvent,

@@ -76,7 +76,7 @@ namespace GarnoLin.Infinity.InGame.Utilities
         {
             DynamicObjectBase attr = gameObject.GetComponent<DynamicObjectBase>();
             // An object whose id was never registered, or was already removed, is left alone.
-            if (objectPools.ContainsKey(attr.Id))
+            if (attr.Id != null && objectPools.ContainsKey(attr.Id))
             {
                 objectPools[attr.Id].Reset();
                 objectPools.Remove(attr.Id);
