@@ -385,4 +385,21 @@ public class OnlineTests
         Assert.Empty(Engine.Errors);
         Assert.Equal(0, GameObject.Find("Overlays").transform.childCount);
     }
+
+    [Fact]
+    public void ACloudSaveHoldsPrincessDove()
+    {
+        var phone = SignedIn(Support.NewPhone("MainMenu"));
+        string saved = null;
+        GooglePlaySavedGamesManager.ActionGameSaveResult += r => saved = r.Snapshot.stringData;
+        CharacterState.Instance.SelectedCharacterKey = "PrincessDove";
+        CharacterState.Instance.CharacterLocked = false;
+        CharacterState.Instance.WeaponPowerLevel = 4;
+        CharacterState.Instance.SelectedCharacterKey = "Alex";
+        PersistentGameServices.Instance.SaveGame();
+        phone.Wait(1f);
+        var dove = Array.Find(CloudSaveParser.ParseGlobalSaveData(saved).CharacterInfo, c => c.Name == "PrincessDove");
+        Assert.True(dove.UnlockState);
+        Assert.Equal(4, dove.AttackPower);
+    }
 }
