@@ -224,4 +224,18 @@ public class PowerupTests
         MessageBus.Instance.PublishMessage(new GameResetMessage(GameResetMessage.Systems.Path | GameResetMessage.Systems.PowerUp));
         Assert.Empty(Object.FindObjectsOfType<Powerup>());
     }
+
+    [Fact]
+    public void ASecondRunInOneSessionHasItsOwnPoolsAndPowerUps()
+    {
+        var phone = Run(bombs: 0);
+        phone.Load("MainMenu");
+        phone.Load("PLAY");
+        phone.Wait(6f);
+        for (int i = 0; i < 5; i++) KillBugAt(PlayerController.Instance.transform.position + Vector3.up * 3f);
+        var manager = Object.FindObjectOfType<PowerupManager>();
+        Assert.All(Object.FindObjectsOfType<PowerupController>(), p => Assert.Same(manager, p.Owner));
+        phone.Wait(20f);
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -121,6 +121,8 @@ namespace GarnoLin.Infinity.InGame
             {
                 Time.timeScale = 1f;
                 Instance = null;
+                // The pools hold this run's objects, so the next run registers its own.
+                Utilities.GameObjectManager.Instance.Reset();
             }
         }
 

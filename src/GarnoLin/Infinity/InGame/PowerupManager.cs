@@ -34,6 +34,12 @@ namespace GarnoLin.Infinity.InGame
             MessageBus.Instance.AddReceiver(Message.MessageType.SystemEvent, ProcessSystemMessage);
         }
 
+        private void OnDestroy()
+        {
+            MessageBus.Instance.RemoveReceiver(Message.MessageType.NpcEvent, ProcessNpcMessage);
+            MessageBus.Instance.RemoveReceiver(Message.MessageType.SystemEvent, ProcessSystemMessage);
+        }
+
         
 
         private void ProcessNpcMessage(Message message)
