@@ -273,7 +273,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 pos = UnityEngine.Random.insideUnitSphere;
                 pos.z = -0.15f; // Make visible in front (our z-order fixed at 0 :/)
 
-                GameObject go = Instantiate(this.ExplosionPrefab) as GameObject;
+                GameObject go = Instantiate(this.ExplosionPrefab);
                 go.transform.parent = gameObject.transform;
                 go.transform.localPosition = pos;
 

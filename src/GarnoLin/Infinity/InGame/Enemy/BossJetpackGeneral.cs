@@ -116,7 +116,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 						else
 						{
 							periodTime = Time.time;
-							jetpackState = (BossState)jetpackState + 1;
+							jetpackState = jetpackState + 1;
 						}
 						break;
 					case BossState.MovingState:
@@ -144,7 +144,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 						else
 						{
 							BossSoundHelpers.Stop();
-							jetpackState = (BossState)jetpackState + 1;
+							jetpackState = jetpackState + 1;
 							periodTime = Time.time;
 						}
 						break;
@@ -209,7 +209,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 				spining = false;
 				BossBackDeformation();
 				BossSoundHelpers.Stop();
-				jetpackState = (BossState)jetpackState + 1;
+				jetpackState = jetpackState + 1;
 			}
 			yield return null;
 		}
@@ -243,7 +243,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			if (shotBurstNum == NumberofShotBurstsTilSpin && IsAlive)
 			{
 				shotBurstNum = 0;
-				jetpackState = (BossState)jetpackState + 1;
+				jetpackState = jetpackState + 1;
 				periodTime = Time.time;
 			}
 			yield return null; 
@@ -334,7 +334,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 				pos = UnityEngine.Random.insideUnitSphere;
 				pos.z = -0.15f;
 
-				var go = UnityEngine.Object.Instantiate(ExplosionPrefab) as GameObject;
+				var go = UnityEngine.Object.Instantiate(ExplosionPrefab);
 				go.transform.parent = this.gameObject.transform;
 				go.transform.localPosition = pos;
 				

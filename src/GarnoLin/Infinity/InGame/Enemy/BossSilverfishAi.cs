@@ -286,7 +286,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			while (Time.time - startTime < 2.5f) {
 					pos = UnityEngine.Random.insideUnitSphere;
 					pos.z = -0.15f;
-					var go = Instantiate(ExplosionPrefab) as GameObject;
+					var go = Instantiate(ExplosionPrefab);
 					go.transform.parent = gameObject.transform;
 					go.transform.localPosition = pos;
 					if (Time.time - startTime < 1.2) {

@@ -232,7 +232,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 pos = UnityEngine.Random.insideUnitSphere;
                 pos.z = -0.15f;
-                GameObject go = Instantiate(ExplosionPrefab) as GameObject;
+                GameObject go = Instantiate(ExplosionPrefab);
                 go.transform.parent = gameObject.transform;
                 go.transform.localPosition = pos + new Vector3(0,4,0);
                 if (Time.time - startTime < 1.2)
@@ -412,7 +412,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 pos = UnityEngine.Random.insideUnitSphere*3;
                 pos.z = -0.15f;
-                GameObject go = Instantiate(ExplosionPrefab) as GameObject;
+                GameObject go = Instantiate(ExplosionPrefab);
                 go.transform.parent = gameObject.transform;
                 go.transform.localPosition = pos + new Vector3(0,4,0);
                 EnemySoundHelper.SecondaryExplosionAudioSource.clip = EnemySoundHelper.AudioClips[0];

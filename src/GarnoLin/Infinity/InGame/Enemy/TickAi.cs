@@ -171,7 +171,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if(pastTime >= currAboveGroundTime)
             {
-                bedbugstate = (TickState)((int)bedbugstate + 1);
+                bedbugstate = bedbugstate + 1;
                 isStart = false;
                 pastTime = 0f;
             }

@@ -384,7 +384,7 @@ namespace GarnoLin.Infinity.InGame.Player
         /// </summary>
         private void Explode(CreateExplosionMessage msg)
         {
-            var explosion = (Explosion)Instantiate(bombExplosion, msg.Position, Quaternion.identity);
+            var explosion = Instantiate(bombExplosion, msg.Position, Quaternion.identity);
             explosion.gameObject.SetActive(true);
             explosion.Initialize(msg.Damage, msg.Scale, msg.ExplosionSource);
             MessageBus.Instance.PublishMessage(new BombFlashMessage());

@@ -26,7 +26,7 @@ namespace GarnoLin.Infinity.InGame.Utilities
 
         private void Create()
         {
-            var go = Object.Instantiate(this.template) as GameObject;
+            var go = Object.Instantiate(this.template);
             go.SetActive(false);
             go.transform.parent = cacheParent;
             go.GetComponent<DynamicObjectBase>().Id = this.objectId;
