@@ -224,17 +224,17 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 // explosions deal their damage whatever their source.
                 if (other.gameObject.layer == projectileLayer)
                 {
-                    Bullet p = other.GetComponent<Assets.Scripts.Game.Bullet>();
-                    if (p.bulletOwner == Bullet.BulletOwner.Player)
+                    Bullet bullet = other.GetComponent<Assets.Scripts.Game.Bullet>();
+                    if (bullet.bulletOwner == Bullet.BulletOwner.Player)
                     {
-                        TakeDamage(p.GetDamage());
-                        p.OnHit();
+                        TakeDamage(bullet.GetDamage());
+                        bullet.OnHit();
                     }
                 }
                 else if (other.gameObject.layer == explosionLayer || other.gameObject.layer == bulletExplosion)
                 {
-                    Explosion e = other.GetComponent<Explosion>();
-                    TakeDamage(e.Damage);
+                    Explosion explosion = other.GetComponent<Explosion>();
+                    TakeDamage(explosion.Damage);
                 }
                 else if(other.gameObject.layer == activeZone)
                     {}

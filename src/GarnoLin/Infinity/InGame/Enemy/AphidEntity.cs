@@ -41,9 +41,9 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if (!isStarting)
             {
                 isStarting = true;
-                foreach (AphidShootingState a in shootState)
+                foreach (AphidShootingState shooter in shootState)
                 {
-                    a.Stop();
+                    shooter.Stop();
                 }
             }
         }

@@ -216,7 +216,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         /// <summary>
         /// 已经损坏的生命力度
         /// </summary>
-        private float hpComputing;
+        private float damageTaken;
 
         #endregion Member Variables
 
@@ -360,12 +360,12 @@ namespace GarnoLin.Infinity.InGame.Enemy
         /// </summary>
         private void HealthHelper()
         {
-            hpComputing = startHP - CurrHealth;
+            damageTaken = startHP - CurrHealth;
 
             //己造成的伤害如果已经超出所设定的防护盾保护力度，则破坏防护盾
-            if (hpComputing >= currShellStrength)
+            if (damageTaken >= currShellStrength)
             {
-                hpComputing = 0;
+                damageTaken = 0;
                 startHP = CurrHealth;
                 //设置防护盾的下一个状态并调用防护盾状态方法
                 shellState += 1;
@@ -576,7 +576,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             pastTime = 0;
             shellState = ShellState.GoodState;
             beetlestate = BeetleState.WaitingPlayer;
-            hpComputing = 0;
+            damageTaken = 0;
             isStart = false;
             EnemySetActive = false;
             startHP = Health + currShellStrength*3;

@@ -47,12 +47,12 @@ namespace GarnoLin.Infinity.InGame.Enemy
         private bool bedbugActive;
         private WeaponSystem weaponSystem;
         private GameObject caveObject;
-        private Rigidbody2D rigidbody2;
+        private Rigidbody2D body;
 
         public void Awake()
         {
             base.Awake();
-            rigidbody2 = GetComponent<Rigidbody2D>();
+            body = GetComponent<Rigidbody2D>();
             weaponSystem = GetComponentInChildren<WeaponSystem>();
             bedbugMoveState = GetComponentInChildren<BedbugMoveState>();
             scaleStateMachine = GetComponentInChildren<ChangeSmallScaleState>();
@@ -169,7 +169,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if (!isStart)
             {
-                rigidbody2.isKinematic = true;
+                body.isKinematic = true;
                 animator.Play(AnimationLibrary.GetClipById(BedbugDigAnimationclip));
                 isStart = true;
                 weaponSystem.autoFire = false;
@@ -195,7 +195,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 
                 if (other.gameObject.layer == obstacleLayer || other.gameObject.layer == pitfallLayer||other.gameObject.layer==waterLayer)
                 {
-                    rigidbody2.isKinematic = true;
+                    body.isKinematic = true;
 
                     if (bedbugstate == BedbugState.AboveGround)
                     {
@@ -214,7 +214,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if (other.gameObject.layer == pitfallLayer)
             {
-                rigidbody2.isKinematic = false;
+                body.isKinematic = false;
             }
             base.OnTriggerExit2D(other);
         }
@@ -284,7 +284,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             bedbugstate = BedbugState.WaitingPlayer;
             transform.localScale = new Vector3(0, 0, 0);
             weaponSystem.autoFire = false;
-            rigidbody2.isKinematic= true;
+            body.isKinematic= true;
             currAboveGroundTime = AboveGroundTime + GameManager.Instance.CurrentLevelCycle * AboveGroundIncrimentor;
             currAboveGroundTime = currAboveGroundTime > AboveGroundMax ? AboveGroundMax : currAboveGroundTime;
 

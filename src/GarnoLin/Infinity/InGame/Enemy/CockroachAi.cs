@@ -43,7 +43,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         /// <summary>
         /// 最近动向
         /// </summary>
-        private Vector3 lastDic;
+        private Vector3 lastDirection;
 
 
         public bool EnemySetActive
@@ -124,7 +124,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
 				EnemySoundHelper.PlayEffects (0);
 
-                lastDic = swingState.SingleMovingDirection;
+                lastDirection = swingState.SingleMovingDirection;
 				swingState.Play ();
 
                 animator.Play(animator.GetClipById(LeftMoveAnimationclip));
@@ -144,10 +144,10 @@ namespace GarnoLin.Infinity.InGame.Enemy
             }
 
             //p判定方向变更
-            if (lastDic != swingState.SingleMovingDirection)
+            if (lastDirection != swingState.SingleMovingDirection)
             {
                EnemySoundHelper.PlayEffects(0);
-                lastDic = swingState.SingleMovingDirection;
+                lastDirection = swingState.SingleMovingDirection;
             }
         }
 
@@ -158,8 +158,8 @@ namespace GarnoLin.Infinity.InGame.Enemy
 		protected virtual void CollisionDriftHelper(Collision2D other)
         {
             //状态为AntMoveState.Swing
-            var layers = other.gameObject.layer;
-            if (layers == obstacleLayer || layers == pitfallLayer || layers == turretLayer|| layers==EnemyLayerTag)
+            var layer = other.gameObject.layer;
+            if (layer == obstacleLayer || layer == pitfallLayer || layer == turretLayer|| layer==EnemyLayerTag)
             {
                 //撞击到障碍物，之后继续Swing模式，或是状态切换为AntMoveState.Swing状态
                 if (cockroachState == CockroachState.MoveDown)

@@ -129,7 +129,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             this.DeathHelper();
             this.EnemySoundHelper.RandomPlayDeath();
-            StartCoroutine(WaitDeat());
+            StartCoroutine(WaitDeath());
             anim.Play("splat");
             while (anim.IsPlaying("splat"))
             {
@@ -158,7 +158,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             }
         }
 
-        IEnumerator WaitDeat()
+        IEnumerator WaitDeath()
         {
             yield return new WaitForSeconds(0.3f);
             this.gameObject.SetActive(false);

@@ -20,7 +20,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
         protected bool isStart = false;
 
         private WorkerBeeMoveState workerBeeMoveState;
-        private WeaponSystem workerBeeShootingState;
+        private WeaponSystem weaponSystem;
         private CurveMotionStateMachineState curveMotionStateMachineState;
         private float moveDownTime = 0.5f;
         private bool enemyActive = false;
@@ -50,8 +50,8 @@ namespace GarnoLin.Infinity.InGame.Enemy {
             MessageBus.Instance.RemoveReceiver(MessageType.SystemEvent, MessageEvent);
         }
 
-        private void MessageEvent(Message ms) {
-            if (ms is ContinueAfterDeathMessage && gameObject.activeSelf) {
+        private void MessageEvent(Message message) {
+            if (message is ContinueAfterDeathMessage && gameObject.activeSelf) {
                 StartCoroutine(DoDeath());
             }
         }
@@ -154,7 +154,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
             if (!isStart) {
                 anim.Play(anim.GetClipById(ShootAnimationclip));
                 isStart = true;
-                workerBeeShootingState.ShootWithCoolDown();
+                weaponSystem.ShootWithCoolDown();
             }
             else {
                 workerBeeState = WorkerBeeState.Death;
@@ -187,7 +187,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
             if (IsAlive) {
                 DeathHelper();
                 EnemySoundHelper.RandomPlayDeath();
-                StartCoroutine(WaitDeat());
+                StartCoroutine(WaitDeath());
                 anim.Play("splat");
                 while (anim.IsPlaying("splat")) {
                     yield return new WaitForEndOfFrame();
@@ -195,7 +195,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
             }
         }
 
-        private IEnumerator WaitDeat(){
+        private IEnumerator WaitDeath(){
             yield return new WaitForSeconds(0.3f);
             gameObject.SetActive(false);
         }
@@ -234,7 +234,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
         public void Awake() {
             base.Awake();
             workerBeeMoveState = GetComponentInChildren<WorkerBeeMoveState>();
-            workerBeeShootingState = GetComponentInChildren<WeaponSystem>();
+            weaponSystem = GetComponentInChildren<WeaponSystem>();
             curveMotionStateMachineState = GetComponentInChildren<CurveMotionStateMachineState>();
         }
 
@@ -254,7 +254,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
             transform.eulerAngles = Vector3.zero;
             anim.Play(anim.GetClipById(FlyAnimationclip));
             curveMotionStateMachineState.Speed = MovementSpeed;
-            workerBeeShootingState.target = PlayerController.Instance.transform;
+            weaponSystem.target = PlayerController.Instance.transform;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         #region Fields
 
         public int ShootAnimationClip;
-        tk2dSpriteAnimationClip currentClipId;
+        tk2dSpriteAnimationClip clipBeforeShot;
 
         public float currShotDelay;
         public float ShotDelay;
@@ -39,7 +39,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                         prevMoveSpeed = currentMoveSpeed;
                         currentMoveSpeed = 0;
                         moveStopTime = Time.time;
-                        currentClipId = animator.CurrentClip;
+                        clipBeforeShot = animator.CurrentClip;
                     }
 
                     if (animator)
@@ -53,7 +53,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                     currentMoveSpeed = prevMoveSpeed;
                     if (animator)
                     {
-                        animator.Play(currentClipId);
+                        animator.Play(clipBeforeShot);
                     }
                 }
             }
@@ -73,7 +73,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             lastShotTime = Time.time;
             moveStopTime = Time.time;
             prevMoveSpeed = currentMoveSpeed;
-            currentClipId = animator.CurrentClip;
+            clipBeforeShot = animator.CurrentClip;
 
             currShotDelay = ShotDelay - GameManager.Instance.CurrentLevelCycle * ShotDelayDecreaseInterval;
             currShotDelay = (currShotDelay < ShotDelayDecreaseMin) ? ShotDelayDecreaseMin : currShotDelay;

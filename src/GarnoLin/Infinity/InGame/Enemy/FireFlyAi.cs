@@ -70,7 +70,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         protected float pastTime = 0;
         protected bool isStart = false;
 
-        private FireFlyStates fireFlyBeeState;
+        private FireFlyStates fireFlyState;
 
         private EnemyMoveBaseState enemyMoveBaseState;
         private CurveMotionStateMachineState curveMotionStateMachineState;
@@ -107,7 +107,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if (!IsAlive || !EnemySetActive)
                 return;
 
-            switch (fireFlyBeeState)
+            switch (fireFlyState)
             {
                 case FireFlyStates.WaitPlayer:
                     // With fixedDeltaTime 0.02 and WaitPlayerTime 1, TimerHelper returns false
@@ -115,7 +115,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                     // for Attack.
                     if (TimerHelper(WaitPlayerTime))
                     {
-                        fireFlyBeeState = FireFlyStates.Attack;
+                        fireFlyState = FireFlyStates.Attack;
                     }
                     break;
                 case FireFlyStates.Attack:
@@ -139,7 +139,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             // The Death state keeps this from running again.
             if (transform.position.y - player.transform.position.y < OffTrackVertical)
             {
-                fireFlyBeeState = FireFlyStates.Death;
+                fireFlyState = FireFlyStates.Death;
                 curveMotionStateMachineState.Stop();
                 enemyMoveBaseState.Play(100, 100, currMovementSpeed, currMovementSpeed, curveMotionStateMachineState.Direction);
             }
@@ -160,7 +160,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if (TimerHelper(FireStageTime))
             {
                 weaponSystem.autoFire = false;
-                fireFlyBeeState = FireFlyStates.MoveDown;
+                fireFlyState = FireFlyStates.MoveDown;
                 moveDown = true;
                 curveMotionStateMachineState.Direction = Vector3.down;
                 curveMotionStateMachineState.Play(player.transform);
@@ -185,7 +185,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private void DeathHelper()
         {
-            fireFlyBeeState = FireFlyStates.Death;
+            fireFlyState = FireFlyStates.Death;
             EnemySetActive = false;
             StopAllCoroutines();
             weaponSystem.autoFire = false;
@@ -258,7 +258,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         protected virtual void InitializeValues()
         {
             pastTime = 0;
-            fireFlyBeeState = FireFlyStates.WaitPlayer;
+            fireFlyState = FireFlyStates.WaitPlayer;
             isStart = false;
             // Left off so the firefly stays idle until its controller switches it on.
             enemyActive = false;

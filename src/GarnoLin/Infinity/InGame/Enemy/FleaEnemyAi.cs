@@ -220,13 +220,13 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private IEnumerator FleaDrop()
         {
-            float pasTime = 0;
+            float laughTime = 0;
             animator.Play(AnimationLibrary.GetClipById(LaughAnimationClip));
             // Waits about half a second of frame time with the laugh clip, then drops the flea
             // straight down at DropSpeed with no horizontal movement.
-            while (pasTime < 0.5)
+            while (laughTime < 0.5)
             {
-                pasTime += Time.deltaTime;
+                laughTime += Time.deltaTime;
                 yield return new WaitForEndOfFrame();
             }
             animator.Play(AnimationLibrary.GetClipById(JumpAnimationClip));

@@ -27,7 +27,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private MothMoveState mothMoveState;
         private MothSwingState mothSwingState;
-        private MothShootingState mothShottingState;
+        private MothShootingState mothShootingState;
         
 
 
@@ -114,7 +114,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                         if (!isStart)
                         {
                             this.animator.Play(AnimationLibrary.GetClipById(SpreadWingsAnimationClip));
-                            mothShottingState.Play(currFireSpeed);
+                            mothShootingState.Play(currFireSpeed);
                             this.isStart = true;
                         }
                         break;
@@ -124,7 +124,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         }
         public override IEnumerator DoDeath()
         {
-            mothShottingState.Stop();
+            mothShootingState.Stop();
             mothSwingState.Stop();
             return base.DoDeath();
         }
@@ -135,7 +135,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             base.Awake();
             this.mothMoveState = GetComponentInChildren<MothMoveState>();
             this.mothSwingState = GetComponentInChildren<MothSwingState>();
-            this.mothShottingState = GetComponentInChildren<MothShootingState>();
+            this.mothShootingState = GetComponentInChildren<MothShootingState>();
         }
 
 

@@ -17,9 +17,9 @@ namespace GarnoLin.Infinity.InGame.Enemy
 		public int RightshootAnimationClip;
 		public bool PositiveDirection = true;
 		
-		private tk2dSpriteAnimationClip currentClipId;
+		private tk2dSpriteAnimationClip clipBeforeShot;
 		private float rotationDirection = -1;
-		private Vector3 RotationDirection = new Vector3(0,0,1);
+		private Vector3 rotationAxis = new Vector3(0,0,1);
 
 		public float currShotDelay;
 		public float ShotDelay;
@@ -65,7 +65,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 					prevMoveSpeed = currentMoveSpeed;
 					currentMoveSpeed = 0;
 					moveStopTime = Time.time;
-					currentClipId = animator.CurrentClip;
+					clipBeforeShot = animator.CurrentClip;
 				}
 				
 				if (animator)
@@ -89,7 +89,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 					
 					if (animator)
 					{
-						animator.Play(currentClipId);
+						animator.Play(clipBeforeShot);
 					}
 				}
 
@@ -167,7 +167,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 			lastShotTime = Time.time;
 			moveStopTime = Time.time;
 			prevMoveSpeed = currentMoveSpeed;
-			currentClipId = animator.CurrentClip;
+			clipBeforeShot = animator.CurrentClip;
 
 			currShotDelay = ShotDelay - Mathf.Min(GameManager.Instance.CurrentLevelCycle * ShotDelayDecreaseInterval, ShotDelayDecreaseMax);
 			currShotMoveDelay = ShotMoveDelay - GameManager.Instance.CurrentLevelCycle * ShotMoveDelayDecreaseInterval;
@@ -198,7 +198,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 				}
 				rotationedAngle += rotationspeed * Time.fixedDeltaTime;
 				countingInterval += rotationspeed * Time.fixedDeltaTime;
-				CircleCenter.Rotate(RotationDirection * rotationspeed * Time.fixedDeltaTime * rotationDirection);
+				CircleCenter.Rotate(rotationAxis * rotationspeed * Time.fixedDeltaTime * rotationDirection);
 				if (rotationedAngle >= BarrageRange) 
 				{
 					rotationDirection = -rotationDirection;

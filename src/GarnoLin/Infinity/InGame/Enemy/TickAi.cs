@@ -61,10 +61,10 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private bool isStart;
 
-        private TickState bedbugstate;
+        private TickState tickState;
         private bool enemyActive;
         private GameObject caveObject;
-        private Rigidbody2D rigidbody2;
+        private Rigidbody2D body;
 
         public bool EnemySetActive
         {
@@ -85,14 +85,14 @@ namespace GarnoLin.Infinity.InGame.Enemy
             moveState = GetComponentInChildren<EnemyMoveBaseState>();
             scaleStateMachine = GetComponentInChildren<ChangeSmallScaleState>();
             weaponSystem = GetComponentInChildren<WeaponSystem>();
-            rigidbody2 = GetComponent<Rigidbody2D>();
+            body = GetComponent<Rigidbody2D>();
         }
 
         private void FixedUpdate()
         {
             if (IsAlive && EnemySetActive)
             {
-                switch (bedbugstate)
+                switch (tickState)
                 {
                     case TickState.WaitingPlayer:
                         WaitingPlayerHelper();
@@ -120,7 +120,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if(pastTime >= WaitPlayerTime)
             {
-                bedbugstate = TickState.OutHole;
+                tickState = TickState.OutHole;
                 isStart = false;
                 pastTime = 0f;
             }
@@ -153,7 +153,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
             if (scaleStateMachine.Finished)
             {
-                bedbugstate = TickState.AboveGround;
+                tickState = TickState.AboveGround;
                 isStart = false;
             }
         }
@@ -171,7 +171,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if(pastTime >= currAboveGroundTime)
             {
-                bedbugstate = bedbugstate + 1;
+                tickState = tickState + 1;
                 isStart = false;
                 pastTime = 0f;
             }
@@ -192,7 +192,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if (!isStart)
             {
-                rigidbody2.isKinematic = true;
+                body.isKinematic = true;
                 animator.Play(AnimationLibrary.GetClipById(DigAnimationclip));
                 isStart = true;
                 weaponSystem.autoFire = false;
@@ -213,10 +213,10 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 if (other.gameObject.layer == obstacleLayer || other.gameObject.layer == pitfallLayer || other.gameObject.layer == waterLayer)
                 {
-                    rigidbody2.isKinematic = true;
-                    if (bedbugstate == TickState.AboveGround)
+                    body.isKinematic = true;
+                    if (tickState == TickState.AboveGround)
                     {
-                        bedbugstate = TickState.DigHole;
+                        tickState = TickState.DigHole;
                         isStart = false;
                     }
                 }
@@ -231,7 +231,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             if(other.gameObject.layer == pitfallLayer)
             {
-                rigidbody2.isKinematic = false;
+                body.isKinematic = false;
             }
             base.OnTriggerExit2D(other);
         }
@@ -267,11 +267,11 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 scaleStateMachine.Stop();
                 weaponSystem.autoFire = false;
                 StopAllCoroutines();
-                bedbugstate = TickState.Death;
+                tickState = TickState.Death;
                 EnemySetActive = false;
                 IsAlive = false;
-                GameObject bo = GameObjectManager.Instance.Get(this.TickBomb.GetComponent<DynamicEntityBase>().Id, this.transform.parent);
-                bo.transform.position = this.transform.position;
+                GameObject bomb = GameObjectManager.Instance.Get(this.TickBomb.GetComponent<DynamicEntityBase>().Id, this.transform.parent);
+                bomb.transform.position = this.transform.position;
                 tk2dSpriteAnimator anim = GetComponentInChildren<tk2dSpriteAnimator>();
                 GetComponent<Collider2D>().enabled = false;
                 EnemySoundHelper.RandomPlayDeath();
@@ -280,7 +280,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 {
                     yield return StartCoroutine(Helpers.WaitOnAnimation(anim, "splat", null));
                 }
-                bo.SetActive(true);
+                bomb.SetActive(true);
                 this.Owner.Dispose(this.gameObject);
             }
         }
@@ -292,10 +292,10 @@ namespace GarnoLin.Infinity.InGame.Enemy
             pastTime = 0f;
             isStart = false;
             EnemySetActive = false;
-            bedbugstate = TickState.WaitingPlayer;
+            tickState = TickState.WaitingPlayer;
             transform.localScale = new Vector3(0f, 0f, 0f);
             weaponSystem.autoFire = false;
-            rigidbody2.isKinematic = true;
+            body.isKinematic = true;
 
             currAboveGroundTime = AboveGroundTime + GameManager.Instance.CurrentLevelCycle * AboveGroundIncrimentor;
             currAboveGroundTime = currAboveGroundTime > AboveGroundMax ? AboveGroundMax : currAboveGroundTime;

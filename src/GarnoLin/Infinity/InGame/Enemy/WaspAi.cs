@@ -123,8 +123,8 @@ namespace GarnoLin.Infinity.InGame.Enemy
         public IEnumerator GetPlayerDirection()
         {
             this.moveDirection = (PlayerController.Instance.transform.position - this.transform.position).normalized;
-            float dicx = System.Math.Abs(this.transform.position.x - PlayerController.Instance.transform.position.x);
-            this.waspMoveState.Play(UnityEngine.Random.Range(dicx / 2f, dicx * 2f), 0f, MovementSpeed, 0f, moveDirection);
+            float distanceX = System.Math.Abs(this.transform.position.x - PlayerController.Instance.transform.position.x);
+            this.waspMoveState.Play(UnityEngine.Random.Range(distanceX / 2f, distanceX * 2f), 0f, MovementSpeed, 0f, moveDirection);
 
             yield break;
         }

@@ -43,7 +43,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
         private WorkerBeeMoveState workerBeeMoveState;
 
-        private WeaponSystem workerBeeShootingState;
+        private WeaponSystem weaponSystem;
 
         private bool enemyActive;
 
@@ -162,7 +162,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 this.anim.Play(anim.GetClipById(ShootAnimationclip));
                 isStart = true;
-                this.workerBeeShootingState.ShootWithCoolDown();
+                this.weaponSystem.ShootWithCoolDown();
             }
             else {
                 this.workerBeeState = WorkerBeeState.Death;
@@ -203,7 +203,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             base.Awake();
             this.workerBeeMoveState = GetComponentInChildren<WorkerBeeMoveState>();
-            this.workerBeeShootingState = GetComponentInChildren<WeaponSystem>();
+            this.weaponSystem = GetComponentInChildren<WeaponSystem>();
         }
 
         public override void Initiate()
