@@ -119,11 +119,11 @@ namespace GarnoLin.Infinity.InGame.Enemy
 
                     //Phase one, follows the player at a collum path and shoot the player
                     case MosqulaState.Phase1:
-                        PhaseOneShootHerlp();
+                        PhaseOneShootHelper();
                         break;
                     //Phase two, follows the player at a collum path, two wings forming out of bullets, fire the player, produce the bullets.
                     case MosqulaState.Phase2:
-                        PhaseTwoHerlp();
+                        PhaseTwoHelper();
                         break;
                     case MosqulaState.LaughState:
                         break;
@@ -220,7 +220,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         }
 
         //Create Attacking cycle until timer happen or player dead.
-        protected virtual void PhaseOneShootHerlp()
+        protected virtual void PhaseOneShootHelper()
         {
             AnimatorOne.gameObject.SetActive(true);
             AnimatorTwo.gameObject.SetActive(false);
@@ -252,7 +252,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             }
         }
 
-        protected virtual void PhaseTwoHerlp()
+        protected virtual void PhaseTwoHelper()
         {
             AnimatorOne.gameObject.SetActive(false);
             AnimatorTwo.gameObject.SetActive(true);

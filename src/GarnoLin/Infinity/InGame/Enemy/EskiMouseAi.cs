@@ -108,7 +108,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         private CameraShake cameraShake;
 
         private float jumpAgainTime;
-        private float freeNumber;
+        private float jumpOffset;
         private bool nofallGround = false;
         private int hazardKind;
         #endregion
@@ -369,9 +369,9 @@ namespace GarnoLin.Infinity.InGame.Enemy
         #region Utility functions
         private void JumpHelper()
         {
-            freeNumber = UnityEngine.Random.Range(-Phase2RandomHorizontalRange, Phase2RandomHorizontalRange);
+            jumpOffset = UnityEngine.Random.Range(-Phase2RandomHorizontalRange, Phase2RandomHorizontalRange);
             hazardKind = UnityEngine.Random.Range(0, (int)HazardController.HazardKinds.Pitfall + 1);
-            float targetDistance = transform.parent.position.x + freeNumber - transform.position.x;
+            float targetDistance = transform.parent.position.x + jumpOffset - transform.position.x;
             Vector3 move;
             if (targetDistance > 0.0f)
             {

@@ -110,12 +110,12 @@ namespace GarnoLin.Infinity.InGame.Enemy
         public BossSoundHelper BossSoundHelpers;
 
         private KingGooStates kingGooState = KingGooStates.WaitingPlayer;
-        private KingGooStates currStates = KingGooStates.WaitingPlayer;
+        private KingGooStates stateAfterMove = KingGooStates.WaitingPlayer;
 
         private float   p2Health;
         private float   p3Health;
 
-        private Vector3 firePost = new Vector3(0, 5, 0);
+        private Vector3 firePosition = new Vector3(0, 5, 0);
 
         public bool EnemySetActive
         {
@@ -139,7 +139,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                     case KingGooStates.MoveToCenter:
                         if (enemyMoveBaseState.Finished)
                         {
-                            kingGooState = currStates;
+                            kingGooState = stateAfterMove;
                         }
                         break;
                     case KingGooStates.Phase2:
@@ -163,7 +163,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             if (TimerHelper(WaitPlayerTime))
             {
                 kingGooState = KingGooStates.Phase1;
-                firePost = transform.position - transform.parent.position;
+                firePosition = transform.position - transform.parent.position;
             }
         }
 
@@ -273,11 +273,11 @@ namespace GarnoLin.Infinity.InGame.Enemy
         private void MoveToCenter(KingGooStates nextState)
         {
             kingGooState = KingGooStates.MoveToCenter;
-            Vector3 arehr = transform.parent.position + firePost - transform.position;
-            enemyMoveBaseState.Play( Math.Abs(arehr.x), Math.Abs(arehr.y),
+            Vector3 offset = transform.parent.position + firePosition - transform.position;
+            enemyMoveBaseState.Play( Math.Abs(offset.x), Math.Abs(offset.y),
                 currPhase2HorizontalMovementspeed*3, 
-                currPhase2HorizontalMovementspeed*3, ( arehr).normalized);
-            currStates = nextState;
+                currPhase2HorizontalMovementspeed*3, ( offset).normalized);
+            stateAfterMove = nextState;
 
         }
 
