@@ -78,7 +78,7 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Highest Score");
+                return this._saveMechanic.GetInt(StorageKeys.HighScore);
             }
             set
             {
@@ -89,7 +89,7 @@ namespace GarnoLin.Infinity.Utilities
                 // setting 150 stores 150.
                 if (value > this.HighestScore)
                 {
-                    this._saveMechanic.SetInt("Highest Score", value);
+                    this._saveMechanic.SetInt(StorageKeys.HighScore, value);
                 }
             }
         }
@@ -102,14 +102,14 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Highest Distance");
+                return this._saveMechanic.GetInt(StorageKeys.FarthestDistance);
             }
             set
             {
                 value = value < 0 ? 0 : value;
                 if (value > this.FarthestDistance)
                 {
-                    this._saveMechanic.SetInt("Highest Distance", value);
+                    this._saveMechanic.SetInt(StorageKeys.FarthestDistance, value);
                 }
             }
         }
@@ -121,7 +121,7 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Most Bugs Killed");
+                return this._saveMechanic.GetInt(StorageKeys.MostBugsKilled);
             }
             set
             {
@@ -130,7 +130,7 @@ namespace GarnoLin.Infinity.Utilities
                 value = value > 0 ? value : 0;
                 if (value > this.MostBugsKilled)
                 {
-                    this._saveMechanic.SetInt("Most Bugs Killed", value);
+                    this._saveMechanic.SetInt(StorageKeys.MostBugsKilled, value);
                 }
             }
         }
@@ -143,14 +143,14 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Most Coins Collected");
+                return this._saveMechanic.GetInt(StorageKeys.MostCoinsCollected);
             }
             set
             {
                 value = value > 0 ? value : 0;
                 if (value > this.MostCoinsCollected)
                 {
-                    this._saveMechanic.SetInt("Most Coins Collected", value);
+                    this._saveMechanic.SetInt(StorageKeys.MostCoinsCollected, value);
                 }
             }
         }
@@ -159,7 +159,7 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Total Coins Collected");
+                return this._saveMechanic.GetInt(StorageKeys.TotalCoinsCollected);
             }
             set
             {
@@ -167,7 +167,7 @@ namespace GarnoLin.Infinity.Utilities
                 // setters; setting 0 resets it.
                 if (value >= 0)
                 {
-                    this._saveMechanic.SetInt("Total Coins Collected", value);
+                    this._saveMechanic.SetInt(StorageKeys.TotalCoinsCollected, value);
                 }
             }
         }
@@ -176,13 +176,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Total Enemies Killed");
+                return this._saveMechanic.GetInt(StorageKeys.TotalKilledEnemies);
             }
             set
             {
                 value = value < 0 ? 0 : value;
                 // Stored as given after clamping, so callers add to the previous total themselves.
-                this._saveMechanic.SetInt("Total Enemies Killed", value);
+                this._saveMechanic.SetInt(StorageKeys.TotalKilledEnemies, value);
             }
         }
 
@@ -192,7 +192,7 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Kept as a string because the value is a long, which the saver's int methods
                 // cannot hold.
-                string dist = this._saveMechanic.GetString("Total Distance");
+                string dist = this._saveMechanic.GetString(StorageKeys.TotalDistanceTravelled);
                 try
                 {
                     return Int64.Parse(dist);
@@ -207,7 +207,7 @@ namespace GarnoLin.Infinity.Utilities
             set
             {
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetString("Total Distance", value.ToString());
+                this._saveMechanic.SetString(StorageKeys.TotalDistanceTravelled, value.ToString());
             }
         }
 
@@ -215,14 +215,14 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("ExtraLifeCount");
+                return this._saveMechanic.GetInt(StorageKeys.LifeCount);
             }
             set
             {
                 value = value < 0 ? 0 : value;
                 // Lives, portals and bug bonus plays are plain counters: any non-negative value is
                 // stored, so they can go down as they are used.
-                this._saveMechanic.SetInt("ExtraLifeCount", value);
+                this._saveMechanic.SetInt(StorageKeys.LifeCount, value);
             }
         }
 
@@ -230,12 +230,12 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Portal Count");
+                return this._saveMechanic.GetInt(StorageKeys.PortalCount);
             }
             set
             {
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetInt("Portal Count", value);
+                this._saveMechanic.SetInt(StorageKeys.PortalCount, value);
             }
         }
 
@@ -243,12 +243,12 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Bug Bonus Play Count");
+                return this._saveMechanic.GetInt(StorageKeys.BugBonusCount);
             }
             set
             {
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetInt("Bug Bonus Play Count", value);
+                this._saveMechanic.SetInt(StorageKeys.BugBonusCount, value);
             }
         }
 
@@ -256,7 +256,7 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                string dateTime = this._saveMechanic.GetString("Next Mini Game Unlock Time");
+                string dateTime = this._saveMechanic.GetString(StorageKeys.NextMiniGameUnlock);
                 DateTime dt = new DateTime();
                 // With nothing stored, the default DateTime is returned, the earliest possible
                 // value and earlier than any real current time.
@@ -271,7 +271,7 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Written with ToString and read back with DateTime.Parse, both in the invariant
                 // culture, so the stored text reads the same after the phone's region changes.
-                this._saveMechanic.SetString("Next Mini Game Unlock Time", value.ToString(CultureInfo.InvariantCulture));
+                this._saveMechanic.SetString(StorageKeys.NextMiniGameUnlock, value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -283,13 +283,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AlexHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.AlexHighScore);
             }
             set
             {
                 if (value > this.AlexHighScore)
                 {
-                    this._saveMechanic.SetInt("AlexHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.AlexHighScore, value);
                 }
             }
         }
@@ -298,13 +298,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AlyssaHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.AlyssaHighScore);
             }
             set
             {
                 if (value > this.AlyssaHighScore)
                 {
-                    this._saveMechanic.SetInt("AlyssaHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.AlyssaHighScore, value);
                 }
             }
         }
@@ -313,13 +313,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AdamHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.AdamHighScore);
             }
             set
             {
                 if (value > this.AdamHighScore)
                 {
-                    this._saveMechanic.SetInt("AdamHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.AdamHighScore, value);
                 }
             }
         }
@@ -328,13 +328,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("DorvodorHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.DorvodorHighscore);
             }
             set
             {
                 if (value > this.DorvodorHighScore)
                 {
-                    this._saveMechanic.SetInt("DorvodorHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.DorvodorHighscore, value);
                 }
             }
         }
@@ -343,13 +343,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AnToniHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.AnToniHighScore);
             }
             set
             {
                 if (value > this.AnToniHighScore)
                 {
-                    this._saveMechanic.SetInt("AnToniHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.AnToniHighScore, value);
                 }
             }
         }
@@ -358,13 +358,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AmyHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.AmyHighScore);
             }
             set
             {
                 if (value > this.AmyHighScore)
                 {
-                    this._saveMechanic.SetInt("AmyHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.AmyHighScore, value);
                 }
             }
         }
@@ -373,13 +373,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("DoveHighScore");
+                return this._saveMechanic.GetInt(StorageKeys.DoveHighScore);
             }
             set
             {
                 if (value > this.DoveHighScore)
                 {
-                    this._saveMechanic.SetInt("DoveHighScore", value);
+                    this._saveMechanic.SetInt(StorageKeys.DoveHighScore, value);
                 }
             }
         }

@@ -53,11 +53,11 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // The stored int is cast straight to QuestType with no range check, so any stored
                 // number yields a QuestType value.
-                return (QuestType)this._saveMechanic.GetInt("QuestType");
+                return (QuestType)this._saveMechanic.GetInt(StorageKeys.QuestType);
             }
             set
             {
-                this._saveMechanic.SetInt("QuestType", (int)value);
+                this._saveMechanic.SetInt(StorageKeys.QuestType, (int)value);
             }
         }
 
@@ -65,7 +65,7 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("QuestThreshold");
+                return this._saveMechanic.GetInt(StorageKeys.QuestThreshold);
             }
             set
             {
@@ -73,7 +73,7 @@ namespace GarnoLin.Infinity.Utilities
                 // QuestCompleteTokens follow the same rule.
                 if (value >= 0)
                 {
-                    this._saveMechanic.SetInt("QuestThreshold", value);
+                    this._saveMechanic.SetInt(StorageKeys.QuestThreshold, value);
                 }
             }
         }
@@ -82,13 +82,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("QuestCurrentCount");
+                return this._saveMechanic.GetInt(StorageKeys.CurrentCount);
             }
             set
             {
                 if (value >= 0)
                 {
-                    this._saveMechanic.SetInt("QuestCurrentCount", value);
+                    this._saveMechanic.SetInt(StorageKeys.CurrentCount, value);
                 }
             }
         }
@@ -97,13 +97,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("QuestCompleteTokens");
+                return this._saveMechanic.GetInt(StorageKeys.QuestCompleteTokens);
             }
             set
             {
                 if (value >= 0)
                 {
-                    this._saveMechanic.SetInt("QuestCompleteTokens", value);
+                    this._saveMechanic.SetInt(StorageKeys.QuestCompleteTokens, value);
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace GarnoLin.Infinity.Utilities
 
                 // The parsed value is not cached here, so until the setter runs every read parses
                 // the stored string again.
-                string dateTime = this._saveMechanic.GetString("QuestExpiry");
+                string dateTime = this._saveMechanic.GetString(StorageKeys.QuestExpiry);
                 DateTime dt = new DateTime();
                 if (!String.IsNullOrEmpty(dateTime))
                 {
@@ -133,7 +133,7 @@ namespace GarnoLin.Infinity.Utilities
                 // Caching first means this run sees the new expiry without reading it back from
                 // the saver.
                 this._expiry = value;
-                this._saveMechanic.SetString("QuestExpiry", value.ToString(CultureInfo.InvariantCulture));
+                this._saveMechanic.SetString(StorageKeys.QuestExpiry, value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -146,7 +146,7 @@ namespace GarnoLin.Infinity.Utilities
                     return this._lastClaim;
                 }
 
-                string dateTime = this._saveMechanic.GetString("LastQuestClaim");
+                string dateTime = this._saveMechanic.GetString(StorageKeys.LastClaim);
                 DateTime dt = new DateTime();
                 if (!String.IsNullOrEmpty(dateTime))
                 {
@@ -158,7 +158,7 @@ namespace GarnoLin.Infinity.Utilities
             set
             {
                 this._lastClaim = value;
-                this._saveMechanic.SetString("LastQuestClaim", value.ToString(CultureInfo.InvariantCulture));
+                this._saveMechanic.SetString(StorageKeys.LastClaim, value.ToString(CultureInfo.InvariantCulture));
             }
         }
 
@@ -176,11 +176,11 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return (RewardType)this._saveMechanic.GetInt("TypeOfReward");
+                return (RewardType)this._saveMechanic.GetInt(StorageKeys.RewardType);
             }
             set
             {
-                this._saveMechanic.SetInt("TypeOfReward", (int)value);
+                this._saveMechanic.SetInt(StorageKeys.RewardType, (int)value);
             }
         }
 
@@ -188,14 +188,14 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("RewardQuantity");
+                return this._saveMechanic.GetInt(StorageKeys.RewardQuantity);
             }
             set
             {
                 // Unlike the quest counts, a negative quantity is stored as 0 instead of being
                 // skipped.
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetInt("RewardQuantity", value);
+                this._saveMechanic.SetInt(StorageKeys.RewardQuantity, value);
             }
         }
 

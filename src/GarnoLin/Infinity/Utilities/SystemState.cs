@@ -61,13 +61,13 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Inverted flag: a stored 0 reads as enabled and 1 as muted; IsSfxEnabled and
                 // IsCloudSaveEnabled use the same encoding.
-                return this._saveMechanic.GetInt("Music Enabled") == 0;
+                return this._saveMechanic.GetInt(StorageKeys.MusicEnabled) == 0;
             }
             set
             {
                 // Writes 0 for enabled and 1 for disabled to keep that inverted encoding.
                 int bMusicEnabled = value ? 0 : 1;
-                this._saveMechanic.SetInt("Music Enabled", bMusicEnabled);
+                this._saveMechanic.SetInt(StorageKeys.MusicEnabled, bMusicEnabled);
             }
         }
 
@@ -78,12 +78,12 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("SFX Enabled") == 0;
+                return this._saveMechanic.GetInt(StorageKeys.SfxEnabled) == 0;
             }
             set
             {
                 int bSfxEnabled = value ? 0 : 1;
-                this._saveMechanic.SetInt("SFX Enabled", bSfxEnabled);
+                this._saveMechanic.SetInt(StorageKeys.SfxEnabled, bSfxEnabled);
             }
         }
 
@@ -94,12 +94,12 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Cloud Saves Enabled") == 0;
+                return this._saveMechanic.GetInt(StorageKeys.CloudSaveEnabled) == 0;
             }
             set
             {
                 int bCloudSaveEnabled = value ? 0 : 1;
-                this._saveMechanic.SetInt("Cloud Saves Enabled", bCloudSaveEnabled);
+                this._saveMechanic.SetInt(StorageKeys.CloudSaveEnabled, bCloudSaveEnabled);
             }
         }
 
@@ -113,7 +113,7 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Cast without a check; the setter limits writes to 0 and 1, but whatever int the
                 // saver returns is cast as is.
-                return (InputType)this._saveMechanic.GetInt("PlayerInputType");
+                return (InputType)this._saveMechanic.GetInt(StorageKeys.ControlsType);
             }
             set
             {
@@ -123,7 +123,7 @@ namespace GarnoLin.Infinity.Utilities
                 // Prevents against people trying to save ids that can't be read
                 if (input >= 0 && input < 2)
                 {
-                    this._saveMechanic.SetInt("PlayerInputType", input);
+                    this._saveMechanic.SetInt(StorageKeys.ControlsType, input);
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace GarnoLin.Infinity.Utilities
                 {
                     // Guid's constructor throws on a null or malformed string, which sends a
                     // missing id to the catch block.
-                    return new Guid(this._saveMechanic.GetString("System GUID"));
+                    return new Guid(this._saveMechanic.GetString(StorageKeys.SystemGuid));
                 }
                 catch
                 {
@@ -147,13 +147,13 @@ namespace GarnoLin.Infinity.Utilities
                     Guid id = Guid.NewGuid();
                     // The fresh id is written back so later reads can parse it instead of
                     // generating another.
-                    this._saveMechanic.SetString("System GUID", id.ToString());
+                    this._saveMechanic.SetString(StorageKeys.SystemGuid, id.ToString());
                     return id;
                 }
             }
             set
             {
-                this._saveMechanic.SetString("System GUID", value.ToString());
+                this._saveMechanic.SetString(StorageKeys.SystemGuid, value.ToString());
             }
         }
 
@@ -164,13 +164,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AdCount");
+                return this._saveMechanic.GetInt(StorageKeys.AdCount);
             }
             set
             {
                 // Negative values are stored as 0.
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetInt("AdCount", value);
+                this._saveMechanic.SetInt(StorageKeys.AdCount, value);
             }
         }
 
@@ -182,12 +182,12 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("AdCountThreshold");
+                return this._saveMechanic.GetInt(StorageKeys.AdCountThreshold);
             }
             set
             {
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetInt("AdCountThreshold", value);
+                this._saveMechanic.SetInt(StorageKeys.AdCountThreshold, value);
             }
         }
 
@@ -199,14 +199,14 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                int hasUserRated = this._saveMechanic.GetInt("Has User Rated Us");
+                int hasUserRated = this._saveMechanic.GetInt(StorageKeys.HasUserRated);
                 // Any nonzero stored number counts as rated, not only 1.
                 return !(hasUserRated == 0);
             }
             set
             {
                 int nUserRated = value ? 1 : 0;
-                this._saveMechanic.SetInt("Has User Rated Us", nUserRated);
+                this._saveMechanic.SetInt(StorageKeys.HasUserRated, nUserRated);
             }
         }
 
@@ -217,12 +217,12 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Rating Plays Count");
+                return this._saveMechanic.GetInt(StorageKeys.RatingPlaysCount);
             }
             set
             {
                 value = value >= 0 ? value : 0;
-                this._saveMechanic.SetInt("Rating Plays Count", value);
+                this._saveMechanic.SetInt(StorageKeys.RatingPlaysCount, value);
             }
         }
 
@@ -235,12 +235,12 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Inverted like the sound flags: a stored 0 means this is the first play, and
                 // setting false writes 1.
-                return (this._saveMechanic.GetInt("Is Users First Play") == 0);
+                return (this._saveMechanic.GetInt(StorageKeys.IsFirstPlay) == 0);
             }
             set
             {
                 int bIsFirstTimePlaying = value ? 0 : 1;
-                this._saveMechanic.SetInt("Is Users First Play", bIsFirstTimePlaying);
+                this._saveMechanic.SetInt(StorageKeys.IsFirstPlay, bIsFirstTimePlaying);
             }
         }
 
@@ -253,12 +253,12 @@ namespace GarnoLin.Infinity.Utilities
             get
             {
                 // Only exactly 1 reads as true, the opposite encoding from the first-play flag.
-                return (this._saveMechanic.GetInt("User Chose GPG Login Last Time") == 1);
+                return (this._saveMechanic.GetInt(StorageKeys.ChoseGPGLogin) == 1);
             }
             set
             {
                 int oPref = value ? 1 : 0;
-                this._saveMechanic.SetInt("User Chose GPG Login Last Time", oPref);
+                this._saveMechanic.SetInt(StorageKeys.ChoseGPGLogin, oPref);
             }
         }
 
@@ -268,7 +268,7 @@ namespace GarnoLin.Infinity.Utilities
             {
                 // Kept as a string because the value is a long; anything that fails to parse,
                 // including a missing value, reads as 0.
-                string playTime = this._saveMechanic.GetString("Time Played");
+                string playTime = this._saveMechanic.GetString(StorageKeys.PlayTime);
                 try
                 {
                     return Int64.Parse(playTime);
@@ -281,7 +281,7 @@ namespace GarnoLin.Infinity.Utilities
             set
             {
                 value = value < 0 ? 0 : value;
-                this._saveMechanic.SetString("Time Played", value.ToString());
+                this._saveMechanic.SetString(StorageKeys.PlayTime, value.ToString());
             }
         }
 
@@ -289,13 +289,13 @@ namespace GarnoLin.Infinity.Utilities
         {
             get
             {
-                return this._saveMechanic.GetInt("Saved Games Count");
+                return this._saveMechanic.GetInt(StorageKeys.SaveCount);
             }
             set
             {
                 // Zero and negatives are both stored as 0.
                 value = value > 0 ? value : 0;
-                this._saveMechanic.SetInt("Saved Games Count", value);
+                this._saveMechanic.SetInt(StorageKeys.SaveCount, value);
             }
         }
 
