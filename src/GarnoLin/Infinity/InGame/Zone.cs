@@ -31,8 +31,7 @@ namespace GarnoLin.Infinity.InGame {
         public String Name
         {
             get {
-                string tmp = DynamicTranslator.GetLocalizedText(Id.ToString(), Id.ToString ());
-                return tmp;
+                return DynamicTranslator.GetLocalizedText(Id.ToString(), Id.ToString ());
             }
         }
     }

@@ -66,8 +66,7 @@ namespace GarnoLin.Infinity.Utilities
             set
             {
                 // Writes 0 for enabled and 1 for disabled to keep that inverted encoding.
-                int bMusicEnabled = value ? 0 : 1;
-                this._saveMechanic.SetInt(StorageKeys.MusicEnabled, bMusicEnabled);
+                this._saveMechanic.SetInt(StorageKeys.MusicEnabled, value ? 0 : 1);
             }
         }
 
@@ -82,8 +81,7 @@ namespace GarnoLin.Infinity.Utilities
             }
             set
             {
-                int bSfxEnabled = value ? 0 : 1;
-                this._saveMechanic.SetInt(StorageKeys.SfxEnabled, bSfxEnabled);
+                this._saveMechanic.SetInt(StorageKeys.SfxEnabled, value ? 0 : 1);
             }
         }
 
@@ -98,8 +96,7 @@ namespace GarnoLin.Infinity.Utilities
             }
             set
             {
-                int bCloudSaveEnabled = value ? 0 : 1;
-                this._saveMechanic.SetInt(StorageKeys.CloudSaveEnabled, bCloudSaveEnabled);
+                this._saveMechanic.SetInt(StorageKeys.CloudSaveEnabled, value ? 0 : 1);
             }
         }
 
@@ -205,8 +202,7 @@ namespace GarnoLin.Infinity.Utilities
             }
             set
             {
-                int nUserRated = value ? 1 : 0;
-                this._saveMechanic.SetInt(StorageKeys.HasUserRated, nUserRated);
+                this._saveMechanic.SetInt(StorageKeys.HasUserRated, value ? 1 : 0);
             }
         }
 
@@ -239,8 +235,7 @@ namespace GarnoLin.Infinity.Utilities
             }
             set
             {
-                int bIsFirstTimePlaying = value ? 0 : 1;
-                this._saveMechanic.SetInt(StorageKeys.IsFirstPlay, bIsFirstTimePlaying);
+                this._saveMechanic.SetInt(StorageKeys.IsFirstPlay, value ? 0 : 1);
             }
         }
 
@@ -257,8 +252,7 @@ namespace GarnoLin.Infinity.Utilities
             }
             set
             {
-                int oPref = value ? 1 : 0;
-                this._saveMechanic.SetInt(StorageKeys.ChoseGPGLogin, oPref);
+                this._saveMechanic.SetInt(StorageKeys.ChoseGPGLogin, value ? 1 : 0);
             }
         }
 
