@@ -118,7 +118,7 @@ namespace GarnoLin.Infinity.Utilities
                 // choice stays.
                 int input = (int)value;
                 // Prevents against people trying to save ids that can't be read
-                if (input >= 0 && input < 2)
+                if (input >= 0 && input < (int)InputType.MAX)
                 {
                     this._saveMechanic.SetInt(StorageKeys.ControlsType, input);
                 }

@@ -495,11 +495,11 @@ namespace GarnoLin.Infinity.InGame.Enemy
             DeathHelper();
             EnemySetActive = true;
             bossAnimator.Play(bossAnimator.GetClipById(DeathAnimationClip));
-            StartCoroutine(Helpers.Fade(bossAnimator.Sprite, 1.0f, 0.0f, 0.0f + 2.0f));
+            StartCoroutine(Helpers.Fade(bossAnimator.Sprite, 1.0f, 0.0f, 2.0f));
             Vector3 pos = Vector3.zero;
             float startTime = Time.time;
             bool isEndExpPlaying = false;
-            while (Time.time - startTime < 0.0f + 2.0f + 0.5f)
+            while (Time.time - startTime < 2.5f)
             {
                 pos = UnityEngine.Random.insideUnitSphere;
                 pos.z = -0.15f;

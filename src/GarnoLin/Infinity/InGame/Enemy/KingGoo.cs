@@ -259,7 +259,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
         {
             while (P1RightHandAnimator.IsPlaying(P1LeftHandAnimator.GetClipById(GooP1HandPointAnimationClip)))
             {
-                BossSoundHelpers.BossBackGroundSound.PlayOneShot(BossSoundHelpers.AudioClips[3]);
+                BossSoundHelpers.BossBackGroundSound.PlayOneShot(BossSoundHelpers.AudioClips[Poke]);
                 yield return new WaitForSeconds(0.4f);
             }
         }
@@ -339,7 +339,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 P2HeadAnimator.gameObject.SetActive(false);
                 P1HeadAnimator.gameObject.SetActive(true);
                 P1HeadAnimator.Play(P1HeadAnimator.GetClipById(GooP3AttackAnimationClip));
-                BossSoundHelpers.LoopPlayBossSound(2);
+                BossSoundHelpers.LoopPlayBossSound(P3Loop);
                 StopAllCoroutines();
                 MoveToCenter(KingGooStates.Phase3);
             }
@@ -535,7 +535,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
             {
                 P1HeadAnimator.Play(P1HeadAnimator.GetClipById(GooP1BodyIdleAnimationClip));
                 P2HeadAnimator.Stop();
-                BossSoundHelpers.LoopPlayBossSound(0);
+                BossSoundHelpers.LoopPlayBossSound(P1Loop);
             }
             else
             {
@@ -544,7 +544,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 P1HeadAnimator.Stop();
                 P1LeftHandAnimator.Stop();
                 P1RightHandAnimator.Stop();
-                BossSoundHelpers.LoopPlayBossSound(1);
+                BossSoundHelpers.LoopPlayBossSound(P2Loop);
             }
         }
 

@@ -276,7 +276,7 @@ namespace GarnoLin.Infinity.InGame.Enemy
                 GetComponent<Collider2D>().enabled = false;
                 EnemySoundHelper.RandomPlayDeath();
 
-                if (this.CauseOfDeath == default(NpcCauseOfDeath))
+                if (this.CauseOfDeath == NpcCauseOfDeath.Projectile)
                 {
                     yield return StartCoroutine(Helpers.WaitOnAnimation(anim, "splat", null));
                 }
