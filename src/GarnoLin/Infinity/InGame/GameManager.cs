@@ -20,6 +20,7 @@ using GarnoLin.Infinity.InGame.Path;
 using GarnoLin.Infinity.InGame.Player;
 using GarnoLin.Infinity.InGame.Ui;
 using GarnoLin.Infinity.Utilities;
+using GarnoLin.Infinity.Utilities.SaveMechanics;
 using UnityEngine;
 
 namespace GarnoLin.Infinity.InGame
@@ -82,12 +83,12 @@ namespace GarnoLin.Infinity.InGame
             {
                 switch (CharacterState.Instance.SelectedCharacterKey)
                 {
-                    case "Alyssa": return PlayerToken.Alyssa;
-                    case "Adam": return PlayerToken.Adam;
-                    case "Dorvodor": return PlayerToken.Dorvodor;
-                    case "Antoni": return PlayerToken.AnToni;
-                    case "QueenAmy": return PlayerToken.Amy;
-                    case "PrincessDove": return PlayerToken.Dove;
+                    case CharacterKeys.Alyssa: return PlayerToken.Alyssa;
+                    case CharacterKeys.Adam: return PlayerToken.Adam;
+                    case CharacterKeys.Dorvodor: return PlayerToken.Dorvodor;
+                    case CharacterKeys.Antoni: return PlayerToken.AnToni;
+                    case CharacterKeys.QueenAmy: return PlayerToken.Amy;
+                    case CharacterKeys.PrincessDove: return PlayerToken.Dove;
                     default: return PlayerToken.Alex;
                 }
             }

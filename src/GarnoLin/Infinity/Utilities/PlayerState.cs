@@ -396,22 +396,22 @@ namespace GarnoLin.Infinity.Utilities
                 // unrecognised selection reads DoveHighScore.
                 switch (CharacterState.Instance.SelectedCharacterKey)
                 {
-                    case "Alex":
+                    case CharacterKeys.Alex:
                         return this.AlexHighScore;
 
-                    case "Alyssa":
+                    case CharacterKeys.Alyssa:
                         return this.AlyssaHighScore;
 
-                    case "Adam":
+                    case CharacterKeys.Adam:
                         return this.AdamHighScore;
 
-                    case "Dorvodor":
+                    case CharacterKeys.Dorvodor:
                         return this.DorvodorHighScore;
 
-                    case "Antoni":
+                    case CharacterKeys.Antoni:
                         return this.AnToniHighScore;
 
-                    case "QueenAmy":
+                    case CharacterKeys.QueenAmy:
                         return this.AmyHighScore;
 
                     default:
@@ -424,27 +424,27 @@ namespace GarnoLin.Infinity.Utilities
                 // per-character setter, so the only-if-higher rule still applies.
                 switch (CharacterState.Instance.SelectedCharacterKey)
                 {
-                    case "Alex":
+                    case CharacterKeys.Alex:
                         this.AlexHighScore = value;
                         break;
 
-                    case "Alyssa":
+                    case CharacterKeys.Alyssa:
                         this.AlyssaHighScore = value;
                         break;
 
-                    case "Adam":
+                    case CharacterKeys.Adam:
                         this.AdamHighScore = value;
                         break;
 
-                    case "Dorvodor":
+                    case CharacterKeys.Dorvodor:
                         this.DorvodorHighScore = value;
                         break;
 
-                    case "Antoni":
+                    case CharacterKeys.Antoni:
                         this.AnToniHighScore = value;
                         break;
 
-                    case "QueenAmy":
+                    case CharacterKeys.QueenAmy:
                         this.AmyHighScore = value;
                         break;
                     default:

@@ -14,6 +14,7 @@ using Assets.Scripts.Game;
 using Assets.Utilities.MessageBus;
 using GarnoLin.Infinity.InGame.Coins;
 using GarnoLin.Infinity.Utilities;
+using GarnoLin.Infinity.Utilities.SaveMechanics;
 using GarnoLin.Infinity.Utilities.Controls;
 using UnityEngine;
 
@@ -107,12 +108,12 @@ namespace GarnoLin.Infinity.InGame.Player
         {
             switch (character)
             {
-                case "Adam": return new AdamPlayerAnimation();
-                case "Alyssa": return new AlyssaPlayerAnimation();
-                case "Antoni": return new AntoniAnimation();
-                case "Dorvodor": return new DorvodorPlayerAnimation();
-                case "PrincessDove": return new PrincessDoveAnimation();
-                case "QueenAmy": return new QueenAmyAnimation();
+                case CharacterKeys.Adam: return new AdamPlayerAnimation();
+                case CharacterKeys.Alyssa: return new AlyssaPlayerAnimation();
+                case CharacterKeys.Antoni: return new AntoniAnimation();
+                case CharacterKeys.Dorvodor: return new DorvodorPlayerAnimation();
+                case CharacterKeys.PrincessDove: return new PrincessDoveAnimation();
+                case CharacterKeys.QueenAmy: return new QueenAmyAnimation();
                 default: return new AlexPlayerAnimation();
             }
         }
