@@ -140,7 +140,7 @@ namespace GarnoLin.Infinity.InGame.Enemy {
         private void ReadyAttackHelper() {
             if (!isStart) {
                 isStart = true;
-                workerBeeMoveState.Play(0, 1000, 0, WaitDeathTime, curveMotionStateMachineState.Direction);
+                workerBeeMoveState.Play(0, 1000, 0, 0.1f, curveMotionStateMachineState.Direction);
                 anim.Play(anim.GetClipById(TransitionAnimationclip));
             }
 
