@@ -205,8 +205,8 @@ namespace Assets.InGame.Enemies
         private void SetPosition()
         {
             float distFromMid = transform.position.x - targetXPosition;
-            float tgtY = player.transform.position.y + VerticalOffsetFromPlayer;
-            float ydist = this.transform.position.y - tgtY;
+            float targetY = player.transform.position.y + VerticalOffsetFromPlayer;
+            float ydist = this.transform.position.y - targetY;
 
             // Dead zone: within HorizontalSpringLength of the target nothing moves, and outside it
             // only the excess counts. With length 2, strength 4 and the group 5 right of the
@@ -236,7 +236,7 @@ namespace Assets.InGame.Enemies
             }
             else
             {
-                newPos.y = tgtY;
+                newPos.y = targetY;
             }
             newPos.x -= deltaX * Time.deltaTime;
             transform.position = newPos;
@@ -285,16 +285,16 @@ namespace Assets.InGame.Enemies
 
                 // Right of the target line gives +1, left or level gives -1. UpdateMidPoint's first
                 // pass has just set targetXPosition to the center line at the group's height.
-                float enemyToPaly = this.transform.position.x - targetXPosition;
-                Vector3 enemydirection = enemyToPaly > 0f ? new Vector3(1f, 0f, 0f) : new Vector3(-1f, 0f, 0f);
+                float offsetFromTarget = this.transform.position.x - targetXPosition;
+                Vector3 enemydirection = offsetFromTarget > 0f ? new Vector3(1f, 0f, 0f) : new Vector3(-1f, 0f, 0f);
 
                 Logger.Log("FlyingEntityController", @"InitiateIntroSequence", "Activating Flying NPC", Logger.Level.Verbose);
                 // possiblePaths must not be empty; every member shares the chosen path.
-                int rand = UnityEngine.Random.Range(0, possiblePaths.Count());
-                Vector3 start = possiblePaths[rand].StartOffset;
+                int pathChoice = UnityEngine.Random.Range(0, possiblePaths.Count());
+                Vector3 start = possiblePaths[pathChoice].StartOffset;
                 Vector3 end = this.Formation[0].Position;
-                List<Vector3> fp = FlightPathController.Instance.GetFlightPoints(possiblePaths[rand].PathNumber);
-                float duration = possiblePaths[rand].BaseTraversalTime;
+                List<Vector3> flightPoints = FlightPathController.Instance.GetFlightPoints(possiblePaths[pathChoice].PathNumber);
+                float duration = possiblePaths[pathChoice].BaseTraversalTime;
 
                 foreach (GameObject entity in entities)
                 {
@@ -309,7 +309,7 @@ namespace Assets.InGame.Enemies
                         // Released before FlyToFormation so the member's Update runs the flight
                         // state.
                         robberFlyAi.EnemySetActive = true;
-                        robberFlyAi.InitializeFlightPath(start, end, fp, duration);
+                        robberFlyAi.InitializeFlightPath(start, end, flightPoints, duration);
                         robberFlyAi.FlyToFormation();
                     }
                 }

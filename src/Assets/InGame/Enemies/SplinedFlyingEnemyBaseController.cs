@@ -129,36 +129,36 @@ namespace Assets.InGame.Enemies
             {
                 activated = true;
 
-                List<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase> ents = new List<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase>();
-				int rand = Random.Range(0, possiblePaths.Length);
-				int index = possiblePaths [rand].PathNumber;
-				Vector3 start = possiblePaths [rand].StartOffset;
-				List<Vector3> fp = Assets.Scripts.Game.FlightPathController.Instance.GetFlightPoints (index);
-				float baseTime = possiblePaths [rand].BaseTraversalTime;
+                List<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase> flyers = new List<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase>();
+				int pathChoice = Random.Range(0, possiblePaths.Length);
+				int pathNumber = possiblePaths [pathChoice].PathNumber;
+				Vector3 start = possiblePaths [pathChoice].StartOffset;
+				List<Vector3> flightPoints = Assets.Scripts.Game.FlightPathController.Instance.GetFlightPoints (pathNumber);
+				float baseTime = possiblePaths [pathChoice].BaseTraversalTime;
 				for (int i = 0; i < entities.Count(); i++)
 				{
-					GameObject o = entities[i];
-					if (o != null)
+					GameObject entity = entities[i];
+					if (entity != null)
 					{
-						o.SetActive(true);
-						GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase bfe = o.GetComponent<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase>();
-						bfe.InitializeFlightPath(start, Formation[i].Position, fp, Duration(baseTime));
-						ents.Add(bfe);
+						entity.SetActive(true);
+						GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase flyer = entity.GetComponent<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase>();
+						flyer.InitializeFlightPath(start, Formation[i].Position, flightPoints, Duration(baseTime));
+						flyers.Add(flyer);
 					}
 				}
 
-                StartCoroutine(SignalFlies(ents, baseTime));
+                StartCoroutine(SignalFlies(flyers, baseTime));
 				StartCoroutine (UpdateMidPoint ());
             }
 
 			yield return null;
 		}
-		private IEnumerator SignalFlies(List<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase> bfes, float baseTime)
+		private IEnumerator SignalFlies(List<GarnoLin.Infinity.InGame.Enemy.SplinedFlyingEntityBase> flyers, float baseTime)
 		{
 			yield return new WaitForSeconds(startDelay);
-			for (int i = 0; i < bfes.Count(); i++)
+			for (int i = 0; i < flyers.Count(); i++)
 			{
-				bfes[i].FlyToFormation();
+				flyers[i].FlyToFormation();
 				yield return new WaitForSeconds(EntitySplitTime);
 			}
 
