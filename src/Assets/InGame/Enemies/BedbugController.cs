@@ -135,12 +135,12 @@ namespace Assets.InGame.Enemies
             Logger.Log("FlyingEntityController", "InitiateIntroSequence", "Start", Logger.Level.Verbose);
             if (activated)
             {
-                foreach (GameObject obj in entities)
+                foreach (GameObject entity in entities)
                 {
-                    if (obj != null)
+                    if (entity != null)
                     {
-                        obj.SetActive(true);
-                        BedbugAi bedbug = obj.GetComponent<BedbugAi>();
+                        entity.SetActive(true);
+                        BedbugAi bedbug = entity.GetComponent<BedbugAi>();
                         
                         bedbug.BedbugSetActive = true;
                     }

@@ -186,12 +186,12 @@ namespace Assets.InGame.Enemies
             // switched on, so every template must carry a CockroachAi.
             if (activated)
             {
-                foreach (GameObject o in entities)
+                foreach (GameObject entity in entities)
                 {
-                    if (o != null)
+                    if (entity != null)
                     {
-                        o.SetActive(true);
-                        CockroachAi cockroachAi = o.GetComponent<CockroachAi>();
+                        entity.SetActive(true);
+                        CockroachAi cockroachAi = entity.GetComponent<CockroachAi>();
                         cockroachAi.EnemySetActive = true;
                     }
                 }

@@ -164,9 +164,9 @@ namespace Assets.InGame.Enemies
             if (!activated)
             {
                 activated = true;
-                var enemyToPaly = PlayerController.Instance.transform.position.x - transform.position.x;
+                var enemyToPlayer = PlayerController.Instance.transform.position.x - transform.position.x;
                 Vector3 enemydirection;
-                if(enemyToPaly>0)
+                if(enemyToPlayer>0)
                 { enemydirection = new Vector3(1, -1, 0);
                     HorizontalOffsetFromPlayer = -HorizontalOffsetFromPlayer;
                 }

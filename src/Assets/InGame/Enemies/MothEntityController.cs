@@ -228,17 +228,17 @@ namespace Assets.InGame.Enemies
                 activated = true;
                 // One random value in [-1, 1] is shared, so the whole group starts drifting the
                 // same way.
-                var enemyToPaly = UnityEngine.Random.Range(-1.0f, 1.0f);
-                Vector3 enemydirection = new Vector3(enemyToPaly,0,0);
+                var driftX = UnityEngine.Random.Range(-1.0f, 1.0f);
+                Vector3 enemydirection = new Vector3(driftX,0,0);
                 Logger.Log("FlyingEntityController", "InitiateIntroSequence", "Activating Flying NPC", Logger.Level.Verbose);
-                foreach (var o in entities)
+                foreach (var entity in entities)
                 {
-                    if (o != null)
+                    if (entity != null)
                     {
-                        o.SetActive(true);
-                        var motho = o.GetComponent<MothAiController>();
-                        motho.DirectionMovement = enemydirection;
-                        motho.EnemySetActive = true;
+                        entity.SetActive(true);
+                        var moth = entity.GetComponent<MothAiController>();
+                        moth.DirectionMovement = enemydirection;
+                        moth.EnemySetActive = true;
                     }
                 }
                 // Started by name, so StopAllCoroutines in Return and DoDeath ends it along with

@@ -40,10 +40,10 @@ namespace Assets.InGame.Enemies
             Logger.Log("FlyingEntityController", "Spawn", "Start", Logger.Level.Verbose);
             entities = new GameObject[Formation.Count()];
             var template = Templates[0];
-            var tempId = template.GetComponent<DynamicEntityBase>().Id;
+            var templateId = template.GetComponent<DynamicEntityBase>().Id;
             for (int i = 0; i < entities.Count(); i++)
             {
-                entities[i] =  GameObjectManager.Instance.Get(tempId, transform);
+                entities[i] =  GameObjectManager.Instance.Get(templateId, transform);
                 entities[i].transform.parent = transform;
                 entities[i].GetComponent<EnemyBase>().Owner = this;
                 entities[i].transform.localPosition = Formation[i].Position;
@@ -137,12 +137,12 @@ namespace Assets.InGame.Enemies
         {
             if (activated)
             {
-                foreach (GameObject o in entities)
+                foreach (GameObject entity in entities)
                 {
-                    if (o != null)
+                    if (entity != null)
                     {
-                        o.SetActive(true);
-                        var pillbug = o.GetComponent<GarnoLin.Infinity.InGame.Enemy.PillbugAi>();
+                        entity.SetActive(true);
+                        var pillbug = entity.GetComponent<GarnoLin.Infinity.InGame.Enemy.PillbugAi>();
                         pillbug.EnemySetActive = true;
                     }
                 }
@@ -154,14 +154,14 @@ namespace Assets.InGame.Enemies
         {
             Logger.Log("FlyingEntityController","DoDeath", "Start", Logger.Level.Verbose);
             StopAllCoroutines();
-            for (var o = 0; o < entities.Length; o++)
+            for (var i = 0; i < entities.Length; i++)
             {
-                if (entities[o] != null)
+                if (entities[i] != null)
                 {
-                    var entity = entities[o].GetComponent<EnemyBase>();
-                    if (entity.IsAlive)
+                    var enemy = entities[i].GetComponent<EnemyBase>();
+                    if (enemy.IsAlive)
                     {
-                        EntityDeath(entities[o], false);
+                        EntityDeath(entities[i], false);
                     }
                 }
             }

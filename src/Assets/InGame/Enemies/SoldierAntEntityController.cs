@@ -80,9 +80,9 @@ namespace Assets.InGame.Enemies
 			Logger.Log("MarchingAntLineController", "Initiate", "Start", Logger.Level.Verbose);
 
             base.Initiate();
-            Vector3 p = transform.position;
-            p.z = -0.02f;
-            transform.position = p;
+            Vector3 pos = transform.position;
+            pos.z = -0.02f;
+            transform.position = pos;
             antsSpawned = 0;
 
             deathCount = 0;

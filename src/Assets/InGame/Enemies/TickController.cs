@@ -54,8 +54,8 @@ namespace Assets.InGame.Enemies
             
             entities = new GameObject[Formation.Count()];
             
-            GameObject eb = Templates[0];
-            var id = eb.GetComponent<DynamicEntityBase>().Id;
+            GameObject template = Templates[0];
+            var id = template.GetComponent<DynamicEntityBase>().Id;
 
             for (int i = 0; i < entities.Count(); i++)
             {
@@ -101,9 +101,9 @@ namespace Assets.InGame.Enemies
             Logger.Log("FlyingEntityController", "Initiate", "Start", Logger.Level.Verbose);
             base.Initiate();
 
-            TickAi bt = Templates[0].GetComponent<TickAi>();
-            GameObjectManager.Instance.Register(bt.Cave, 5, 3);
-            GameObjectManager.Instance.Register(bt.TickBomb, 5, 3);
+            TickAi tick = Templates[0].GetComponent<TickAi>();
+            GameObjectManager.Instance.Register(tick.Cave, 5, 3);
+            GameObjectManager.Instance.Register(tick.TickBomb, 5, 3);
 
             player = PlayerController.Instance;
             path = PathController.Instance;
