@@ -139,9 +139,9 @@ namespace Assets.InGame.Enemies
         {
             while (this.script.IsAlive)
             {
-                var playerPos = this.transform.position;
-                playerPos.y = this.player.transform.position.y + this.VerticalOffsetFromPlayer;
-                var mid = this.path.GetCenterLinePos(playerPos);
+                var pos = this.transform.position;
+                pos.y = this.player.transform.position.y + this.VerticalOffsetFromPlayer;
+                var mid = this.path.GetCenterLinePos(pos);
                 this.targetXPosition = mid.x;
                 yield return new WaitForSeconds(0.3f);
             }
@@ -193,8 +193,8 @@ namespace Assets.InGame.Enemies
             this.StopAllCoroutines(); 
             if (this.entity!= null)
             {
-                var x = this.entity.GetComponent<BossFalseQueenAi>();
-                if (x != null && x.IsAlive)
+                var queen = this.entity.GetComponent<BossFalseQueenAi>();
+                if (queen != null && queen.IsAlive)
                 {
                   this.EntityDeath(this.entity, false);
                 }

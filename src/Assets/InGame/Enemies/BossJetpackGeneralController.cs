@@ -73,8 +73,8 @@ namespace Assets.InGame.Enemies
 			base.transform.position = pos;
 			if (this.entity == null)
 			{
-				GameObject value = this.Templates[0];
-				this.entity = GameObjectManager.Instance.Get(value.GetComponent<DynamicEntityBase>().Id,
+				GameObject template = this.Templates[0];
+				this.entity = GameObjectManager.Instance.Get(template.GetComponent<DynamicEntityBase>().Id,
 				                                             base.transform);
 				this.entity.GetComponent<EnemyBase>().Owner = this;
 				this.entity.transform.localPosition = Vector3.zero;
@@ -134,10 +134,10 @@ namespace Assets.InGame.Enemies
 			}
 			var moveAmountX = HorizontalSpringStrength*dirX;
 			var moveAmountY = VerticalSpringStrength*dirY;
-			Vector3 rel = transform.position;
-			rel.y -= moveAmountY * Time.deltaTime;
-			rel.x -= moveAmountX*Time.deltaTime;
-			base.transform.position = rel;
+			Vector3 pos = transform.position;
+			pos.y -= moveAmountY * Time.deltaTime;
+			pos.x -= moveAmountX*Time.deltaTime;
+			base.transform.position = pos;
 			
 		}
 
@@ -146,8 +146,8 @@ namespace Assets.InGame.Enemies
 			base.StopAllCoroutines();
 			if (this.entity != null)
 			{
-				BossJetpackGeneral component = this.entity.GetComponent<BossJetpackGeneral>();
-				if (component != null && component.IsAlive)
+				BossJetpackGeneral general = this.entity.GetComponent<BossJetpackGeneral>();
+				if (general != null && general.IsAlive)
 				{
 					this.EntityDeath(this.entity, false);
 				}

@@ -171,9 +171,9 @@ namespace Assets.InGame.Enemies
 
 			if (entity != null)
 			{
-				SoldierAntBossEntity script = entity.GetComponent<SoldierAntBossEntity>();
+				SoldierAntBossEntity antBoss = entity.GetComponent<SoldierAntBossEntity>();
 
-				if (script != null && script.IsAlive)
+				if (antBoss != null && antBoss.IsAlive)
 				{
 					EntityDeath(entity, false);
 				}

@@ -73,8 +73,8 @@ namespace Assets.InGame.Enemies
             transform.position = pos;
             if (entity == null)
             {
-                GameObject go = Templates[0];
-                entity = GameObjectManager.Instance.Get(go.GetComponent<DynamicEntityBase>().Id, transform);
+                GameObject template = Templates[0];
+                entity = GameObjectManager.Instance.Get(template.GetComponent<DynamicEntityBase>().Id, transform);
                 entity.GetComponent<EnemyBase>().Owner = this;
                 entity.transform.localPosition = Vector3.zero;
                 script = entity.GetComponent<EskiMouseAi>();
