@@ -20,12 +20,12 @@ namespace Assets.InGame.Game
             Logger.Log("FlyingEntityController", "Return", "End", Logger.Level.Verbose);
         }
 
-        public void Return(GameObject obj)
+        public void Return(GameObject powerup)
         {
             Logger.Log("PowerupController", "Return", "Start", Logger.Level.Verbose);
-            if (obj == entity)
+            if (powerup == entity)
             {
-                GameObjectManager.Instance.Return(obj);
+                GameObjectManager.Instance.Return(powerup);
                 entity = null;
             }
             MessageBus.Instance.RemoveReceiver(Message.MessageType.PlayerEvent, PlayerEventProcessor);

@@ -70,8 +70,8 @@ namespace Assets.InGame.Scripts.GPE
             }
             else if (ms is QuestTokenMessage)
             {
-                var type = ms as QuestTokenMessage;
-                if (type.TypeOfQuest == Assets.Scripts.QuestSystem.QuestType.BombQuest)
+                var token = ms as QuestTokenMessage;
+                if (token.TypeOfQuest == Assets.Scripts.QuestSystem.QuestType.BombQuest)
                 {
                     this.Obstacle.SetActive(false);
                     this.processMovement = false;
@@ -84,10 +84,10 @@ namespace Assets.InGame.Scripts.GPE
             {
                 Vector3 dir = this.PathNodes[this.targetNodeIndex].position - this.Obstacle.transform.position;
 
-                float mag = this.MoveSpeed * Time.deltaTime;
+                float step = this.MoveSpeed * Time.deltaTime;
                 // Snapping when the remaining distance is at most one frame's step avoids
                 // overshooting the node; MoveSpeed 2 at deltaTime 0.02 snaps within 0.04 units.
-                if (dir.magnitude <= mag)
+                if (dir.magnitude <= step)
                 {
                     this.Obstacle.transform.position = this.PathNodes[this.targetNodeIndex].position;
                     switch (this.Behavior)

@@ -105,8 +105,8 @@ namespace Assets.InGame.Scripts.GPE
             }
             else if (ms is QuestTokenMessage)
             {
-                var type = ms as QuestTokenMessage;
-                if (type.TypeOfQuest == Assets.Scripts.QuestSystem.QuestType.BombQuest)
+                var token = ms as QuestTokenMessage;
+                if (token.TypeOfQuest == Assets.Scripts.QuestSystem.QuestType.BombQuest)
                 {
                     this.AutomaticallyPlay = false;
                 }
