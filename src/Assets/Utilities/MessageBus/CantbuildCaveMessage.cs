@@ -4,10 +4,10 @@ namespace Assets.Utilities.MessageBus
 {
     public class CantbuildCaveMessage : Message
     {
-        public CantbuildCaveMessage(GameObject caveWorldPostion)
+        public CantbuildCaveMessage(GameObject cave)
             : base(MessageType.SystemEvent)
         {
-            caveTransfrom = caveWorldPostion;
+            caveTransfrom = cave;
         }
 
         public GameObject caveTransfrom;

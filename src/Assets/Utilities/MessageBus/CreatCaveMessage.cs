@@ -4,10 +4,10 @@ namespace Assets.Utilities.MessageBus
 {
     public class CreatCaveMessage : Message
     {
-        public CreatCaveMessage(EnemyController enemyConr)
+        public CreatCaveMessage(EnemyController controller)
             : base(MessageType.NpcEvent)
         {
-            enemyController = enemyConr;
+            enemyController = controller;
         }
 
         public EnemyController enemyController;
