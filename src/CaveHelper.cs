@@ -32,7 +32,7 @@ public class CaveHelper : MonoBehaviour
 				if ((cm.enemyController.transform.position - transform.position).magnitude < RadiationDistance &&
 					cm.enemyController.gameObject.activeSelf)
                 { 
-                    (cm.enemyController as MarchingAntLineController).likeDoDie();
+                    (cm.enemyController as MarchingAntLineController).DisposeLine();
                 }
             }
         }

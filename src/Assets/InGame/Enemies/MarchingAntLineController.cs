@@ -126,7 +126,7 @@ namespace Assets.InGame.Enemies
             }
         }
 
-        public void likeDoDie()
+        public void DisposeLine()
         {
             // Does the same cleanup as leaving the zone; the null check covers a controller whose
             // Spawn never allocated the arrays.
