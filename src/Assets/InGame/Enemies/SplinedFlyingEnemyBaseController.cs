@@ -32,8 +32,7 @@ namespace Assets.InGame.Enemies
         protected float Duration(float baseTime)
         {
             float retVal = baseTime - GameManager.Instance.CurrentLevelCycle * (splineDurationDecrementor);
-            float lowVal = splineDurationMin;
-            return Mathf.Max(retVal, lowVal);
+            return Mathf.Max(retVal, splineDurationMin);
         }
 
         [SerializeField]
@@ -47,8 +46,7 @@ namespace Assets.InGame.Enemies
             get
             {
                 float retVal = baseEntitySplitTime - GameManager.Instance.CurrentLevelCycle * (entitySplitTimeDecrementor);
-                float lowVal = entitySplitTimeMin;
-                return Mathf.Max(retVal, lowVal);
+                return Mathf.Max(retVal, entitySplitTimeMin);
             }
         }
 
