@@ -46,7 +46,7 @@ public class BossSilverfishTentacleControl :MonoBehaviour
 
         for (int i = 0; i < TentaclesNumber; i++)
         {
-			tentacles[i] = Object.Instantiate (Tentacle) as GameObject;
+			tentacles[i] = Object.Instantiate (Tentacle);
             tentacles[i].transform.SetParent(EnemyManager.Instance.transform);
 
 			BossSilverfishTentacle bigTentacle = tentacles[i].GetComponent<BossSilverfishTentacle>();

@@ -163,7 +163,7 @@ public class BulletPoolManager : MonoBehaviour {
 		// makes none, and GetUsableObject then instantiates on demand.
 		for (int ctr = 1; ctr <= numSparksToSpawn; ctr++)
 		{
-			GameObject spark = (GameObject)Instantiate(sparkPrefab);
+			GameObject spark = Instantiate(sparkPrefab);
 			
 			SetParentTransform(spark);
 			
@@ -175,7 +175,7 @@ public class BulletPoolManager : MonoBehaviour {
 		
 		for (int ctr = 1; ctr <= numBloodParticleToSpawn; ctr++)
 		{
-			GameObject blood = (GameObject)Instantiate(bloodPrefab);
+			GameObject blood = Instantiate(bloodPrefab);
 			
 			SetParentTransform(blood);
 			
@@ -215,7 +215,7 @@ public class BulletPoolManager : MonoBehaviour {
 		{
 			// 0,0,-0.1 will help place bullets in front of enemies and cause Hit testing
 			// more accurate when dealing with just position instead of size
-			GameObject bullet = (GameObject)Instantiate(prefab, new Vector3(0, 0, -0.1f), Quaternion.identity);
+			GameObject bullet = Instantiate(prefab, new Vector3(0, 0, -0.1f), Quaternion.identity);
 		
 			SetParentTransform(bullet);
 			
@@ -261,7 +261,7 @@ public class BulletPoolManager : MonoBehaviour {
 			Assets.Utilities.Logger.Log ("ObjectPoolManager", "GetUsableObject", "WARNING: Ran out of reusable std horizontal bullet objects! Now instantiating a new one", Assets.Utilities.Logger.Level.Warning);
 			// The pool grows for good; unlike InitializePool, the new object keeps the prefab's
 			// position rather than z -0.1.
-			bullet = GameObject.Instantiate(prefab) as GameObject;
+			bullet = GameObject.Instantiate(prefab);
 			SetParentTransform(bullet);
 			
 			bullet.SetActive(false);

@@ -38,7 +38,7 @@ public class FalseQueenSoldierBeeController : MonoBehaviour {
 
         workerBees = new GameObject[WorkerBeeNumber];
         for (int i = 0; i < WorkerBeeNumber; i++) {
-            workerBees[i] = Instantiate(WorkerBee) as GameObject;
+            workerBees[i] = Instantiate(WorkerBee);
             workerBees[i].transform.SetParent(transform.parent.parent);
             workerBees[i].SetActive(false);
             yield return new WaitForEndOfFrame();

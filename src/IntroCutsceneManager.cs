@@ -125,7 +125,7 @@ public class IntroCutsceneManager : MonoBehaviour {
 
         if (timer >= timeToFlyInTheMainMenu && !flyMainMenuIn) {
             flyMainMenuIn = true;
-            GameObject go = Instantiate(titleMenuPrefab) as GameObject;
+            GameObject go = Instantiate(titleMenuPrefab);
             go.transform.parent = menuRoot.transform;
             go.transform.position = new Vector3(0, 0.33f, 1.31f);
 
@@ -136,7 +136,7 @@ public class IntroCutsceneManager : MonoBehaviour {
 
             StartCoroutine(NotifyFlyInDone(a, m));
 
-            GameObject settingsGo = Instantiate(settingsButtonPrefab) as GameObject;
+            GameObject settingsGo = Instantiate(settingsButtonPrefab);
             settingsGo.transform.parent = menuRoot.transform;
             settingsGo.transform.localPosition = Vector3.zero;
 
@@ -184,7 +184,7 @@ public class IntroCutsceneManager : MonoBehaviour {
             rzc.SkipToZoomEnd();
 
             if (!menuFlownIn) {
-                GameObject go = Instantiate(titleMenuPrefab) as GameObject;
+                GameObject go = Instantiate(titleMenuPrefab);
                 go.transform.parent = menuRoot.transform;
                 go.transform.position = new Vector3(0, -2.05f, 2.36f);
 
@@ -197,7 +197,7 @@ public class IntroCutsceneManager : MonoBehaviour {
 
                 StartCoroutine(NotifyFlyInDone(a, m));
 
-                GameObject settingsGo = Instantiate(settingsButtonPrefab) as GameObject;
+                GameObject settingsGo = Instantiate(settingsButtonPrefab);
                 settingsGo.transform.parent = menuRoot.transform;
                 settingsGo.transform.localPosition = Vector3.zero;
 

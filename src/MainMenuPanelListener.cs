@@ -51,7 +51,7 @@ public class MainMenuPanelListener : MonoBehaviour {
     }
 
     private void TransitionToSettingsMenu() {
-        GameObject go = Instantiate(settingsPanelPrefab) as GameObject;
+        GameObject go = Instantiate(settingsPanelPrefab);
         go.transform.parent = menuRoot.transform;
         go.transform.localPosition = new Vector3(0, -1.92f, -2.05f);
 
@@ -65,10 +65,10 @@ public class MainMenuPanelListener : MonoBehaviour {
         IOverlay questOverlay = null;
 
         if (questManager.IsQuestComplete && !questManager.HasClaimedToday) {
-            GameObject qc = Instantiate(questClaimPrefab) as GameObject;
+            GameObject qc = Instantiate(questClaimPrefab);
             questOverlay = qc.GetComponent<Assets.Scripts.UI.Overlays.QuestClaimOverlay>();
         } else {
-            GameObject go = Instantiate(questPanelPrefab) as GameObject;
+            GameObject go = Instantiate(questPanelPrefab);
             go.transform.parent = menuRoot.transform;
             go.transform.localPosition = new Vector3(0, -1.92f, -2.05f);
             questOverlay = go.GetComponent<Assets.Scripts.UI.Overlays.QuestInfoOverlay>();            

@@ -36,15 +36,15 @@ public class MainMenuSkipAssembler : MonoBehaviour {
     }
 
     private IEnumerator AssembleMainMenu() {
-        GameObject titleGo = Instantiate(titlePrefab) as GameObject;
+        GameObject titleGo = Instantiate(titlePrefab);
         titleGo.transform.parent = menuRoot;
         titleGo.transform.position = new Vector3(0f, 2.94f, 0f);
 
-        GameObject panelGo = Instantiate(buttonsPrefab) as GameObject;
+        GameObject panelGo = Instantiate(buttonsPrefab);
         panelGo.transform.parent = menuRoot;
         panelGo.transform.position = Vector3.zero;
 
-        GameObject settingsGo = Instantiate(settingsButtonPrefab) as GameObject;
+        GameObject settingsGo = Instantiate(settingsButtonPrefab);
         settingsGo.transform.parent = menuRoot;
         settingsGo.transform.localPosition = Vector3.zero;
 

@@ -55,7 +55,7 @@ public class MosqulaMosquitoProduceState : MonoBehaviour {
 		
 		int mosquitoPositionName = 0;
 		while (mosquitoPositionName < MosquitoPosition.Length) {
-			mosquitos [mosquitoPositionName] = (GameObject)Instantiate (Mosquito);
+			mosquitos [mosquitoPositionName] = Instantiate (Mosquito);
 			mosquitos [mosquitoPositionName].transform.SetParent (transform);
 			mosquitos [mosquitoPositionName].SetActive (false);
 			yield return new WaitForEndOfFrame();

@@ -37,7 +37,7 @@ public class SelectionCharacterTransItionComplete : MonoBehaviour {
 	
 	public void OnTransitionComplete()
 	{
-		GameObject loadSprite = (GameObject)Instantiate(LoadingOverlay);
+		GameObject loadSprite = Instantiate(LoadingOverlay);
 		Vector3 temp;
 		temp = new Vector3();
 		temp.Set(0.1f,0.1f,0.1f);

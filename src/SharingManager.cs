@@ -141,7 +141,7 @@ public class SharingManager : MonoBehaviour {
 
 	void ShowCapturedScreenshot(Texture2D texture)
 	{
-		GameObject instance = GameObject.Instantiate(screenshotPrefab) as GameObject;
+		GameObject instance = GameObject.Instantiate(screenshotPrefab);
 		instance.transform.parent = uiCamera.transform;
 		instance.transform.localPosition = pictureLocation;
 

@@ -46,7 +46,7 @@ public class SilverfishBigBulletControl : MonoBehaviour
 
 		for (int i = 0; i < BigBulletNumber; i++)
         {
-			bigBullets[i] = Object.Instantiate(BigBullet) as GameObject;
+			bigBullets[i] = Object.Instantiate(BigBullet);
 			bigBullets[i].transform.SetParent(transform);
 
 			SilverfishBigBullet bigBullet = bigBullets[i].GetComponent<SilverfishBigBullet>();
