@@ -67,9 +67,7 @@ using Assets.Utilities.MessageBus;
 	{
 		if (message is ContinueMessage)
 		{
-			bool c = (message as ContinueMessage).WillContinue;
-
-			if (c) 
+			if ((message as ContinueMessage).WillContinue) 
 			{
 				bossSilverfishTentacleControl.HideAll ();
 			} 

@@ -38,8 +38,7 @@ public class CharacterPotential : MonoBehaviour
     {
         get
         {
-            string name = Lean.DynamicTranslator.GetLocalizedText(CharacterName.NameKey.ToString(), CharacterName.FallbackName);
-            return name;
+            return Lean.DynamicTranslator.GetLocalizedText(CharacterName.NameKey.ToString(), CharacterName.FallbackName);
         }
     }
 
@@ -48,8 +47,7 @@ public class CharacterPotential : MonoBehaviour
         get
         {
             string key = CharacterName.NameKey.ToString()+"Desc";
-            string translate = Lean.DynamicTranslator.GetLocalizedText(key, CharacterIntroduction);
-            return translate;
+            return Lean.DynamicTranslator.GetLocalizedText(key, CharacterIntroduction);
         }
     }
 

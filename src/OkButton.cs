@@ -25,10 +25,8 @@ public class OkButton : MonoBehaviour
 
 	public void OnClick( )
 	{
-		BuyMessage msg = new BuyMessage( EquipmentType );
-		MessageBus.Instance.PublishMessage( msg );
-		DragPopMessage msg2 = new DragPopMessage( gameObject, true );
-		MessageBus.Instance.PublishMessage( msg2 );
+		MessageBus.Instance.PublishMessage( new BuyMessage( EquipmentType ) );
+		MessageBus.Instance.PublishMessage( new DragPopMessage( gameObject, true ) );
 		Parentobject.transform.position = thisLocation;
 	}	
 	#endregion

@@ -75,8 +75,7 @@ public class QueenAmyBeeHelper : MonoBehaviour
     {
         if (msg is StateChangeMessage)
         {
-            IGameState.Name receecedState = (msg as StateChangeMessage).Name;
-            switch (receecedState)
+            switch ((msg as StateChangeMessage).Name)
             {
                 case IGameState.Name.ZoneState:
                     SmallBee.SetActive(true);

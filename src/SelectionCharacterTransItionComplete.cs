@@ -38,10 +38,7 @@ public class SelectionCharacterTransItionComplete : MonoBehaviour {
 	public void OnTransitionComplete()
 	{
 		GameObject loadSprite = Instantiate(LoadingOverlay);
-		Vector3 temp;
-		temp = new Vector3();
-		temp.Set(0.1f,0.1f,0.1f);
-		loadSprite.transform.localScale = temp;
+		loadSprite.transform.localScale = new Vector3(0.1f,0.1f,0.1f);
 		loadSprite.transform.position = gameObject.transform.position;
 
 		StartCoroutine(loadLevel());

@@ -81,9 +81,7 @@ public class SilverfishBigBullet : MonoBehaviour
 	{
 		if (message is ContinueMessage)
 		{
-			bool c = (message as ContinueMessage).WillContinue;
-
-			if (c) 
+			if ((message as ContinueMessage).WillContinue) 
 			{
 				silverfishBigBulletControl.HideAllMosquitoes ();
 			} 
@@ -110,8 +108,7 @@ public class SilverfishBigBullet : MonoBehaviour
 			angle = 90f;
 		}
 
-		Quaternion angleStorage = Quaternion.Euler (0, 0, angle);
-        transform.rotation = angleStorage;
+        transform.rotation = Quaternion.Euler (0, 0, angle);
     }
 
 

@@ -29,8 +29,7 @@ public class StoreTransitionComplete : MonoBehaviour
 	public void OnTransitionComplete()
 	{
 		GameObject newOverlay = Instantiate(LoadingOverlay);
-		Vector3 newScale = new Vector3(.1f,.1f,.1f);
-		newOverlay.transform.localScale = newScale;
+		newOverlay.transform.localScale = new Vector3(.1f,.1f,.1f);
 		newOverlay.transform.position = this.gameObject.transform.position;
 
 		StartCoroutine(LoadLevel());

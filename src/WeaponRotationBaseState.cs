@@ -101,8 +101,7 @@ public class WeaponRotationBaseState : MonoBehaviour
                     finishedAngle += FiringAngle;
                 }
                 //进行旋转
-                Quaternion endRotation = Quaternion.Euler((finishedAngle+FiringAngle) * RotationDirection);
-                GunObject.localRotation = endRotation;
+                GunObject.localRotation = Quaternion.Euler((finishedAngle+FiringAngle) * RotationDirection);
             }
             else //旋转结束
             {
