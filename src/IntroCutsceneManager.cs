@@ -67,19 +67,19 @@ public class IntroCutsceneManager : MonoBehaviour {
     private bool cameraZoomed = false;
     private bool flyMainMenuIn = false;
     private bool cutsceneDone = false;
-    private LowerKingGoo lkg;
-    private KingGooController kgc;
-    private AlexShrinkController asc;
-    private RailZoom rzc;
+    private LowerKingGoo lowerKingGoo;
+    private KingGooController kingGooController;
+    private AlexShrinkController alexShrink;
+    private RailZoom railZoom;
     private AudioSource audiosource;
     private float timer = 0f;
 
     private void Start() {
-        lkg = kingGooMarionette.GetComponent<LowerKingGoo>();
-        kgc = kingGooMarionette.GetComponent<KingGooController>();
-        asc = garnoLinMarionette.GetComponent<AlexShrinkController>();
+        lowerKingGoo = kingGooMarionette.GetComponent<LowerKingGoo>();
+        kingGooController = kingGooMarionette.GetComponent<KingGooController>();
+        alexShrink = garnoLinMarionette.GetComponent<AlexShrinkController>();
 
-        rzc = uiCamera.GetComponent<RailZoom>();
+        railZoom = uiCamera.GetComponent<RailZoom>();
 
         audiosource = GetComponent<AudioSource>();
 
@@ -93,34 +93,34 @@ public class IntroCutsceneManager : MonoBehaviour {
     private void Update() {
         if (timer >= timeToLowerKingGoo && !kingGooLowered) {
             kingGooLowered = true;            
-            lkg.StartLoweringKingGoo();
+            lowerKingGoo.StartLoweringKingGoo();
         }
 
         if (timer >= timeToStartFiringAtAlex && !startLightningFire) {
-            asc.ActivateSparks();
+            alexShrink.ActivateSparks();
             startLightningFire = true;
-            kgc.StartFiringLightning();
+            kingGooController.StartFiringLightning();
         }
 
         if (timer >= timeToStopFiringAtAlex && !stopLightningFire) {
             stopLightningFire = true;
-            kgc.StopFiringLightning();
-            asc.DeactivateSparks();
+            kingGooController.StopFiringLightning();
+            alexShrink.DeactivateSparks();
         }
 
         if (timer >= timeToShrinkAlex && !shrinkAlex) {
             shrinkAlex = true;
-            asc.StartShrinking();
+            alexShrink.StartShrinking();
         }
 
         if (timer >= timeToZoomCamerain && !cameraZoomed) {
             cameraZoomed = true;
-            rzc.ZoomForwards();
+            railZoom.ZoomForwards();
         }
 
         if (timer >= timeToRaiseKingGoo && !kingGooRaised) {
             kingGooRaised = true;
-            lkg.StartRaisingKingGoo();
+            lowerKingGoo.StartRaisingKingGoo();
         }
 
         if (timer >= timeToFlyInTheMainMenu && !flyMainMenuIn) {
@@ -129,25 +129,25 @@ public class IntroCutsceneManager : MonoBehaviour {
             go.transform.parent = menuRoot.transform;
             go.transform.position = new Vector3(0, 0.33f, 1.31f);
 
-            Animation a = go.GetComponent<Animation>();
-            a.Play("MainMenuFlyIn");
+            Animation menuAnimation = go.GetComponent<Animation>();
+            menuAnimation.Play("MainMenuFlyIn");
 
-            Message m = new TransitionInDoneMessage(OverlayType.Main);
+            Message flyInDone = new TransitionInDoneMessage(OverlayType.Main);
 
-            StartCoroutine(NotifyFlyInDone(a, m));
+            StartCoroutine(NotifyFlyInDone(menuAnimation, flyInDone));
 
             GameObject settingsGo = Instantiate(settingsButtonPrefab);
             settingsGo.transform.parent = menuRoot.transform;
             settingsGo.transform.localPosition = Vector3.zero;
 
-            Animation sa = settingsGo.GetComponent<Animation>();
-            sa.Play("SettingsButtonEntrance");
+            Animation settingsAnimation = settingsGo.GetComponent<Animation>();
+            settingsAnimation.Play("SettingsButtonEntrance");
         }
 
         if (timer >= timeCutsceneDone && !cutsceneDone) {
             cutsceneDone = true;
 
-			asc.DeactivateSparks();
+			alexShrink.DeactivateSparks();
 
             Destroy(kingGooMarionette);
             Destroy(cutsceneWindow);
@@ -179,31 +179,31 @@ public class IntroCutsceneManager : MonoBehaviour {
 
             Destroy(kingGooMarionette);
             lightningEffects.SetActive(false);
-            asc.DeactivateSparks();
-            asc.SkipToEndOfAnimation();
-            rzc.SkipToZoomEnd();
+            alexShrink.DeactivateSparks();
+            alexShrink.SkipToEndOfAnimation();
+            railZoom.SkipToZoomEnd();
 
             if (!menuFlownIn) {
                 GameObject go = Instantiate(titleMenuPrefab);
                 go.transform.parent = menuRoot.transform;
                 go.transform.position = new Vector3(0, -2.05f, 2.36f);
 
-                Animation a = go.GetComponent<Animation>();
+                Animation menuAnimation = go.GetComponent<Animation>();
 
-                a["MainMenuFlyIn"].time = 1f;
-                a.Play("MainMenuFlyIn");
+                menuAnimation["MainMenuFlyIn"].time = 1f;
+                menuAnimation.Play("MainMenuFlyIn");
 
-                Message m = new TransitionInDoneMessage(OverlayType.Main);
+                Message flyInDone = new TransitionInDoneMessage(OverlayType.Main);
 
-                StartCoroutine(NotifyFlyInDone(a, m));
+                StartCoroutine(NotifyFlyInDone(menuAnimation, flyInDone));
 
                 GameObject settingsGo = Instantiate(settingsButtonPrefab);
                 settingsGo.transform.parent = menuRoot.transform;
                 settingsGo.transform.localPosition = Vector3.zero;
 
-                Animation sa = settingsGo.GetComponent<Animation>();
-                sa["SettingsButtonEntrance"].time = 1f;
-                sa.Play("SettingsButtonEntrance");
+                Animation settingsAnimation = settingsGo.GetComponent<Animation>();
+                settingsAnimation["SettingsButtonEntrance"].time = 1f;
+                settingsAnimation.Play("SettingsButtonEntrance");
             }
 
             uiCamera.GetComponent<CameraWander>().enabled = true;

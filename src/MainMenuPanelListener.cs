@@ -55,18 +55,18 @@ public class MainMenuPanelListener : MonoBehaviour {
         go.transform.parent = menuRoot.transform;
         go.transform.localPosition = new Vector3(0, -1.92f, -2.05f);
 
-        Animation a = go.GetComponent<Animation>();
+        Animation panelAnimation = go.GetComponent<Animation>();
 
         Assets.Scripts.SoundEffects.MainMenuSoundEffects.Instance.PlayPanelEffect();
-        a.Play("SettingsEntrance");
+        panelAnimation.Play("SettingsEntrance");
     }
 
     private void TransitionToQuestMenu() {
         IOverlay questOverlay = null;
 
         if (questManager.IsQuestComplete && !questManager.HasClaimedToday) {
-            GameObject qc = Instantiate(questClaimPrefab);
-            questOverlay = qc.GetComponent<Assets.Scripts.UI.Overlays.QuestClaimOverlay>();
+            GameObject questClaim = Instantiate(questClaimPrefab);
+            questOverlay = questClaim.GetComponent<Assets.Scripts.UI.Overlays.QuestClaimOverlay>();
         } else {
             GameObject go = Instantiate(questPanelPrefab);
             go.transform.parent = menuRoot.transform;
