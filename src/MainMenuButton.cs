@@ -24,8 +24,8 @@ public abstract class MainMenuButton : MonoBehaviour {
 
     private void ProcessSystemMessages(Message msg) {
         if (msg is MainMenuSettingsMessage) {
-            bool msgData = (msg as MainMenuSettingsMessage).EnteringSettings;
-            col.enabled = !msgData;
+            bool enteringSettings = (msg as MainMenuSettingsMessage).EnteringSettings;
+            col.enabled = !enteringSettings;
         } else if (msg is MainMenuButtonActivationMessage) {
             bool shouldActivate = (msg as MainMenuButtonActivationMessage).ShouldActivate;
             col.enabled = shouldActivate;

@@ -145,8 +145,8 @@ public class SharingManager : MonoBehaviour {
 		instance.transform.parent = uiCamera.transform;
 		instance.transform.localPosition = pictureLocation;
 
-		ScreenshotDisplay field = instance.transform.GetChild(1).GetComponent<ScreenshotDisplay>();
-		field.Image = texture;
+		ScreenshotDisplay display = instance.transform.GetChild(1).GetComponent<ScreenshotDisplay>();
+		display.Image = texture;
 		screenshotReference = instance;
 
 		

@@ -25,9 +25,9 @@ public class UpdateFunds : MonoBehaviour
 			return;
 		}
 
-		double v = SIS.DBManager.GetFunds (currency);
-		label.text=v.ToString();
-		curValue=v;
+		double funds = SIS.DBManager.GetFunds (currency);
+		label.text=funds.ToString();
+		curValue=funds;
     }
 
     void OnDisable()
