@@ -83,7 +83,7 @@ public class SilverfishBigBullet : MonoBehaviour
 		{
 			if ((message as ContinueMessage).WillContinue) 
 			{
-				silverfishBigBulletControl.HideAllMosquitoes ();
+				silverfishBigBulletControl.HideAllBigBullets ();
 			} 
 		}
 	}

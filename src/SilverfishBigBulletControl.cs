@@ -60,7 +60,7 @@ public class SilverfishBigBulletControl : MonoBehaviour
     /// <summary>
     /// 关闭所有大子弹
     /// </summary>
-    public virtual void HideAllMosquitoes()
+    public virtual void HideAllBigBullets()
     {
 		for (int i = 0; i < BigBulletNumber; i++)
         {
