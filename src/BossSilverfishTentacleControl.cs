@@ -14,15 +14,15 @@ public class BossSilverfishTentacleControl :MonoBehaviour
     private bool haveProduction;
     public virtual void GenerateTentacle(Vector3 position)
     { 
-        Vector3 vec3 = Random.insideUnitSphere;
-        vec3.z = 0;
-        vec3 *= RandomStrength;
+        Vector3 offset = Random.insideUnitSphere;
+        offset.z = 0;
+        offset *= RandomStrength;
 
         foreach (GameObject tentacle in tentacles)
         {
             if (!tentacle.activeSelf)
             {
-				tentacle.transform.position = position + vec3;
+				tentacle.transform.position = position + offset;
                 tentacle.SetActive(true);
 				tentacle.GetComponent <BossSilverfishTentacle>().Play ();
                 break;

@@ -22,17 +22,17 @@ public class CaveHelper : MonoBehaviour
         MessageBus.Instance.RemoveReceiver(Assets.Utilities.MessageBus.Message.MessageType.NpcEvent, ListeningDemolition);
     }
 
-    protected void ListeningDemolition(Assets.Utilities.MessageBus.Message ms)
+    protected void ListeningDemolition(Assets.Utilities.MessageBus.Message message)
     {
-        if (ms is CreatCaveMessage)
+        if (message is CreatCaveMessage)
         {
-            CreatCaveMessage cm = ms as CreatCaveMessage;
-            if (cm.enemyController != enemyController)
+            CreatCaveMessage caveMessage = message as CreatCaveMessage;
+            if (caveMessage.enemyController != enemyController)
             {
-				if ((cm.enemyController.transform.position - transform.position).magnitude < RadiationDistance &&
-					cm.enemyController.gameObject.activeSelf)
+				if ((caveMessage.enemyController.transform.position - transform.position).magnitude < RadiationDistance &&
+					caveMessage.enemyController.gameObject.activeSelf)
                 { 
-                    (cm.enemyController as MarchingAntLineController).likeDoDie();
+                    (caveMessage.enemyController as MarchingAntLineController).likeDoDie();
                 }
             }
         }

@@ -174,8 +174,8 @@ public class ChasingNPC : MonoBehaviour
 	{
 		if (msg is BackAttackWarningMessage)
 		{
-			BackAttackWarningMessage logic = msg as BackAttackWarningMessage;
-			if (logic.IsStarting)
+			BackAttackWarningMessage warning = msg as BackAttackWarningMessage;
+			if (warning.IsStarting)
 			{
 				EnterThreatState();
 			}

@@ -19,8 +19,8 @@ public class EskiGunControl : MonoBehaviour {
 	/// </summary>
 	/// <param name="fireSpeed">Fire speed.</param>
 	public void SetMiddleGunFireSpeed(float fireSpeed){
-		for (int middlename = 0; middlename < MiddleGun.Length; middlename++) {
-			MiddleGun [middlename].currentFireRate = fireSpeed;
+		for (int i = 0; i < MiddleGun.Length; i++) {
+			MiddleGun [i].currentFireRate = fireSpeed;
 		}
 	}
 	//中砲開火
@@ -28,8 +28,8 @@ public class EskiGunControl : MonoBehaviour {
 	/// 中砲開火
 	/// </summary>
 	public void MiddleGunFire(){
-		for (int middlename = 0; middlename < MiddleGun.Length; middlename++) {
-			MiddleGun [middlename].autoFire = true;
+		for (int i = 0; i < MiddleGun.Length; i++) {
+			MiddleGun [i].autoFire = true;
 		}
 	}
 	//中砲停火
@@ -37,8 +37,8 @@ public class EskiGunControl : MonoBehaviour {
 	/// 中砲停火
 	/// </summary>
 	public void MiddleGunStop(){
-		for (int middlename = 0; middlename < MiddleGun.Length; middlename++) {
-			MiddleGun [middlename].autoFire = false;
+		for (int i = 0; i < MiddleGun.Length; i++) {
+			MiddleGun [i].autoFire = false;
 		}
 	}
 	//重置旋轉砲

@@ -52,14 +52,14 @@ public class KingGooProductionFactory : MonoBehaviour {
 
     public IEnumerator EnemysGrow()
     {
-        float sic = 0f;
-        while (sic <= 1)
+        float scale = 0f;
+        while (scale <= 1)
         {
-            sic += Time.deltaTime * GrowSpeed * GrowSpeed;
+            scale += Time.deltaTime * GrowSpeed * GrowSpeed;
             int i = 0;
             while (i < enemys.Length)
             {
-                enemys[i].transform.localScale = new Vector3(sic, sic, sic);
+                enemys[i].transform.localScale = new Vector3(scale, scale, scale);
                 i++;
             }
             yield return new WaitForEndOfFrame();

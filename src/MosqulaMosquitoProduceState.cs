@@ -31,9 +31,9 @@ public class MosqulaMosquitoProduceState : MonoBehaviour {
 	/// 設定蚊子座標
 	/// </summary>
 	public virtual void SetMosquitoPostion () {
-		for (int mosquitoPositionName = 0; mosquitoPositionName < MosquitoPosition.Length; mosquitoPositionName++) {
-			mosquitos[mosquitoPositionName].transform.localPosition = MosquitoPosition[mosquitoPositionName];
-			mosquitos[mosquitoPositionName].SetActive (true);
+		for (int i = 0; i < MosquitoPosition.Length; i++) {
+			mosquitos[i].transform.localPosition = MosquitoPosition[i];
+			mosquitos[i].SetActive (true);
 		}
 	}
 	/// <summary>
@@ -53,30 +53,30 @@ public class MosqulaMosquitoProduceState : MonoBehaviour {
 		yield return new WaitForEndOfFrame ();
 		mosquitos = new GameObject[MosquitoPosition.Length];
 		
-		int mosquitoPositionName = 0;
-		while (mosquitoPositionName < MosquitoPosition.Length) {
-			mosquitos [mosquitoPositionName] = Instantiate (Mosquito);
-			mosquitos [mosquitoPositionName].transform.SetParent (transform);
-			mosquitos [mosquitoPositionName].SetActive (false);
+		int i = 0;
+		while (i < MosquitoPosition.Length) {
+			mosquitos [i] = Instantiate (Mosquito);
+			mosquitos [i].transform.SetParent (transform);
+			mosquitos [i].SetActive (false);
 			yield return new WaitForEndOfFrame();
-			mosquitoPositionName++;
+			i++;
 		}
 	}
 	/// <summary>
 	/// 隱藏蚊子
 	/// </summary>
 	public virtual void HideAllMosquitoes () {
-		for (int mosquitoPositionName = 0; mosquitoPositionName < MosquitoPosition.Length; mosquitoPositionName++) {
-			mosquitos [mosquitoPositionName].SetActive (false);
+		for (int i = 0; i < MosquitoPosition.Length; i++) {
+			mosquitos [i].SetActive (false);
 		}
 	}
 	/// <summary>
 	/// 刪除蚊子
 	/// </summary>
 	public virtual void DestoryAll () {
-		for (int mosquitoPositionName = 0; mosquitoPositionName < MosquitoPosition.Length; mosquitoPositionName++) {
-			Destroy (mosquitos [mosquitoPositionName]);
-			mosquitos [mosquitoPositionName] = null;
+		for (int i = 0; i < MosquitoPosition.Length; i++) {
+			Destroy (mosquitos [i]);
+			mosquitos [i] = null;
 		}
 		haveProduction = false;
 	}

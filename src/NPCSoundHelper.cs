@@ -63,8 +63,8 @@ public class NPCSoundHelper : NPCSoundBaseState
     {
         if (msg is WaitForBombMessage)
         {
-            WaitForBombMessage tempMessage = msg as WaitForBombMessage;
-            shouldPlayDeath = tempMessage.IsFinished;
+            WaitForBombMessage bombMessage = msg as WaitForBombMessage;
+            shouldPlayDeath = bombMessage.IsFinished;
         }
     }
 

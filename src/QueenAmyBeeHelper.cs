@@ -39,10 +39,10 @@ public class QueenAmyBeeHelper : MonoBehaviour
     {
         if (message is QueenAmySmallBeePowerMessage)
         {
-            var type = message as QueenAmySmallBeePowerMessage;
-            if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerUp)
+            var powerMessage = message as QueenAmySmallBeePowerMessage;
+            if (powerMessage.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerUp)
                 this.Powerup();
-            else if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerDown)
+            else if (powerMessage.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerDown)
                 this.PowerDown();
         }
         else if (message is QueenAmySmallBeeWeaponSpeedSetMessage)
