@@ -20,7 +20,7 @@ public class QueenAmyBeeHelper : MonoBehaviour
     /// Powerup shows and upgrades the bee only once the player's upgrade level is at least this
     /// value.
     /// </summary>
-    private const int OpenDoubleAttackLevel = (3);
+    private const int OpenDoubleAttackLevel = 3;
 
     // Use this for initialization
     void Start()

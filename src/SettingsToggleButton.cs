@@ -52,7 +52,7 @@ public class SettingsToggleButton : MonoBehaviour
 
     private bool OnOrOff()
     {
-        return toggleReference.SelectedIndex == 0 ? true : false;
+        return toggleReference.SelectedIndex == 0;
     }
 
     private void UpdateSettings()
