@@ -200,8 +200,8 @@ public class BulletPoolManager : MonoBehaviour {
 	}
 	
 	void DisableAllInPool(List<GameObject> pool) {
-		pool.ForEach(obj => {
-			obj.SetActive(false);
+		pool.ForEach(pooledObject => {
+			pooledObject.SetActive(false);
 		});
 	}
 	
