@@ -20,7 +20,7 @@ public class QueenAmyBeeHelper : MonoBehaviour
     /// Powerup shows and upgrades the bee only once the player's upgrade level is at least this
     /// value.
     /// </summary>
-    private const int OpenDoubleAttackLevel = (3);
+    private const int OpenDoubleAttackLevel = 3;
 
     // Use this for initialization
     void Start()
@@ -39,10 +39,10 @@ public class QueenAmyBeeHelper : MonoBehaviour
     {
         if (message is QueenAmySmallBeePowerMessage)
         {
-            var type = message as QueenAmySmallBeePowerMessage;
-            if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerUp)
+            var powerMessage = message as QueenAmySmallBeePowerMessage;
+            if (powerMessage.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerUp)
                 this.Powerup();
-            else if (type.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerDown)
+            else if (powerMessage.beePowerState == QueenAmySmallBeePowerMessage.BeePowerState.PowerDown)
                 this.PowerDown();
         }
         else if (message is QueenAmySmallBeeWeaponSpeedSetMessage)
@@ -75,8 +75,7 @@ public class QueenAmyBeeHelper : MonoBehaviour
     {
         if (msg is StateChangeMessage)
         {
-            IGameState.Name receecedState = (msg as StateChangeMessage).Name;
-            switch (receecedState)
+            switch ((msg as StateChangeMessage).Name)
             {
                 case IGameState.Name.ZoneState:
                     SmallBee.SetActive(true);

@@ -37,11 +37,8 @@ public class SelectionCharacterTransItionComplete : MonoBehaviour {
 	
 	public void OnTransitionComplete()
 	{
-		GameObject loadSprite = (GameObject)Instantiate(LoadingOverlay);
-		Vector3 temp;
-		temp = new Vector3();
-		temp.Set(0.1f,0.1f,0.1f);
-		loadSprite.transform.localScale = temp;
+		GameObject loadSprite = Instantiate(LoadingOverlay);
+		loadSprite.transform.localScale = new Vector3(0.1f,0.1f,0.1f);
 		loadSprite.transform.position = gameObject.transform.position;
 
 		StartCoroutine(loadLevel());

@@ -141,12 +141,12 @@ public class SharingManager : MonoBehaviour {
 
 	void ShowCapturedScreenshot(Texture2D texture)
 	{
-		GameObject instance = GameObject.Instantiate(screenshotPrefab) as GameObject;
+		GameObject instance = GameObject.Instantiate(screenshotPrefab);
 		instance.transform.parent = uiCamera.transform;
 		instance.transform.localPosition = pictureLocation;
 
-		ScreenshotDisplay field = instance.transform.GetChild(1).GetComponent<ScreenshotDisplay>();
-		field.Image = texture;
+		ScreenshotDisplay display = instance.transform.GetChild(1).GetComponent<ScreenshotDisplay>();
+		display.Image = texture;
 		screenshotReference = instance;
 
 		

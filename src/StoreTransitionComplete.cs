@@ -28,9 +28,8 @@ public class StoreTransitionComplete : MonoBehaviour
 
 	public void OnTransitionComplete()
 	{
-		GameObject newOverlay = Instantiate(LoadingOverlay) as GameObject;
-		Vector3 newScale = new Vector3(.1f,.1f,.1f);
-		newOverlay.transform.localScale = newScale;
+		GameObject newOverlay = Instantiate(LoadingOverlay);
+		newOverlay.transform.localScale = new Vector3(.1f,.1f,.1f);
 		newOverlay.transform.position = this.gameObject.transform.position;
 
 		StartCoroutine(LoadLevel());
