@@ -10,7 +10,7 @@ namespace Assets.Scripts.Game
 		[SerializeField] private int basePointValue = 100;
 		[SerializeField] private int pointIncrementor = 20;
 
-		private BackAttackEntityBase baeb;
+		private BackAttackEntityBase entity;
 
 		private int CurrentPoints
 		{
@@ -22,17 +22,17 @@ namespace Assets.Scripts.Game
 
 		void Awake()
 		{
-			baeb = GetComponent<BackAttackEntityBase>();
+			entity = GetComponent<BackAttackEntityBase>();
 		}
 
 		void Start()
 		{
-			baeb.OnKilledByPlayer += SpawnPoints;
+			entity.OnKilledByPlayer += SpawnPoints;
 		}
 
 		void OnDestroy()
 		{
-			baeb.OnKilledByPlayer -= SpawnPoints;
+			entity.OnKilledByPlayer -= SpawnPoints;
 		}
 
 		private void SpawnPoints()

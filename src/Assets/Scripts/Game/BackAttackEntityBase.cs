@@ -69,9 +69,9 @@ namespace Assets.Scripts.Game
 			ReturnToPool();
 		}
 
-		virtual protected void OnCollisionEnter2D(Collision2D coll)
+		virtual protected void OnCollisionEnter2D(Collision2D collision)
 		{
-			if(coll.gameObject.layer == playerLayer)
+			if(collision.gameObject.layer == playerLayer)
 			{
 				Kill();
 			}

@@ -55,9 +55,9 @@ namespace Assets.Scripts.Game
 			get
 			{
 				float calc = movementSpeed + (GarnoLin.Infinity.InGame.GameManager.Instance.CurrentLevelCycle * movementSpeedIncrementor);
-				float min = maxMovementSpeed;
+				float max = maxMovementSpeed;
 
-				return Mathf.Min(min, calc);
+				return Mathf.Min(max, calc);
 
 			}
 		}
@@ -67,9 +67,9 @@ namespace Assets.Scripts.Game
 			get
 			{
 				float calc = horizontalMoveSpeed + (GarnoLin.Infinity.InGame.GameManager.Instance.CurrentLevelCycle * horizontalMoveSpeedIncrementor);
-				float min = horizontalMoveSpeedMax;
+				float max = horizontalMoveSpeedMax;
 
-				return Mathf.Min(min, calc);
+				return Mathf.Min(max, calc);
 			}
 		}
 

@@ -43,9 +43,9 @@ namespace Assets.Scripts.Game
 			get
 			{
 				float calc = movementSpeed + (GarnoLin.Infinity.InGame.GameManager.Instance.CurrentLevelCycle * movementSpeedIncrementor);
-				float min = maxMovementSpeed;
+				float max = maxMovementSpeed;
 
-				return Mathf.Min(min, calc);
+				return Mathf.Min(max, calc);
 
 			}
 		}

@@ -24,10 +24,10 @@ namespace Assets.Scripts.Game
                 current[j] = 0;
                 for (var i = 0; i < pooledEnemyCount; ++ i)
                 {
-                    var obj = Instantiate(prefabs[j]);
-                    obj.transform.parent = transform;
-                    obj.transform.localPosition = Vector3.zero;
-                    pool[j, i] = obj.GetComponent<BackAttackEntityBase>();
+                    var enemy = Instantiate(prefabs[j]);
+                    enemy.transform.parent = transform;
+                    enemy.transform.localPosition = Vector3.zero;
+                    pool[j, i] = enemy.GetComponent<BackAttackEntityBase>();
                 }
             }
         }
