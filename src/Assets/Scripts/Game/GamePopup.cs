@@ -18,9 +18,9 @@ namespace Assets.Scripts.Game
             anim = GetComponent<Animation>();
         }
 
-        public void SetDisplay(string p)
+        public void SetDisplay(string text)
         {
-            display.text = p;
+            display.text = text;
         }
 
         public override void Initiate()

@@ -60,16 +60,16 @@ namespace Assets.Scripts.PickABug {
 
 		SquishableBug GenerateBugHelper(Transform point, GameObject prefab) {
 			GameObject instance = GameObject.Instantiate(prefab) as GameObject;
-			SquishableBug sbScript = instance.GetComponent<SquishableBug>();
+			SquishableBug bug = instance.GetComponent<SquishableBug>();
 			FlyToPoint flier = instance.GetComponent<FlyToPoint>();
 			
 
             instance.transform.parent = bugContainer.transform;
 			instance.transform.localPosition = GeneratePointInSquare.GeneratePoint(min: 10, max: 15, z: 0);
-			sbScript.Items = RewardGenerator.Generate(rewards);
+			bug.Items = RewardGenerator.Generate(rewards);
             flier.SetLocation(point: point, time: flyTime);
 
-            return sbScript;
+            return bug;
 		}
 
 

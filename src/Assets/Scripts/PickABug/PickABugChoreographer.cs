@@ -117,8 +117,8 @@ public class PickABugChoreographer :  MonoBehaviour {
 			instance.transform.parent = this.gameObject.transform;
 			instance.transform.localPosition = spawnLocation;
 
-            OverlayBase myInstancesScript = instance.GetComponent<OverlayBase>();
-            myInstancesScript.TransitionIn();
+            OverlayBase overlay = instance.GetComponent<OverlayBase>();
+            overlay.TransitionIn();
 
             return instance;
         }

@@ -47,13 +47,13 @@ namespace Assets.Scripts.Game.Player
             }
         }
 
-        private void OnCollisionEnter2D(Collision2D c)
+        private void OnCollisionEnter2D(Collision2D collision)
         {
-            if (c.gameObject.layer == pitfallLayer || c.gameObject.layer == waterLayer)
+            if (collision.gameObject.layer == pitfallLayer || collision.gameObject.layer == waterLayer)
             {
-                foreach (var t in c.contacts)
+                foreach (var contactPoint in collision.contacts)
                 {
-                    var contact = t.point;
+                    var contact = contactPoint.point;
                     Vector2 position = transform.position;
                     var diff = contact - (position + coll.offset);
 
