@@ -17,19 +17,19 @@ namespace Lean
 
 		public override void UpdateTranslation(LeanTranslation translation)
 		{
-			var image = GetComponent<AudioSource>();
+			var audioSource = GetComponent<AudioSource>();
 
 			if (translation != null)
 			{
 				// An object that is not an AudioClip makes the as cast yield null, which clears
 				// the clip.
-				image.clip = translation.Object as AudioClip;
+				audioSource.clip = translation.Object as AudioClip;
 			}
 			else
 			{
 				if (AllowFallback == true)
 				{
-					image.clip = FallbackAudioClip;
+					audioSource.clip = FallbackAudioClip;
 				}
 			}
 		}

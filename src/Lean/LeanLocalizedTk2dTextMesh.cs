@@ -84,9 +84,9 @@ namespace Lean
             // The font key is the enum name; for example, FontStyle.Bold looks up "Bold". That
             // phrase's translation must hold a GameObject with a tk2dFont; a language without one
             // keeps the current font.
-            var ft = LeanLocalization.GetTranslation(font.ToString());
-            if (ft != null) {
-                var replacementFont = (ft.Object as GameObject).GetComponent<tk2dFont>();
+            var fontTranslation = LeanLocalization.GetTranslation(font.ToString());
+            if (fontTranslation != null) {
+                var replacementFont = (fontTranslation.Object as GameObject).GetComponent<tk2dFont>();
                 textMesh.font = replacementFont.data;
             }
 

@@ -31,9 +31,9 @@ namespace Assets.Scripts.Online
 
 		private static AdvertisementServices GenerateInstance()
 		{
-			var dontDestroyOnLoad = new GameObject(GameObjectName);
-			var newInstance = dontDestroyOnLoad.AddComponent<AdvertisementServices>();
-			DontDestroyOnLoad(dontDestroyOnLoad);
+			var servicesObject = new GameObject(GameObjectName);
+			var newInstance = servicesObject.AddComponent<AdvertisementServices>();
+			DontDestroyOnLoad(servicesObject);
 			return newInstance;
 		}
 		#endregion
@@ -101,9 +101,9 @@ namespace Assets.Scripts.Online
 			UnityEngine.Advertisements.Advertisement.Show(AdvertisementString, new ShowOptions
 			    {
 					pause = true,
-			        resultCallback = (ShowResult ShowResult) => 
+			        resultCallback = (ShowResult result) => 
 			        {
-						if(ShowResult == ShowResult.Skipped || ShowResult == ShowResult.Finished || ShowResult == ShowResult.Failed)
+						if(result == ShowResult.Skipped || result == ShowResult.Finished || result == ShowResult.Failed)
 							MessageBus.Instance.PublishMessage(new AdvertisementFinishedMessage());
 						return;
 					}

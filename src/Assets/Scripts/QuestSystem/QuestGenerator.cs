@@ -28,8 +28,8 @@ namespace Assets.Scripts.QuestSystem {
             return GenerationHelper(result, probabilities);
         }
 
-		static Quest GenerationHelper(int num, QuestDistribution[] data) {
-			int leftOver = num;
+		static Quest GenerationHelper(int roll, QuestDistribution[] data) {
+			int leftOver = roll;
 			bool reachedLast = false;
 
 			int i = 0;

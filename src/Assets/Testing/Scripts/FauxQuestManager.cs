@@ -153,10 +153,10 @@ namespace Assets.Testing.Scripts
             // System events of any other message type are ignored.
             if (msg is MessageBus.QuestTokenMessage)
             {
-                var t = (msg as MessageBus.QuestTokenMessage).TypeOfQuest;
-                var c = (msg as MessageBus.QuestTokenMessage).Tokens;
+                var questType = (msg as MessageBus.QuestTokenMessage).TypeOfQuest;
+                var tokens = (msg as MessageBus.QuestTokenMessage).Tokens;
                 // Tokens reach only log. currentCount and IsQuestComplete do not change.
-                log.ProcessTokens(t, c);
+                log.ProcessTokens(questType, tokens);
             }
             else if (msg is MessageBus.QuestExpiredMessage)
             {
@@ -191,9 +191,9 @@ namespace Assets.Testing.Scripts
 
         private void GrabQuestData()
         {
-            var t = GarnoLin.Infinity.Utilities.QuestState.Instance.TypeOfQuest;
-            var tq = GarnoLin.Infinity.Utilities.QuestState.Instance.QuestThreshold;
-            log.EnqueueQuest(t, tq);
+            var questType = GarnoLin.Infinity.Utilities.QuestState.Instance.TypeOfQuest;
+            var threshold = GarnoLin.Infinity.Utilities.QuestState.Instance.QuestThreshold;
+            log.EnqueueQuest(questType, threshold);
             // Index 0 is the quest just enqueued, because Start creates log empty. Its progress is
             // seeded with the inspector count.
             log.Quests[0].Increment(currentCount);

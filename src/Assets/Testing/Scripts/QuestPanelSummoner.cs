@@ -27,13 +27,13 @@ namespace Assets.Testing.Scripts
 
         public void QuestButtonPressed()
         {
-            IOverlay o = null;
+            IOverlay overlay = null;
             // Completion is read fresh on every press, so the choice of panel follows the
             // manager's current state.
             if (manager.IsQuestComplete)
             {          
                 var go = GameObject.Instantiate(questClaimPrefab) as GameObject;
-                o = go.GetComponent<QuestClaimOverlay>() as IOverlay;
+                overlay = go.GetComponent<QuestClaimOverlay>() as IOverlay;
             }
             else
             {                
@@ -41,9 +41,9 @@ namespace Assets.Testing.Scripts
                 // Only the info overlay is parented under this object. The claim overlay is left
                 // at the scene root.
                 go.transform.parent = this.gameObject.transform;
-                o = go.GetComponent<QuestInfoOverlay>() as IOverlay;                
+                overlay = go.GetComponent<QuestInfoOverlay>() as IOverlay;                
             }
-            o.TransitionIn();
+            overlay.TransitionIn();
             // Sent after TransitionIn, passing false to the ColliderEnableMessage.
             MessageBus.MessageBus.Instance.PublishMessage(new MessageBus.ColliderEnableMessage(false));
         }
