@@ -2,6 +2,7 @@ using UnityEngine;
 using GarnoLin.Infinity.Utilities;
 
 using Assets.Utilities.MessageBus;
+using Assets.Scripts.Utilities;
 using System;
 
 namespace Assets.Scripts.Rewards {
@@ -77,51 +78,51 @@ namespace Assets.Scripts.Rewards {
 
 			switch(timesPlayed) {
 				case 0:
-					returnValue = 1f;
+					returnValue = MiniGameRefreshIntervals.FirstWait;
 					break;
 
 				case 1:
-					returnValue = 3f;
+					returnValue = MiniGameRefreshIntervals.SecondWait;
 					break;
 
 				case 2:
-					returnValue = 5f;
+					returnValue = MiniGameRefreshIntervals.ThirdWait;
 					break;
 
 				case 3:
-					returnValue = 7f;
+					returnValue = MiniGameRefreshIntervals.FourthWait;
 					break;
 
 				case 4:
-					returnValue = 10f;
+					returnValue = MiniGameRefreshIntervals.FifthWait;
 					break;
 
 				case 5:
-					returnValue = 15f;
+					returnValue = MiniGameRefreshIntervals.SixthWait;
 					break;
 
 				case 6:
-					returnValue = 25f;
+					returnValue = MiniGameRefreshIntervals.SeventhWait;
 					break;
 
 				case 7:
-					returnValue = 45f;
+					returnValue = MiniGameRefreshIntervals.EighthWait;
 					break;
 
 				case 8:
-					returnValue = 60f;
+					returnValue = MiniGameRefreshIntervals.NinthWait;
 					break;
 
 				case 9:
-					returnValue = 60f;
+					returnValue = MiniGameRefreshIntervals.TenthWait;
 					break;
 
 				case 10:
-					returnValue = 60f;
+					returnValue = MiniGameRefreshIntervals.EleventhWait;
 					break;
 
 				default:
-					returnValue = 60f;
+					returnValue = MiniGameRefreshIntervals.DefaultWait;
 					break;
 					
 			}
