@@ -37,10 +37,7 @@ namespace Assets.Scripts.Game
 
 		private void SpawnPoints()
 		{
-			Vector3 spawnPos = transform.position;
-			int pts = CurrentPoints;
-
-			MessageBus.Instance.PublishMessage(new EnemyPointsMessage(spawnPos, pts));
+			MessageBus.Instance.PublishMessage(new EnemyPointsMessage(transform.position, CurrentPoints));
 
 		}
 	}

@@ -546,8 +546,7 @@ namespace Assets.Scripts.Online {
         }
 
         private CharacterSaveData GetCharacter(string key) {
-            CharacterSaveData characterSave;
-            characterSave = new CharacterSaveData();
+            CharacterSaveData characterSave = new CharacterSaveData();
             CharacterState.Instance.SelectedCharacterKey = key;
 
             characterSave.Name = key;
@@ -637,7 +636,7 @@ namespace Assets.Scripts.Online {
             }
 
             try {
-                GlobalSaveData saveData = CloudSaveParser.ParseGlobalSaveData(data);
+                CloudSaveParser.ParseGlobalSaveData(data);
                 return true;
             }
             catch {

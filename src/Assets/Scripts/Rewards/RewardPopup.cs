@@ -87,8 +87,7 @@ namespace Assets.Scripts.Rewards {
 		IEnumerator WaitDestroyNotify() {
 			yield return new WaitForSeconds (wait);
 
-			MessageBus bus = MessageBus.Instance;
-			bus.PublishMessage (new PopupDestroyedMessage(type, quantity));
+			MessageBus.Instance.PublishMessage (new PopupDestroyedMessage(type, quantity));
 
 			Destroy (this.gameObject);
 		}

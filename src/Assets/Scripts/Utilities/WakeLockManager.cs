@@ -47,8 +47,7 @@ namespace Assets.Scripts.Utilities
         {
             if(msg is PauseMessage)
             {
-                bool paused = (msg as PauseMessage).StartPause;
-                if(paused)
+                if((msg as PauseMessage).StartPause)
                 {
                     this.RestoreSystemWake();
                 }

@@ -42,8 +42,7 @@ namespace Assets.Scripts.Game.Player
             if (msg is ContinueMessage && needsPushback && (msg as ContinueMessage).WillContinue)
             {
                 var vel = direction * pushbackAmount;
-                var vec3 = new Vector3(vel.x, vel.y);
-                transform.position += vec3;
+                transform.position += new Vector3(vel.x, vel.y);
             }
         }
 
