@@ -129,7 +129,7 @@ namespace Assets.Scripts.Online {
                 MessageBus.Instance.PublishMessage(new UpdateScoreMessage());
             }
             else {
-                UM_GameServiceManager.Instance.SubmitScore("High Scores", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores", local);
             }
         }
 
@@ -140,7 +140,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.FarthestDistance = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("Farthest Runs", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("Farthest Runs", local);
         }
 
         private void ProcessMostCoins(long score) {
@@ -150,7 +150,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.MostCoinsCollected = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("Most Coins", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("Most Coins", local);
         }
 
         private void ProcessMostBugs(long score) {
@@ -160,7 +160,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.MostBugsKilled = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("Most Bugs Killed", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("Most Bugs Killed", local);
         }
 
         private void ProcessAlex(long score) {
@@ -170,7 +170,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.AlexHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - Hero Alpha", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - Hero Alpha", local);
         }
 
         private void ProcessAlyssa(long score) {
@@ -180,7 +180,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.AlyssaHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - Hero Bravo", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - Hero Bravo", local);
         }
 
         private void ProcessAdam(long score) {
@@ -190,7 +190,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.AdamHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - A.D.A.M.", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - A.D.A.M.", local);
         }
 
         private void ProcessDorvodor(long score) {
@@ -200,7 +200,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.DorvodorHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - Hero Charlie", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - Hero Charlie", local);
         }
 
         private void ProcessAnToni(long score) {
@@ -210,7 +210,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.AnToniHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - AnToni", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - AnToni", local);
         }
 
         private void ProcessAmy(long score) {
@@ -220,7 +220,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.AmyHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - Queen Amy", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - Queen Amy", local);
         }
 
         private void ProcessDove(long score) {
@@ -230,7 +230,7 @@ namespace Assets.Scripts.Online {
             if (fromPlayServices > local)
                 PlayerState.Instance.DoveHighScore = fromPlayServices;
             else
-                UM_GameServiceManager.Instance.SubmitScore("High Scores - Princess Dove", (long)local);
+                UM_GameServiceManager.Instance.SubmitScore("High Scores - Princess Dove", local);
         }
 
         public void Connect() {
@@ -304,16 +304,16 @@ namespace Assets.Scripts.Online {
             this.SubmitCharacterScore(CharacterState.Instance.SelectedCharacterKey, PlayerState.Instance.CurrentCharacterHighScore);
             for (int i = 0; i < frameWait; i++)
                 yield return new WaitForEndOfFrame();
-            UM_GameServiceManager.Instance.SubmitScore("High Scores", (long)PlayerState.Instance.HighestScore);
+            UM_GameServiceManager.Instance.SubmitScore("High Scores", PlayerState.Instance.HighestScore);
             for (int i = 0; i < frameWait; i++)
                 yield return new WaitForEndOfFrame();
-            UM_GameServiceManager.Instance.SubmitScore("Farthest Runs", (long)PlayerState.Instance.FarthestDistance);
+            UM_GameServiceManager.Instance.SubmitScore("Farthest Runs", PlayerState.Instance.FarthestDistance);
             for (int i = 0; i < frameWait; i++)
                 yield return new WaitForEndOfFrame();
-            UM_GameServiceManager.Instance.SubmitScore("Most Bugs Killed", (long)PlayerState.Instance.MostBugsKilled);
+            UM_GameServiceManager.Instance.SubmitScore("Most Bugs Killed", PlayerState.Instance.MostBugsKilled);
             for (int i = 0; i < frameWait; i++)
                 yield return new WaitForEndOfFrame();
-            UM_GameServiceManager.Instance.SubmitScore("Most Coins", (long)PlayerState.Instance.MostCoinsCollected);
+            UM_GameServiceManager.Instance.SubmitScore("Most Coins", PlayerState.Instance.MostCoinsCollected);
         }
 
         public void SubmitCharacterScore(string character, int score) {
@@ -321,7 +321,7 @@ namespace Assets.Scripts.Online {
                 return;
             }
             string leaderboardKey = GetCharacterLeaderboardKey(character);
-            UM_GameServiceManager.Instance.SubmitScore(leaderboardKey, (long)score);
+            UM_GameServiceManager.Instance.SubmitScore(leaderboardKey, score);
         }
 
         private string GetCharacterLeaderboardKey(string characterName) {

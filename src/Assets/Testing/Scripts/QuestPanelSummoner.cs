@@ -33,7 +33,7 @@ namespace Assets.Testing.Scripts
             if (manager.IsQuestComplete)
             {          
                 var go = GameObject.Instantiate(questClaimPrefab) as GameObject;
-                overlay = go.GetComponent<QuestClaimOverlay>() as IOverlay;
+                overlay = go.GetComponent<QuestClaimOverlay>();
             }
             else
             {                
@@ -41,7 +41,7 @@ namespace Assets.Testing.Scripts
                 // Only the info overlay is parented under this object. The claim overlay is left
                 // at the scene root.
                 go.transform.parent = this.gameObject.transform;
-                overlay = go.GetComponent<QuestInfoOverlay>() as IOverlay;                
+                overlay = go.GetComponent<QuestInfoOverlay>();                
             }
             overlay.TransitionIn();
             // Sent after TransitionIn, passing false to the ColliderEnableMessage.
