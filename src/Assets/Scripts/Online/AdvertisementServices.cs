@@ -13,7 +13,7 @@ namespace Assets.Scripts.Online
 		private const string VungleWindowsID = "";
 		private const string UnityAdsAndroidID = "YOUR_UNITY_ADS_ANDROID_GAME_ID";
 		private const string UnityAdsAppleID = "YOUR_UNITY_ADS_APPLE_GAME_ID";
-		private const string AdvertisementString = "rewardedVideoZone";
+		private const string RewardedVideoZone = "rewardedVideoZone";
 
 		private static AdvertisementServices instance;
 
@@ -48,7 +48,7 @@ namespace Assets.Scripts.Online
 		{
 			get
 			{
-				return UnityEngine.Advertisements.Advertisement.IsReady(AdvertisementString);
+				return UnityEngine.Advertisements.Advertisement.IsReady(RewardedVideoZone);
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace Assets.Scripts.Online
 		
 		public void PlayUnityAd()
 		{
-			UnityEngine.Advertisements.Advertisement.Show(AdvertisementString, new ShowOptions
+			UnityEngine.Advertisements.Advertisement.Show(RewardedVideoZone, new ShowOptions
 			    {
 					pause = true,
 			        resultCallback = (ShowResult result) => 

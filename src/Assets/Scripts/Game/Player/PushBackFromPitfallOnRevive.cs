@@ -41,8 +41,8 @@ namespace Assets.Scripts.Game.Player
         {
             if (msg is ContinueMessage && needsPushback && (msg as ContinueMessage).WillContinue)
             {
-                var vel = direction * pushbackAmount;
-                transform.position += new Vector3(vel.x, vel.y);
+                var offset = direction * pushbackAmount;
+                transform.position += new Vector3(offset.x, offset.y);
             }
         }
 
