@@ -140,17 +140,17 @@ namespace Assets.Scripts.Game
 		{
 			if(other.gameObject.layer == projectileLayer)
 			{
-				Bullet b = other.GetComponent<Bullet>();
-				if(b.bulletOwner == Bullet.BulletOwner.Player)
+				Bullet bullet = other.GetComponent<Bullet>();
+				if(bullet.bulletOwner == Bullet.BulletOwner.Player)
 				{
-					TakeDamage(b.GetDamage());
-					b.OnHit();
+					TakeDamage(bullet.GetDamage());
+					bullet.OnHit();
 				}
 			}
 			else if(other.gameObject.layer == explosionLayer || other.gameObject.layer == bulletExplosionLayer )
 			{
-				Explosion ex = other.GetComponent<Explosion>();
-				TakeDamage(ex.Damage);
+				Explosion explosion = other.GetComponent<Explosion>();
+				TakeDamage(explosion.Damage);
 			}
 		}
 
