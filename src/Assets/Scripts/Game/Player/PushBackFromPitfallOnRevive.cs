@@ -41,19 +41,18 @@ namespace Assets.Scripts.Game.Player
         {
             if (msg is ContinueMessage && needsPushback && (msg as ContinueMessage).WillContinue)
             {
-                var vel = direction * pushbackAmount;
-                var vec3 = new Vector3(vel.x, vel.y);
-                transform.position += vec3;
+                var offset = direction * pushbackAmount;
+                transform.position += new Vector3(offset.x, offset.y);
             }
         }
 
-        private void OnCollisionEnter2D(Collision2D c)
+        private void OnCollisionEnter2D(Collision2D collision)
         {
-            if (c.gameObject.layer == pitfallLayer || c.gameObject.layer == waterLayer)
+            if (collision.gameObject.layer == pitfallLayer || collision.gameObject.layer == waterLayer)
             {
-                foreach (var t in c.contacts)
+                foreach (var contactPoint in collision.contacts)
                 {
-                    var contact = t.point;
+                    var contact = contactPoint.point;
                     Vector2 position = transform.position;
                     var diff = contact - (position + coll.offset);
 
