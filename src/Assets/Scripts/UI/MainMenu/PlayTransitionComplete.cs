@@ -29,7 +29,7 @@ namespace Assets.Scripts.UI.MainMenu {
 		}
 
 		void OnTransitionComplete() {
-			GameObject go = (GameObject) GameObject.Instantiate(LoadingOverlay);
+			GameObject go = GameObject.Instantiate(LoadingOverlay);
 			Vector3 s;
 			s = new Vector3 ();
 			s.Set(0.1f, 0.1f, 0.1f);

@@ -6,7 +6,7 @@ namespace Assets.Scripts.UI.Overlays
     {
         public static GameObject InstantiateOverlay(OverlayInformation info, GameObject container)
         {
-            GameObject go = Instantiate(info.OverlayPrefab.gameObject) as GameObject;
+            GameObject go = Instantiate(info.OverlayPrefab.gameObject);
             go.transform.parent = container.transform;
             go.transform.localPosition = info.Location;
             OverlayBase overlay = go.GetComponent<OverlayBase>();

@@ -202,7 +202,7 @@ namespace Assets.Scripts.UI.Store
         /// <param name="info">Overlay information.</param>
         public UnityEngine.GameObject CreateOverlayHelper(Overlays.OverlayInformation info)
         {
-            var instance = UnityEngine.Object.Instantiate(info.OverlayPrefab.gameObject) as UnityEngine.GameObject;
+            var instance = UnityEngine.Object.Instantiate(info.OverlayPrefab.gameObject);
             instance.transform.parent = this.uiContainer.transform;
             instance.transform.localPosition = info.Location;
 

@@ -13,7 +13,7 @@ namespace Assets.Scripts.UI.Store
         public void TransitionToStore()
         {
             var scene = ScenesType.Scenes.STORE;
-            var scriptComponent = this.transitionImage.GetComponent<PlayTransitionComplete>() as PlayTransitionComplete;
+            var scriptComponent = this.transitionImage.GetComponent<PlayTransitionComplete>();
 
             // Tell the store where to go when you're done here
             StoreTransitionComplete.SetBackScene(ScenesType.Scenes.MainMenu);
