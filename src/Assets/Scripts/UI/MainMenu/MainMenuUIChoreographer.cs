@@ -135,7 +135,6 @@ namespace Assets.Scripts.UI.MainMenu
 			}
 			else if (msg is ConnectionTestResultMessage)
 			{
-				bool result = (msg as ConnectionTestResultMessage).IsOnline;
 				if ((msg as ConnectionTestResultMessage).IsOnline)
 					AttemptGPGConnection();
 				else

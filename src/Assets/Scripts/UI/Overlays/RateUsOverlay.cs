@@ -169,8 +169,6 @@ namespace Assets.Scripts.UI.Overlays
         /// </summary>
         private void SummonConnectionFailedOverlay()
         {
-            GameObject parent = transform.parent.gameObject;
-
             colliderToggle.DisableColliders();
 
             controller.SummonConnectionFailedOverlay();
@@ -181,8 +179,6 @@ namespace Assets.Scripts.UI.Overlays
         /// </summary>
         private void SummonThanksOverlay()
         {
-            GameObject parent = transform.parent.gameObject;
-
             colliderToggle.DisableColliders();
 
             controller.SummonRatingRewardOverlay();

@@ -75,8 +75,7 @@ namespace Assets.Scripts.UI.Overlays
 
         private void SetMessage(RewardType type, int count)
         {
-            string m = ResolveMessage(type, count);
-            this.count.text = m;
+            this.count.text = ResolveMessage(type, count);
         }
 
         private string ResolveMessage(RewardType type, int count)

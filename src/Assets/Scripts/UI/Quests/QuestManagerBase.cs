@@ -37,7 +37,6 @@ namespace Assets.Scripts.UI.Quests
                         return trans.Text;
                     return "Quest Completed!";
                 }
-                Quest quest = CurrentQuest;
                 return DescriptionHelper(CurrentQuest);
             }
         }
@@ -121,8 +120,7 @@ namespace Assets.Scripts.UI.Quests
                 return verb + " " + count.ToString() + " " + subject;
             }
             
-            string des = trans.Text;
-            return string.Format(des, count);
+            return string.Format(trans.Text, count);
         }
     }
 }

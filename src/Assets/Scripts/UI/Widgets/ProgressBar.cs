@@ -27,8 +27,7 @@ namespace Assets.Scripts.UI.Widgets
             set
             {
                 // Zero or negative maximums become 1.
-                int _value = value > 0 ? value : 1;
-                this.maxValue = _value;
+                this.maxValue = value > 0 ? value : 1;
             }
         }
 
@@ -42,8 +41,7 @@ namespace Assets.Scripts.UI.Widgets
             {
                 // Clamped to 0..maxValue against the current maximum, so MaxValue must be set
                 // first.
-                int _value = value >= 0 ? (value <= this.maxValue ? value : this.maxValue) : 0;
-                this.progress = _value;
+                this.progress = value >= 0 ? (value <= this.maxValue ? value : this.maxValue) : 0;
             }
         }
 
