@@ -8,7 +8,7 @@ namespace Assets.Scripts.UI.Widgets
 {
     public class RotateRandomlyOnEnable : MonoBehaviour 
     {
-        [SerializeField] private float minimum = new float();
+        [SerializeField] private float minimum;
         [SerializeField] private float maximum = 360.0f;
 
         void OnEnable()

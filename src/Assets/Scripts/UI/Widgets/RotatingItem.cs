@@ -10,17 +10,17 @@ namespace Assets.Scripts.UI.Widgets
     public class RotatingItem : MonoBehaviour
     {
         // Inspector set-ables
-        [SerializeField] private RotationParity direction = new RotationParity();
+        [SerializeField] private RotationParity direction;
         [SerializeField] private bool rotateOnStart = true;
-        [SerializeField] private float speed = new float();
+        [SerializeField] private float speed;
 
         // State
-        private bool rotate = new bool();
+        private bool rotate;
         /// <summary>
         /// Refreshed every frame even while stopped, so restarting does not turn through the whole
         /// paused interval at once.
         /// </summary>
-        private float previousTimeStamp = new float();
+        private float previousTimeStamp;
 
         void Start()
         {
