@@ -66,11 +66,11 @@ namespace Assets.Scripts.UI.Overlays
 			yield break;
 		}
 		
-		private void SummonBossComicHelper(ShowBossComicMessage vector)
+		private void SummonBossComicHelper(ShowBossComicMessage message)
 		{
 			GameObject go = SummonOverlayHelper(bossComicInfo);
 			BossComicOverlay overlay = go.GetComponent<BossComicOverlay>();
-			overlay.SetBossDataWithMessage(vector);
+			overlay.SetBossDataWithMessage(message);
 		}
 	}
 }

@@ -63,10 +63,10 @@ namespace Assets.Scripts.UI.Overlays
 		    }
 		}
 
-        public void SetBossDataWithMessage(ShowBossComicMessage vector)
+        public void SetBossDataWithMessage(ShowBossComicMessage message)
         {
-            SetCharacterPortrait(vector.Player);
-            SetBossPortrait(vector.Boss);
+            SetCharacterPortrait(message.Player);
+            SetBossPortrait(message.Boss);
         }
 
         private void SetCharacterPortrait(PlayerToken p)

@@ -95,9 +95,9 @@ namespace Assets.Scripts.UI.Overlays
       }
       else if (msg is ContinueMessage)
       {
-        var val = msg as ContinueMessage;
+        var continueMsg = msg as ContinueMessage;
 
-        if (!val.WillContinue)
+        if (!continueMsg.WillContinue)
         {
           SummonOverlayHelper(gameOverInfo);
         }

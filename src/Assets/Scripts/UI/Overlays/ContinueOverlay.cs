@@ -198,9 +198,9 @@ namespace Assets.Scripts.UI.Overlays
       if (msg is DialogResultMessage)
       {
         var type = (msg as DialogResultMessage).DialogType;
-        var cnfmd = (msg as DialogResultMessage).Result;
+        var confirmed = (msg as DialogResultMessage).Result;
 
-        if (type == filter && cnfmd)
+        if (type == filter && confirmed)
         {
           // Resume state and continue game
           success();

@@ -122,11 +122,11 @@ namespace Assets.Scripts.UI.Overlays
         }
 
         // PauseState.Settings
-        private void SettingsTransitions(Message action)
+        private void SettingsTransitions(Message msg)
         {
-            if (action is ShowSettingsUIMessage)
+            if (msg is ShowSettingsUIMessage)
             {
-                bool show = (action as ShowSettingsUIMessage).Show;
+                bool show = (msg as ShowSettingsUIMessage).Show;
                 if (!show)
                 {
                     internalState = PauseState.Pause;

@@ -46,18 +46,18 @@ namespace Assets.Scripts.UI.Overlays
         {
             if (msg is PauseMessage)
             {
-                PauseMessage action = (msg as PauseMessage);
+                PauseMessage pauseMsg = (msg as PauseMessage);
 
-                if (action.StartPause)
+                if (pauseMsg.StartPause)
                 {
                     SummonOverlayHelper(pauseOverlay);
                 }
             }
             else if (msg is ShowSettingsUIMessage)
             {
-                ShowSettingsUIMessage action = (msg as ShowSettingsUIMessage);
+                ShowSettingsUIMessage settingsMsg = (msg as ShowSettingsUIMessage);
 
-                if (action.Show)
+                if (settingsMsg.Show)
                 {
                     SummonSettingsOverlay();
                 }

@@ -51,7 +51,7 @@ namespace Assets.Scripts.UI.Overlays
 
                     if (PlayerState.Instance.Portals > 0)
                     {
-                        curr = SummonOverlayHelper(portalButton).GetComponent<OverlayBase>();
+                        summonedButton = SummonOverlayHelper(portalButton).GetComponent<OverlayBase>();
                     }
                 }
             }
@@ -59,8 +59,8 @@ namespace Assets.Scripts.UI.Overlays
             {
                 offeredPortal = false;
 
-                if(curr != null)
-                    curr.Return();
+                if(summonedButton != null)
+                    summonedButton.Return();
             }
         }
         #endregion
@@ -68,7 +68,7 @@ namespace Assets.Scripts.UI.Overlays
         #region Internal State
         bool offeredPortal = false;
 
-        OverlayBase curr = null;
+        OverlayBase summonedButton = null;
         #endregion
     }
 }

@@ -68,9 +68,9 @@ namespace Assets.Scripts.UI.Overlays
 
         private void OnEnable()
         {
-            string val = Lean.DynamicTranslator.GetLocalizedText(MessageKey, RewardMessageDefault);
+            string rewardFormat = Lean.DynamicTranslator.GetLocalizedText(MessageKey, RewardMessageDefault);
 
-            coinCountDisplay.text = string.Format(val, coinCount);
+            coinCountDisplay.text = string.Format(rewardFormat, coinCount);
         }
 
         #region Overrides
