@@ -21,13 +21,13 @@ public class CharSelectFeedbackItem : MonoBehaviour
 		{
 			timer = 0f;
 			int limit = currentText.Length >= 3 ? 1 : currentText.Length + 1;
-			string temp = string.Empty;
+			string dots = string.Empty;
 			for (int i = 0; i < limit; i++)
 			{
-				temp += ".";
+				dots += ".";
 			}
-			currentText = temp;
-			text.text = temp;
+			currentText = dots;
+			text.text = dots;
 		}
 	}
 }

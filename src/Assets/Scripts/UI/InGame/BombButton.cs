@@ -115,20 +115,20 @@ public class BombButton : MonoBehaviour
 		// Find the bomb damage in the array
 		int maxIndex = PlayerController.Instance.bombDamageLevels.Length - 1;
 		int myIndex = CharacterState.Instance.BombDamageLevel - 1;
-		int min = Mathf.Max(0, Mathf.Min(maxIndex, myIndex));
+		int index = Mathf.Max(0, Mathf.Min(maxIndex, myIndex));
 		if (Application.isEditor && myIndex > maxIndex)
 		{
 			Debug.LogWarning(PlayerController.Instance.name +
 				" is only specified for " + (maxIndex + 1) +
 				" bomb levels, but you are trying to access level " + (myIndex + 1));
 		}
-		float dam = PlayerController.Instance.bombDamageLevels[min];
+		float damage = PlayerController.Instance.bombDamageLevels[index];
 
 		// Publish the message
 		int radius = 1;
 
 		Vector3 spawnLocation = PlayerController.Instance.transform.position + Vector3.up * radius;
-		var explosion = new CreateExplosionMessage(spawnLocation, Game.Explosion.Source.Bomb, radius, dam);
+		var explosion = new CreateExplosionMessage(spawnLocation, Game.Explosion.Source.Bomb, radius, damage);
 		MessageBus.Instance.PublishMessage(explosion);
 	}
 }

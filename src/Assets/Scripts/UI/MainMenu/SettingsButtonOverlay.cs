@@ -37,8 +37,8 @@ namespace Assets.Scripts.UI.MainMenu
 			}
 			else if (msg is QuestMenuMessage)
 			{
-				bool question = (msg as QuestMenuMessage).Show;
-				if (question)
+				bool show = (msg as QuestMenuMessage).Show;
+				if (show)
                 {
                     SubmenuExit();
                 }                    

@@ -78,11 +78,11 @@ namespace Assets.Scripts.UI.Store
             // once an overlay is done transitioning out
             else if (msg is TransitionOutDoneMessage)
             {
-                var overlayName = (msg as TransitionOutDoneMessage).Type;
+                var overlayType = (msg as TransitionOutDoneMessage).Type;
 
                 // If player is asking for access to online features
                 // summon Connecting overlay and attempt to log in
-                if (overlayName == Overlays.OverlayType.AttemptConnection)
+                if (overlayType == Overlays.OverlayType.AttemptConnection)
                 {
                     if (this.attemptSignIn)
                     {
@@ -97,7 +97,7 @@ namespace Assets.Scripts.UI.Store
                     
                     Destroy(this.connectionOverlayInstance);
                 }
-                else if (overlayName == Overlays.OverlayType.Connecting)
+                else if (overlayType == Overlays.OverlayType.Connecting)
                 {
                     if (this.cancelled)
                     {
@@ -112,7 +112,7 @@ namespace Assets.Scripts.UI.Store
                     Destroy(this.connectingOverlayInstance);
                 }
                 // Once the result has been transitioned out, we are done here
-                else if (overlayName == Overlays.OverlayType.ConnectionResult)
+                else if (overlayType == Overlays.OverlayType.ConnectionResult)
                 {
                     MessageBus.Instance.PublishMessage(new ColliderEnableMessage(true));
                     Destroy(this.connectionResultInstance);

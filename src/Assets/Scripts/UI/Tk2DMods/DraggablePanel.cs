@@ -42,19 +42,19 @@ namespace Assets.Scripts.UI.Tk2DMods
         {
             if (this.momentum.HasMomentum && this.momentumOn)
             {
-                var newPioitions = this.transform.position;
+                var newPosition = this.transform.position;
 
                 // update the position
-                newPioitions.y = this.ApplyAccelerationToGetDistance(newPioitions.y, this.speed, Time.deltaTime);
+                newPosition.y = this.ApplyAccelerationToGetDistance(newPosition.y, this.speed, Time.deltaTime);
 
                 // update the speed
                 this.speed = this.ApplyAccelerationToGetSpeed(this.speed, Time.deltaTime, true);
 
-                newPioitions = this.ApplyAxisRestrictions(newPioitions);
-                newPioitions = this.EnsurePermissibleMovement(newPioitions);
+                newPosition = this.ApplyAxisRestrictions(newPosition);
+                newPosition = this.EnsurePermissibleMovement(newPosition);
 
 
-				this.transform.position = newPioitions;
+				this.transform.position = newPosition;
 
                 if (this.speed == 0)
                 {
