@@ -43,44 +43,44 @@ namespace Assets.Scripts.UI.Quests
 
         protected static string SubjectHelper(QuestType type)
         {
-            string str = string.Empty;
+            string subject = string.Empty;
             switch (type)
             {
                 case QuestType.EnemyQuest:
-                    str = "Bugs";
+                    subject = "Bugs";
                     break;
                 case QuestType.AntQuest:
-                    str = "Ants";
+                    subject = "Ants";
                     break;
                 case QuestType.AphidQuest:
-                    str = "Aphids";
+                    subject = "Aphids";
                     break;
                 case QuestType.BlackFlyQuest:
-                    str = "Black Flies";
+                    subject = "Black Flies";
                     break;   
                 case QuestType.MosquitoQuest:
-                    str = "Mosqitos";
+                    subject = "Mosqitos";
                     break;
                 case QuestType.BossQuest:
-                    str = "Bosses";
+                    subject = "Bosses";
                     break;
                 case QuestType.DistanceQuest:
-                    str = "m";
+                    subject = "m";
                     break;
                 case QuestType.BombQuest:
-                    str = "Bombs";
+                    subject = "Bombs";
                     break;
                 case QuestType.PointsQuest:
-                    str = "Points";
+                    subject = "Points";
                     break;
             }
 
-            return str;
+            return subject;
         }
 
         protected static string VerbHelper(QuestType type)
         {
-            string str = string.Empty;
+            string verb = string.Empty;
             switch (type)
             {
                 case QuestType.BlackFlyQuest:
@@ -88,23 +88,23 @@ namespace Assets.Scripts.UI.Quests
                 case QuestType.AphidQuest:
                 case QuestType.AntQuest:
                 case QuestType.EnemyQuest:
-                    str = "Kill";
+                    verb = "Kill";
                     break;
                 case QuestType.BossQuest:
-                    str = "Defeat";
+                    verb = "Defeat";
                     break;
                 case QuestType.DistanceQuest:
-                    str = "Run";
+                    verb = "Run";
                     break;
                 case QuestType.BombQuest:
-                    str = "Use";
+                    verb = "Use";
                     break;
                 case QuestType.PointsQuest:
-                    str = "Earn";
+                    verb = "Earn";
                     break;
             }
 
-            return str;
+            return verb;
         }
 
         protected static string DescriptionHelper(Quest quest)
