@@ -59,7 +59,7 @@ namespace Assets.Scripts.PickABug {
 
 
 		SquishableBug GenerateBugHelper(Transform point, GameObject prefab) {
-			GameObject instance = GameObject.Instantiate(prefab) as GameObject;
+			GameObject instance = GameObject.Instantiate(prefab);
 			SquishableBug bug = instance.GetComponent<SquishableBug>();
 			FlyToPoint flier = instance.GetComponent<FlyToPoint>();
 			

@@ -113,7 +113,7 @@ public class PickABugChoreographer :  MonoBehaviour {
         }
 
         GameObject SummonOverlayHelper(GameObject prefab, Vector3 spawnLocation) {
-            GameObject instance = GameObject.Instantiate (prefab) as GameObject;
+            GameObject instance = GameObject.Instantiate (prefab);
 			instance.transform.parent = this.gameObject.transform;
 			instance.transform.localPosition = spawnLocation;
 

@@ -25,7 +25,7 @@ namespace Assets.Scripts.PickABug {
 				Transform location = (msg as BugSquishedMessage).Location;
 				Reward item = (msg as BugSquishedMessage).Gift;
 
-				GameObject instance = Instantiate (prefab.gameObject) as GameObject;
+				GameObject instance = Instantiate (prefab.gameObject);
 				instance.transform.position = location.position;
 				instance.GetComponent<RewardPopup>().SetTypeAndCount(type: item.Type, count: item.Quantity);
 

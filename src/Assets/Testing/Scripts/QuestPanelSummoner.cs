@@ -32,12 +32,12 @@ namespace Assets.Testing.Scripts
             // manager's current state.
             if (manager.IsQuestComplete)
             {          
-                var go = GameObject.Instantiate(questClaimPrefab) as GameObject;
+                var go = GameObject.Instantiate(questClaimPrefab);
                 overlay = go.GetComponent<QuestClaimOverlay>();
             }
             else
             {                
-                var go = GameObject.Instantiate(questPanelPrefab) as GameObject;
+                var go = GameObject.Instantiate(questPanelPrefab);
                 // Only the info overlay is parented under this object. The claim overlay is left
                 // at the scene root.
                 go.transform.parent = this.gameObject.transform;

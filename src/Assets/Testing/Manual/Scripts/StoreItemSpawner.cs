@@ -15,7 +15,7 @@ namespace Assets.Testing.Manual.Scripts
 
         public void Spawn()
         {
-            var item = GameObject.Instantiate(prefab) as GameObject;
+            var item = GameObject.Instantiate(prefab);
             // SetParent with one argument keeps the item's world position rather than its local
             // offset.
             item.transform.SetParent(parent.transform);
