@@ -30,10 +30,7 @@ namespace Assets.Scripts.UI.MainMenu {
 
 		void OnTransitionComplete() {
 			GameObject go = GameObject.Instantiate(LoadingOverlay);
-			Vector3 scale;
-			scale = new Vector3 ();
-			scale.Set(0.1f, 0.1f, 0.1f);
-			go.transform.localScale = scale;
+			go.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 
 			go.transform.position = gameObject.transform.position;
 			StartCoroutine(LoadLevel());
